@@ -1,0 +1,11 @@
+namespace PEPlugin.Vme
+{
+    /// <summary>
+    /// Interpolation used between path points.
+    /// </summary>
+    public enum PEVmePathType
+    {
+        Linear,
+        Spline,
+    }
+}

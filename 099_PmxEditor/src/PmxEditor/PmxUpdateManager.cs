@@ -1,0 +1,12 @@
+using SlimDX;
+using PmxLib;
+
+namespace PmxEditor
+{
+    /// <summary>
+    /// No members.
+    /// </summary>
+    class PmxUpdateManager
+    {
+    }
+}
