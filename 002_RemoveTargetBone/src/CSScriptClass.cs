@@ -2,7 +2,6 @@ using System;
 using PEPlugin;
 using PEPlugin.Form;
 using PEPlugin.Pmx;
-using PEPlugin.SupportDialog;
 using System.Windows.Forms;
 
 namespace RemoveTargetBone

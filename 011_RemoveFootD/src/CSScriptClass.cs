@@ -7,14 +7,10 @@ using System.Linq.Expressions;
 using PEPlugin;
 using PEPlugin.Pmx;
 using PEPlugin.Form;
-using PEPlugin.Sr;
 using PEPlugin.Vmd;
 using PEPlugin.Pmd;
-using PEPlugin.Pm;
-using PEPlugin.Menu;
 using PEPlugin.SDX;
 using PEPlugin.View;
-using PEPlugin.MQO;
 using DxMath;
 
 namespace RemoveFootD{

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
-using PEPlugin.SubPlugin;
 using PEPlugin.View;
 
 namespace MouthPlus {

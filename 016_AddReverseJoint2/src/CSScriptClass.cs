@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
-using PEPlugin.Pmm;
 using PEPlugin.Vmd;
 using PEPlugin.View;
 using PEPlugin.Form;

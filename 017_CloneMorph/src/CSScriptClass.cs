@@ -4,7 +4,6 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using PEPlugin.View;
-using PEPlugin.Vpd;
 using PEPlugin.Vme;
 using System.Windows.Forms;
 

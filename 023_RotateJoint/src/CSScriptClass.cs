@@ -2,17 +2,11 @@ using System;
 using PEPlugin;
 using System.Windows.Forms;
 using PEPlugin.Form;
-using PEPlugin.Com;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
-using PEPlugin.Pmm;
-using PEPlugin.Sph;
-using PEPlugin.SubPlugin;
 using PEPlugin.View;
 using PEPlugin.Vmd;
 using PEPlugin.Vme;
-using PEPlugin.Vmm;
-using PEPlugin.Vsfx;
 
 namespace RotateJoint
 {

@@ -7,7 +7,6 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.View;
 using PEPlugin.Form;
-using PEPlugin.SubWin;
 
 using System.Windows.Forms;
 using System.IO;

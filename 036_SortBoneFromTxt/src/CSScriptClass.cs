@@ -5,17 +5,10 @@ using System.Text;
 using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
-using PEPlugin.Pmf;
-using PEPlugin.Sph;
-using PEPlugin.Spa;
 using PEPlugin.Vmd;
 using PEPlugin.Vme;
 using PEPlugin.Form;
 using PEPlugin.View;
-using Type = PEPlugin.SDX.Type;
-using Point = PEPlugin.SDX.Point;
-using Bitmap = PEPlugin.SDX.Bitmap;
-using Math = PEPlugin.SDX.Math;
 
 namespace SortBoneFromTxt
 {

@@ -3,15 +3,9 @@ using System.Windows.Forms;
 using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
-using PEPlugin.Sdx;
 using PEPlugin.Vmd;
 using PEPlugin.Vme;
-using PEPlugin.Vpd;
-using PEPlugin.Vsk;
-using PEPlugin.SetCam;
 using PEPlugin.View;
-using PEPlugin.ViewModel;
-using PEPlugin.Forms;
 
 namespace ShiftBonePosition
 {

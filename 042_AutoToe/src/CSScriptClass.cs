@@ -5,12 +5,6 @@ namespace AutoToe{
 	using PEPlugin;
 	using PEPlugin.Pmd;
 	using PEPlugin.Pmx;
-	using PEPlugin.Sph;
-	using PEPlugin.Spa;
-	using PEPlugin.Bmp;
-	using PEPlugin.Mrp;
-	using PEPlugin.Gui;
-	using PEPlugin.Rendering;
 	using PEPlugin.Form;
 	using PEPlugin.View;
 	

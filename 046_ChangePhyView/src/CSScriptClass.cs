@@ -9,11 +9,7 @@ using PEPlugin.Pmd;
 using PEPlugin.View;
 using PEPlugin.Vmd;
 using PEPlugin.Form;
-using PEPlugin.Sph;
-using PEPlugin.Spa;
-using PEPlugin.Swe;
 using PEPlugin.SDX;
-using PEPlugin.Bon;
 
 namespace ChangePhyView
 {

@@ -6,7 +6,6 @@ using PEPlugin.SDX;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.Vmd;
-using PEPlugin.Pme;
 using PEPlugin.Form;
 using PEPlugin.View;
 

@@ -11,7 +11,6 @@ using EP = PEPlugin;
 using SD = System.Drawing;
 using SDX = SlimDX;
 using SDXR = SlimDX.Result;
-using SDXDXGI = SlimDX.DXGI;
 using SDXD3D = SlimDX.Direct3D9;
 using SWF = System.Windows.Forms;
 using PMXVTX = PEPlugin.Pmx.IPXVertex;
@@ -21,7 +20,6 @@ using PMXJNT = PEPlugin.Pmx.IPXJoint;
 using PMXFAC = PEPlugin.Pmx.IPXFace;
 using PMXMOR = PEPlugin.Pmx.IPXMorph;
 using PMXFRM = PEPlugin.Pmx.IPXNode;
-using PMXRGD = PEPlugin.Pmx.IPXRigidBody;
 using PMXMFR = PEPlugin.Pmx.IPXNode;
 using PMXOV = PEPlugin.Pmx.IPXVertexMorphOffset;
 

@@ -3,9 +3,6 @@ using System.Windows.Forms;
 using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
-using PEPlugin.Pmm;
-using PEPlugin.Fx;
-using PEPlugin.SubPlugin;
 using PEPlugin.View;
 using PEPlugin.Form;
 

@@ -5,7 +5,6 @@ using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.Form;
-using PEPlugin.SD;
 using PEPlugin.View;
 using PEPlugin.Vme;
 using System.Windows.Forms;

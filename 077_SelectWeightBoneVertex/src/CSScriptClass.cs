@@ -11,13 +11,8 @@ using System.Drawing.Design;
 using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
-using PEPlugin.Pmx.LObj;
-using PEPlugin.SubPlugin;
 using PEPlugin.View;
 using PEPlugin.Vme;
-using PEPlugin.Vsfx;
-using PEPlugin.Sph;
-using PEPlugin.Spa;
 
 using Microsoft.CSharp;
 

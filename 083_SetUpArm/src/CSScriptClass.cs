@@ -4,7 +4,6 @@ using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System.Windows.Forms;
 namespace SetUpArm
 {

@@ -6,7 +6,6 @@ using System.IO;
 using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
-using PEPlugin.Sform;
 using PEPlugin.View;
 
 using INT = System.Int32;

@@ -9,10 +9,6 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.Vmd;
 using PEPlugin.View;
-using PEPlugin.Sph;
-using PEPlugin.Spx;
-using PEPlugin.VOF;
-using PEPlugin.Zero;
 using PEPlugin.SDX;
 using SD = System.Drawing;
 

@@ -7,7 +7,6 @@ using PEPlugin.SDX;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PEPlugin.Form;
-using PEPlugin.Win32;
 using System.Windows.Forms;
 using Direct3D = SlimDX.Direct3D9;
 

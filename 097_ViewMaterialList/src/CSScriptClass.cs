@@ -8,7 +8,6 @@ using PEPlugin.View;
 using PEPlugin.Vmd;
 using PEPlugin.Vme;
 using PEPlugin.SDX;
-using PEPlugin.FormEx;
 
 namespace ViewMaterialList
 {

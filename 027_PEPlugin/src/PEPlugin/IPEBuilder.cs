@@ -1,4 +1,3 @@
-using PEPlugin.Common;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.Vme;

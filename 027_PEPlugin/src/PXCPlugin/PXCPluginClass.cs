@@ -10,8 +10,6 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using PEPlugin.Vmd;
-using PEPlugin.VmdExpand;
-using PEPlugin.Mot;
 
 using PmxLib;
 

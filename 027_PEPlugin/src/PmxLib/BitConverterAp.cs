@@ -8,7 +8,7 @@ namespace PmxLib
     /// Helpers that turn SlimDX values into raw float bytes and back. Each float is 4 bytes in the
     /// machine's byte order, as System.BitConverter writes it.
     /// </summary>
-    internal static class BitConverterAp
+    public static class BitConverterAp
     {
         /// <summary>
         /// These overloads return lazy sequences. Call ToArray on the result when a byte[] is

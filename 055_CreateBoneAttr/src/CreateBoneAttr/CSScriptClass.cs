@@ -11,13 +11,9 @@ namespace CreateBoneAttr
 	using PEPlugin.Pmd; //Pmdデータ取得に必要
 	using PEPlugin.Pmx; //Pmxデータ取得に必要
 	using PEPlugin.SDX; // SlimDXを利用する場合に必要
-	using PEPlugin.Sph;
-	using PEPlugin.Spp;
 	using PEPlugin.Vme;
 	using PEPlugin.View;
 	using PEPlugin.Vmd;
-	using PEPlugin.Vmm;
-	using PEPlugin.Vsq;
 	
 	public class CSScriptClass : PEPluginClass {
 		// 変数

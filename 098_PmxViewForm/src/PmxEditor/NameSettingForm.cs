@@ -12,7 +12,6 @@ using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using Bitmap = System.Drawing.Bitmap;
 using Device = SlimDX.Direct3D9.Device;
 using Font = System.Drawing.Font;

@@ -6,10 +6,7 @@ using SlimDX;
 using PmxLib;
 using PmxEditor.Model;
 
-using IV = PEPlugin.SDX.V3I;
 using FV = PEPlugin.SDX.V3;
-using IS = PEPlugin.SDX.Score;
-using DF = PEPlugin.SDX.DispFlag;
 
 namespace PmxEditor
 {

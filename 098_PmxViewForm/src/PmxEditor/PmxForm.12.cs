@@ -7,7 +7,6 @@ using CommonLib;
 using CommonLib.Control;
 using PmxLib;
 using PmxEditor.CommonExtension;
-using PEStyle;
 using PEPlugin.SDX;
 using PmxEditor.Compiler;
 using PmxEditor.HDSkin;

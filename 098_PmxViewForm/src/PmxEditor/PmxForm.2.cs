@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using SlimDX.Direct3D9;
 using System.Linq;
+using PmxLib;
 
 namespace PmxEditor
 {

@@ -8,18 +8,12 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.Vmd;
 using PmxLib;
-using PmxCommandLib;
-using VmdLib;
-using VmdLib.Command;
 using SDXLib;
 using System.Diagnostics.CodeAnalysis;
 using SlimDX;
 using PmxEditor.Properties;
 using System.Runtime.CompilerServices;
-using PmdEditorForPmx;
-using VmdPluginSource;
 using Microsoft.Win32;
-using PrintExport;
 
 namespace PmxEditor
 {

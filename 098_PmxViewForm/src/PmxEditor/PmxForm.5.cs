@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using SlimDX;
 using SlimDX.Direct3D9;
-using VertexWeight = PEPlugin.Pmx.VertexWeight;
 using Color4 = SlimDX.Color4;
 using Vector2 = SlimDX.Vector2;
 using Vector3 = SlimDX.Vector3;
@@ -478,7 +477,7 @@ namespace PmxEditor
             {
                 // The PMD branch sets its own file path, since the converted model does not carry
                 // one.
-                pmx = PmxLib.PmxConvert.PmdToPmx(new MMD_Pmd(path));
+                pmx = PmxEditor.PmxConvert.PmdToPmx(new MMD_Pmd(path));
 
                 //Pmdのマテリアル名はシフトJISなので文字化けする
                 pmx.ClearMaterialNames();
@@ -887,7 +886,7 @@ namespace PmxEditor
             {
                 try
                 {
-                    srcPmx = PmxLib.PmxConvert.PmdToPmx(new MMD_Pmd(path));
+                    srcPmx = PmxEditor.PmxConvert.PmdToPmx(new MMD_Pmd(path));
                     ret = true;
                 }
                 catch (Exception) { }

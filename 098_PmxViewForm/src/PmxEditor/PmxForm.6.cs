@@ -12,7 +12,6 @@ namespace PmxEditor
 	using System.Windows.Forms;
 
 	using SlimDX;
-	using SlimDX.Direct3D11;
 
 	using PmxLib;
 	using PmxEditor;

@@ -9,7 +9,6 @@ using System.Drawing.Drawing2D;
 using SlimDX;
 using PEPlugin;
 using PEPlugin.View;
-using PxS = PmxLib.PmxVertexSkinningType;
 using PmxLib;
 using PmxEditor.Forms.ListExtension;
 using System.Windows.Media;

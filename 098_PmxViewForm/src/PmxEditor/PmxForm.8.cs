@@ -11,9 +11,6 @@ using System.Xml.Serialization;
 using SlimDX;
 using SlimDX.Direct3D9;
 using PmxLib;
-using VmdLib;
-using VmdLib.PmdConvert;
-using VmdLib.VdcConvert;
 using PmxEditor.ExSetting;
 
 namespace PmxEditor

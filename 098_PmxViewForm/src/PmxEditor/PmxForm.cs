@@ -23,8 +23,6 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using SlimDX;
-using SlimDX.Direct3D11;
-using Device = SlimDX.Direct3D11.Device;
 
 namespace PmxEditor {
     /// <summary>フォーム</summary>

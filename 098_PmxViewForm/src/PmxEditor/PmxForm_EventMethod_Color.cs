@@ -5,7 +5,6 @@ using SlimDX;
 using System.Xml.Serialization;
 using System.Drawing;
 using System.Windows;
-using PmxLib.Controls;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PEPlugin.Form;

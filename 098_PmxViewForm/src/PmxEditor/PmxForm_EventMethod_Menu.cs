@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using PmxLib;
 using SlimDX;
 using System.Xml.Serialization;
-using PmxLib.Controls;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PEPlugin.Form;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Windows;
 
 using PmxLib;
-using VmdLib;
 
 using PEPlugin;
 using PEPlugin.Pmx;

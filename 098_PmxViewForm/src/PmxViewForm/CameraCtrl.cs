@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using PEPlugin;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System.Xml.Serialization;
 using PmxEditor;
 

@@ -3,7 +3,6 @@ using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using PXCPlugin;
 using PXCPlugin.Event;
-using PXCPlugin.Event.PXEventArgs;
 using PXCPlugin.UIModel;
 using System;
 using System.Windows.Forms;

@@ -6,12 +6,9 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 using SDXLib;
-using SDXUtil;
 using DD = System.Diagnostics.Debug;
 using PmxLib;
 using PmxEditor;
-using SCore;
-using UTCore;
 
 using PmxViewForm.Controls;
 using PmxEditor.Binding;

@@ -13,15 +13,13 @@ using Bulk = PmxEditor.Binding.BindingBulk;
 
 using PEPlugin;
 using PEPlugin.Pmx;
-using PEPlugin.PmxViewer;
 using PEPlugin.View;
-using VMD = VmdIO.ExtendVmd;
 
 using System.Windows.Input;
 
 using SkeletonIndex = System.UInt16;
 
-using PmxBind = PmxEditor.Binding.BindingList<PmxLib.PmxModel>;
+using PmxBind = PmxEditor.Binding.BindingList<PmxEditor.PmxModel>;
 using SDXLib;
 
 using BVertex = PmxEditor.Binding.BindingVertex;

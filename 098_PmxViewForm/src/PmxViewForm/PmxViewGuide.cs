@@ -9,11 +9,9 @@ using PEPlugin.View;
 using PEPlugin.SDX;
 using PEPlugin.Pmd;
 
-using IV3Adapter = PEPlugin.Pmx.IVertex3Adapter;
 using PmxLib;
 using PmxHl;
 
-using M = PEPlugin.Pmd.PmdStatic;
 using Vec3 = SlimDX.Vector3;
 using Vec4 = SlimDX.Vector4;
 

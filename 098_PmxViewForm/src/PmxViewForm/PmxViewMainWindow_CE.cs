@@ -11,7 +11,6 @@ using PmxLib;
 using PEPlugin.SDX;
 
 using SlimDX;
-using SlimDX.Windows;
 using SlimDX.Direct3D9;
 
 namespace PmxViewForm

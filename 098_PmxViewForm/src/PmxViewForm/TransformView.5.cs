@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using PEPlugin;
 using PEPlugin.Form;
-using PEPlugin.SForm;
 using PEPlugin.Pmd;
 using PEPlugin.View;
 using PEPlugin.Pmx;

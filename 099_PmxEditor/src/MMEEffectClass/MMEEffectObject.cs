@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SlimDX;
-using SlimDX.D3DCompiler;
 using SlimDX.Direct3D9;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;

@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using SlimDX;
 
 using PmxLib;
-using PmxNLib;
 
 namespace PmxEditor
 {
@@ -462,7 +461,7 @@ namespace PmxEditor
 
         /// -------------------------------------------------------------------------------------
         // ドロップダウンのサイズを内包物にあわせる(自動でリストの幅が変わったらこのメソッドの呼び出しが必要)
-        public static void AdjustDropWidth(System.Windows.Forms.ComboBox ctrl)
+        public static void AdjustDropWidth(this System.Windows.Forms.ComboBox ctrl)
         {
             int max = 0; 
             using (var g = ctrl.CreateGraphics())

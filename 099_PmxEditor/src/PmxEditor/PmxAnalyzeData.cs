@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PMX = PmxLib.PmxS;
+using PMX = PmxEditor.PmxS;
 using PmxLib;
 using System.IO;
 using PmxEditor.Basic;

@@ -1,4 +1,3 @@
-using CommonLib.MathProc;
 using PmxLib;
 using SlimDX;
 using System;

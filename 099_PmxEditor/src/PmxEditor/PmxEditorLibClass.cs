@@ -9,23 +9,12 @@ using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.Vmd;
-using PEPlugin.Sdx;
-using PEPlugin.SubPlugin;
 
 using CommonLib.Control;
-using CommonLib.Delegate;
 using CommonLib.Serialize;
-using CommonLib.Typecount;
-using CommonLib.Fpmath;
-using CommonLib.Diagnostics;
-using CommonLib.Collections;
-using CommonLib.Misc;
 
-using InternalUtilities;
-using InternalPlugin;
 
 using PmxLib;
-using PmxNLib;
 
 namespace PmxEditor
 {

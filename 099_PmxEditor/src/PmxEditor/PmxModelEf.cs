@@ -7,7 +7,6 @@ using SlimDX.Direct3D9;
 using SDXLib;
 using Texture = SlimDX.Direct3D9.Texture;
 using DirectTransformState = SlimDX.Direct3D9.TransformState;
-using PMXTransformState = PmxLib.PmxBone.TransformState;
 using X = SDXLib.CustomVertex.PositionTextured;
 using XYZ = SDXLib.CustomVertex.PositionNormalTextured;
 using P = SDXLib.CustomVertex.PositionOnly;

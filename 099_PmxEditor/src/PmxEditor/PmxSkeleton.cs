@@ -4,8 +4,6 @@ using PmxLib;
 using System.IO;
 
 using CommonLib.Serialize;
-using CommonLib.Collection;
-using CommonLib.Struct;
 using System.Windows.Forms;
 
 namespace PmxEditor

@@ -7,7 +7,6 @@ using SlimDX;
 
 using PE = PEPlugin;
 using PmxL = PmxLib;
-using PmxNL = PmxNLib;
 
 namespace PmxEditor
 {

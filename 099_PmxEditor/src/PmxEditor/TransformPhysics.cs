@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using SlimDX.D3DCompiler;
 using System.IO;
 using PmxLib;
 using PmxPhysicsClass;

@@ -5,11 +5,9 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using CommonLib.Delegate;
 using CommonLib.Serialize;
 
 using PmxLib;
-using PmxNLib;
 
 namespace PmxEditor
 {

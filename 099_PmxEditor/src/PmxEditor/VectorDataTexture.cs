@@ -1,5 +1,5 @@
 using System;
-using PMX = PmxLib.PmxS;
+using PMX = PmxEditor.PmxS;
 using SlimDX;
 using SlimDX.Direct3D9;
 using PmxLib;

@@ -10,7 +10,6 @@ using PEPlugin;
 using PEPlugin.Pmx;
 using PEPlugin.Vmd;
 
-using PXCPlugin.Vmd;
 
 using PXCPlugin.Event;
 

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.Direct3D9;
 
 using PEPlugin;
 using PEPlugin.SDX;

@@ -86,7 +86,7 @@ namespace CommonLib.Index
         /// Assumes map is a permutation of 0..Length-1. A duplicate or out-of-range value leaves
         /// gaps or throws.
         /// </summary>
-        public static int[] ReverseMap(int[] map)
+        public static int[] ReverseMap(this int[] map)
         {
             int[] ret = new int[map.Length];
             for (int i = 0; i < ret.Length; i++)
@@ -246,7 +246,7 @@ namespace CommonLib.Index
         /// </summary>
         /// <param name="list"></param>
         /// <param name="remap"></param>
-        public static void RemapListObject<T>(List<T> list, int[] remap)
+        public static void RemapListObject<T>(this List<T> list, int[] remap)
         {
             int siz = Math.Min(list.Count, remap.Length); // 大きい方にあわせると例外になる
             T[] tmp = new T[siz];

@@ -1,0 +1,16 @@
+namespace PEPlugin {
+	/// <summary>
+	/// チェックプラグインの結果 1件
+	/// <para>The host shows Text when the result's Filter is one of the kinds the user
+	/// selected.</para>
+	/// </summary>
+	public class PECheckResult {
+		public PECheckResult(string text, PECheckResultType filter = PECheckResultType.Error) {
+			Text = text;
+			Filter = filter;
+		}
+
+		public string Text { get; private set; }
+		public PECheckResultType Filter { get; private set; }
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace PEPlugin.Pmd
+{
+    /// <summary>
+    /// PMD rigid body. Bone is a bone list index; PassGroup holds one flag per collision group.
+    /// </summary>
+    public interface IPEBody : ICloneable
+    {
+        string Name { get; set; }
+        int Bone { get; set; }
+        int Group { get; set; }
+        bool[] PassGroup { get; }
+        BodyBoxKind BoxKind { get; set; }
+        IPEVector3 BoxSize { get; set; }
+        IPEVector3 Position { get; set; }
+        IPEVector3 Rotation { get; set; }
+        float Mass { get; set; }
+        float PositionDamping { get; set; }
+        float RotationDamping { get; set; }
+        float Restitution { get; set; }
+        float Friction { get; set; }
+        BodyMode Mode { get; set; }
+    }
+}

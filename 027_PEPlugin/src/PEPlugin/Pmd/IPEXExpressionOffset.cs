@@ -1,0 +1,11 @@
+namespace PEPlugin.Pmd
+{
+    /// <summary>
+    /// Expression offset of one vertex object.
+    /// </summary>
+    public interface IPEXExpressionOffset
+    {
+        IPEXVertex Vertex { get; set; }
+        IPEVector3 Offset { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PEPlugin.Pmd
+{
+    /// <summary>
+    /// Triangle given by its three vertex objects.
+    /// </summary>
+    public interface IPEXFace
+    {
+        IPEXVertex Vertex1 { get; set; }
+        IPEXVertex Vertex2 { get; set; }
+        IPEXVertex Vertex3 { get; set; }
+    }
+}

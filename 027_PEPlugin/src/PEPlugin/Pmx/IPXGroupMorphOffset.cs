@@ -1,0 +1,9 @@
+namespace PEPlugin.Pmx {
+	/// <summary>
+	/// グループモーフオフセット
+	/// </summary>
+	public interface IPXGroupMorphOffset : IPXMorphOffset {
+		IPXMorph Morph { get; set; }
+		float Ratio { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+
+namespace PEPlugin.Pmx {
+	/// <summary>
+	/// モーフオフセット (基底)
+	/// </summary>
+	public interface IPXMorphOffset : ICloneable {
+	}
+}

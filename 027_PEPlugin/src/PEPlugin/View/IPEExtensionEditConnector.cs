@@ -1,0 +1,9 @@
+namespace PEPlugin.View
+{
+    /// <summary>
+    /// The host's extended edit window.
+    /// </summary>
+    public interface IPEExtensionEditConnector : IPEBaseWindowConnector
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PEPlugin.View
+{
+    /// <summary>
+    /// The host's object select window.
+    /// </summary>
+    public interface IPEObjectSelectConnector : IPEBaseWindowConnector
+    {
+    }
+}
