@@ -4,7 +4,6 @@ using PmxLib;
 using PmxEditor;
 using SDXLib;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System;
 using System.Collections.Generic;
 

@@ -57,11 +57,6 @@ namespace SlimDX
         public static implicit operator Color4(System.Drawing.Color value) { return new Color4(value); }
         public static explicit operator System.Drawing.Color(Color4 value) { return value.ToColor(); }
 
-        public static Color4 operator +(Color4 left, Color4 right)
-        {
-            return new Color4(left.Alpha + right.Alpha, left.Red + right.Red, left.Green + right.Green, left.Blue + right.Blue);
-        }
-
         public static bool operator ==(Color4 left, Color4 right) { return left.Equals(right); }
         public static bool operator !=(Color4 left, Color4 right) { return !left.Equals(right); }
 
