@@ -1,10 +1,261 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using SlimDX;
 using SlimDX.Direct3D9;
 
 namespace MMEEffectClass
 {
+    /// <summary>
+    /// An effect read into objects: its techniques, and its parameters sorted into classes by
+    /// semantic (case-insensitive). A parameter with no known semantic is a fixed parameter when
+    /// its name is one of the fixed names, a generated texture when it is a texture, and is
+    /// otherwise left to the effect.
+    /// </summary>
+    class MMEEffect : IDisposable
+    {
+        /// <summary>
+        /// The effect read; it belongs to the caller, who disposes it after this object.
+        /// </summary>
+        public Effect Effect { get; private set; }
+
+        /// <summary>
+        /// Every technique, in the effect's order.
+        /// </summary>
+        public List<MMETechnique> TecList { get; private set; }
+
+        private List<MMEParameter> m_paraList;
+
+        private static Dictionary<string, Func<Effect, EffectHandle, MMEParameter>> s_semanticKinds;
+
+        /// <summary>
+        /// Semantic name -> the parameter class that handles it, built from each class's
+        /// SemanticTable.
+        /// </summary>
+        private static Dictionary<string, Func<Effect, EffectHandle, MMEParameter>> SemanticKinds
+        {
+            get
+            {
+                if (s_semanticKinds == null)
+                {
+                    Dictionary<string, Func<Effect, EffectHandle, MMEParameter>> t =
+                        new Dictionary<string, Func<Effect, EffectHandle, MMEParameter>>(StringComparer.OrdinalIgnoreCase);
+                    Action<Dictionary<string, int>, Func<Effect, EffectHandle, MMEParameter>> add = (table, make) =>
+                    {
+                        foreach (string name in table.Keys)
+                        {
+                            t[name] = make;
+                        }
+                    };
+                    add(MMEGeometryParameter.SemanticTable, (e, h) => new MMEGeometryParameter(e, h));
+                    add(MMEColorParameter.SemanticTable, (e, h) => new MMEColorParameter(e, h));
+                    add(MMEMaterialTexture.SemanticTable, (e, h) => new MMEMaterialTexture(e, h));
+                    add(MMEMaterialMorph.SemanticTable, (e, h) => new MMEMaterialMorph(e, h));
+                    add(MMEScreenParameter.SemanticTable, (e, h) => new MMEScreenParameter(e, h));
+                    add(MMETimeParameter.SemanticTable, (e, h) => new MMETimeParameter(e, h));
+                    add(MMECtrlObject.SemanticTable, (e, h) => new MMECtrlObject(e, h));
+                    add(MMEMouseParameter.SemanticTable, (e, h) => new MMEMouseParameter(e, h));
+                    add(MMEAnimatedTexture.SemanticTable, (e, h) => new MMEAnimatedTexture(e, h));
+                    add(MMERenderTarget.SemanticTable, (e, h) => new MMERenderTarget(e, h));
+                    add(MMEDepthStencilTarget.SemanticTable, (e, h) => new MMEDepthStencilTarget(e, h));
+                    add(MMEOffscreenRenderTarget.SemanticTable, (e, h) => new MMEOffscreenRenderTarget(e, h));
+                    add(MMEZPlotTexture.SemanticTable, (e, h) => new MMEZPlotTexture(e, h));
+                    add(MMESystemParameter.SemanticTable, (e, h) => new MMESystemParameter(e, h));
+                    s_semanticKinds = t;
+                }
+                return s_semanticKinds;
+            }
+        }
+
+        public MMEEffect()
+        {
+            this.Effect = null;
+            this.TecList = new List<MMETechnique>();
+            this.m_paraList = new List<MMEParameter>();
+        }
+
+        /// <summary>
+        /// Reads the techniques and parameters of ef, dropping whatever was read before.
+        /// </summary>
+        public virtual void FromEffect(Effect ef)
+        {
+            this.Release();
+            this.Effect = ef;
+            if (ef == null)
+            {
+                return;
+            }
+            this.TecList.AddRange(MMETechnique.GetTechniquesFromEffect(ef));
+            int count = ef.Description.Parameters;
+            for (int i = 0; i < count; i++)
+            {
+                EffectHandle h = ef.GetParameter(null, i);
+                if (h == null)
+                {
+                    continue;
+                }
+                MMEParameter p = CreateParameter(ef, h);
+                if (p == null)
+                {
+                    h.Dispose();
+                    continue;
+                }
+                this.m_paraList.Add(p);
+            }
+        }
+
+        /// <summary>
+        /// The object for parameter h, or null when no class handles it.
+        /// </summary>
+        private static MMEParameter CreateParameter(Effect ef, EffectHandle h)
+        {
+            ParameterDescription desc = ef.GetParameterDescription(h);
+            Func<Effect, EffectHandle, MMEParameter> make;
+            if (SemanticKinds.TryGetValue(desc.Semantic ?? "", out make))
+            {
+                return make(ef, h);
+            }
+            MMEFixParameter.FixParameterType fix;
+            if (MMEFixParameter.IsFixName(desc.Name, out fix))
+            {
+                return new MMEFixParameter(ef, h);
+            }
+            switch (desc.Type)
+            {
+                case ParameterType.Texture:
+                case ParameterType.Texture1D:
+                case ParameterType.Texture2D:
+                case ParameterType.Texture3D:
+                case ParameterType.TextureCube:
+                    return new MMEGenerateTexture(ef, h);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Parameters of exactly class T (a derived class, e.g. an offscreen target under render
+        /// targets, is not included).
+        /// </summary>
+        private T[] EnumParameter<T>(Func<T, bool> match) where T : MMEParameter
+        {
+            return this.m_paraList.Where(p => p.GetType() == typeof(T)).Cast<T>().Where(match).ToArray();
+        }
+
+        public IEnumerable<MMETechnique> EnumTechnique(MMETechnique.TecType type)
+        {
+            return this.TecList.Where(p => p.Tec == type).ToArray();
+        }
+
+        /// <summary>
+        /// The first fixed parameter of that type, or null when the effect declares none.
+        /// </summary>
+        public MMEFixParameter GetFixParameter(MMEFixParameter.FixParameterType type)
+        {
+            return this.EnumParameter<MMEFixParameter>(p => p.FixType == type).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The global settings parameter, or null when the effect has none.
+        /// </summary>
+        public MMESystemParameter GetSystemParameter()
+        {
+            return this.EnumParameter<MMESystemParameter>(p => true).FirstOrDefault();
+        }
+
+        public IEnumerable<MMEGeometryParameter> EnumGeometryParameter(MMEGeometryParameter.Semantics sem)
+        {
+            return this.EnumParameter<MMEGeometryParameter>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEColorParameter> EnumColorParameter(MMEColorParameter.Semantics sem)
+        {
+            return this.EnumParameter<MMEColorParameter>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEMaterialMorph> EnumMaterialMorph(MMEMaterialMorph.Semantics sem)
+        {
+            return this.EnumParameter<MMEMaterialMorph>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEMaterialTexture> EnumMaterialTexture(MMEMaterialTexture.Semantics sem)
+        {
+            return this.EnumParameter<MMEMaterialTexture>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEScreenParameter> EnumScreenParameter(MMEScreenParameter.Semantics sem)
+        {
+            return this.EnumParameter<MMEScreenParameter>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMETimeParameter> EnumTimeParameter(MMETimeParameter.Semantics sem)
+        {
+            return this.EnumParameter<MMETimeParameter>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMECtrlObject> EnumCtrlObject(MMECtrlObject.Semantics sem)
+        {
+            return this.EnumParameter<MMECtrlObject>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEMouseParameter> EnumMouseParameter(MMEMouseParameter.Semantics sem)
+        {
+            return this.EnumParameter<MMEMouseParameter>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEGenerateTexture> EnumGenerateTexture()
+        {
+            return this.EnumParameter<MMEGenerateTexture>(p => true);
+        }
+
+        public IEnumerable<MMEAnimatedTexture> EnumAnimatedTexture(MMEAnimatedTexture.Semantics sem)
+        {
+            return this.EnumParameter<MMEAnimatedTexture>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMERenderTarget> EnumRenderTarget(MMERenderTarget.Semantics sem)
+        {
+            return this.EnumParameter<MMERenderTarget>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEDepthStencilTarget> EnumDepthStencilTarget(MMEDepthStencilTarget.Semantics sem)
+        {
+            return this.EnumParameter<MMEDepthStencilTarget>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEOffscreenRenderTarget> EnumOffscreenRenderTarget(MMEOffscreenRenderTarget.Semantics sem)
+        {
+            return this.EnumParameter<MMEOffscreenRenderTarget>(p => p.SemanticType == sem);
+        }
+
+        public IEnumerable<MMEZPlotTexture> EnumZPlotTexture(MMEZPlotTexture.Semantics sem)
+        {
+            return this.EnumParameter<MMEZPlotTexture>(p => p.SemanticType == sem);
+        }
+
+        /// <summary>
+        /// Disposes every technique and parameter read; the effect itself is left to its owner.
+        /// </summary>
+        private void Release()
+        {
+            foreach (MMEParameter p in this.m_paraList)
+            {
+                p.Dispose();
+            }
+            this.m_paraList.Clear();
+            foreach (MMETechnique t in this.TecList)
+            {
+                t.Dispose();
+            }
+            this.TecList.Clear();
+        }
+
+        public void Dispose()
+        {
+            this.Release();
+            this.Effect = null;
+        }
+    }
+
         /// <summary>
         /// Common base for every group of values passed to the shader effects; it holds no state
         /// itself.

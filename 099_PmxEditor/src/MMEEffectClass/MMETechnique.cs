@@ -375,11 +375,18 @@ namespace MMEEffectClass
             Edge
         }
 
+        /// <summary>
+        /// Texture, NoUse and Other are the drawing side's names for the same values: an annotation
+        /// saying true or false, or none at all (any material matches).
+        /// </summary>
         public enum UseType
         {
             Null,
             True,
-            False
+            False,
+            Texture = True,
+            NoUse = False,
+            Other = Null
         }
 
         /// <summary>

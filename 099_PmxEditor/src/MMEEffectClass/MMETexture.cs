@@ -6,10 +6,67 @@ using System.IO;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using MMEEffectInterface;
 
 namespace MMEEffectClass
 {
+	/// <summary>
+	/// Common part of the texture parameters: the texture bound to the parameter and whether it
+	/// is owned (released on Dispose) or only lent by someone else, such as a material.
+	/// </summary>
+	internal class MMETexture : MMEParameter
+	{
+		/// <summary>
+		/// The texture this parameter holds; null until one is created or assigned.
+		/// </summary>
+		public BaseTexture Texture { get; set; }
+
+		/// <summary>
+		/// True when the texture belongs to this parameter and is disposed with it.
+		/// </summary>
+		public bool ReleaseAtDispose { get; set; }
+
+		public MMETexture(Effect ef)
+			: base(ef)
+		{
+			this.Texture = null;
+			this.ReleaseAtDispose = false;
+		}
+
+		/// <summary>
+		/// Binds tex to the parameter in the effect; Texture is left as it is, since tex belongs
+		/// to the caller.
+		/// </summary>
+		public void SetTexture(BaseTexture tex)
+		{
+			this.Effect.SetTexture(this.Handle, tex);
+		}
+
+		/// <summary>
+		/// Disposes the held texture and forgets it.
+		/// </summary>
+		public void ReleaseTexture()
+		{
+			if (this.Texture != null)
+			{
+				this.Texture.Dispose();
+				this.Texture = null;
+			}
+		}
+
+		/// <summary>
+		/// An owned texture is disposed; a lent one is only forgotten.
+		/// </summary>
+		public override void Dispose()
+		{
+			if (this.ReleaseAtDispose)
+			{
+				this.ReleaseTexture();
+			}
+			this.Texture = null;
+			base.Dispose();
+		}
+	}
+
 	/// <summary>
 	/// MMEのTexture系パラメータを格納するためのクラス
 	/// 共通処理以外の独自処理を実装した拡張版

@@ -317,6 +317,14 @@ namespace PmxEditor
 
 #region ICloneable
 
+		/// <summary>
+		/// Clone of the actual anchor type, through its ICloneable (null for a plain Anchor).
+		/// </summary>
+		public object Clone()
+		{
+			return ((ICloneable)this).Clone();
+		}
+
 		object ICloneable.Clone()
 		{
 			// The base class returns null here, and only subclasses produce a clone.

@@ -111,7 +111,7 @@ namespace PmxEditor
                 j.Limit_MoveHigh = (V3)j.Limit_MoveHigh * scale;
             }
         }
-        public static void ChangeModelSize(Pmx pmx, float scale, bool fixEdge)
+        public static void ChangeModelSize(Pmx pmx, float scale, bool fixEdge = false)
         {
             ChangeModelSize(pmx, scale, scale, scale, fixEdge);
         }

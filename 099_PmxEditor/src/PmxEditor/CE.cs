@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PmxLib;
 using SlimDX;
-using PmxEditor.Forms.PartForms.Edit;
 
 namespace PmxEditor
 {

@@ -4,8 +4,6 @@ using System.Linq;
 using PMX = PmxEditor.PmxS;
 using PmxLib;
 using System.IO;
-using PmxEditor.Basic;
-using ExtEnum = PmxEditor.ExtendedEnum<PmxEditor.EDITOR_MESSAGE>;
 namespace PmxEditor
 {
     /// <summary>

@@ -309,6 +309,15 @@ namespace PmxEditor
                 Joint,
                 SoftBody,
                 User,
+                UnKnown,
+
+                mat = Material,
+                bone = Bone,
+                morph = Morph,
+                node = Node,
+                body = Body,
+                joint = Joint,
+                softbody = SoftBody,
             }
             /// <summary>
             /// Builds a new dictionary on every call, so callers may change their copy freely. Keys

@@ -84,6 +84,9 @@ namespace PmxEditor
             }
 
             // frame
+            // Clear leaves no system frames, so the root frame (holding bone 0) and the expression
+            // frame are created here, before the old format's frames are added after them.
+            pmx.InitializeSystemNode();
             PmxNode exp = FrameExpressionToPmx(pmd.FrameWindow.ExpressionList);
             pmx.ExpNode.ElementList.Capacity = exp.ElementList.Count;
             pmx.ExpNode.ElementList.AddRange(exp.ElementList);

@@ -949,7 +949,7 @@ namespace PmxEditor
 				if (pmx.BoneList.InRange(ix[i]))
 				{
 					var b = pmx.BoneList[ix[i]];
-					PmxConvert.SetPmxBoneFromKind(b, kind);
+					PmxConvert.SetPmxBoneFromKind(b, kind, 0, 0);
 
 					//ねじるボーンの場合は軸に制限をかける
 					if(PmxConvert.GetNearPmdBoneKind(b) == PMD_Bone.KindType.Twist && b.GetFlag(PmxBone.BoneFlags.IsBoneOffset) && pmx.BoneList.InRange(b.To_Bone))

@@ -808,7 +808,7 @@ namespace PmxEditor
         /// </summary>
         /// <param name="update">更新対象</param>
         /// <param name="index">マテリアルインデックス</param>
-        public virtual void UpdateModel(UpdateType update, int index)
+        public virtual void UpdateModel(UpdateType update, int index = -1)
         {
             switch (update)
             {
@@ -825,6 +825,10 @@ namespace PmxEditor
                     break;
                 case UpdateType.Material:
                     UpdateModel_Material(index);
+                    break;
+                case UpdateType.MaterialAll:
+                case UpdateType.Frame:
+                    UpdateModel_Material(-1);
                     break;
                 default:
                     break;
@@ -1235,6 +1239,12 @@ namespace PmxEditor
             /// 通常の色割り当て
             /// </summary>
             Shade,
+
+            // Other names callers use: the plain (diffuse / texture) colours and the ambient-mixed
+            // ones.
+            Diffuse = Shade,
+            Texture = Shade,
+            Ambient = Toon,
         }
         /// <summary>
         /// 更新対象
@@ -1257,6 +1267,15 @@ namespace PmxEditor
             /// マテリアル
             /// </summary>
             Material,
+            /// <summary>
+            /// Every material, whatever the index.
+            /// </summary>
+            MaterialAll,
+            /// <summary>
+            /// Used after a material colour changed for the next drawn frame; rebuilds every
+            /// material like MaterialAll.
+            /// </summary>
+            Frame,
         }
         #endregion
     }

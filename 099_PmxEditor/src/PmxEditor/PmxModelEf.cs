@@ -1194,9 +1194,9 @@ namespace PmxEditor
         public bool EnableEdge { get; set; }
         public float EdgeValue { get; set; }
         public bool EnableSoftBody { get; set; }
-        public enum DrawModeType { Normal, Weight, WeightBone, WeightType, UV, UVA }
+        public enum DrawModeType { Normal, Weight, WeightBone, WeightType, UV, UVA, Weight0To100 = Weight }
         public DrawModeType DrawMode { get; set; }
-        public enum ToonModeType { None, Type1, Type2 }
+        public enum ToonModeType { None, Type1, Type2, Off = None, Nothing = None, Core = Type1, OwnerToon = Type1, Tool = Type2 }
         public ToonModeType ToonMode = ToonModeType.Type1;
         public enum BillboardType { Disable, Enable, EnableY }
         public BillboardType Billboard { get; set; }
@@ -1383,7 +1383,7 @@ namespace PmxEditor
 
             ClearShadowBuffer();
         }
-        public override void UpdateModel( UpdateType update, int index )
+        public override void UpdateModel( UpdateType update, int index = -1 )
         {
             base.UpdateModel( update, index );
 

@@ -30,6 +30,13 @@ namespace PmxEditor
             Body     = 1 << 6,         // 剛体
             Joint    = 1 << 7,         // Joint
             SoftBody = 1 << 8,         // SoftBody
+
+            // Other names callers use: the whole model, and the display frames.
+            Pmx          = All,
+            Model        = All,
+            Object       = All,
+            StoreHistory = All,
+            DispFrame    = Node,
         }
         /// <summary>
         /// 頂点差分情報
@@ -369,7 +376,7 @@ namespace PmxEditor
         /// </summary>
         public static IEnumerable<T> EnumAttribute<T>(T ext) where T : struct
         {
-            foreach (T value in Enum.GetValues(typeof(T)).OfType<T>())
+            foreach (T value in Enum.GetValues(typeof(T)).OfType<T>().Distinct())
             {
                 if (value.Equals(ext))continue;
                 yield return value;

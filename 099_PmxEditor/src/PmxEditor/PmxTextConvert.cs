@@ -1106,6 +1106,13 @@ namespace PmxEditor
 
         #region UpdateObject
         /// <summary>
+        /// One CSV line split into cells, as CE.SplitCSV does it (null for an empty or comment line).
+        /// </summary>
+        public static string[] SplitCSV(string line)
+        {
+            return CE.SplitCSV(line);
+        }
+        /// <summary>
         /// Returns null when the row has no cell n. Callers must check before using the result as a
         /// dictionary key.
         /// </summary>

@@ -339,7 +339,7 @@ namespace PmxEditor
         /// <summary>
         /// ボーンを変形する
         /// </summary>
-        public void TransformBone(bool isPhysics, Action physics = null)
+        public void TransformBone(bool isPhysics = false, Action physics = null)
         {
             TransformBonePre(isPhysics);
 

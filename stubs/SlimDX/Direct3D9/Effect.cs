@@ -57,6 +57,16 @@ namespace SlimDX.Direct3D9
             return new EffectHandle(parameter == null ? name : parameter.Name + "." + name);
         }
 
+        public EffectHandle GetParameter(EffectHandle parameter, int index)
+        {
+            return new EffectHandle(parameter == null ? index.ToString() : parameter.Name + "." + index);
+        }
+
+        public EffectHandle GetAnnotation(EffectHandle handle, int index)
+        {
+            return new EffectHandle(handle.Name + "@" + index);
+        }
+
         public EffectHandle GetTechnique(string name) { return new EffectHandle(name); }
         public EffectHandle GetTechnique(int index) { return new EffectHandle(index.ToString()); }
 
@@ -68,6 +78,12 @@ namespace SlimDX.Direct3D9
         {
             object value;
             return m_values.TryGetValue(parameter.Name, out value) && value is T ? (T)value : default(T);
+        }
+
+        public T[] GetValue<T>(EffectHandle parameter, int count) where T : struct
+        {
+            object value;
+            return m_values.TryGetValue(parameter.Name, out value) ? value as T[] : null;
         }
 
         public string GetString(EffectHandle parameter)
@@ -144,25 +160,30 @@ namespace SlimDX.Direct3D9
         }
 
         public int Techniques { get; private set; }
+        public int Parameters { get; private set; }
     }
 
     public struct TechniqueDescription
     {
         public string Name { get; set; }
         public int Passes { get; set; }
+        public int Annotations { get; set; }
     }
 
     public struct PassDescription
     {
         public string Name { get; set; }
+        public int Annotations { get; set; }
     }
 
     public struct ParameterDescription
     {
         public string Name { get; set; }
+        public string Semantic { get; set; }
         public ParameterClass Class { get; set; }
         public ParameterType Type { get; set; }
         public int Columns { get; set; }
+        public int Annotations { get; set; }
     }
 
     public enum ParameterClass

@@ -3,7 +3,7 @@ namespace PEPlugin.Pmd
     /// <summary>
     /// PMD rigid body attached to a bone object.
     /// </summary>
-    public interface IPEXBody
+    public interface IPEXBody : System.ICloneable
     {
         string Name { get; set; }
         IPEXBone Bone { get; set; }

@@ -3,7 +3,7 @@ namespace PEPlugin.Pmd
     /// <summary>
     /// Triangle given by its three vertex objects.
     /// </summary>
-    public interface IPEXFace
+    public interface IPEXFace : System.ICloneable
     {
         IPEXVertex Vertex1 { get; set; }
         IPEXVertex Vertex2 { get; set; }

@@ -5,7 +5,7 @@ namespace PEPlugin.Pmd
     /// <summary>
     /// Bone display frame holding bone objects.
     /// </summary>
-    public interface IPEXFrameBone
+    public interface IPEXFrameBone : System.ICloneable
     {
         string Name { get; set; }
         string NameE { get; set; }

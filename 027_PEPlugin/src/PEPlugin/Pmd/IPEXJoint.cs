@@ -3,7 +3,7 @@ namespace PEPlugin.Pmd
     /// <summary>
     /// PMD joint between two rigid body objects.
     /// </summary>
-    public interface IPEXJoint
+    public interface IPEXJoint : System.ICloneable
     {
         string Name { get; set; }
         IPEXBody BodyA { get; set; }

@@ -346,7 +346,7 @@ namespace PEPlugin.Pmx
 		/// rebuilt. Otherwise only the indices in ix are copied into existing base entries, and ix
 		/// = {-1} rebuilds that one part in full. Any index in ix must already exist in both lists.
 		/// </summary>
-		public void ConvertToBase(PmxUpdateObject update, int[] ix, bool normalize = false)
+		public void ConvertToBase(PmxUpdateObject update, int[] ix = null, bool normalize = false)
 		{
 			if (update == PmxUpdateObject.None) return;
 			// A partial update with no indices has nothing to write.

@@ -1,0 +1,143 @@
+namespace PmxEditorCore.Properties {
+    using System;
+    
+    
+    /// <summary>
+    ///   ローカライズされた文字列などを検索するための、厳密に型指定されたリソース クラス。
+    /// </summary>
+    // このクラスは StronglyTypedResourceBuilder クラスが ResGen
+    // または Visual Studio のようなツールを使用して自動生成されました。
+    // メンバーを追加または削除するには、.ResX ファイルを編集して、/str オプションと共に
+    // ResGen を実行し直すか、または VS プロジェクトをビルドし直します。
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        
+        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+        internal Resources() {
+        }
+        
+        /// <summary>
+        ///   このクラスで使用されているキャッシュされた ResourceManager インスタンスを返します。
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("PmxEditorCore.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   このリソース クラスを使用して、すべての Resource Lookup
+        ///   で現在のスレッドの CurrentUICulture プロパティをオーバーライドします。
+        /// </summary>
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] box1 {
+            get {
+                object obj = ResourceManager.GetObject("box1", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] capsule1 {
+            get {
+                object obj = ResourceManager.GetObject("capsule1", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] cylinder1 {
+            get {
+                object obj = ResourceManager.GetObject("cylinder1", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] opBox {
+            get {
+                object obj = ResourceManager.GetObject("opBox", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] opCry {
+            get {
+                object obj = ResourceManager.GetObject("opCry", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] opMovX {
+            get {
+                object obj = ResourceManager.GetObject("opMovX", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] opRotX {
+            get {
+                object obj = ResourceManager.GetObject("opRotX", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] opSph {
+            get {
+                object obj = ResourceManager.GetObject("opSph", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   System.Byte[] のローカライズされたリソースを検索します。
+        /// </summary>
+        internal static byte[] sphere1 {
+            get {
+                object obj = ResourceManager.GetObject("sphere1", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+    }
+}

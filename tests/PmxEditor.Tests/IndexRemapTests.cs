@@ -1,0 +1,219 @@
+using System.Linq;
+using PmxLib;
+using SlimDX;
+using Xunit;
+
+namespace PmxEditor.Tests
+{
+    /// <summary>
+    /// List edits of the editor (PmxEdit / CE with the *IndexAdjust classes): inserting, moving and
+    /// removing bones, materials, morphs and bodies rewires every index that points at them.
+    /// </summary>
+    public class IndexRemapTests
+    {
+        static string Bone(PmxS p, int ix) { return ix < 0 ? null : p.BoneList[ix].Name; }
+
+        /// <summary>
+        /// Bones b0..b4 in a chain, b3 an IK bone (target b4, link b2), b1 appends b0, b2 points
+        /// to b3; a vertex weighted to b3, a bone morph on b3, a body on b4, the root frame with
+        /// bone 0 and a frame with bone 3.
+        /// </summary>
+        static PmxS BoneModel()
+        {
+            var pmx = new PmxS();
+            for (int i = 0; i < 5; i++)
+                pmx.BoneList.Add(new PmxBone { Name = "b" + i, Parent = i - 1 });
+            pmx.BoneList[1].AddParent = 0;
+            pmx.BoneList[2].To_Bone = 3;
+            var ik = pmx.BoneList[3];
+            ik.SetFlag(PmxBone.BoneFlags.IK, true);
+            ik.IK.Target = 4;
+            ik.IK.LinkList.Add(new PmxIK.IKLink { Bone = 2 });
+
+            var v = new PmxVertex();
+            v.Weight[0].Bone = 3;
+            pmx.VertexList.Add(v);
+
+            var mo = new PmxMorph { Name = "bm", Kind = PmxMorph.OffsetKind.Bone };
+            mo.OffsetList.Add(new PmxBoneMorph { Index = 3 });
+            pmx.MorphList.Add(mo);
+
+            pmx.BodyList.Add(new PmxBody { Bone = 4 });
+
+            var root = new PmxNode { Name = "Root", SystemNode = true };
+            root.ElementList.Add(new PmxNode.NodeElement { ElementType = PmxNode.ElementType.Bone, Index = 0 });
+            var frame = new PmxNode { Name = "frame" };
+            frame.ElementList.Add(new PmxNode.NodeElement { ElementType = PmxNode.ElementType.Bone, Index = 3 });
+            pmx.NodeList.Add(root);
+            pmx.NodeList.Add(frame);
+            pmx.UpdateSystemNode();
+            return pmx;
+        }
+
+        /// <summary>Every bone reference still names the bone it named before the edit.</summary>
+        static void AssertBoneRefs(PmxS p)
+        {
+            PmxBone b(string n) => p.BoneList.First(x => x.Name == n);
+            Assert.Equal("b0", Bone(p, b("b1").AddParent));
+            Assert.Equal("b1", Bone(p, b("b2").Parent));
+            Assert.Equal("b3", Bone(p, b("b2").To_Bone));
+            Assert.Equal("b4", Bone(p, b("b3").IK.Target));
+            Assert.Equal("b2", Bone(p, b("b3").IK.LinkList[0].Bone));
+            Assert.Equal("b3", Bone(p, b("b4").Parent));
+            Assert.Equal("b3", Bone(p, p.VertexList[0].Weight[0].Bone));
+            Assert.Equal("b3", Bone(p, ((PmxBoneMorph)p.MorphList[0].OffsetList[0]).Index));
+            Assert.Equal("b3", Bone(p, p.NodeList[1].ElementList[0].Index));
+            Assert.Equal("b4", Bone(p, p.BodyList[0].Bone));
+        }
+
+        [Fact]
+        public void Bones_InsertMoveAndMerge_KeepEveryReferenceOnItsBone()
+        {
+            // insert before b1: everything at or after 1 shifts up
+            var pmx = BoneModel();
+            Assert.True(PmxEdit.InsertBone(pmx, new PmxBone { Name = "new" }, 1));
+            Assert.Equal("new", Bone(pmx, 1));
+            AssertBoneRefs(pmx);
+
+            // move b4 to the top: references follow, the root frame keeps index 0
+            pmx = BoneModel();
+            Assert.Equal(0, PmxEdit.SwapRangeBone(pmx, new[] { 4 }, true, true));
+            Assert.Equal(new[] { "b4", "b0", "b1", "b2", "b3" }, pmx.BoneList.Select(x => x.Name));
+            AssertBoneRefs(pmx);
+            Assert.Equal(0, pmx.NodeList[0].ElementList[0].Index);
+
+            // merge b3 into b1: b3 is removed, what pointed at it points at b1, later bones shift down
+            pmx = BoneModel();
+            CE.MergeBone(pmx, 1, 3);
+            Assert.Equal(new[] { "b0", "b1", "b2", "b4" }, pmx.BoneList.Select(x => x.Name));
+            Assert.Equal("b1", Bone(pmx, pmx.BoneList[3].Parent));
+            Assert.Equal("b1", Bone(pmx, pmx.BoneList[2].To_Bone));
+            Assert.Equal("b1", Bone(pmx, pmx.VertexList[0].Weight[0].Bone));
+            Assert.Equal("b1", Bone(pmx, ((PmxBoneMorph)pmx.MorphList[0].OffsetList[0]).Index));
+            Assert.Equal("b4", Bone(pmx, pmx.BodyList[0].Bone));
+            Assert.Empty(pmx.NodeList[1].ElementList);
+        }
+
+        /// <summary>m0 (1 face), m1 (2 faces), m2 (1 face); a material morph on m2 and on all (-1), a soft body on m1.</summary>
+        static PmxS MaterialModel()
+        {
+            var pmx = new PmxS();
+            int[] faces = { 1, 2, 1 };
+            int f = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                pmx.MaterialList.Add(new PmxMaterial { Name = "m" + i, FaceCount = faces[i] * 3 });
+                for (int j = 0; j < faces[i] * 3; j++) pmx.FaceList.Add(f++);
+            }
+            var mo = new PmxMorph { Name = "mm", Kind = PmxMorph.OffsetKind.Material };
+            mo.OffsetList.Add(new PmxMaterialMorph { Index = 2 });
+            mo.OffsetList.Add(new PmxMaterialMorph { Index = -1 });
+            pmx.MorphList.Add(mo);
+            pmx.SoftBodyList.Add(new PmxSoftBody { Material = 1 });
+            return pmx;
+        }
+
+        [Fact]
+        public void Materials_MoveAndInsert_KeepMorphsSoftBodiesAndFaceBlocks()
+        {
+            var pmx = MaterialModel();
+            Assert.Equal(1, PmxEdit.SwapRangeMaterial(pmx, new[] { 2 }, true, false));
+            Assert.Equal(new[] { "m0", "m2", "m1" }, pmx.MaterialList.Select(x => x.Name));
+            Assert.Equal(new[] { 0, 1, 2, 9, 10, 11, 3, 4, 5, 6, 7, 8 }, pmx.FaceList);
+            var offsets = pmx.MorphList[0].OffsetList.Cast<PmxMaterialMorph>().ToArray();
+            Assert.Equal("m2", pmx.MaterialList[offsets[0].Index].Name);
+            Assert.Equal(-1, offsets[1].Index);
+            Assert.Equal("m1", pmx.MaterialList[pmx.SoftBodyList[0].Material].Name);
+
+            // the split of a material makes room at index+1 before the new material goes in
+            pmx = MaterialModel();
+            MaterialIndexAdjust.AutoAdjustMaterialIndex(pmx, MaterialEditType.InsertMaterial, 1);
+            pmx.MaterialList.Insert(1, new PmxMaterial { Name = "new" });
+            offsets = pmx.MorphList[0].OffsetList.Cast<PmxMaterialMorph>().ToArray();
+            Assert.Equal("m2", pmx.MaterialList[offsets[0].Index].Name);
+            Assert.Equal("m1", pmx.MaterialList[pmx.SoftBodyList[0].Material].Name);
+        }
+
+        [Fact]
+        public void Morphs_SplitAndMove_KeepGroupOffsetsAndFrames()
+        {
+            var pmx = new PmxS();
+            for (int i = 0; i < 3; i++) pmx.VertexList.Add(new PmxVertex());
+            var m0 = new PmxMorph { Name = "m0", Kind = PmxMorph.OffsetKind.Vertex };
+            m0.OffsetList.Add(new PmxVertexMorph(0, new Vector3(1, 0, 0)));
+            m0.OffsetList.Add(new PmxVertexMorph(1, new Vector3(0, 1, 0)));
+            var m1 = new PmxMorph { Name = "m1", Kind = PmxMorph.OffsetKind.Vertex };
+            m1.OffsetList.Add(new PmxVertexMorph(2, new Vector3(0, 0, 1)));
+            var g = new PmxMorph { Name = "g", Kind = PmxMorph.OffsetKind.Group };
+            g.OffsetList.Add(new PmxGroupMorph { Index = 0 });
+            g.OffsetList.Add(new PmxGroupMorph { Index = 1 });
+            pmx.MorphList.AddRange(new[] { m0, m1, g });
+            var frame = new PmxNode { Name = "frame" };
+            for (int i = 0; i < 3; i++) frame.ElementList.Add(PmxNode.NodeElement.MorphElement(i));
+            pmx.NodeList.Add(frame);
+
+            // split m0 by vertex 1: [m0 without, m0 with, m1, g]; later morphs shift, the frame gets the new half
+            Assert.True(CE.SplitMorphFromVertex(pmx, 0, new[] { 1 }));
+            Assert.Equal(new[] { "m0", "m0", "m1", "g" }, pmx.MorphList.Select(x => x.Name));
+            Assert.Equal(1, ((PmxVertexMorph)pmx.MorphList[1].OffsetList.Single()).Index);
+            Assert.Equal(new[] { 0, 2 }, g.OffsetList.Select(o => o.BaseIndex));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, frame.ElementList.Select(e => e.Index));
+
+            // move g to the top
+            Assert.Equal(0, PmxEdit.SwapRangeMorph(pmx, new[] { 3 }, true, true));
+            Assert.Equal(new[] { "g", "m0", "m0", "m1" }, pmx.MorphList.Select(x => x.Name));
+            Assert.Equal(new[] { "m0", "m1" }, g.OffsetList.Select(o => pmx.MorphList[o.BaseIndex].Name));
+            Assert.Equal(new[] { 1, 2, 3, 0 }, frame.ElementList.Select(e => e.Index));
+        }
+
+        [Fact]
+        public void Bodies_Move_KeepJointsImpulseMorphsAndSoftBodyAnchors()
+        {
+            var pmx = new PmxS();
+            for (int i = 0; i < 3; i++) pmx.BodyList.Add(new PmxBody { Name = "r" + i });
+            pmx.JointList.Add(new PmxJoint { BodyA = 0, BodyB = 2 });
+            var mo = new PmxMorph { Name = "imp", Kind = PmxMorph.OffsetKind.Impulse };
+            mo.OffsetList.Add(new PmxImpulseMorph { Index = 2 });
+            pmx.MorphList.Add(mo);
+            var sb = new PmxSoftBody();
+            sb.BodyAnchorList.Add(new PmxSoftBody.BodyAnchor { Body = 1 });
+            pmx.SoftBodyList.Add(sb);
+
+            Assert.Equal(1, PmxEdit.SwapRangeBody(pmx, new[] { 2 }, true, false));
+            Assert.Equal(new[] { "r0", "r2", "r1" }, pmx.BodyList.Select(x => x.Name));
+            string Body(int ix) => pmx.BodyList[ix].Name;
+            Assert.Equal("r0", Body(pmx.JointList[0].BodyA));
+            Assert.Equal("r2", Body(pmx.JointList[0].BodyB));
+            Assert.Equal("r2", Body(((PmxImpulseMorph)mo.OffsetList[0]).Index));
+            Assert.Equal("r1", Body(sb.BodyAnchorList[0].Body));
+        }
+
+        [Fact]
+        public void ValueCopy_PastesOnlyTheComponentsTheValueHas()
+        {
+            PmxVectorCopy.CopyFromText("1", " 2", "3 ");
+            Assert.Equal(PmxValueKind.Vector3, PmxVectorCopy.State.Kind);
+            string x = "a", y = "b", z = "c", w = "d";
+            PmxVectorCopy.PasteToText(ref x, ref y, ref z, ref w);
+            Assert.Equal(new[] { "1", "2", "3", "d" }, new[] { x, y, z, w });
+            PmxVectorCopy.PasteToText(ref x, ref y, ref z, ref w, true);
+            Assert.Equal("0", w);
+
+            PmxVectorCopy.Copy(new PmxValueData(7));
+            x = "a"; y = "b"; z = "c";
+            PmxVectorCopy.PasteToText(ref x, ref y, ref z);
+            Assert.Equal(new[] { "7", "b", "c" }, new[] { x, y, z });
+        }
+
+        [Fact]
+        public void IndexCopy_RigidAndRigidBodyAreOneKind_AndTheCopyIsKept()
+        {
+            int[] ix = { 3, 5 };
+            PmxIndexCopy.Copy(PmxIndexKind.Rigid, ix);
+            ix[0] = 9;
+            Assert.True(PmxIndexCopy.IsCopy(PmxIndexKind.RigidBody));
+            Assert.False(PmxIndexCopy.IsCopy(PmxIndexKind.Bone));
+            Assert.Equal(new[] { 3, 5 }, PmxIndexCopy.GetIndices());
+        }
+    }
+}
