@@ -1,4 +1,9 @@
 using PmxLib;
+using Xunit;
+
+// The program keeps settings in statics (the library locks, Pmx.SaveVersion …) that some tests
+// set for a while: the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace PmxEditor.Tests
 {
