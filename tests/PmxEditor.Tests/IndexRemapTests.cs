@@ -11,6 +11,11 @@ namespace PmxEditor.Tests
     /// </summary>
     public class IndexRemapTests
     {
+        static IndexRemapTests()
+        {
+            ProgramStart.Unlock();
+        }
+
         static string Bone(PmxS p, int ix) { return ix < 0 ? null : p.BoneList[ix].Name; }
 
         /// <summary>
@@ -94,6 +99,45 @@ namespace PmxEditor.Tests
             Assert.Empty(pmx.NodeList[1].ElementList);
         }
 
+        /// <summary>
+        /// Removing b1 and b4 (RemoveBones with the weight transfer, as the Remove job calls it):
+        /// references past them shift down; weights and parents on a removed bone go to the nearest
+        /// bone left above it; bone morph offsets and frame entries on it are dropped; IK target
+        /// and body bone on it become -1. Removing body r1: joints and impulse offsets follow.
+        /// </summary>
+        [Fact]
+        public void BonesAndBodies_Remove_ShiftLaterReferences_AndClearThoseOnTheRemoved()
+        {
+            var pmx = BoneModel();
+            var v1 = new PmxVertex();
+            v1.Weight[0].Bone = 4;
+            pmx.VertexList.Add(v1);
+            pmx.MorphList[0].OffsetList.Add(new PmxBoneMorph { Index = 4 });
+            pmx.NodeList[1].ElementList.Add(new PmxNode.NodeElement { ElementType = PmxNode.ElementType.Bone, Index = 4 });
+
+            Assert.True(PmxEdit.RemoveBones(pmx, new[] { 1, 4 }, true));
+            Assert.Equal(new[] { "b0", "b2", "b3" }, pmx.BoneList.Select(x => x.Name));
+            PmxBone b2 = pmx.BoneList[1], b3 = pmx.BoneList[2];
+            Assert.Equal(new[] { 0, 2, 1, -1, 1 }, new[] { b2.Parent, b2.To_Bone, b3.Parent, b3.IK.Target, b3.IK.LinkList.Single().Bone });
+            Assert.Equal(new[] { 2, 2 }, pmx.VertexList.Select(v => v.Weight[0].Bone));
+            Assert.Equal(2, ((PmxBoneMorph)pmx.MorphList[0].OffsetList.Single()).Index);
+            Assert.Equal(new[] { 2 }, pmx.NodeList[1].ElementList.Select(e => e.Index));
+            Assert.Equal(0, pmx.NodeList[0].ElementList.Single().Index);
+            Assert.Equal(-1, pmx.BodyList[0].Bone);
+
+            pmx = new PmxS();
+            for (int i = 0; i < 3; i++) pmx.BodyList.Add(new PmxBody { Name = "r" + i });
+            var joint = new PmxJoint { BodyA = 1, BodyB = 2 };
+            pmx.JointList.Add(joint);
+            var imp = new PmxMorph { Name = "imp", Kind = PmxMorph.OffsetKind.Impulse };
+            imp.OffsetList.Add(new PmxImpulseMorph { Index = 2 });
+            pmx.MorphList.Add(imp);
+            Assert.True(PmxEdit.RemoveBodys(pmx, new[] { 1 }));
+            Assert.Equal(new[] { "r0", "r2" }, pmx.BodyList.Select(x => x.Name));
+            Assert.Equal(new[] { -1, 1 }, new[] { joint.BodyA, joint.BodyB });
+            Assert.Equal(1, imp.OffsetList.Single().BaseIndex);
+        }
+
         /// <summary>m0 (1 face), m1 (2 faces), m2 (1 face); a material morph on m2 and on all (-1), a soft body on m1.</summary>
         static PmxS MaterialModel()
         {
@@ -132,6 +176,44 @@ namespace PmxEditor.Tests
             offsets = pmx.MorphList[0].OffsetList.Cast<PmxMaterialMorph>().ToArray();
             Assert.Equal("m2", pmx.MaterialList[offsets[0].Index].Name);
             Assert.Equal("m1", pmx.MaterialList[pmx.SoftBodyList[0].Material].Name);
+        }
+
+        /// <summary>
+        /// MaterialModel with a vertex morph "v" (on a vertex of m1) before "mm", a group "g" on
+        /// both after it, and a frame with all three. Removing m1 (RemoveMaterials) takes its faces
+        /// and vertices and "v", which lost its only offset; then removing "mm" (RemoveMorphs).
+        /// </summary>
+        [Fact]
+        public void MaterialsAndMorphs_Remove_ShiftLaterReferences_AndClearThoseOnTheRemoved()
+        {
+            var pmx = MaterialModel();
+            for (int i = 0; i < pmx.FaceList.Count; i++) pmx.VertexList.Add(new PmxVertex());
+            var v = new PmxMorph { Name = "v", Kind = PmxMorph.OffsetKind.Vertex };
+            v.OffsetList.Add(new PmxVertexMorph(4, new Vector3(1, 0, 0)));
+            var g = new PmxMorph { Name = "g", Kind = PmxMorph.OffsetKind.Group };
+            g.OffsetList.Add(new PmxGroupMorph { Index = 0 });
+            g.OffsetList.Add(new PmxGroupMorph { Index = 1 });
+            pmx.MorphList.Insert(0, v);
+            pmx.MorphList.Add(g);
+            var frame = new PmxNode { Name = "frame" };
+            for (int i = 0; i < 3; i++) frame.ElementList.Add(PmxNode.NodeElement.MorphElement(i));
+            pmx.NodeList.Add(frame);
+
+            Assert.True(PmxEdit.RemoveMaterials(pmx, new[] { 1 }, false));
+            Assert.Equal(new[] { "m0", "m2" }, pmx.MaterialList.Select(x => x.Name));
+            Assert.Equal(6, pmx.VertexList.Count);
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, pmx.FaceList);
+            Assert.Equal(new[] { "mm", "g" }, pmx.MorphList.Select(x => x.Name));
+            Assert.Equal(new[] { 1, -1 }, pmx.MorphList[0].OffsetList.Select(o => o.BaseIndex));
+            Assert.Equal(-1, pmx.SoftBodyList[0].Material);
+            Assert.Equal(new[] { 0 }, g.OffsetList.Select(o => o.BaseIndex));
+            Assert.Equal(new[] { 0, 1 }, frame.ElementList.Select(e => e.Index));
+
+            // g's offset on mm is set to -1 and kept; mm's frame entry goes
+            Assert.True(PmxEdit.RemoveMorphs(pmx, new[] { 0 }));
+            Assert.Equal(new[] { "g" }, pmx.MorphList.Select(x => x.Name));
+            Assert.Equal(new[] { -1 }, g.OffsetList.Select(o => o.BaseIndex));
+            Assert.Equal(new[] { 0 }, frame.ElementList.Select(e => e.Index));
         }
 
         [Fact]

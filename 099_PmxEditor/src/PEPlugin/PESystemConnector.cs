@@ -79,61 +79,6 @@ namespace PEPlugin
         }
 
         /// <summary>
-        /// Indices of the registered plugins found for the menu text, or null when none.
-        /// </summary>
-        public int[] FindPlugins(string menuText, bool containsText)
-        {
-            var e = new PluginEventArgs() { MenuText = menuText, ContainsText = containsText };
-            if (Event_FindPlugins != null)
-            {
-                Event_FindPlugins(this, e);
-            }
-            return e.FindPlugins;
-        }
-
-        /// <summary>
-        /// Information on registered plugin num (a PERegisteredPluginInfo).
-        /// </summary>
-        public object GetPluginInfo(int num)
-        {
-            var e = new PluginEventArgs() { Num = num };
-            if (Event_GetPluginInfo != null)
-            {
-                Event_GetPluginInfo(this, e);
-            }
-            return e.PluginObject;
-        }
-
-        public void RunPlugin(int num)
-        {
-            if (Event_RunPlugin != null)
-            {
-                Event_RunPlugin(this, new PluginEventArgs() { Num = num });
-            }
-        }
-
-        /// <summary>
-        /// Information on registered C plugin num (a PERegisteredPluginInfo).
-        /// </summary>
-        public object GetCPluginInfo(int num)
-        {
-            var e = new PluginEventArgs() { Num = num };
-            if (Event_GetCPluginInfo != null)
-            {
-                Event_GetCPluginInfo(this, e);
-            }
-            return e.PluginObject;
-        }
-
-        public void RunCPlugin(int num)
-        {
-            if (Event_RunCPlugin != null)
-            {
-                Event_RunCPlugin(this, new PluginEventArgs() { Num = num });
-            }
-        }
-
-        /// <summary>
         /// Stores obj under key, replacing what was there. Returns false for a null key.
         /// </summary>
         public bool SetShareObject(string key, object obj)
