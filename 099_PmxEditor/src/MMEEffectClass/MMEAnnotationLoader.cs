@@ -21,12 +21,11 @@ namespace MMEEffectClass
         }
 
         /// <summary>
-        /// One annotation: its handle in the effect and its name, as written and lower-cased.
+        /// One annotation: its handle in the effect and its lower-cased name.
         /// </summary>
         public class AnnotationInfo
         {
             public EffectHandle Handle { get; set; }
-            public string Name { get; set; }
 
             /// <summary>
             /// Lower-cased name; callers compare it with lower-cased keys, so annotation names
@@ -65,7 +64,7 @@ namespace MMEEffectClass
                 // An annotation is described like a parameter; a missing name becomes "" so the
                 // lower-cased key is never null.
                 string name = ef.GetParameterDescription(ah).Name ?? "";
-                list.Add(new AnnotationInfo { Handle = ah, Name = name, NameL = name.ToLower() });
+                list.Add(new AnnotationInfo { Handle = ah, NameL = name.ToLower() });
             }
             return list.ToArray();
         }

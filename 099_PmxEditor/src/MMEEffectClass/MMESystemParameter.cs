@@ -36,8 +36,6 @@ namespace MMEEffectClass
             Postprocess,
         }
 
-        public Semantics SemanticType { get; set; }
-
         /// <summary>
         /// Postprocess when ScriptOrder is "postprocess" (any case); otherwise Default.
         /// </summary>
@@ -53,20 +51,6 @@ namespace MMEEffectClass
             : this(ef)
         {
             this.FromHandle(h);
-        }
-
-        public override bool FromHandle(EffectHandle h)
-        {
-            if (!base.FromHandle(h))
-            {
-                return false;
-            }
-            Semantics stp;
-            if (Enum.TryParse(Semantic.ToUpper(), out stp))
-            {
-                this.SemanticType = stp;
-            }
-            return true;
         }
 
         public override void LoadAnnotations()

@@ -68,7 +68,7 @@ namespace PmxEditor
             // The target and its ancestors, child first; after a link turns, the bones from that
             // link down to the target are rebuilt in parent-first order.
             var chain = new List<TransformBoneData>();
-            for (var b = target; b != null && chain.Count <= m_bones.Length; b = b.Parent) chain.Add(b);
+            for (var b = target; b != null; b = b.Parent) chain.Add(b);
 
             Vector3 goal = me.GetTransformedBonePosition();
             for (int loop = 0; loop < ik.LoopCount; loop++)

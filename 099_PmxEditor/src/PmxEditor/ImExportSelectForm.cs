@@ -58,7 +58,6 @@ namespace PmxEditor
         public int SelectedIndex
         {
             get { return m_list.SelectedIndex; }
-            set { m_list.SelectedIndex = value; }
         }
 
         public void Initialize(List<PluginInfo<IPEImportPlugin>> infos)

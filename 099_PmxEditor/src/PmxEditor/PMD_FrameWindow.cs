@@ -133,8 +133,7 @@ namespace PmxEditor
                 int bone = BitConverter.ToUInt16(bytes, pos);
                 int node = bytes[pos + 2] - 1;
                 pos += 3;
-                // An entry naming a frame that does not exist is dropped.
-                if (0 <= node && node < NodeList.Count) NodeList[node].BoneList.Add(bone);
+                NodeList[node].BoneList.Add(bone);
             }
         }
 

@@ -48,8 +48,7 @@ namespace PmxEditor
 
             for (int i = 0; i < data.Length; i++)
             {
-                int ix = data[i].Index;
-                if (0 <= ix && ix < result.Length) result[ix] = i;
+                result[data[i].Index] = i;
             }
             return result;
         }

@@ -27,12 +27,6 @@ namespace SDXLib
                 X = x; Y = y; Z = z;
             }
             public PositionOnly(Vector3 pos) : this(pos.X, pos.Y, pos.Z) { }
-
-            public Vector3 Position
-            {
-                get { return new Vector3(X, Y, Z); }
-                set { X = value.X; Y = value.Y; Z = value.Z; }
-            }
         }
 
         /// <summary>
@@ -84,12 +78,6 @@ namespace SDXLib
                 Tu = u; Tv = v;
             }
             public PositionTextured(Vector3 pos, float u, float v) : this(pos.X, pos.Y, pos.Z, u, v) { }
-
-            public Vector3 Position
-            {
-                get { return new Vector3(X, Y, Z); }
-                set { X = value.X; Y = value.Y; Z = value.Z; }
-            }
         }
 
         /// <summary>
@@ -109,26 +97,6 @@ namespace SDXLib
 
             public const VertexFormat Format = VertexFormat.Position | VertexFormat.Normal | VertexFormat.Texture1;
             public static int StrideSize { get { return Marshal.SizeOf(typeof(PositionNormalTextured)); } }
-
-            public PositionNormalTextured(float x, float y, float z, float nx, float ny, float nz, float u, float v)
-            {
-                X = x; Y = y; Z = z;
-                Nx = nx; Ny = ny; Nz = nz;
-                Tu = u; Tv = v;
-            }
-            public PositionNormalTextured(Vector3 pos, Vector3 nor, float u, float v)
-                : this(pos.X, pos.Y, pos.Z, nor.X, nor.Y, nor.Z, u, v) { }
-
-            public Vector3 Position
-            {
-                get { return new Vector3(X, Y, Z); }
-                set { X = value.X; Y = value.Y; Z = value.Z; }
-            }
-            public Vector3 Normal
-            {
-                get { return new Vector3(Nx, Ny, Nz); }
-                set { Nx = value.X; Ny = value.Y; Nz = value.Z; }
-            }
         }
 
         /// <summary>
@@ -153,19 +121,6 @@ namespace SDXLib
                 X = x; Y = y; Z = z;
                 Nx = nx; Ny = ny; Nz = nz;
                 Color = c;
-            }
-            public PositionNormalColored(Vector3 pos, Vector3 nor, int c)
-                : this(pos.X, pos.Y, pos.Z, nor.X, nor.Y, nor.Z, c) { }
-
-            public Vector3 Position
-            {
-                get { return new Vector3(X, Y, Z); }
-                set { X = value.X; Y = value.Y; Z = value.Z; }
-            }
-            public Vector3 Normal
-            {
-                get { return new Vector3(Nx, Ny, Nz); }
-                set { Nx = value.X; Ny = value.Y; Nz = value.Z; }
             }
         }
     }

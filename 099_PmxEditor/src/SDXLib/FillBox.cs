@@ -75,13 +75,6 @@ namespace SDXLib
             };
         }
 
-        public override void UpdateColor(Color col)
-        {
-            m_col = col;
-            LineListBuilder.SetColor(m_vertex, col);
-            CreateVertexBuffer();
-        }
-
         public override void DrawModel()
         {
             if (ZClear) m_d3d.Clear(ClearFlags.ZBuffer, 0, 1.0f, 0);

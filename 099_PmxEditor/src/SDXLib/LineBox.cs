@@ -22,12 +22,5 @@ namespace SDXLib
             CreateVertexBuffer();
             CreateIndexBuffer();
         }
-
-        public override void UpdateColor(Color col)
-        {
-            m_col = col;
-            LineListBuilder.SetColor(m_vertex, col);
-            CreateVertexBuffer();
-        }
     }
 }

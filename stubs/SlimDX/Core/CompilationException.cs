@@ -6,6 +6,5 @@ namespace SlimDX
     // Raised when an effect or shader source fails to compile (the stand-in compiles nothing).
     public class CompilationException : Exception
     {
-        public CompilationException(string message) : base(message) { }
     }
 }

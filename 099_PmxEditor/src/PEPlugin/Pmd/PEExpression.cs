@@ -87,11 +87,6 @@ namespace PEPlugin.Pmd
             get { return m_offsets; }
         }
 
-        public new PEExpression Clone()
-        {
-            return new PEExpression(this);
-        }
-
         object ICloneable.Clone()
         {
             return new PEExpression(this);

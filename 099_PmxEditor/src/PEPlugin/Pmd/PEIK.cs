@@ -88,11 +88,6 @@ namespace PEPlugin.Pmd
             set { Angle = value * 4f; }
         }
 
-        public PEIK Clone()
-        {
-            return new PEIK(this);
-        }
-
         object ICloneable.Clone()
         {
             return new PEIK(this);
