@@ -3,6 +3,7 @@ using PEPlugin;
 using PEPlugin.Form;
 using PEPlugin.Pmx;
 using System.Windows.Forms;
+using UnvisibleMaterialMorph;
 
 namespace RemoveTargetBone
 {

@@ -4,6 +4,7 @@ using PEPlugin;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using PEPlugin.View;
+using UnvisibleMaterialMorph;
     
 namespace OrderMorph
 {    

@@ -1,3 +1,4 @@
+using UnvisibleMaterialMorph;
 namespace AddReverseJoint3
 {
     using System;

@@ -6,6 +6,7 @@ using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using SlimDX;
 using SlimDX.Direct3D9;
+using SetJointRotationB;
 
 namespace SetJointRotationA
 {

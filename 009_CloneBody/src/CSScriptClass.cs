@@ -3,6 +3,7 @@ using System;
 using System.Windows.Forms;
 using PEPlugin;
 using PEPlugin.SDX;
+using UnvisibleMaterialMorph;
 
 namespace CloneBody
 {

@@ -4,6 +4,7 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.Form;
 using PEPlugin.Vmd;
+using UnvisibleMaterialMorph;
 
 namespace AddReverseJoint
 {

@@ -1,6 +1,7 @@
 using PEPlugin;
 using System;
 using System.Windows.Forms;
+using UnvisibleMaterialMorph;
 
 namespace CheckBDEF4 {
     /// <summary>

@@ -7,6 +7,7 @@ using PEPlugin.View;
 
 #if DEBUG
 using PEPlugin.SDX;
+using UnvisibleMaterialMorph;
 #endif
 
 namespace CloneBone

@@ -5,6 +5,7 @@ using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.View;
+using UnvisibleMaterialMorph;
 
 namespace MouthPlus {
     public class CSScriptClass : PEPluginClass

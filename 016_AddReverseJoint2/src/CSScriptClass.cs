@@ -7,6 +7,7 @@ using PEPlugin.Vmd;
 using PEPlugin.View;
 using PEPlugin.Form;
 using PEPlugin.SDX;
+using UnvisibleMaterialMorph;
 
 namespace AddReverseJoint2
 {

@@ -978,7 +978,7 @@ namespace CloneMorph
             V3 z = default(V3);
             if (Bone.IsLocalFrame)
             {
-                Bone.GetLocalAxis(ref x,ref y,ref z);
+                Bone.GetLocalAxis(out x, out y, out z);
                 // The X axis is kept, and the bone's Z axis is passed negated as the second axis
                 // of SetLocalAxis.
                 Bone.SetLocalAxis(x, -z);
@@ -1033,15 +1033,15 @@ namespace CloneMorph
                 case "LX":
                     // The local cases copy the bone's current local axis, so that axis has to be
                     // set up first.
-                    Bone.GetLocalAxis(ref xX, ref xY, ref xZ);
+                    Bone.GetLocalAxis(out xX, out xY, out xZ);
                     Bone.FixAxis = xX;
                     break;
                 case "LY":
-                    Bone.GetLocalAxis(ref xX, ref xY, ref xZ);
+                    Bone.GetLocalAxis(out xX, out xY, out xZ);
                     Bone.FixAxis = xY;
                     break;
                 case "LZ":
-                    Bone.GetLocalAxis(ref xX, ref xY, ref xZ);
+                    Bone.GetLocalAxis(out xX, out xY, out xZ);
                     Bone.FixAxis = xZ;
                     break;
             }

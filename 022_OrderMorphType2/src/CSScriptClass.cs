@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;     // メッセージボックス用
+using UnvisibleMaterialMorph;
 
 namespace OrderMorphType2
 {

@@ -7,6 +7,7 @@ using PEPlugin.Pmd;
 using PEPlugin.View;
 using PEPlugin.Vmd;
 using PEPlugin.Vme;
+using CreateJoint;
 
 namespace RotateJoint
 {

@@ -18,6 +18,7 @@ using double_value = System.Double;
 using string_value = System.String;
 
 using object_ref = System.Object;
+using UnvisibleMaterialMorph;
 using bool_ptr = System.Boolean[];
 using sbyte_ptr = System.SByte[];
 using byte_ptr = System.Byte[];

@@ -1,6 +1,7 @@
 using System;
 using PEPlugin;
 using PEPlugin.Pmd;
+using UnvisibleMaterialMorph;
 
 namespace CloneJoint
 {

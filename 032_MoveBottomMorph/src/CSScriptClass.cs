@@ -2,6 +2,7 @@ using System;
 using PEPlugin;
 using System.Windows.Forms;
 using PEPlugin.Pmx;
+using UnvisibleMaterialMorph;
 
 
 namespace MoveBottomMorph

@@ -1,4 +1,5 @@
 using PEPlugin;
+using UnvisibleMaterialMorph;
 
 namespace CreateTargetBone
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using PEPlugin;
+using SetUpArm;
 
 namespace StandardMorphFrame
 {

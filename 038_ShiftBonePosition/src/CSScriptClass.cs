@@ -6,6 +6,7 @@ using PEPlugin.Pmx;
 using PEPlugin.Vmd;
 using PEPlugin.Vme;
 using PEPlugin.View;
+using UnvisibleMaterialMorph;
 
 namespace ShiftBonePosition
 {

@@ -6,6 +6,7 @@ using SlimDX;
 using System;
 using System.Media;
 using System.Windows.Forms;
+using UnvisibleMaterialMorph;
 
 namespace CreateBody4Bone {
     public class CSScriptClass : PEPluginClass {

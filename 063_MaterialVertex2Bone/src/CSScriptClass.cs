@@ -5,6 +5,7 @@ using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.View;
 using PEPlugin.Form;
+using UnvisibleMaterialMorph;
 
 namespace MaterialVertex2Bone
 {

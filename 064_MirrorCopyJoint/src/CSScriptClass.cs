@@ -4,6 +4,7 @@ using PEPlugin;
 using PEPlugin.Pmd;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
+using UnvisibleMaterialMorph;
 
 
 

@@ -1,6 +1,7 @@
 using System;
 using PEPlugin;
 using System.Windows.Forms;
+using UnvisibleMaterialMorph;
 
 namespace MouthPlusType2
 {

@@ -3,6 +3,7 @@ using PEPlugin;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using UnvisibleMaterialMorph;
 
 namespace OrderMorphType3
 {

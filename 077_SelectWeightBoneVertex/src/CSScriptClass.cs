@@ -15,6 +15,7 @@ using PEPlugin.View;
 using PEPlugin.Vme;
 
 using Microsoft.CSharp;
+using UnvisibleMaterialMorph;
 
 namespace SelectWeightBoneVertex
 {

@@ -1690,7 +1690,7 @@ namespace SetUpArm
 
             if(Bone.IsLocalFrame == true)
             {
-                Bone.GetLocalAxis(ref x, ref y, ref z);
+                Bone.GetLocalAxis(out x, out y, out z);
                 Bone.SetLocalAxis(x, -z);
             }
             
@@ -1752,15 +1752,15 @@ namespace SetUpArm
                     Bone.FixAxis = zz;
                     break;
                 case "LX":
-                    Bone.GetLocalAxis(ref x,ref y,ref z);
+                    Bone.GetLocalAxis(out x, out y, out z);
                     Bone.FixAxis = x;
                     break;
                 case "LY":
-                    Bone.GetLocalAxis(ref x, ref y, ref z);
+                    Bone.GetLocalAxis(out x, out y, out z);
                     Bone.FixAxis = y;
                     break;
                 case "LZ":
-                    Bone.GetLocalAxis(ref x, ref y, ref z);
+                    Bone.GetLocalAxis(out x, out y, out z);
                     Bone.FixAxis = z;
                     break;
             }

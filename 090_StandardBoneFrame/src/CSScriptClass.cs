@@ -6,6 +6,7 @@ using PEPlugin;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PEPlugin.Vmd;
+using SetUpArm;
 
 namespace StandardBoneFrame
 {

@@ -69,10 +69,10 @@ namespace UnvisibleMaterialMorph
                     IPXMorph RLidDMorph = (IPXMorph)BlinkMorph.Clone();
                     IPXMorph LLidUMorph = (IPXMorph)BlinkMorph.Clone();
                     IPXMorph LLidDMorph = (IPXMorph)BlinkMorph.Clone();
-                    IPXBone RLidUBone = (IPXBone)builder.CreateBone();
-                    IPXBone RLidDBone = (IPXBone)builder.CreateBone();
-                    IPXBone LLidUBone = (IPXBone)builder.CreateBone();
-                    IPXBone LLidDBone = (IPXBone)builder.CreateBone();
+                    IPXBone RLidUBone = builder.Pmx.Bone();
+                    IPXBone RLidDBone = builder.Pmx.Bone();
+                    IPXBone LLidUBone = builder.Pmx.Bone();
+                    IPXBone LLidDBone = builder.Pmx.Bone();
 
                     RLidUMorph.Name = RLidUName;
                     RLidUMorph.Offsets.Clear();
@@ -289,10 +289,10 @@ namespace UnvisibleMaterialMorph
                     IPXMorph RLidDMorph = (IPXMorph)SmileMorph.Clone();
                     IPXMorph LLidUMorph = (IPXMorph)SmileMorph.Clone();
                     IPXMorph LLidDMorph = (IPXMorph)SmileMorph.Clone();
-                    IPXBone RLidUBone = (IPXBone)builder.CreateBone();
-                    IPXBone RLidDBone = (IPXBone)builder.CreateBone();
-                    IPXBone LLidUBone = (IPXBone)builder.CreateBone();
-                    IPXBone LLidDBone = (IPXBone)builder.CreateBone();
+                    IPXBone RLidUBone = builder.Pmx.Bone();
+                    IPXBone RLidDBone = builder.Pmx.Bone();
+                    IPXBone LLidUBone = builder.Pmx.Bone();
+                    IPXBone LLidDBone = builder.Pmx.Bone();
 
                     RLidUMorph.Name = RLidUName;
                     RLidUMorph.Offsets.Clear();
@@ -449,8 +449,8 @@ namespace UnvisibleMaterialMorph
                 IPXMorph UpBrowMorph = PMX.Morph[UpBrowMorphIndex];
                 IPXMorph RUpBrowMorph = (IPXMorph)UpBrowMorph.Clone();
                 IPXMorph LUpBrowMorph = (IPXMorph)UpBrowMorph.Clone();
-                IPXBone RBrowBone = (IPXBone)builder.CreateBone();
-                IPXBone LBrowBone = (IPXBone)builder.CreateBone();
+                IPXBone RBrowBone = builder.Pmx.Bone();
+                IPXBone LBrowBone = builder.Pmx.Bone();
 
 
 

@@ -797,7 +797,7 @@ namespace UnvisibleMaterialMorph
             // the original axis.
             if (Bone.IsLocalFrame)
             {
-                Bone.GetLocalAxis(ref x, ref y, ref z);
+                Bone.GetLocalAxis(out x, out y, out z);
                 Bone.SetLocalAxis(x, -z);
             }
         }
@@ -845,15 +845,15 @@ namespace UnvisibleMaterialMorph
                 // The L types read the bone's stored local axes whether or not IsLocalFrame is
                 // set.
                 case "LX":
-                    Bone.GetLocalAxis(ref x, ref y, ref z);
+                    Bone.GetLocalAxis(out x, out y, out z);
                     Bone.FixAxis = x;
                     break;
                 case "LY":
-                    Bone.GetLocalAxis(ref x, ref y, ref z);
+                    Bone.GetLocalAxis(out x, out y, out z);
                     Bone.FixAxis = y;
                     break;
                 case "LZ":
-                    Bone.GetLocalAxis(ref x, ref y, ref z);
+                    Bone.GetLocalAxis(out x, out y, out z);
                     Bone.FixAxis = z;
                     break;
                 default:

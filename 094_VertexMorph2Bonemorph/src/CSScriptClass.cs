@@ -1,3 +1,4 @@
+using UnvisibleMaterialMorph;
 namespace VertexMorph2Bonemorph
 {
 	using System;

@@ -34,7 +34,7 @@ namespace PmxEditor.Tests
         /// <summary>
         /// The _plugin folder of the install folder (bin/_plugin), found upwards from the tests.
         /// </summary>
-        static string InstalledPluginFolder()
+        internal static string InstalledPluginFolder()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             for (; dir != null; dir = dir.Parent)
@@ -49,7 +49,7 @@ namespace PmxEditor.Tests
         /// <summary>
         /// A new _plugin folder holding copies of the named installed plugins.
         /// </summary>
-        static string PluginFolder(params string[] dlls)
+        internal static string PluginFolder(params string[] dlls)
         {
             string folder = Path.Combine(Path.GetTempPath(), "PluginHostTests_" + Guid.NewGuid().ToString("N"), "_plugin");
             Directory.CreateDirectory(folder);
@@ -58,7 +58,7 @@ namespace PmxEditor.Tests
             return folder;
         }
 
-        static string TempFile(string ext)
+        internal static string TempFile(string ext)
         {
             return Path.Combine(Path.GetTempPath(), "PluginHostTests_" + Guid.NewGuid().ToString("N") + ext);
         }
@@ -67,7 +67,7 @@ namespace PmxEditor.Tests
         /// Runs action; every dialog shown meanwhile is answered with answer. Returns the caption
         /// of each dialog.
         /// </summary>
-        static List<string> AnswerDialogs(Action action, DialogResult answer = DialogResult.OK)
+        internal static List<string> AnswerDialogs(Action action, DialogResult answer = DialogResult.OK)
         {
             var captions = new List<string>();
             using (var timer = new Timer())
@@ -98,7 +98,7 @@ namespace PmxEditor.Tests
         /// face; a vertex morph and a bone morph on C, both in the expression frame; a frame with
         /// B and C; bodies on center and C joined by a joint. Every element has an English name.
         /// </summary>
-        static PmxS BuildModel()
+        internal static PmxS BuildModel()
         {
             var pmx = new PmxS();
             pmx.Initialize();
@@ -173,7 +173,7 @@ namespace PmxEditor.Tests
         /// Sets up plugin hosting the way the main window does: one bridge of the editor's
         /// connectors handed to a new plugin manager, which then searches the folder.
         /// </summary>
-        static PluginManager StartManager(PluginHostTestEditor ed, string folder)
+        internal static PluginManager StartManager(PluginHostTestEditor ed, string folder)
         {
             var bridge = new PluginBridge();
             bridge.PmdConnector = ed;
