@@ -11,7 +11,6 @@ using PEPlugin.Vmd;
 using PEPlugin.Pmd;
 using PEPlugin.SDX;
 using PEPlugin.View;
-using DxMath;
 
 namespace RemoveFootD{
     public class CSScriptClass : PEPluginClass

@@ -73,7 +73,7 @@ namespace PECSScriptPlugin
 					pmx.Bone.Remove(bone);
 				}
 
-				IPXBone parent;
+				IPXBone parent, newRoot;
 
 				int RootID=-1;
 				int UpperBody=1;
@@ -91,7 +91,7 @@ namespace PECSScriptPlugin
 					center.Items.Add(b.BoneNodeItem(pmx.Bone[0]));
 					pmx.Node.Insert(0,center);
 
-					IPXBone newRoot=b.Bone();
+					newRoot=b.Bone();
 					newRoot.Name="全ての親";
 					newRoot.IsTranslation=true;
 					newRoot.ToBone=pmx.Bone[0];
@@ -199,7 +199,7 @@ namespace PECSScriptPlugin
 				BoneParentRoot.IsAppendTranslation=false;
 				BoneParentRoot.IsAppendRotation=false;
 
-				IPXBone newRoot=b.Bone();
+				newRoot=b.Bone();
 				newRoot.Name="操作中心";
 				newRoot.IsTranslation=true;
 				pmx.Bone.Insert(0,newRoot);

@@ -114,6 +114,7 @@ sealed partial class Form1
         // 
         // btnOk
         // 
+        this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
         this.btnOk.Location = new System.Drawing.Point(294, 349);
         this.btnOk.Name = "btnOk";
         this.btnOk.Size = new System.Drawing.Size(85, 41);

@@ -7,6 +7,7 @@ using PEPlugin.Pmx;
 using PEPlugin.View;
 using PEPlugin.Form;
 using PEPlugin.SDX;
+using SDX = PEPlugin.SDX;
 using SlimDX;
 
 namespace AverageVertexNormal

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using PEPlugin;
 using SDX = PEPlugin.SDX;
 using PEPlugin.Pmx;
+using UnvisibleMaterialMorph;
 
 namespace ChangeSelectedVertexWeight
 {
@@ -156,7 +157,7 @@ namespace ChangeSelectedVertexWeight
         {
             // A new Lib is built on each refresh, so later bone lookups see the model's current
             // bone list.
-            PMDE = new ChangeSelectedVertexWeight.Lib(args);
+            PMDE = new Lib(args);
 
             FromBone.Items.Clear();
             // Both lists are filled in bone order, so a combo position matches the bone index.

@@ -49,7 +49,7 @@ namespace BONETEST
 				PMDView = connect.View.PMDView;
 
 				//バージョンチェック
-				CheckVersion(args, 1);
+				CheckVersion(args, 0);
 
 				// Both morphs must build before Update runs. An exception in either one jumps to
 				// the catch, so Update is skipped and the message box shows the error.

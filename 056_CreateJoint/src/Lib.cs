@@ -6,6 +6,7 @@ using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PEPlugin.Form;
 using PEPlugin.View;
+using UnvisibleMaterialMorph;
 
 namespace CreateJoint
 {
@@ -55,7 +56,7 @@ namespace CreateJoint
         public void Update()
         {
             connect.Pmx.Update(PMX); //追加したモーフなどを更新に反映させる
-            connect.Form.UpdateList((PEPlugin.Pmd.UpdateObject)PMXUpdateObject.All);
+            connect.Form.UpdateList((PEPlugin.Pmd.UpdateObject)PmxUpdateObject.All);
         }
         
         public void CreateJointFromView()

@@ -9,7 +9,7 @@ using PEPlugin.View;
 using SlimDX;
 using System.Xml.Serialization;
 using System.Xml;
-using Setting;
+using static SelectWindowSetting.Setting;
 
 namespace SelectWindowSetting
 {

@@ -807,10 +807,10 @@ namespace SetJointRotationB
 				mor6.Offsets.Clear();
 				IPXBone sb = PMX.Bone[GetBoneIndex( bName1, -1 )];
 				IPXBone sb2 = PMX.Bone[GetBoneIndex( bName2, -1 )];
-				IPXBone nb1 = builder.Pmx.Bone();
-				IPXBone nb2 = builder.Pmx.Bone();
-				IPXBone nb3 = builder.Pmx.Bone();
-				IPXBone nb4 = builder.Pmx.Bone();
+				IPXBone nb1 = (IPXBone)builder.CreateBone();
+				IPXBone nb2 = (IPXBone)builder.CreateBone();
+				IPXBone nb3 = (IPXBone)builder.CreateBone();
+				IPXBone nb4 = (IPXBone)builder.CreateBone();
 				nb1.Name = BoneName1;
 				nb2.Name = BoneName2;
 				nb3.Name = BoneName3;
@@ -1030,10 +1030,10 @@ namespace SetJointRotationB
 				mor6.Offsets.Clear();
 				IPXBone sb = PMX.Bone[GetBoneIndex( bName1, -1 )];
 				IPXBone sb2 = PMX.Bone[GetBoneIndex( bName2, -1 )];
-				IPXBone nb1 = builder.Pmx.Bone();
-				IPXBone nb2 = builder.Pmx.Bone();
-				IPXBone nb3 = builder.Pmx.Bone();
-				IPXBone nb4 = builder.Pmx.Bone();
+				IPXBone nb1 = (IPXBone)builder.CreateBone();
+				IPXBone nb2 = (IPXBone)builder.CreateBone();
+				IPXBone nb3 = (IPXBone)builder.CreateBone();
+				IPXBone nb4 = (IPXBone)builder.CreateBone();
 				nb1.Name = BoneName1;
 				nb2.Name = BoneName2;
 				nb3.Name = BoneName3;
@@ -1253,10 +1253,10 @@ namespace SetJointRotationB
 					IPXMorph mor4 = ( IPXMorph )mor1.Clone();
 					IPXMorph mor5 = ( IPXMorph )mor1.Clone();
 
-					IPXBone nb1 = builder.Pmx.Bone();
-					IPXBone nb2 = builder.Pmx.Bone();
-					IPXBone nb3 = builder.Pmx.Bone();
-					IPXBone nb4 = builder.Pmx.Bone();
+					IPXBone nb1 = (IPXBone)builder.CreateBone();
+					IPXBone nb2 = (IPXBone)builder.CreateBone();
+					IPXBone nb3 = (IPXBone)builder.CreateBone();
+					IPXBone nb4 = (IPXBone)builder.CreateBone();
 					mor2.Name = BoneName3;
 					mor2.Offsets.Clear();
 					mor3.Name = BoneName4;
@@ -1432,10 +1432,10 @@ namespace SetJointRotationB
 					IPXMorph mor4 = ( IPXMorph )mor1.Clone();
 					IPXMorph mor5 = ( IPXMorph )mor1.Clone();
 
-					IPXBone nb1 = builder.Pmx.Bone();
-					IPXBone nb2 = builder.Pmx.Bone();
-					IPXBone nb3 = builder.Pmx.Bone();
-					IPXBone nb4 = builder.Pmx.Bone();
+					IPXBone nb1 = (IPXBone)builder.CreateBone();
+					IPXBone nb2 = (IPXBone)builder.CreateBone();
+					IPXBone nb3 = (IPXBone)builder.CreateBone();
+					IPXBone nb4 = (IPXBone)builder.CreateBone();
 					mor2.Name = BoneName3;
 					mor2.Offsets.Clear();
 					mor3.Name = BoneName4;
@@ -1564,8 +1564,8 @@ namespace SetJointRotationB
 				IPXMorph mor1 = PMX.Morph[mIndex];
 				IPXMorph mor2 = ( IPXMorph )mor1.Clone();
 				IPXMorph mor3 = ( IPXMorph )mor1.Clone();
-				IPXBone nb1 = builder.Pmx.Bone();
-				IPXBone nb2 = builder.Pmx.Bone();
+				IPXBone nb1 = (IPXBone)builder.CreateBone();
+				IPXBone nb2 = (IPXBone)builder.CreateBone();
 				mor2.Name = BoneName1;
 				mor2.Offsets.Clear();
 				mor3.Name = BoneName2;

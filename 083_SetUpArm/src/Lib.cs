@@ -2149,9 +2149,7 @@ namespace SetUpArm
 
             if(i >= 0)
             {
-                // The item index comes from the morph list, not from the frame, so the item
-                // removed depends on the morph count and not on BoneName.
-                var j = GetMorphIndex(BoneName);
+                var j = GetBoneFrameItemIndex(Frame, BoneName);
                 if (j >= 0)
                 {
                     var wBoneNode = PMX.Node[i];

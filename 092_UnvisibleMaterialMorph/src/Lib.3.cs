@@ -751,6 +751,69 @@ namespace UnvisibleMaterialMorph
             }
         }
 
+        /// <summary>
+        /// 選択したJointの逆Jointを作成(ばね値初期化なし)
+        /// </summary>
+        public void AddReverseJoint3()
+        {
+            if (PMDView.GetSelectedJointIndices().Length > 0)
+            {
+                var Indices = PMDView.GetSelectedJointIndices();
+                for (int i = 0; i < Indices.Length; i++)
+                {
+                    var org = PMX.Joint[Indices[i]];
+                    var new_j = (IPXJoint)org.Clone();
+                    new_j.Name = org.Name + "-";
+                    new_j.NameE = org.NameE + "-";
+                    new_j.BodyA = org.BodyB;
+                    new_j.BodyB = org.BodyA;
+                    new_j.Limit_AngleHigh = -org.Limit_AngleLow;
+                    new_j.Limit_AngleLow = -org.Limit_AngleHigh;
+                    new_j.Limit_MoveHigh = -org.Limit_MoveLow;
+                    new_j.Limit_MoveLow = -org.Limit_MoveHigh;
+                    PMX.Joint.Add(new_j);
+                }
+            }
+            else
+            {
+                throw new Exception("Jointが選択されていません。");
+            }
+        }
+
+        /// <summary>
+        /// BDEF4でウェイト合計が1でない頂点を選択
+        /// </summary>
+        public void CheckBDEF4Vertex()
+        {
+            List<int> Ids = new List<int>();
+            for (int i = 0; i < vertexs.Count; i++)
+            {
+                IPXVertex v = vertexs[i];
+                if (CheckBDEF4(v) && Math.Abs(v.Weight1 + v.Weight2 + v.Weight3 + v.Weight4 - 1f) > 0.0001f)
+                {
+                    Ids.Add(i);
+                }
+            }
+            PMDView.SetSelectedVertexIndices(Ids.ToArray());
+            PMDView.UpdateView();
+        }
+
+        /// <summary>
+        /// 選択した頂点のウェイトボーンを置き換える
+        /// </summary>
+        public void ChangeVertexWeight(IPXBone FromBone, IPXBone ToBone)
+        {
+            var Selected = PMDView.GetSelectedVertexIndices();
+            for (int i = 0; i < Selected.Length; i++)
+            {
+                var vertex = PMX.Vertex[Selected[i]];
+                if (vertex.Bone1 == FromBone) vertex.Bone1 = ToBone;
+                if (vertex.Bone2 == FromBone) vertex.Bone2 = ToBone;
+                if (vertex.Bone3 == FromBone) vertex.Bone3 = ToBone;
+                if (vertex.Bone4 == FromBone) vertex.Bone4 = ToBone;
+            }
+        }
+
 
 
 

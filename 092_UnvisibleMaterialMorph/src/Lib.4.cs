@@ -552,10 +552,10 @@ namespace UnvisibleMaterialMorph
                 IPXBone head_bone = PMX.Bone[GetBoneIndex(head_name, -1)];
                 IPXBone neck_bone = PMX.Bone[GetBoneIndex(neck_name, -1)];
 
-                IPXBone mouth_mouth_sa_n = builder.Pmx.Bone();
-                IPXBone mouth_mouth_sa_s = builder.Pmx.Bone();
-                IPXBone mouth_mouth_kutikadowagin = builder.Pmx.Bone();
-                IPXBone mouth_mouth_kutikadohidarin = builder.Pmx.Bone();
+                IPXBone mouth_mouth_sa_n = (IPXBone)builder.CreateBone();
+                IPXBone mouth_mouth_sa_s = (IPXBone)builder.CreateBone();
+                IPXBone mouth_mouth_kutikadowagin = (IPXBone)builder.CreateBone();
+                IPXBone mouth_mouth_kutikadohidarin = (IPXBone)builder.CreateBone();
 
                 mouth_mouth_sa_n.Name = mouth_mouth_sa_n_name;
                 mouth_mouth_sa_s.Name = mouth_mouth_sa_s_name;
@@ -863,10 +863,10 @@ namespace UnvisibleMaterialMorph
                 IPXBone head_bone = PMX.Bone[GetBoneIndex(head_name, -1)];
                 IPXBone neck_bone = PMX.Bone[GetBoneIndex(neck_name, -1)];
 
-                IPXBone mouth_mouth_sa_n = builder.Pmx.Bone();
-                IPXBone mouth_mouth_sa_s = builder.Pmx.Bone();
-                IPXBone mouth_mouth_kutikadowagin = builder.Pmx.Bone();
-                IPXBone mouth_mouth_kutikadohidarin = builder.Pmx.Bone();
+                IPXBone mouth_mouth_sa_n = (IPXBone)builder.CreateBone();
+                IPXBone mouth_mouth_sa_s = (IPXBone)builder.CreateBone();
+                IPXBone mouth_mouth_kutikadowagin = (IPXBone)builder.CreateBone();
+                IPXBone mouth_mouth_kutikadohidarin = (IPXBone)builder.CreateBone();
 
                 mouth_mouth_sa_n.Name = mouth_mouth_sa_n_name;
                 mouth_mouth_sa_s.Name = mouth_mouth_sa_s_name;

@@ -69,10 +69,10 @@ namespace UnvisibleMaterialMorph
                     IPXMorph RLidDMorph = (IPXMorph)BlinkMorph.Clone();
                     IPXMorph LLidUMorph = (IPXMorph)BlinkMorph.Clone();
                     IPXMorph LLidDMorph = (IPXMorph)BlinkMorph.Clone();
-                    IPXBone RLidUBone = builder.Pmx.Bone();
-                    IPXBone RLidDBone = builder.Pmx.Bone();
-                    IPXBone LLidUBone = builder.Pmx.Bone();
-                    IPXBone LLidDBone = builder.Pmx.Bone();
+                    IPXBone RLidUBone = (IPXBone)builder.CreateBone();
+                    IPXBone RLidDBone = (IPXBone)builder.CreateBone();
+                    IPXBone LLidUBone = (IPXBone)builder.CreateBone();
+                    IPXBone LLidDBone = (IPXBone)builder.CreateBone();
 
                     RLidUMorph.Name = RLidUName;
                     RLidUMorph.Offsets.Clear();
@@ -289,10 +289,10 @@ namespace UnvisibleMaterialMorph
                     IPXMorph RLidDMorph = (IPXMorph)SmileMorph.Clone();
                     IPXMorph LLidUMorph = (IPXMorph)SmileMorph.Clone();
                     IPXMorph LLidDMorph = (IPXMorph)SmileMorph.Clone();
-                    IPXBone RLidUBone = builder.Pmx.Bone();
-                    IPXBone RLidDBone = builder.Pmx.Bone();
-                    IPXBone LLidUBone = builder.Pmx.Bone();
-                    IPXBone LLidDBone = builder.Pmx.Bone();
+                    IPXBone RLidUBone = (IPXBone)builder.CreateBone();
+                    IPXBone RLidDBone = (IPXBone)builder.CreateBone();
+                    IPXBone LLidUBone = (IPXBone)builder.CreateBone();
+                    IPXBone LLidDBone = (IPXBone)builder.CreateBone();
 
                     RLidUMorph.Name = RLidUName;
                     RLidUMorph.Offsets.Clear();
@@ -449,8 +449,8 @@ namespace UnvisibleMaterialMorph
                 IPXMorph UpBrowMorph = PMX.Morph[UpBrowMorphIndex];
                 IPXMorph RUpBrowMorph = (IPXMorph)UpBrowMorph.Clone();
                 IPXMorph LUpBrowMorph = (IPXMorph)UpBrowMorph.Clone();
-                IPXBone RBrowBone = builder.Pmx.Bone();
-                IPXBone LBrowBone = builder.Pmx.Bone();
+                IPXBone RBrowBone = (IPXBone)builder.CreateBone();
+                IPXBone LBrowBone = (IPXBone)builder.CreateBone();
 
 
 
@@ -530,6 +530,137 @@ namespace UnvisibleMaterialMorph
                 throw new Exception(UpBrowMorphName + "モーフが存在しません。");
             }
             #endregion
+        }
+
+        /// <summary>
+        /// 目尻・目頭ボーンの作成
+        /// まばたきモーフの頂点のうち、左右それぞれ外側の端に目尻、内側の端に目頭を置く
+        /// </summary>
+        public void CreateEyeLidBone()
+        {
+            string HeadName = "頭";
+            string REyeName = "右目";
+            string LEyeName = "左目";
+            string REyeBrowName = "右眉";
+            string LEyeBrowName = "左眉";
+            string BlinkMorphName = "まばたき";
+            string[] CornerNames = { "右目尻", "右目頭", "左目尻", "左目頭" };
+
+            if (GetBoneIndex(CornerNames[0], 0) == -1 && GetBoneIndex(CornerNames[2], 0) == -1)
+            {
+                int BlinkMorphIndex = GetMorphIndex(BlinkMorphName, 0);
+                if (BlinkMorphIndex >= 0)
+                {
+                    IPXBone HeadBone = PMX.Bone[GetBoneIndex(HeadName, 1)];
+                    List<IPXVertex> REyeWVList = GetWeightBoneVertexList(PMX.Bone[GetBoneIndex(REyeName, 1)]);
+                    List<IPXVertex> LEyeWVList = GetWeightBoneVertexList(PMX.Bone[GetBoneIndex(LEyeName, 1)]);
+                    List<IPXVertex> REyeBrowWVList = new List<IPXVertex>();
+                    List<IPXVertex> LEyeBrowWVList = new List<IPXVertex>();
+
+                    if (GetBoneIndex(REyeBrowName, 0) > 0)
+                    {
+                        REyeBrowWVList = GetWeightBoneVertexList(PMX.Bone[GetBoneIndex(REyeBrowName, 0)]);
+                    }
+                    if (GetBoneIndex(LEyeBrowName, 0) > 0)
+                    {
+                        LEyeBrowWVList = GetWeightBoneVertexList(PMX.Bone[GetBoneIndex(LEyeBrowName, 0)]);
+                    }
+
+                    IPXMorph BlinkMorph = PMX.Morph[BlinkMorphIndex];
+                    if (BlinkMorph.Kind == MorphKind.Vertex)
+                    {
+                        List<IPXVertex> RVList = new List<IPXVertex>();
+                        List<IPXVertex> LVList = new List<IPXVertex>();
+                        for (int i = 0; i < BlinkMorph.Offsets.Count; i++)
+                        {
+                            IPXVertex Vertex = ((IPXVertexMorphOffset)BlinkMorph.Offsets[i]).Vertex;
+                            if (Vertex.Position.X > 0)
+                            {
+                                if (!CheckVertexList(LEyeWVList, Vertex) && !CheckVertexList(LEyeBrowWVList, Vertex))
+                                {
+                                    LVList.Add(Vertex);
+                                }
+                            }
+                            else
+                            {
+                                if (!CheckVertexList(REyeWVList, Vertex) && !CheckVertexList(REyeBrowWVList, Vertex))
+                                {
+                                    RVList.Add(Vertex);
+                                }
+                            }
+                        }
+                        if (RVList.Count == 0)
+                        {
+                            throw new Exception("右目尻・右目頭が作成できませんでした。");
+                        }
+                        if (LVList.Count == 0)
+                        {
+                            throw new Exception("左目尻・左目頭が作成できませんでした。");
+                        }
+
+                        // 右はXが小さいほど外側、左はXが大きいほど外側
+                        IPXVertex[] Corners = { GetMinXVertex(RVList), GetMaxXVertex(RVList), GetMaxXVertex(LVList), GetMinXVertex(LVList) };
+                        // 頭の直後へ逆順に入れて、右目尻・右目頭・左目尻・左目頭の順に並べる
+                        for (int i = CornerNames.Length - 1; i >= 0; i--)
+                        {
+                            IPXBone CornerBone = (IPXBone)builder.CreateBone();
+                            CornerBone.Name = CornerNames[i];
+                            CornerBone.Parent = HeadBone;
+                            SetSeen(CornerBone);
+                            SetRT(CornerBone);
+                            SetNullToBone(CornerBone);
+                            CornerBone.Position = Corners[i].Position;
+                            LowerInsertBone(CornerBone, HeadBone);
+                        }
+                        return;
+                    }
+                    else
+                    {
+                        throw new Exception("この処理は頂点モーフ用です。");
+                    }
+                }
+                else
+                {
+                    throw new Exception(BlinkMorphName + "モーフが存在しません。");
+                }
+            }
+        }
+
+        /// <summary>
+        /// 握り・拡散ボーンの削除
+        /// 子ボーンは削除するボーンの親へ付け替え、付与親になっていれば付与を解除する
+        /// </summary>
+        public void RemoveGrip()
+        {
+            List<IPXBone> GripBones = new List<IPXBone>();
+            for (int i = 0; i < PMX.Bone.Count; i++)
+            {
+                if (PMX.Bone[i].Name.Contains("握り") || PMX.Bone[i].Name.Contains("拡散"))
+                {
+                    GripBones.Add(PMX.Bone[i]);
+                }
+            }
+            if (GripBones.Count == 0)
+            {
+                throw new Exception("握り・拡散ボーンが存在しません。");
+            }
+
+            for (int i = 0; i < GripBones.Count; i++)
+            {
+                IPXBone GripBone = GripBones[i];
+                for (int j = 0; j < PMX.Bone.Count; j++)
+                {
+                    if (PMX.Bone[j].Parent == GripBone)
+                    {
+                        PMX.Bone[j].Parent = GripBone.Parent;
+                    }
+                    if (PMX.Bone[j].AppendParent == GripBone)
+                    {
+                        SetNullAppend(PMX.Bone[j]);
+                    }
+                }
+                PMX.Bone.Remove(GripBone);
+            }
         }
         //---------------------
 

@@ -766,13 +766,14 @@ namespace UnvisibleMaterialMorph
             {
                 // スレッドでこの値はとると、エラー起こしやすいのでコピーして詰め替えて上げる
                 int[] SelectedBoneIndices = PMDView.GetSelectedBoneIndices();
+                IPXBone[] SelectedBones = System.Array.ConvertAll(SelectedBoneIndices, n => PMX.Bone[n]);
 
                 // A display target is removed only when its name ends in 先, and an offset takes
                 // its place. For example, a bone at (0,10,0) with its target at (0,12,0) gets
-                // offset (0,-2,0).
+                // offset (0,2,0).
                 for (int i = 0; i < SelectedBoneIndices.Length; i++)
                 {
-                    IPXBone SelectedBone = PMX.Bone[SelectedBoneIndices[i]];
+                    IPXBone SelectedBone = SelectedBones[i];
                     
                     if(IsToBone(SelectedBone))
                     {
@@ -780,7 +781,7 @@ namespace UnvisibleMaterialMorph
 
                         if (ToBone.Name.EndsWith("先"))
                         {
-                            V3 offset = SelectedBone.Position - ToBone.Position;
+                            V3 offset = ToBone.Position - SelectedBone.Position;
                             SetToOffset(SelectedBone, offset);
 
                             PMX.Bone.Remove(ToBone);

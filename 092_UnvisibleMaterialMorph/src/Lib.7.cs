@@ -128,6 +128,8 @@ namespace UnvisibleMaterialMorph
         public List<int> OrderMorphFrame4PanelType2()
         {
             List<int> list = new List<int>(PMX.ExpressionNode.Items.Count);
+            // Mouth, eye, brow, then other (panels 3, 2, 1, 4), each in model order.
+            foreach (int panel in new[] { 3, 2, 1, 4 }) { foreach (var m in GetPanelMorphList(panel)) { list.Add(GetMorphIndex(m.Name)); } }
             return list;
         }
         public List<int> OrderMorph4Panel()

@@ -11,6 +11,7 @@ namespace CreateBoneAttr
 	using PEPlugin.Pmd; //Pmdデータ取得に必要
 	using PEPlugin.Pmx; //Pmxデータ取得に必要
 	using PEPlugin.SDX; // SlimDXを利用する場合に必要
+	using SDX = PEPlugin.SDX;
 	using PEPlugin.Vme;
 	using PEPlugin.View;
 	using PEPlugin.Vmd;

@@ -7,7 +7,7 @@ using PEPlugin.Pmx;
 using PEPlugin.View;
 using PEPlugin.Vmd;
 using PmxLib;
-using PmxEditor.PmxViewForm;
+using PmxViewForm;
 
 namespace PmxEditor
 {

@@ -35,7 +35,7 @@ namespace PmxViewForm
 		public bool EnableOp4 { get; set; }
 
 		/// <summary>アイコンのコンテキストメニュー</summary>
-		public ToolStripItem[] AppendContextMenuItems(ContextMenuItem p, ContextMenuItem[] cs)
+		public ToolStripItem[] AppendContextMenuItems(ContextMenuItem p, params ContextMenuItem[] cs)
 		{
 			#region Comment
 			/* CameraControlごとの初期設定時は、

@@ -563,7 +563,7 @@ namespace PmxViewForm
 				return -1;
 			}
 
-			undoManager.SetUndo(LegacyUndoType.MorphEdit_VertexOffset, 0);
+			undoManager.SetUndo(LegacyUndoType.VertexList, 0);
 			return undoManager.UndoCount;
 		}
 
@@ -1091,8 +1091,8 @@ namespace PmxViewForm
 			var undoManager = PmxView.PmxDraw.UndoManager;
 			// Morph list and frame nodes are saved to undo before either is changed.
 			undoManager.SetUndo(
-				undoManager.ConvertUndoBuffer(LegacyUndoType.MorphAdd),
-				undoManager.ConvertUndoBuffer(LegacyUndoType.FrameNodeAdd));
+				undoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, -1),
+				undoManager.ConvertUndoBuffer(LegacyUndoType.ExpList, -1));
 
 			var pmx = this.PmxView.PmxDraw.Pmx;
 			pmx.MorphList.Add(m);
@@ -1147,8 +1147,8 @@ namespace PmxViewForm
 
 			var undoManager = PmxView.PmxDraw.UndoManager;
 			undoManager.SetUndo(
-				undoManager.ConvertUndoBuffer(LegacyUndoType.MorphAdd),
-				undoManager.ConvertUndoBuffer(LegacyUndoType.FrameNodeAdd));
+				undoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, -1),
+				undoManager.ConvertUndoBuffer(LegacyUndoType.ExpList, -1));
 
 			currentMorph.FromPmxMorph(m, false);
 
@@ -1276,7 +1276,7 @@ namespace PmxViewForm
 				var draw = this.PmxView.PmxDraw;
 				// Undo data is captured before any position changes. It is committed only if at
 				// least one vertex moved.
-				var undoBuf = draw.UndoManager.ConvertUndoBuffer(LegacyUndoType.MorphEdit_VertexOffset);
+				var undoBuf = draw.UndoManager.ConvertUndoBuffer(LegacyUndoType.VertexList, -1);
 
 				if (selected)
 				{
@@ -1599,7 +1599,7 @@ namespace PmxViewForm
 			// diff against the baseline then becomes the morph.
 			var ss = new PmxSnapshot(pmx, PmxSnapshot.RootAttribute.Vertex);
 			
-			ss.UpdateTo((Pmx)this.PmxView.PmxDraw.Pmx, 
+			ss.UpdateTo(this.PmxView.PmxDraw.Pmx, 
 				new PmxSnapshot.UpdateAttribute(PmxSnapshot.RootAttribute.Model), null, true);
 
 			this.PmxView.PmxDraw.UpdateModel();
@@ -1846,8 +1846,8 @@ namespace PmxViewForm
 					// 作成用出力.
 					var undoManager = PmxView.PmxDraw.UndoManager;
 					undoManager.SetUndo(
-						undoManager.ConvertUndoBuffer(LegacyUndoType.MorphAdd),
-						undoManager.ConvertUndoBuffer(LegacyUndoType.FrameNodeAdd));
+						undoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, -1),
+						undoManager.ConvertUndoBuffer(LegacyUndoType.ExpList, -1));
 
 					var pmx = this.PmxView.PmxDraw.Pmx;
 
@@ -2001,8 +2001,8 @@ namespace PmxViewForm
 
 				var undoManager = this.PmxView.PmxDraw.UndoManager;
 				undoManager.SetUndo(
-					undoManager.ConvertUndoBuffer(LegacyUndoType.MorphAdd),
-					undoManager.ConvertUndoBuffer(LegacyUndoType.FrameNodeAdd));
+					undoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, -1),
+					undoManager.ConvertUndoBuffer(LegacyUndoType.ExpList, -1));
 
 				pmx.MorphList.Add(m2);
 

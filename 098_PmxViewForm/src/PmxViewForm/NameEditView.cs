@@ -291,49 +291,49 @@ namespace PmxViewForm
                 case ObjectType.Material:
                     // The undo snapshot is taken before any name is written, so one undo restores
                     // the whole batch.
-                    this.UndoManager.SetUndo(LegacyUndoType.Material_Update, 0);
+                    this.UndoManager.SetUndo(LegacyUndoType.MaterialList, 0);
                     foreach (int i in nameList)
                         pmx.MaterialList[i].Name = m_nameList[i].EditName;
                     foreach (int i in nameEList)
                         pmx.MaterialList[i].NameE = m_nameList[i].EditNameE;
                     break;
                 case ObjectType.Bone:
-                    this.UndoManager.SetUndo(LegacyUndoType.Bone_Update, 0);
+                    this.UndoManager.SetUndo(LegacyUndoType.BoneList, 0);
                     foreach (int i in nameList)
                         pmx.BoneList[i].Name = m_nameList[i].EditName;
                     foreach (int i in nameEList)
                         pmx.BoneList[i].NameE = m_nameList[i].EditNameE;
                     break;
                 case ObjectType.Morph:
-                    this.UndoManager.SetUndo(LegacyUndoType.Morph_VertexUpdate, 0);
+                    this.UndoManager.SetUndo(LegacyUndoType.MorphList, 0);
                     foreach (int i in nameList)
                         pmx.MorphList[i].Name = m_nameList[i].EditName;
                     foreach (int i in nameEList)
                         pmx.MorphList[i].NameE = m_nameList[i].EditNameE;
                     break;
                 case ObjectType.Node:
-                    this.UndoManager.SetUndo(LegacyUndoType.Node_Update, 0);
+                    this.UndoManager.SetUndo(LegacyUndoType.NodeList, 0);
                     foreach (int i in nameList)
                         pmx.NodeList[i].Name = m_nameList[i].EditName;
                     foreach (int i in nameEList)
                         pmx.NodeList[i].NameE = m_nameList[i].EditNameE;
                     break;
                 case ObjectType.Body:
-                    this.UndoManager.SetUndo(LegacyUndoType.Rigid_Update, 0);
+                    this.UndoManager.SetUndo(LegacyUndoType.BodyList, 0);
                     foreach (int i in nameList)
                         pmx.BodyList[i].Name = m_nameList[i].EditName;
                     foreach (int i in nameEList)
                         pmx.BodyList[i].NameE = m_nameList[i].EditNameE;
                     break;
                 case ObjectType.Joint:
-                    this.UndoManager.SetUndo(LegacyUndoType.Joint_Update, 0);
+                    this.UndoManager.SetUndo(LegacyUndoType.JointList, 0);
                     foreach (int i in nameList)
                         pmx.JointList[i].Name = m_nameList[i].EditName;
                     foreach (int i in nameEList)
                         pmx.JointList[i].NameE = m_nameList[i].EditNameE;
                     break;
                 case ObjectType.SoftBody:
-                    this.UndoManager.SetUndo(LegacyUndoType.SoftBody_Update, 0);
+                    this.UndoManager.SetUndo(LegacyUndoType.SoftBodyList, 0);
                     foreach (int i in nameList)
                         pmx.SoftBodyList[i].Name = m_nameList[i].EditName;
                     foreach (int i in nameEList)

@@ -6,7 +6,6 @@ using System.Drawing;
 using PEPlugin;
 
 using PmxEditor;
-using PmxEditor.View;
 using PmxEditorLib.Properties;
 
 namespace PmxViewForm

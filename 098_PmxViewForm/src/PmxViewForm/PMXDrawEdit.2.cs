@@ -7,7 +7,6 @@ using Keys = System.Windows.Forms.Keys;
 using Vector2 = SlimDX.Vector2;
 using Vector3 = SlimDX.Vector3;
 using Matrix = SlimDX.Matrix;
-using PmxViewForm.KnifeEditorForm;
 
 namespace PmxViewForm
 {
@@ -762,28 +761,28 @@ namespace PmxViewForm
             if (seq.BoneIndices.Length > 0)
             {
                 // ボーン
-                var buffer = m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Bones);
+                var buffer = m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.BoneList, -1);
                 bufferList.Add(buffer);
             }
 
             if (seq.BodyIndices.Length > 0)
             {
                 // 剛体
-                var buffer = m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Bodies);
+                var buffer = m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.BodyList, -1);
                 bufferList.Add(buffer);
             }
 
             if (seq.JointIndices.Length > 0)
             {
                 // ジョイント
-                var buffer = m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Joints);
+                var buffer = m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.JointList, -1);
                 bufferList.Add(buffer);
             }
 
             if (seq.AnchorVertexIndices.Length > 0)
             {
                 // 自重変形
-                var buffer = m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.AnchorVertexs);
+                var buffer = m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.AnchorPosition, -1);
                 bufferList.Add(buffer);
             }
 
@@ -805,7 +804,7 @@ namespace PmxViewForm
             }
             else
             {
-                m_undoBuffer = new PmxEditor.LegacyUndoBuffer(PmxEditor.LegacyUndoType.None, null);
+                m_undoBuffer = new PmxEditor.LegacyUndoBuffer(PmxEditor.LegacyUndoType.None, null, -1);
             }
         }
 

@@ -10,9 +10,6 @@ using DD = System.Diagnostics.Debug;
 using PmxLib;
 using PmxEditor;
 
-using PmxViewForm.Controls;
-using PmxEditor.Binding;
-
 namespace PmxViewForm
 {
     /// <summary>
@@ -681,14 +678,14 @@ namespace PmxViewForm
                 return;
 
             // The undo snapshot is taken before the morph is added, so undo removes it.
-            m_undoManager.SetUndo(LegacyUndoType.MorphAdd);
+            m_undoManager.SetUndo(LegacyUndoType.MorphList, -1);
 
             Pmx.MorphList.Add(m);
 
             UpdateModel();
 
-            SetUpdateTypeFlag(UpdateType.Morph);
-            SetUpdateTypeFlag(UpdateType.FrameNode);
+            SetUpdateTypeFlag(UpdateType.Morph, true);
+            SetUpdateTypeFlag(UpdateType.FrameNode, true);
         }
 
         public void Dispose()

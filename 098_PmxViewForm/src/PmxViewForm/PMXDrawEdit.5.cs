@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using SlimDX;
 using PmxLib;
 using PmxEditor;
-using PmxEditor.Plugin_Sys;
 
 namespace PmxViewForm
 {

@@ -4,7 +4,6 @@ using SlimDX.Direct3D9;
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using Util = PmxEditor.Util;
 
 namespace PmxViewForm
 {

@@ -14,28 +14,26 @@ namespace PmxViewForm
 {
     internal partial class PMXDrawEdit : PMXDraw
     {
-        public enum OperateModeType { None, Select, EditHandle, WeightMapping, EditKnife, EditExtension, EditDrag, }
+        public enum OperateModeType { None, Select, EditHandle, WeightMapping, EditKnife, EditExtension, EditDrag, MoveXY, MoveZ, PcDistance, }
         public enum HandleModeType { None, MRS_Move, MRS_Rotate, MRS_Scale, Move, Rotate, Rotate_Org, Scale, Scale_Org, UbMove, UbMoveA, UbMoveB, }
-        public enum HandleAxisType { C, X, Y, Z, }
         public enum UVObjectType { UV, UVA1XY, UVA1ZW, UVA2XY, UVA2ZW, UVA3XY, UVA3ZW, UVA4XY, UVA4ZW, }
-        public enum VFrameSelected_BoneType { Cmp, To, Parent, Fix, Local, }
+        public enum VFrameSelected_BoneType { Cmp, To, Parent, Fix, Local, ToParent, }
 
         public enum ExtensionModeType
         {
             VertexFace, Vertex, Face,
             BoneSeries, Bone, BoneRelation, BoneType,
             BodyJoint, Body, BodyToBone, BodyMode, BodyKind, BodyGroup,
-            Joint, JointToBody
+            Joint, JointToBody,
+            Wind
         }
 
 
         #region Setting
-        // 制御中のモードを設定、取得するプロパティ
-        public HandleModeType HandleMode { get; set; }
 
 
         // ハンドルのコンテキストメニューでモードを設定するイベントを作成する
-        private EventHandler je(HandleModeType mode)
+        private EventHandler CreateHandleModeHandler(HandleModeType mode)
         {
             return (sender, e) =>
             {
@@ -54,7 +52,7 @@ namespace PmxViewForm
         }
 
         // ハンドルの回転を適用した軸ベクトルをコピーするイベントを作成する
-        private EventHandler jh(Vector3 axis)
+        private EventHandler CreateVectorCopyHandler(Vector3 axis)
         {
             return (sender, e) =>
             {

@@ -71,7 +71,7 @@ namespace PmxViewForm
         /// <summary>
         /// Undo history with a capacity of 100.
         /// </summary>
-        PmxEditor.LegacyUndoManager m_undoManager = new PmxEditor.LegacyUndoManager(100);
+        PmxEditor.LegacyUndoManager m_undoManager = new PmxEditor.LegacyUndoManager(null) { MaxUndoSize = 100 };
 
         PmxEditor.LegacyUndoBuffer m_undoBuffer = new PmxEditor.LegacyUndoBuffer();
 
@@ -433,7 +433,7 @@ namespace PmxViewForm
                                             execArc = true;
                                             isPhi = true;
                                         }
-                                        else if (this.EnableEditDrag && !this.SelectedObjectBuffer.IsSelectedEmptyForEdit(this))
+                                        else if (this.EnableEditDrag && !SelectedObjectBuffer.IsSelectedEmptyForEdit(this))
                                         {
                                             this.OperateMode = OperateModeType.EditDrag;
                                             // The sequence has to begin before

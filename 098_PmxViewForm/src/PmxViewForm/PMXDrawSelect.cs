@@ -878,7 +878,8 @@ namespace PmxViewForm
         {
             New = 0,
             Add,
-            Remove
+            Remove,
+            None = New,
         }
 
         /// <summary>

@@ -8,8 +8,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 
 using PmxLib;
-using PmxEditor.Binding;
-using Bulk = PmxEditor.Binding.BindingBulk;
 
 using PEPlugin;
 using PEPlugin.Pmx;
@@ -19,19 +17,11 @@ using System.Windows.Input;
 
 using SkeletonIndex = System.UInt16;
 
-using PmxBind = PmxEditor.Binding.BindingList<PmxEditor.PmxModel>;
 using SDXLib;
 
-using BVertex = PmxEditor.Binding.BindingVertex;
-using BFace = PmxEditor.Binding.BindingFace;
-using BBone = PmxEditor.Binding.BindingBone;
-using BMaterial = PmxEditor.Binding.BindingMaterial;
-using BRigidbody = PmxEditor.Binding.BindingRigidbody;
-using BMorph = PmxEditor.Binding.BindingMorph;
 
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
-using PmxEditor.PmxViewForm;
 
 
 namespace PmxViewForm
@@ -1138,26 +1128,4 @@ namespace PmxViewForm
     }
     #endregion
 
-}
-
-namespace PmxEditor
-{
-    internal class PmxViewObjectSelect : PmxViewSelector
-    {
-        public PmxViewObjectSelect()
-            : base()
-        {
-            FormTitle = "表示頂点(任意選択)";
-        }
-
-        /// <summary>
-        /// opeTips is passed straight to the base selector, and only the window title differs from
-        /// it.
-        /// </summary>
-        public PmxViewObjectSelect(bool opeTips)
-            : base(opeTips)
-        {
-            FormTitle = "表示頂点(任意選択)";
-        }
-    }
 }

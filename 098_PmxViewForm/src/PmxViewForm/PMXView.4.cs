@@ -8,9 +8,7 @@ namespace PmxViewForm
     using System.Threading;
     using System.Windows.Forms;
     using PEPlugin.View;
-    using PmxEditor.Widget;
     using PmxEditor;
-    using PmxEditor.Ex;
     using PmxLib;
     using SlimDX.Direct3D9;
     using VmdViewLib;

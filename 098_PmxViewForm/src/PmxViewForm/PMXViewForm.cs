@@ -883,6 +883,43 @@ namespace PmxViewForm
                 PmxDraw.PrimaryCC.Update(false);
             }
         }
+        void IPEPMDViewConnector.BootupVmdView(IPEPmd pmd, PEPlugin.Vmd.IPEVmd vmd)
+        {
+            PmxS pmx = PmxConvert.PmdToPmx((pmd as PEPlugin.Pmd.PEPmd).ToPmd());
+            ShowVmdView(pmx, false, (vmd == null) ? null : (vmd as PEPlugin.Vmd.PEVmdClass).ToVmd(), null);
+        }
+        void IPEPMDViewConnector.BootupVmdView(PEPlugin.Pmx.IPXPmx pmx, PEPlugin.Vmd.IPEVmd vmd)
+        {
+            // The plugin side model is written back to its base before it is shown.
+            var px = pmx as PEPlugin.Pmx.PXPmx;
+            px.ConvertToBase(PEPlugin.Pmx.PmxUpdateObject.All);
+            ShowVmdView(new PmxS(px, false), false, (vmd == null) ? null : (vmd as PEPlugin.Vmd.PEVmdClass).ToVmd(), null);
+        }
+        void IPEPMDViewConnector.SetVmeEvent(PEPlugin.Vme.IPEVme vme, int begin, int end)
+        {
+            m_vmeVmd = (vme.Run(begin, end).ToMotionVmd() as PEPlugin.Vmd.PEVmdClass).ToVmd();
+        }
+        bool IPEPMDViewConnector.ShowBoneVmdView { get; set; }
+        void IPEPMDViewConnector.PlayVmdView()
+        {
+            ShowVmdView(null, false, m_vmeVmd, null);
+        }
+        /// <summary> SetVmeEvent で作成したモーション </summary>
+        Vmd m_vmeVmd;
+        #endregion
+
+        #region IPXPmxViewConnector メンバ -------------
+        V3 IPXPmxViewConnector.CameraPosition
+        {
+            get { return new V3(PmxDraw.PrimaryCC.Camera.CameraPosition); }
+        }
+        void IPXPmxViewConnector.SetCameraView(V3 target, V3 position, V3 up)
+        {
+            PmxDraw.PrimaryCC.Camera.CameraTarget = target;
+            PmxDraw.PrimaryCC.Camera.CameraPosition = position;
+            PmxDraw.PrimaryCC.Camera.CameraUpVector = up;
+            PmxDraw.PrimaryCC.Update(false);
+        }
         #endregion
     }
 }

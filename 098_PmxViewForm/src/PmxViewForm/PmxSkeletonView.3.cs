@@ -30,9 +30,9 @@ namespace PmxViewForm
                 // undo type records both anchors so one undo restores the pair.
                 bool syncFlag = Pmx.Skeleton.AnchorManager.ContainsMirrorAnchor(anchor) && MenuItem_MirrorEditSync.Checked;
                 if (syncFlag)
-                    UndoManager.SetUndo(LegacyUndoType.WeightGuide_Sync, selectIndex);
+                    UndoManager.SetUndo(LegacyUndoType.AnchorWithMirror, selectIndex);
                 else
-                    UndoManager.SetUndo(LegacyUndoType.Edit_Anchor, selectIndex);
+                    UndoManager.SetUndo(LegacyUndoType.Anchor, selectIndex);
 
                 int mirrorIndex;
                 Anchor mirrorAnchor = Pmx.Skeleton.AnchorManager.GetMirrorAnchor(anchor, out mirrorIndex);
@@ -77,7 +77,7 @@ namespace PmxViewForm
                 Anchor anchor = GetNodeSelectedAnchor(out index);
                 if (anchor == null)
                     return;
-                UndoManager.SetUndo(LegacyUndoType.Edit_Anchor, index);
+                UndoManager.SetUndo(LegacyUndoType.Anchor, index);
 
                 // FixR is set to the inverse of the check box, so a checked box means the radius
                 // is not fixed; non-radius anchors leave without a redraw, though the undo entry
@@ -142,7 +142,7 @@ namespace PmxViewForm
                 // The snapshot is taken before any field is touched, and it is committed to the
                 // undo stack only if something actually changed, so rejected or unparsable input
                 // leaves no undo entry.
-                LegacyUndoBuffer undoBuffer = UndoManager.ConvertUndoBuffer(LegacyUndoType.Edit_Anchor, selectIndex, true);
+                LegacyUndoBuffer undoBuffer = UndoManager.ConvertUndoBuffer(LegacyUndoType.Anchor, selectIndex, true);
 
                 bool flag = false;
                 bool flag_name = false;

@@ -4,7 +4,7 @@
   using System.Windows.Forms;
   using PmxLib;
   using PmxEditor;
-  using PMXDraw = PmxEditor.PMXViewer;
+  using PMXDraw = PmxViewForm.PMXDraw;
 
   namespace PmxViewForm
   {
@@ -198,7 +198,7 @@
 
                           // The undo step is recorded before the swap so that undo restores the
                           // previous order.
-                          UndoManager.SetUndo(LegacyUndoType.AnchorSwap, -1);
+                          UndoManager.SetUndo(LegacyUndoType.AnchorList, -1);
                           // The swap runs inside EditWithRefIndex for the Anchor type, so anything
                           // holding anchor indices can follow the moved entries.
                           Pmx.EditWithRefIndex((pmx) =>
@@ -239,7 +239,7 @@
                           int ix0 = m_nodeToAnchorTable[node];
                           int ix1 = m_nodeToAnchorTable[node.NextNode];
 
-                          UndoManager.SetUndo(LegacyUndoType.AnchorSwap, -1);
+                          UndoManager.SetUndo(LegacyUndoType.AnchorList, -1);
                           Pmx.EditWithRefIndex((pmx) =>
                           {
                               List<Anchor> list = Pmx.Skeleton.AnchorManager.AnchorList;
@@ -306,7 +306,7 @@
                       // new anchor cannot clash with an existing one, including its source.
                       mirror.Name = CE.GetNewAnchorName(Pmx.Skeleton.AnchorManager.AnchorList, mirror.Name, true);
 
-                      UndoManager.SetUndo(LegacyUndoType.AnchorSwap, -1);
+                      UndoManager.SetUndo(LegacyUndoType.AnchorList, -1);
                       // The links are set in both directions, and the mirror is inserted directly
                       // after its source, at index + 1.
                       Pmx.EditWithRefIndex((pmx) =>
@@ -661,7 +661,7 @@
                           }
                       }
 
-                      UndoManager.SetUndo(LegacyUndoType.AnchorWeight, index);
+                      UndoManager.SetUndo(LegacyUndoType.Anchor, index);
                       if (mask)
                       {
                           if (set)
@@ -742,7 +742,7 @@
                           if (ac.ExceptMaterialList.Count <= 0) return;
                       }
 
-                      UndoManager.SetUndo(LegacyUndoType.AnchorWeight, index);
+                      UndoManager.SetUndo(LegacyUndoType.Anchor, index);
                       if (mask)
                       {
                           ac.MaskMaterialList.Clear();
@@ -872,7 +872,7 @@
                           }
                       }
 
-                      UndoManager.SetUndo(LegacyUndoType.AnchorWeight, index);
+                      UndoManager.SetUndo(LegacyUndoType.Anchor, index);
                       if (mask)
                       {
                           if (set)
@@ -946,7 +946,7 @@
                           if (ac.ExcepelvaRiaList.Count <= 0) return;
                       }
 
-                      UndoManager.SetUndo(LegacyUndoType.AnchorWeight, index);
+                      UndoManager.SetUndo(LegacyUndoType.Anchor, index);
                       if (mask)
                       {
                           ac.MaskVertexList.Clear();

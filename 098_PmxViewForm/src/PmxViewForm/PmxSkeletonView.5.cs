@@ -139,7 +139,7 @@ namespace PmxViewForm
             if (this.PmxDraw == null || this.Pmx.Skeleton == null)
                 return;
 
-            this.UndoManager.SetUndo(LegacyUndoType.AddAnchor, -1);
+            this.UndoManager.SetUndo(LegacyUndoType.AnchorList, -1);
             this.Pmx.EditWithRefIndex((PmxS pmx) =>
             {
                 Pmx.Skeleton.AnchorManager.AnchorList.AddRange(ac);
@@ -171,7 +171,7 @@ namespace PmxViewForm
 
             // The undo type for this removal is recorded as AddAnchor with index -1, the same
             // value used when anchors are added or duplicated.
-            this.UndoManager.SetUndo(LegacyUndoType.AddAnchor, -1);
+            this.UndoManager.SetUndo(LegacyUndoType.AnchorList, -1);
 
             Anchor ac_m = this.Pmx.Skeleton.AnchorManager.GetMirrorAnchor(ac, out int ix_m);
 
@@ -321,7 +321,7 @@ namespace PmxViewForm
             if (this.PmxDraw == null || this.Pmx.Skeleton == null)
                 return;
 
-            this.UndoManager.SetUndo(LegacyUndoType.AddAnchor, -1);
+            this.UndoManager.SetUndo(LegacyUndoType.AnchorList, -1);
             int oldpx = ac.ParentAnchor;   // 元々の親アンカー
 
             // Inserting right after the parent puts the child next to it in the list.
@@ -555,7 +555,7 @@ namespace PmxViewForm
                     dupli_m.Name = dupli_m.Name + "+";
                 }
 
-                this.UndoManager.SetUndo(LegacyUndoType.AddAnchor, -1);
+                this.UndoManager.SetUndo(LegacyUndoType.AnchorList, -1);
                 Pmx.EditWithRefIndex((PmxS pmx) => 
                 {
                     if (!mirror)
@@ -657,7 +657,7 @@ namespace PmxViewForm
 
             // Undo type and index are recorded before the list is changed, so undo restores the
             // previous shape. AddMirrorAnchor is used whenever the mirror is replaced too.
-            this.UndoManager.SetUndo(ac_m == null ? LegacyUndoType.EditAnchor : LegacyUndoType.AddMirrorAnchor, ax);
+            this.UndoManager.SetUndo(ac_m == null ? LegacyUndoType.Anchor : LegacyUndoType.AnchorWithMirror, ax);
             ac_new.FromAnchor(ac);     // 共通値のコピー
             ac_new.SetRegion(pos); // 領域のコピー
             if (ac_m != null)

@@ -115,7 +115,7 @@ namespace PmxViewForm
 
                 // The undo snapshot is taken before InitializeSkeleton replaces the anchors, so
                 // undo can restore them.
-                UndoManager.SetUndo(LegacyUndoType.PmxAllUpdate, 0);
+                UndoManager.SetUndo(LegacyUndoType.All, 0);
 
                 Pmx.InitializeSkeleton();
 
@@ -153,7 +153,7 @@ namespace PmxViewForm
                     return;
                 }
 
-                UndoManager.SetUndo(LegacyUndoType.PmxAllUpdate, 0);
+                UndoManager.SetUndo(LegacyUndoType.All, 0);
 
                 // The anchor-vertex selection is cleared before the skeleton is released, so no
                 // selection points into freed anchors.
@@ -294,7 +294,7 @@ namespace PmxViewForm
                 {
                     // The undo buffer is captured before loading but registered only if the load
                     // succeeds, so a failed or cancelled load adds no undo step.
-                    var undo = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxShow, 0, true);
+                    var undo = UndoManager.ConvertUndoBuffer(LegacyUndoType.All, 0, true);
                     if (this.LoadSkeleton(path, false))
                     {
                         m_pksPath = path;
@@ -514,7 +514,7 @@ namespace PmxViewForm
 
                         // Weight undo is recorded after confirmation and before vertices change.
                         // Any exception shows a failure message.
-                        UndoManager.SetUndo(LegacyUndoType.Weight, 0);
+                        UndoManager.SetUndo(LegacyUndoType.VertexList, 0);
                         Pmx.Skeleton.AnchorManager.WeightToVertex(Pmx, axs);
                         PmxDraw.UpdateModel_Group(new PMXDraw.UpdatedEventArgs() { Weight = true });
                         MessageBox.Show("更新しました.", "結果", MessageBoxButtons.OK);

@@ -30,7 +30,7 @@ namespace PmxViewForm
                     // The undo point is recorded only after a non-empty selection is confirmed, so
                     // an empty selection adds no undo entry. It is recorded before the first
                     // anchor changes, so one undo reverts the whole batch.
-                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.アンカー編集, -1);
+                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.AnchorList, -1);
                     bool isSync = MenuItem_MirrorEditSync.Checked;
                     for (int i = 0; i < indices.Length; i++)
                     {
@@ -79,7 +79,7 @@ namespace PmxViewForm
                     if (PmxDraw == null || Pmx.Skeleton == null) { return; }
                     int[] indices = PmxDraw.GetSelectedAnchorIndices(true);
                     if (indices == null || indices.Length == 0) { return; }
-                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.アンカー編集, -1);
+                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.AnchorList, -1);
                     bool isSync = MenuItem_MirrorEditSync.Checked;
                     for (int i = 0; i < indices.Length; i++)
                     {
@@ -123,7 +123,7 @@ namespace PmxViewForm
                     // When there are no anchors, the handler returns before recording undo.
                     if (anchors.AnchorCount <= 0) { return; }
 
-                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.アンカー編集, -1);
+                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.AnchorList, -1);
                     for (int i = 0; i < anchors.AnchorCount; i++)
                     {
                         var target = anchors.AnchorList.SafeGet(i);
@@ -154,7 +154,7 @@ namespace PmxViewForm
                     if (indices == null || indices.Length == 0) { return; }
                     // The four flags pick which lists are emptied. The mirror anchor is not
                     // touched here, even when mirror sync is checked.
-                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.アンカー編集, -1);
+                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.AnchorList, -1);
                     bool isSync = MenuItem_MirrorEditSync.Checked;
                     for (int i = 0; i < indices.Length; i++)
                     {
@@ -534,7 +534,7 @@ namespace PmxViewForm
                     }
 
                     // アンカー群を設定する
-                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.アンカー多数IO, 0);
+                    UndoManager.SetUndo(PmxEditor.LegacyUndoType.AnchorList, 0);
                     anchorManager.AnchorList.Clear();
                     for (int i = 0; i < anchors.Length; i++)
                     {

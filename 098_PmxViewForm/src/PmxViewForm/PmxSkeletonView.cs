@@ -5,10 +5,8 @@ using System.Windows.Forms;
 
 
 using System.Drawing;
-using CommonLib.Util;
 
 using CommonLib.Control;
-using CommonLib.Input;
 using PmxLib;
 using PmxEditor;
 
@@ -50,8 +48,6 @@ namespace PmxViewForm
         int m_acImageIndex;//アンカー用画像の始まり
 
         VectorCopyContextMenu m_cmenu;
-
-        private System.ComponentModel.IContainer components;
 
         String m_pksPath = "";//保存ファイルのパス
 

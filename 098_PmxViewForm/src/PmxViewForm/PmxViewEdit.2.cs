@@ -9,9 +9,8 @@ using PEPlugin;
 using PEPlugin.View;
 
 using PmxEditor;
-using PmxEditor.DragEventManager;
-using PmxViewForm.Dialog;
-using PmxEditor.VMDSupport;
+using static PmxEditor.DragEventManager;
+using DragEventArgs = PmxEditor.DragEventManager.DragEventArgs;
 
 namespace PmxViewForm
 {

@@ -142,16 +142,16 @@ namespace PmxViewForm
 				// The undo buffers are taken before UpdateTo runs, so they hold the model as it
 				// was before the restore. Moving these calls below UpdateTo would make undo
 				// restore the already restored state.
-				LegacyUndoBuffer undo = m_undoManager.ConvertUndoBuffer(LegacyUndoType.Pmx);
+				LegacyUndoBuffer undo = m_undoManager.ConvertUndoBuffer(LegacyUndoType.All, -1);
 				List<LegacyUndoBuffer> undoL = new List<LegacyUndoBuffer>();
-				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Vertex));
-				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Material));
-				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Bone));
-				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Node));
-				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Morph));
-				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Body));
-				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.Joint));
-				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.SoftBody));
+				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexList, -1));
+				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, -1));
+				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.BoneList, -1));
+				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.NodeList, -1));
+				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, -1));
+				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.BodyList, -1));
+				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.JointList, -1));
+				undoL.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.SoftBodyList, -1));
 
                 // indices stays null unless the "selected only" box is checked. Each empty
                 // selection is passed as null rather than as an empty array.
@@ -365,7 +365,7 @@ namespace PmxViewForm
 
             vaxis.axis_x = Vector3.UnitX;
             vaxis.axis_y = Vector3.UnitY;
-            vaxis.axis_z = Vector3.UnitX;
+            vaxis.axis_z = Vector3.UnitZ;
             // Each handler is shared by the three text boxes of one axis and by its Evnet_ hook,
             // so a key in any of them applies the whole axis.
             KeyEventHandler k1 = vaxis.Editable(vaxis.Apply_VAxisX, vaxis.Apply_VAxisX_Rev);
@@ -926,7 +926,7 @@ namespace PmxViewForm
 		{
 			this.m_pmxDraw.BeginSeq();
 			this.m_pmxDraw.CreatePreUndoBuffer();
-			this.m_pmxDraw.SeqMoveNAxis(val);
+			this.m_pmxDraw.SeqMoveNAxis(val, false, true);
             this.m_pmxDraw.SetPreUndoBuffer();
         }
 

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using SlimDX.Direct3D9;
 using PmxLib;
 using PEPlugin.View;
-using PmxEditor.VectorCopyContextMenu;
+using static PmxEditor.VectorCopyContextMenu;
 
 namespace PmxViewForm
 {

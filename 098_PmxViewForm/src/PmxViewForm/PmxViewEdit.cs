@@ -505,19 +505,19 @@ namespace PmxViewForm
             for (int i = 0; i < count; i++)
                 m_btnMR[i].Click += Event_ReleaseButtonClick;
 
-            VectorCopyContextMenuS.AddCtrlTable(btnIMove, kx(new TextBox[] { txtIMoveX, txtIMoveY, txtIMoveZ }), true);
-            VectorCopyContextMenuS.AddCtrlTable(btnIRotate, kx(new TextBox[] { txtIRotateX, txtIRotateY, txtIRotateZ }), true);
-            VectorCopyContextMenuS.AddCtrlTable(btnIScale, kx(new TextBox[] { txtIScaleX, txtIScaleY, txtIScaleZ }), true);
-            VectorCopyContextMenuS.AddCtrlTable(btnINormal, kx(new TextBox[] { txtINormalX, txtINormalY, txtINormalZ }), true);
-            VectorCopyContextMenuS.AddCtrlTable(btnUV_Set, kx(new TextBox[] { txtUV_U, txtUV_V }), true);
+            VectorCopyContextMenuS.AddCtrlTable(btnIMove, VectorEvents(new TextBox[] { txtIMoveX, txtIMoveY, txtIMoveZ }), true);
+            VectorCopyContextMenuS.AddCtrlTable(btnIRotate, VectorEvents(new TextBox[] { txtIRotateX, txtIRotateY, txtIRotateZ }), true);
+            VectorCopyContextMenuS.AddCtrlTable(btnIScale, VectorEvents(new TextBox[] { txtIScaleX, txtIScaleY, txtIScaleZ }), true);
+            VectorCopyContextMenuS.AddCtrlTable(btnINormal, VectorEvents(new TextBox[] { txtINormalX, txtINormalY, txtINormalZ }), true);
+            VectorCopyContextMenuS.AddCtrlTable(btnUV_Set, VectorEvents(new TextBox[] { txtUV_U, txtUV_V }), true);
             VectorCopyContextMenuS.AddCtrlTable(lblIOrigin, new TextBox[] { txtIOriginX, txtIOriginY, txtIOriginZ }, (EventHandler)null, (EventHandler)null, true);
             VectorCopyContextMenuS.AddCtrlTable(lblUV_Org, new TextBox[] { txtUV_OrgU, txtUV_OrgV }, (EventHandler)null, (EventHandler)null, true);
 
-            VectorCopyContextMenuS.AddCtrlTable(lblVAxisX, ky(lblVAxisX, new TextBox[] { txtVAxisX_X, txtVAxisX_Y, txtVAxisX_Z }, () => Evnet_VAxis_SetAxisX), true);
-            VectorCopyContextMenuS.AddCtrlTable(lblVAxisY, ky(lblVAxisY, new TextBox[] { txtVAxisY_X, txtVAxisY_Y, txtVAxisY_Z }, () => Evnet_VAxis_SetAxisY), true);
-            VectorCopyContextMenuS.AddCtrlTable(lblVAxisZ, ky(lblVAxisZ, new TextBox[] { txtVAxisZ_X, txtVAxisZ_Y, txtVAxisZ_Z }, () => Evnet_VAxis_SetAxisZ), true);
+            VectorCopyContextMenuS.AddCtrlTable(lblVAxisX, VectorEvents(lblVAxisX, new TextBox[] { txtVAxisX_X, txtVAxisX_Y, txtVAxisX_Z }, () => Evnet_VAxis_SetAxisX), true);
+            VectorCopyContextMenuS.AddCtrlTable(lblVAxisY, VectorEvents(lblVAxisY, new TextBox[] { txtVAxisY_X, txtVAxisY_Y, txtVAxisY_Z }, () => Evnet_VAxis_SetAxisY), true);
+            VectorCopyContextMenuS.AddCtrlTable(lblVAxisZ, VectorEvents(lblVAxisZ, new TextBox[] { txtVAxisZ_X, txtVAxisZ_Y, txtVAxisZ_Z }, () => Evnet_VAxis_SetAxisZ), true);
 
-            VectorCopyContextMenu.EventObjcet orgEvent = ky(lblVAxisOrg, new TextBox[] { txtVAxisOrg_X, txtVAxisOrg_Y, txtVAxisOrg_Z }, () => Evnet_VAxis_SetAxisOrg);
+            VectorCopyContextMenu.EventObjcet orgEvent = VectorEvents(lblVAxisOrg, new TextBox[] { txtVAxisOrg_X, txtVAxisOrg_Y, txtVAxisOrg_Z }, () => Evnet_VAxis_SetAxisOrg);
             // The origin row of the custom axis turns on Cancel_Ctrl, which the X, Y and Z axis
             // rows do not set.
             orgEvent.Cancel_Ctrl = true;

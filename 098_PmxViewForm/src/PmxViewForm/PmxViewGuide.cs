@@ -4,13 +4,11 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using SlimDX;
-using PMXViewer;
 using PEPlugin.View;
 using PEPlugin.SDX;
 using PEPlugin.Pmd;
 
 using PmxLib;
-using PmxHl;
 
 using Vec3 = SlimDX.Vector3;
 using Vec4 = SlimDX.Vector4;

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using PmxEditor.ViewToolCtrl;
+using static PmxEditor.ViewToolCtrl;
 using SDXLib;
 
 namespace PmxViewForm

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using PMXDraw = PmxView.PmxViewerControl;
+using PMXDraw = PmxViewForm.PMXDraw;
 
 
 

@@ -688,8 +688,8 @@ namespace PmxViewForm
 
         private void pictBack_Click(object sender, EventArgs e)
         {
-            Color col;
-            if (this.ShowColorDialog(this.pictBack.BackColor, out col))
+            Color col = default(Color);
+            if (this.ShowColorDialog(this.pictBack.BackColor, ref col))
             {
                 this.pictBack.BackColor = col;
                 m_pmxDraw.Manager.BackColor = col;
@@ -699,8 +699,8 @@ namespace PmxViewForm
 
         private void pictAmbient_Click(object sender, EventArgs e)
         {
-            Color col;
-            if (this.ShowColorDialog(this.pictAmbient.BackColor, out col))
+            Color col = default(Color);
+            if (this.ShowColorDialog(this.pictAmbient.BackColor, ref col))
             {
                 this.pictAmbient.BackColor = col;
                 m_pmxDraw.Manager.Ambient = col;
@@ -710,8 +710,8 @@ namespace PmxViewForm
 
         private void pictLight_Click(object sender, EventArgs e)
         {
-            Color col;
-            if (this.ShowColorDialog(this.pictLight.BackColor, out col))
+            Color col = default(Color);
+            if (this.ShowColorDialog(this.pictLight.BackColor, ref col))
             {
                 this.pictLight.BackColor = col;
                 m_pmxDraw.Manager.SetLightColor(new Color4(col));
@@ -723,7 +723,7 @@ namespace PmxViewForm
         /// This returns true only when the dialog closes with OK. On any other result newColor is
         /// default(Color) and the caller must ignore it.
         /// </summary>
-        private bool ShowColorDialog(Color col, out Color newColor)
+        private bool ShowColorDialog(Color col, ref Color newColor)
         {
             bool ret = false;
             newColor = default(Color);

@@ -561,7 +561,7 @@ namespace PmxViewForm
         /// <summary>
         /// Wraps the given text boxes for the vector copy context menu, with Cancel_Ctrl set.
         /// </summary>
-        internal static PmxEditor.VectorCopyContextMenu.EventObjcet og(TextBox[] ctrls)
+        internal static PmxEditor.VectorCopyContextMenu.EventObjcet AsControls(TextBox[] ctrls)
         {
             return new VectorCopyContextMenu.EventObjcet(ctrls, null, null) { Cancel_Ctrl = true };
         }
@@ -569,12 +569,6 @@ namespace PmxViewForm
 
         #region [列挙型]
 
-        private enum BoneEditAxis
-        {
-            X = 0,
-            Y = 1,
-            Z = 2,
-        }
         private enum BoneEditType
         {
             Move = 0,

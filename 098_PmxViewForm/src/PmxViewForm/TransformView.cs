@@ -172,11 +172,6 @@ namespace PmxViewForm
             }
         }
 
-        private enum DragLabelAxis
-        {
-            X, Y, Z
-        }
-
         //---------------------------------------------
 
         private void SetDefaultLabel(DragLabel dl, DragLabelAxis axis)
@@ -227,15 +222,6 @@ namespace PmxViewForm
             dl.EventManager.Event_Down += new EventHandler<PmxEditor.DragEventManager.DragEventArgs>(Event_LabelDown);
             dl.EventManager.Event_Drag += new EventHandler<PmxEditor.DragEventManager.DragEventArgs>(Event_LabelDrag);
             dl.EventManager.Event_Up += new EventHandler<PmxEditor.DragEventManager.DragEventArgs>(Event_LabelUp);
-        }
-
-        private enum BoneEditType
-        {
-            Move = 1, Rotate
-        }
-        private enum BoneEditAxis
-        {
-            X = 1, Y, Z
         }
 
         private BoneEditType m_editType;

@@ -1,5 +1,5 @@
 using PmxEditor;
-using PmxEditor.CE;
+using static PmxEditor.CE;
 using PmxLib;
 using SlimDX;
 using System;

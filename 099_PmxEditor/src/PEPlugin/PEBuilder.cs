@@ -10,6 +10,7 @@ namespace PEPlugin
 {
     /// <summary>
     /// Creates the parts of PMD models, motions and motion events for plugins (args.Host.Builder).
+    /// Bones, expressions and expression offsets are PMX parts, which are also PMD parts, as in SC.
     /// SC and Pmx are the short builder and the PMX builder.
     /// </summary>
     internal class PEBuilder : IPEBuilder
@@ -47,10 +48,10 @@ namespace PEPlugin
         public IPEHeader CreateHeader() { return new PEHeader(); }
         public IPEVertex CreateVertex() { return new PEVertex(); }
         public IPEMaterial CreateMaterial() { return new PEMaterial(); }
-        public IPEBone CreateBone() { return new PEBone(); }
+        public IPEBone CreateBone() { return new PXBone(); }
         public IPEIK CreateIK() { return new PEIK(); }
-        public IPEExpression CreateExpression() { return new PEExpression(); }
-        public IPEExpressionOffset CreateExpressionOffset() { return new PEExpressionOffset(); }
+        public IPEExpression CreateExpression() { return new PXMorph(); }
+        public IPEExpressionOffset CreateExpressionOffset() { return new PXVertexMorphOffset(); }
         public IPEFrameBone CreateFrameBone() { return new PEFrameNode(); }
         public IPEBody CreateBody() { return new PEBody(); }
         public IPEJoint CreateJoint() { return new PEJoint(); }

@@ -201,6 +201,7 @@ namespace PmxEditor
             {
                 // モデルデータ全体のコピー
                 case LegacyUndoType.All:
+                case LegacyUndoType.Model:
                     {
                         // The whole model is copied, so this is the most costly snapshot type to
                         // keep.
@@ -356,6 +357,7 @@ namespace PmxEditor
                     }
                 // スケルトン
                 case LegacyUndoType.Skeleton:
+                case LegacyUndoType.SkeletonInit:
                     {
                         // With no skeleton, Data stays null. Restoring a null Skeleton buffer
                         // releases the model's skeleton.
@@ -369,6 +371,9 @@ namespace PmxEditor
                 case LegacyUndoType.Anchor:
                 case LegacyUndoType.AnchorBone:
                 case LegacyUndoType.MirrorAnchor:
+                case LegacyUndoType.AnchorSetParam:
+                case LegacyUndoType.AnchorSetParam_Vertex:
+                case LegacyUndoType.AnchorSetParam_Bone:
                     {
                         if (m_pmx.Skeleton != null)
                         {
@@ -378,6 +383,7 @@ namespace PmxEditor
                     }
                 // アンカー(ミラー)
                 case LegacyUndoType.AnchorWithMirror:
+                case LegacyUndoType.AnchorSetParam_Mirror:
                     {
                         // 同時アンドゥ
                         if (m_pmx.Skeleton != null)
@@ -415,6 +421,8 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.AnchorList:
+                case LegacyUndoType.AnchorAdd:
+                case LegacyUndoType.AnchorRemove:
                     {
                         if (m_pmx.Skeleton != null)
                         {
@@ -681,6 +689,7 @@ namespace PmxEditor
             switch (buf.Type)
             {
                 case LegacyUndoType.All:
+                case LegacyUndoType.Model:
                     {
                         if (KeepFilePath)
                         {
@@ -832,6 +841,7 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.Skeleton:
+                case LegacyUndoType.SkeletonInit:
                     {
                         if (buf.Data != null)
                         {
@@ -847,6 +857,9 @@ namespace PmxEditor
                     }
                 case LegacyUndoType.Anchor:
                 case LegacyUndoType.AnchorBone:
+                case LegacyUndoType.AnchorSetParam:
+                case LegacyUndoType.AnchorSetParam_Vertex:
+                case LegacyUndoType.AnchorSetParam_Bone:
                     {
                         if (m_pmx.Skeleton != null)
                         {
@@ -869,6 +882,7 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.AnchorWithMirror:
+                case LegacyUndoType.AnchorSetParam_Mirror:
                     {
                         // 同時アンドゥ
                         if (m_pmx.Skeleton != null)
@@ -889,6 +903,8 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.AnchorList:
+                case LegacyUndoType.AnchorAdd:
+                case LegacyUndoType.AnchorRemove:
                     {
                         if (m_pmx.Skeleton != null)
                         {

@@ -15,6 +15,30 @@ namespace SlimDX
         public Vector3(Vector2 value, float z) { X = value.X; Y = value.Y; Z = z; }
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
 
+        public float this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return X;
+                    case 1: return Y;
+                    case 2: return Z;
+                }
+                throw new ArgumentOutOfRangeException("index");
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: X = value; break;
+                    case 1: Y = value; break;
+                    case 2: Z = value; break;
+                    default: throw new ArgumentOutOfRangeException("index");
+                }
+            }
+        }
+
         public static int SizeInBytes { get { return 3 * sizeof(float); } }
         public static Vector3 Zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 UnitX { get { return new Vector3(1f, 0f, 0f); } }

@@ -6,6 +6,7 @@ namespace CommonLib.Manager
 {
     interface IUndoBuffer
     {
+        object Item { get; }
         IUndoBuffer Next { get; set; }
         IUndoBuffer GetRedoBuffer(bool callUndo);
     }

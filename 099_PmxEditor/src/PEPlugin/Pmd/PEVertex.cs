@@ -7,7 +7,8 @@ namespace PEPlugin.Pmd
     /// <summary>
     /// A PMX vertex seen as a PMD vertex. Position, normal and UV are held as vector objects, so a
     /// plugin may change their components in place; WriteBase puts them back into the PMX fields.
-    /// Bone1, Bone2, Weight and NonEdgeFlag read and write the PMX fields directly.
+    /// Bone1, Bone2, Weight and NonEdgeFlag read and write the PMX fields directly; a missing bone (-1)
+    /// reads as bone 0, as in PmxConvert's PMD vertex.
     /// </summary>
     internal class PEVertex : PmxVertex, IPEVertex, ICloneable
     {
@@ -81,13 +82,13 @@ namespace PEPlugin.Pmd
 
         int IPEVertex.Bone1
         {
-            get { return Weight[0].Bone; }
+            get { return Math.Max(0, Weight[0].Bone); }
             set { Weight[0].Bone = value; }
         }
 
         int IPEVertex.Bone2
         {
-            get { return Weight[1].Bone; }
+            get { return Math.Max(0, Weight[1].Bone); }
             set { Weight[1].Bone = value; }
         }
 

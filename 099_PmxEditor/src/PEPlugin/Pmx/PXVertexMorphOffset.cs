@@ -8,12 +8,14 @@ namespace PEPlugin.Pmx
     /// <summary>
     /// Vertex morph offset: a vertex object and its move.
     /// </summary>
-    internal class PXVertexMorphOffset : IPXVertexMorphOffset
+    internal class PXVertexMorphOffset : IPXVertexMorphOffset, PEPlugin.Pmd.IPEExpressionOffset
     {
         public PXVertexMorphOffset()
         {
             Offset = new V3();
         }
+
+        PEPlugin.Pmd.IPEVector3 PEPlugin.Pmd.IPEExpressionOffset.Offset { get { return Offset; } set { Offset = new V3(value); } }
 
         public PXVertexMorphOffset(IPXVertex vertex, V3 offset)
         {

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace PmxEditor
+{
+    /// <summary>
+    /// スライダを並べるパネル
+    /// </summary>
+    internal class SlidePanel : Panel
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace PmxViewForm
+{
+    /// <summary>
+    /// IDObject に割り当てられるIDが残っていない
+    /// </summary>
+    class IDOverflowException : Exception
+    {
+    }
+}

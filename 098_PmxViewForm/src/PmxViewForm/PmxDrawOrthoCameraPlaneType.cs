@@ -1,0 +1,12 @@
+namespace PmxViewForm
+{
+    /// <summary>
+    /// 直交カメラの平面
+    /// </summary>
+    public enum PmxDrawOrthoCameraPlaneType
+    {
+        XY,
+        YZ,
+        XZ,
+    }
+}
