@@ -9,9 +9,9 @@ namespace PmxEditor.Tests
 {
     /// <summary>
     /// The editor's tool windows, driven through their own controls under Xvfb: renaming in the
-    /// name editor.
+    /// name editor (the windows the 3D view opens: ToolWindowTests.Views.cs).
     /// </summary>
-    public class ToolWindowTests
+    public partial class ToolWindowTests
     {
         static ToolWindowTests()
         {

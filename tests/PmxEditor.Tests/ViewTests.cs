@@ -185,7 +185,10 @@ namespace PmxEditor.Tests
             SelectLAndTop(view, pmx);
 
             Assert.Equal(new[] { 1, 3 }, d.GetSelectedIndices(PMXDraw.SelectObjectType.Bone));
-            var connector = new PEViewConnector(view, null, null, null, null);
+            // As the main form joins the view to the plugins.
+            var helper = new PXPmxViewHelper(view.EditView, view.SelectView, view.SubView, view.SubView.SettingView,
+                view.GuideView, view.MappingView, view.ObjectSelect, view.EditExtensionView);
+            var connector = new PEViewConnector(view, view.SettingView, helper, view.TransView, view.TransView.SettingView);
             Assert.Equal(new[] { 1, 3 }, connector.PmxView.GetSelectedBoneIndices());
             connector.PmxView.SetSelectedVertexIndices(new[] { 2, 0 });
             Assert.Equal(new[] { 0, 2 }, d.GetSelectedIndices(PMXDraw.SelectObjectType.Vertex));

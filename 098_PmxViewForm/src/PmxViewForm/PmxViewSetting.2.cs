@@ -84,7 +84,7 @@ namespace PmxViewForm
                     StateChangedProc();
                     // Mirrors the mode onto the tool control's buttons so both UIs show the same
                     // state.
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Solid); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode1_Solid); }
                     // While m_initFlag is set, controls are being filled in from code. The drawer
                     // state is still updated, but redrawing is left to whoever set the flag.
                     if (!m_initFlag)
@@ -105,7 +105,7 @@ namespace PmxViewForm
                 {
                     m_pmxDraw.ShowState = PMXDraw.ShowStateType.Flat;
                     StateChangedProc();
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Flat); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode2_Flat); }
                     if (!m_initFlag)
                         m_pmxDraw.UpdateDraw();
                 }
@@ -124,7 +124,7 @@ namespace PmxViewForm
                 {
                     m_pmxDraw.ShowState = PMXDraw.ShowStateType.WireFrame;
                     StateChangedProc();
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.WireFrame); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode3_Wire); }
                     if (!m_initFlag)
                         m_pmxDraw.UpdateDraw();
                 }
@@ -143,7 +143,7 @@ namespace PmxViewForm
                 {
                     m_pmxDraw.ShowState = PMXDraw.ShowStateType.EdgeWire;
                     StateChangedProc();
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.EdgeWire); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode4_EdgeWire); }
                     if (!m_initFlag)
                         m_pmxDraw.UpdateDraw();
                 }
@@ -185,7 +185,7 @@ namespace PmxViewForm
                 {
                     m_pmxDraw.ShowState = PMXDraw.ShowStateType.Weight;
                     StateChangedProc();
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Weight); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode6_Weight); }
                     if (!m_initFlag)
                         m_pmxDraw.UpdateDraw();
                 }
@@ -204,7 +204,7 @@ namespace PmxViewForm
                 {
                     m_pmxDraw.ShowState = PMXDraw.ShowStateType.WeightBone;
                     StateChangedProc();
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.WeightBone); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode6c_WeightBone); }
                     // Bone colours are refreshed only when this is a user change, not during
                     // initialisation. They are refreshed before the redraw so the weight-by-bone
                     // view uses current colours.
@@ -230,7 +230,7 @@ namespace PmxViewForm
                 {
                     m_pmxDraw.ShowState = PMXDraw.ShowStateType.WeightType;
                     StateChangedProc();
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.WeightType); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode6b_WeightType); }
                     if (!m_initFlag)
                         m_pmxDraw.UpdateDraw();
                 }
@@ -249,7 +249,7 @@ namespace PmxViewForm
                 {
                     m_pmxDraw.ShowState = PMXDraw.ShowStateType.UV;
                     StateChangedProc();
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.UV); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode7_UV); }
                     if (!m_initFlag)
                         m_pmxDraw.UpdateDraw();
                 }
@@ -268,7 +268,7 @@ namespace PmxViewForm
                 {
                     m_pmxDraw.ShowState = PMXDraw.ShowStateType.UVTex;
                     StateChangedProc();
-                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.UVTex); }
+                    if (this.ViewToolControl != null) { ViewToolControl.CheckMode(TB_ModeType.Mode9_UVTex); }
                     if (!m_initFlag)
                         m_pmxDraw.UpdateDraw();
                 }
@@ -284,16 +284,16 @@ namespace PmxViewForm
         {
             // Any mode other than UVA maps to the Solid tool mode.
             if (!rdShowMode_UVA.Checked)
-                return TB_ModeType.Solid;
+                return TB_ModeType.Mode1_Solid;
             // Combo positions 0 to 3 map to the four UVA tool modes in order. Any other index,
             // including -1 for no selection, falls back to Solid.
             switch (cmbShowMode_UVAObject.SelectedIndex)
             {
-                case 0: return TB_ModeType.UVA_0_Parent;
-                case 1: return TB_ModeType.UVA_1_Child;
-                case 2: return TB_ModeType.UVA_2_Shildou1;
-                case 3: return TB_ModeType.UVA_3_Shildou2;
-                default: return TB_ModeType.Solid;
+                case 0: return TB_ModeType.Mode8_UVA1;
+                case 1: return TB_ModeType.Mode8_UVA2;
+                case 2: return TB_ModeType.Mode8_UVA3;
+                case 3: return TB_ModeType.Mode8_UVA4;
+                default: return TB_ModeType.Mode1_Solid;
             }
         }
         #endregion
