@@ -24,19 +24,10 @@ namespace PESystemPlugin.CSScript
 
         public DllElementLoader ElementLoader { get; private set; }
 
-        /// <summary>
-        /// ユーザが閉じられるか否か(不可なら非表示にする)
-        /// </summary>
         public bool CanUserClose { get; set; }
 
-        /// <summary>
-        /// 型名が貼り付けられた
-        /// </summary>
         public event EventHandler<PasteEventArgs> ElementPasted;
 
-        /// <summary>
-        /// メンバ名が貼り付けられた
-        /// </summary>
         public event EventHandler<PasteEventArgs> MemberPasted;
 
         public DllElementView()
@@ -46,9 +37,6 @@ namespace PESystemPlugin.CSScript
             CanUserClose = true;
         }
 
-        /// <summary>
-        /// DLLを読み込んでツリーを作り直す
-        /// </summary>
         public void Initialize(string dllPath)
         {
             ElementLoader.LoadFromAssembly(dllPath);

@@ -18,14 +18,8 @@ namespace PESystemPlugin.CSScript
         private ListBox lstSample;
         private string m_folder = "";
 
-        /// <summary>
-        /// 一覧のスクリプトがダブルクリックされた
-        /// </summary>
         public event EventHandler<OpenScriptEventArgs> OpenScript;
 
-        /// <summary>
-        /// ユーザが閉じられるか否か(不可なら非表示にする)
-        /// </summary>
         public bool CanUserClose { get; set; }
 
         public SampleView()
@@ -34,9 +28,6 @@ namespace PESystemPlugin.CSScript
             CanUserClose = true;
         }
 
-        /// <summary>
-        /// フォルダ内のスクリプトファイル(*.cx, *.xml, *.txt)を一覧にする
-        /// </summary>
         public void SetSamplesFolder(string path)
         {
             m_folder = path;

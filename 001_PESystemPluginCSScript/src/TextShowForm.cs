@@ -13,26 +13,17 @@ namespace PESystemPlugin.CSScript
         private Button btnOK;
         private Button btnCancel;
 
-        /// <summary>
-        /// 表示中のテキスト
-        /// </summary>
         public string ViewText
         {
             get { return txtView.Text; }
             set { txtView.Text = value; }
         }
 
-        /// <summary>
-        /// 表示中のテキストの行数
-        /// </summary>
         public int ViewTextLines
         {
             get { return txtView.Lines.Length; }
         }
 
-        /// <summary>
-        /// ユーザが閉じた時に破棄せず非表示にするか否か
-        /// </summary>
         public bool CloseHide { get; set; }
 
         public bool EnableOK

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using PEPlugin.Form;
 using PmxLib;
@@ -188,30 +187,7 @@ namespace PmxEditor.Tests
             string lib = dll == "090_StandardBoneFrame.dll" ? Lib083 : Lib092;
             var pm = PluginHostTests.StartManager(ed, PluginHostTests.PluginFolder(dll == Lib083 ? new[] { dll } : new[] { dll, lib }));
             int index = pm.FindRegisteredPluginIndex(menu).Single();
-            var dialogs = new List<Tuple<string, string>>();
-            using (var timer = new Timer())
-            {
-                timer.Interval = 20;
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                    {
-                        if (f.Modal)
-                        {
-                            // Mono's MessageBox form keeps its text in this field.
-                            var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                            dialogs.Add(Tuple.Create(f.Text, text == null ? null : (string)text.GetValue(f)));
-                            f.DialogResult = DialogResult.OK;
-                            f.Close();
-                            break;
-                        }
-                    }
-                };
-                timer.Start();
-                pm.RunPlugin(index, false);
-                timer.Stop();
-            }
-            return dialogs;
+            return Plugins15Tests.Dialogs(() => pm.RunPlugin(index, false));
         }
 
         static string[] Texts(List<Tuple<string, string>> dialogs)

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using PEPlugin.Form;
 using PmxLib;
 using SlimDX;
 using Xunit;
+using static PmxEditor.Tests.Plugins15Tests;
 
 namespace PmxEditor.Tests
 {
@@ -85,57 +85,11 @@ namespace PmxEditor.Tests
             return pmx;
         }
 
-        /// <summary>
-        /// Every dialog shown while action runs is answered with OK; returns each one's message
-        /// (Mono's MessageBox form keeps it in msgbox_text) or, for other forms, its caption.
-        /// </summary>
-        static List<string> Messages(Action action)
-        {
-            var texts = new List<string>();
-            FieldInfo text = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic)
-                .GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-            using (var timer = new Timer())
-            {
-                timer.Interval = 20;
-                timer.Tick += (sender, e) =>
-                {
-                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
-                    if (f == null)
-                        return;
-                    texts.Add(f.GetType() == text.DeclaringType ? (string)text.GetValue(f) : f.Text);
-                    f.DialogResult = DialogResult.OK;
-                    f.Close();
-                };
-                timer.Start();
-                action();
-                timer.Stop();
-            }
-            return texts;
-        }
-
-        /// <summary>
-        /// The plugin menu of a manager that found the named DLLs: the item listed under menuText,
-        /// clicked; returns the messages shown.
-        /// </summary>
-        static List<string> Click(PluginHostTestEditor ed, string menuText, params string[] dlls)
-        {
-            var pm = PluginHostTests.StartManager(ed, PluginHostTests.PluginFolder(dlls));
-            var menu = new ToolStripMenuItem("Plugin");
-            pm.RegisterMenu(menu);
-            var item = menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == menuText);
-            return Messages(() => item.PerformClick());
-        }
-
         static byte[] Bytes(PmxS pmx)
         {
             var ms = new MemoryStream();
             pmx.ToStream(ms);
             return ms.ToArray();
-        }
-
-        static Form OpenForm(string type)
-        {
-            return Application.OpenForms.Cast<Form>().Single(f => f.GetType().FullName == type);
         }
 
         static void Near(Vector3 expected, Vector3 actual)
@@ -151,7 +105,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedJoints = new[] { 0, 1 };
 
-            Assert.Empty(Click(ed, "[Joint] 選択したJointを接続剛体Bのボーン角度で回転する。", "080_SetJointRotationB.dll"));
+            Assert.Empty(Run(ed, "080_SetJointRotationB.dll", "[Joint] 選択したJointを接続剛体Bのボーン角度で回転する。"));
 
             // The joint's -Y axis is turned along the bone. Body B of joint 0 is on C (pointing
             // +X): roll 90 degrees; of joint 1 on B (pointing to C, along (1,0,1)): roll 90, then
@@ -166,7 +120,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedJoints = new[] { 0, 1 };
 
-            Assert.Empty(Click(ed, "[Joint] 選択したJointを接続剛体Aのボーン角度で回転する。", "006_SetJointRotationA.dll", "080_SetJointRotationB.dll"));
+            Assert.Empty(Run(ed, "006_SetJointRotationA.dll", "[Joint] 選択したJointを接続剛体Aのボーン角度で回転する。", DialogResult.OK, "080_SetJointRotationB.dll"));
 
             // The joint's -Y axis is turned along the bone. Body A of joint 0 is on the center
             // (pointing -X): roll -90 degrees; of joint 1 on A (pointing down and forward,
@@ -180,7 +134,7 @@ namespace PmxEditor.Tests
         {
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedBodies = new[] { 2, 3 };
-            Assert.Empty(Click(ed, "[Joint] 選択した2剛体を接続するJointを作成", "056_CreateJoint.dll", Lib092));
+            Assert.Empty(Run(ed, "056_CreateJoint.dll", "[Joint] 選択した2剛体を接続するJointを作成", DialogResult.OK, Lib092));
             Form form = OpenForm("CreateJoint.MainForm");
             try
             {
@@ -212,7 +166,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedJoints = new[] { 0, 1 };
 
-            Assert.Empty(Click(ed, "[Joint] 選択したJointを接続剛体の角度で調整", "023_RotateJoint.dll", "056_CreateJoint.dll", Lib092));
+            Assert.Empty(Run(ed, "023_RotateJoint.dll", "[Joint] 選択したJointを接続剛体の角度で調整", DialogResult.OK, "056_CreateJoint.dll", Lib092));
 
             // Joint 0's bodies have Z angles -3 and 3 rad (signs differ): the mean lands on the
             // ±180 degree seam, not on 0.
@@ -226,7 +180,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedJoints = new[] { 0, 1 };
 
-            Assert.Empty(Click(ed, "[Joint] 選択したJointの逆Jointを作成", "012_AddReverseJoint.dll", Lib092));
+            Assert.Empty(Run(ed, "012_AddReverseJoint.dll", "[Joint] 選択したJointの逆Jointを作成", DialogResult.OK, Lib092));
 
             var joints = ed.Model.JointList;
             Assert.Equal(new[] { "joint", "joint1", "joint-", "joint1-" }, joints.Select(j => j.Name));
@@ -245,7 +199,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedJoints = new[] { 0, 1 };
 
-            Assert.Empty(Click(ed, "[Joint] 選択したJointの逆Jointを作成(接続入れ替えのみ)", "016_AddReverseJoint2.dll", Lib092));
+            Assert.Empty(Run(ed, "016_AddReverseJoint2.dll", "[Joint] 選択したJointの逆Jointを作成(接続入れ替えのみ)", DialogResult.OK, Lib092));
 
             var joints = ed.Model.JointList;
             Assert.Equal(new[] { "joint", "joint1", "joint-", "joint1-" }, joints.Select(j => j.Name));
@@ -261,7 +215,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedJoints = new[] { 0, 1 };
 
-            Assert.Empty(Click(ed, "[Joint] 選択したJointの逆Jointを作成(ばね値初期化なし)", "004_AddReverseJoint3.dll", Lib092));
+            Assert.Empty(Run(ed, "004_AddReverseJoint3.dll", "[Joint] 選択したJointの逆Jointを作成(ばね値初期化なし)", DialogResult.OK, Lib092));
 
             var joints = ed.Model.JointList;
             Assert.Equal(new[] { "joint", "joint1", "joint-", "joint1-" }, joints.Select(j => j.Name));
@@ -278,7 +232,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedJoints = new[] { 1, 0 };
 
-            Assert.Empty(Click(ed, "[Joint]選択したJointのコピーを作成", "031_CloneJoint.dll", Lib092));
+            Assert.Empty(Run(ed, "031_CloneJoint.dll", "[Joint]選択したJointのコピーを作成", DialogResult.OK, Lib092));
 
             var joints = ed.Model.JointList;
             Assert.Equal(new[] { "joint", "joint1", "joint1+", "joint+" }, joints.Select(j => j.Name));
@@ -293,7 +247,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedBodies = new[] { 1, 3 };
 
-            Assert.Empty(Click(ed, "[BODY] 選択した剛体の複製を作成", "009_CloneBody.dll", Lib092));
+            Assert.Empty(Run(ed, "009_CloneBody.dll", "[BODY] 選択した剛体の複製を作成", DialogResult.OK, Lib092));
 
             var bodies = ed.Model.BodyList;
             Assert.Equal(new[] { "body0", "body1", "body2", "body3", "body1+", "body3+" }, bodies.Select(b => b.Name));
@@ -307,7 +261,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedBodies = new[] { 1, 2 };
 
-            Assert.Empty(Click(ed, "[BODY] 選択した剛体を鏡像位置にコピーする。", "020_MirrorCopyBody.dll", Lib092));
+            Assert.Empty(Run(ed, "020_MirrorCopyBody.dll", "[BODY] 選択した剛体を鏡像位置にコピーする。", DialogResult.OK, Lib092));
 
             var bodies = ed.Model.BodyList;
             Assert.Equal(new[] { "body1_L", "body2_R" }, bodies.Skip(4).Select(b => b.Name));
@@ -323,7 +277,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedJoints = new[] { 0, 1 };
 
-            Assert.Empty(Click(ed, "[JOINT] 選択したJOINTを鏡像位置にコピーする。", "064_MirrorCopyJoint.dll", Lib092));
+            Assert.Empty(Run(ed, "064_MirrorCopyJoint.dll", "[JOINT] 選択したJOINTを鏡像位置にコピーする。", DialogResult.OK, Lib092));
 
             var joints = ed.Model.JointList;
             Assert.Equal(new[] { "joint_L", "joint1_R" }, joints.Skip(2).Select(j => j.Name));
@@ -339,7 +293,7 @@ namespace PmxEditor.Tests
             ((IPEFormConnector)ed).SelectedMaterialIndex = 1;
             ((IPEFormConnector)ed).SelectedBoneIndex = 1;
 
-            var messages = Click(ed, "[BODY] 選択した材質からボーン/剛体/Jointを作成する。", "054_CreateBody4Bone.dll", Lib092);
+            var messages = Run(ed, "054_CreateBody4Bone.dll", "[BODY] 選択した材質からボーン/剛体/Jointを作成する。", DialogResult.OK, Lib092);
 
             Assert.Equal(2, messages.Count);
             Assert.Equal("面数：2", messages[0]);
@@ -361,7 +315,7 @@ namespace PmxEditor.Tests
             var ed = new PluginHostTestEditor(Model());
             ed.SelectedVertices = new[] { 0, 1 };
 
-            Assert.Empty(Click(ed, "[VERTEX] BDEF4でウェイト合計が1でない頂点を選択", "013_CheckBDEF4.dll", Lib092));
+            Assert.Empty(Run(ed, "013_CheckBDEF4.dll", "[VERTEX] BDEF4でウェイト合計が1でない頂点を選択", DialogResult.OK, Lib092));
 
             Assert.Equal(new[] { 3, 6 }, ed.SelectedVertices);
         }
@@ -370,7 +324,7 @@ namespace PmxEditor.Tests
         public void ChangeSelectedVertexWeightFormMovesTheSelectedVerticesFromOneBoneToAnother()
         {
             var ed = new PluginHostTestEditor(Model());
-            Assert.Empty(Click(ed, "[VERTEX] 選択した頂点のウェイトボーンを置き換える。", "047_ChangeSelectedVertexWeight.dll", Lib092));
+            Assert.Empty(Run(ed, "047_ChangeSelectedVertexWeight.dll", "[VERTEX] 選択した頂点のウェイトボーンを置き換える。", DialogResult.OK, Lib092));
             Form form = OpenForm("ChangeSelectedVertexWeight.MainForm");
             try
             {
@@ -409,7 +363,7 @@ namespace PmxEditor.Tests
             // mask in SelectedMaterials).
             ed.SelectedMaterials = new[] { 0, 1, 3, 4, 5 };
 
-            Assert.Empty(Click(ed, "[BONE] ウェイトの塗られた頂点の選択", "077_SelectWeightBoneVertex.dll", Lib092));
+            Assert.Empty(Run(ed, "077_SelectWeightBoneVertex.dll", "[BONE] ウェイトの塗られた頂点の選択", DialogResult.OK, Lib092));
 
             Assert.Equal(new[] { 0, 3, 4, 5 }, ed.SelectedVertices);
         }
@@ -437,9 +391,9 @@ namespace PmxEditor.Tests
             ((IPEFormConnector)ed).SelectedMaterialIndex = -1;
             ((IPEFormConnector)ed).SelectedBoneIndex = -1;
             byte[] before = Bytes(ed.Model);
-            var dlls = new[] { dll, lib, dll == "023_RotateJoint.dll" ? Lib092 : null }.Where(d => d != null).ToArray();
+            var libs = new[] { lib, dll == "023_RotateJoint.dll" ? Lib092 : null }.Where(d => d != null).ToArray();
 
-            Assert.Equal(new[] { message }, Click(ed, menuText, dlls));
+            Assert.Equal(new[] { message }, Run(ed, dll, menuText, DialogResult.OK, libs));
 
             Assert.Equal(before, Bytes(ed.Model));
             Assert.Empty(ed.UpdatedLists);

@@ -22,14 +22,14 @@ namespace PmxEditor.Tests
             ProgramStart.Unlock();
         }
 
-        #region helpers (also used by Plugins16Tests)
+        #region helpers (also used by Plugins13, 14, 16, 17, 19 and 20)
         /// <summary>
-        /// Finds the DLL in a new _plugin folder, lists it on a menu and clicks the item with its
-        /// option text. Returns the text of each message shown (answered with answer).
+        /// Finds the DLL (and the libs) in a new _plugin folder, lists it on a menu and clicks the
+        /// item with its option text. Returns the text of each message shown (answered with answer).
         /// </summary>
-        internal static List<string> Run(PluginHostTestEditor ed, string dll, string menu, DialogResult answer = DialogResult.OK)
+        internal static List<string> Run(PluginHostTestEditor ed, string dll, string menu, DialogResult answer = DialogResult.OK, params string[] libs)
         {
-            var pm = PluginHostTests.StartManager(ed, PluginHostTests.PluginFolder(dll));
+            var pm = PluginHostTests.StartManager(ed, PluginHostTests.PluginFolder(new[] { dll }.Concat(libs).ToArray()));
             var root = new ToolStripMenuItem("Plugin");
             pm.RegisterMenu(root);
             var item = Items(root).Single(i => i.Text == menu);
@@ -53,7 +53,16 @@ namespace PmxEditor.Tests
         /// </summary>
         internal static List<string> Messages(Action action, DialogResult answer = DialogResult.OK)
         {
-            var texts = new List<string>();
+            return Dialogs(action, answer).Select(d => d.Item2 ?? d.Item1).ToList();
+        }
+
+        /// <summary>
+        /// As PluginHostTests.AnswerDialogs, returning each dialog's caption and, for a message
+        /// box, its text (Mono's MessageBox form keeps it in msgbox_text).
+        /// </summary>
+        internal static List<Tuple<string, string>> Dialogs(Action action, DialogResult answer = DialogResult.OK)
+        {
+            var texts = new List<Tuple<string, string>>();
             using (var timer = new Timer())
             {
                 timer.Interval = 20;
@@ -64,7 +73,7 @@ namespace PmxEditor.Tests
                         if (f.Modal)
                         {
                             var field = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                            texts.Add(field != null ? (string)field.GetValue(f) : f.Text);
+                            texts.Add(Tuple.Create(f.Text, field == null ? null : (string)field.GetValue(f)));
                             f.DialogResult = answer;
                             f.Close();
                             break;

@@ -11,6 +11,7 @@ using PmxLib;
 using PXCPlugin;
 using SlimDX;
 using Xunit;
+using static PmxEditor.Tests.Plugins15Tests;
 
 namespace PmxEditor.Tests
 {
@@ -76,16 +77,6 @@ namespace PmxEditor.Tests
             var item = root.DropDownItems.Cast<ToolStripItem>().Single();
             Assert.Equal(menu, item.Text);
             return PluginHostTests.AnswerDialogs(() => item.PerformClick(), answer);
-        }
-
-        internal static Form OpenForm(string typeName)
-        {
-            return Application.OpenForms.Cast<Form>().Single(f => f.GetType().FullName == typeName);
-        }
-
-        internal static T Control<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
         }
 
         /// <summary>

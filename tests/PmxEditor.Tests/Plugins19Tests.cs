@@ -15,6 +15,7 @@ using PmxLib;
 using PXCPlugin;
 using SlimDX;
 using Xunit;
+using static PmxEditor.Tests.Plugins15Tests;
 
 namespace PmxEditor.Tests
 {
@@ -154,8 +155,6 @@ namespace PmxEditor.Tests
             return grid;
         }
 
-        static Form OpenForm(string typeName) { return Plugins15Tests.OpenForm(typeName); }
-        static T Control<T>(Form f, string name) where T : Control { return Plugins15Tests.Control<T>(f, name); }
         #endregion
 
         [Fact]

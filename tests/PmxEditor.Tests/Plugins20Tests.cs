@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using static PmxEditor.Tests.Plugins15Tests;
 
 namespace PmxEditor.Tests
 {
@@ -39,20 +40,15 @@ namespace PmxEditor.Tests
             return Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "CSScriptForm");
         }
 
-        static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
         /// <summary>
         /// Writes the script in the simple form (the tab that wraps it in the header and footer)
         /// and clicks the run button; returns the dialog captions and the output pane.
         /// </summary>
         static Tuple<List<string>, string> RunSimpleScript(Form form, string code)
         {
-            Find<TextBox>(form, "txtCode").Text = code;
-            var dialogs = PluginHostTests.AnswerDialogs(() => Find<Button>(form, "btnExec").PerformClick());
-            return Tuple.Create(dialogs, Find<TextBox>(form, "txtOutMessage").Text);
+            Control<TextBox>(form, "txtCode").Text = code;
+            var dialogs = PluginHostTests.AnswerDialogs(() => Control<Button>(form, "btnExec").PerformClick());
+            return Tuple.Create(dialogs, Control<TextBox>(form, "txtOutMessage").Text);
         }
 
         [Fact]
@@ -65,8 +61,8 @@ namespace PmxEditor.Tests
                 var form = OpenWindow(pm);
 
                 Assert.True(form.Visible);
-                Assert.Equal(1, Find<TabControl>(form, "tabCodes").SelectedIndex);
-                Assert.Contains("class CSScriptClass : PEPluginClass", Find<TextBox>(form, "txtFullCode").Text);
+                Assert.Equal(1, Control<TabControl>(form, "tabCodes").SelectedIndex);
+                Assert.Contains("class CSScriptClass : PEPluginClass", Control<TextBox>(form, "txtFullCode").Text);
 
                 PluginHostTests.AnswerDialogs(() => MenuItem(pm, Menu).PerformClick());
                 Assert.False(form.Visible);
@@ -118,8 +114,8 @@ namespace PmxEditor.Tests
             try
             {
                 var form = OpenWindow(pm);
-                Find<TabControl>(form, "tabCodes").SelectedIndex = 0;
-                Find<TextBox>(form, "txtFullCode").Text =
+                Control<TabControl>(form, "tabCodes").SelectedIndex = 0;
+                Control<TextBox>(form, "txtFullCode").Text =
 @"public class CSScriptClass : PEPluginClass
 {
     public CSScriptClass() : base()
@@ -133,7 +129,7 @@ namespace PmxEditor.Tests
         args.Host.Connector.Pmx.Update(pmx);
     }
 }";
-                var menu = (MenuStrip)Find<Control>(form, "menuStrip1");
+                var menu = (MenuStrip)Control<Control>(form, "menuStrip1");
                 var dialogs = SaveAs(() => menu.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()).Single(i => i.Name == "MenuItem_GeneratePlugin").PerformClick(), "script.dll");
                 Assert.Equal("結果", dialogs.Last());
                 Assert.True(File.Exists(Path.Combine(folder, "script.dll")));

@@ -259,5 +259,33 @@ namespace PmxEditor.Tests
             Near(new Vector3(0, 2, 0), pmx.VertexList[2].Position);
             Close(view);
         }
+
+        /// <summary>
+        /// The mirror-object command copies the selected bone and vertex off the centre line to
+        /// their X-mirrored places, and one undo takes the copies back.
+        /// </summary>
+        [Fact]
+        public void MirrorObjectCommand_AddsMirroredCopies_AndUndoRemovesThem()
+        {
+            var pmx = BuildModel();
+            var undo = new LegacyUndoManager(pmx);
+            var view = Open(pmx, undo);
+            var d = view.PmxDraw;
+            d.EnableSelect_Vertex = true;
+            d.EnableSelect_Bone = true;
+            ((IPEPMDViewConnector)view).SetSelectedVertexIndices(new[] { 0 });
+            ((IPEPMDViewConnector)view).SetSelectedBoneIndices(new[] { 1 });
+
+            PluginHostTests.AnswerDialogs(() => Field<ToolStripMenuItem>(view, "MenuItem_CreateMirrorObject").PerformClick(), DialogResult.Yes);
+
+            Assert.Equal(4, pmx.VertexList.Count);
+            Near(new Vector3(-1, 0, 0), pmx.VertexList[3].Position);
+            Assert.Equal(5, pmx.BoneList.Count);
+            Near(new Vector3(-1, 1, 0), pmx.BoneList[4].Position);
+            undo.Undo();
+            Assert.Equal(3, pmx.VertexList.Count);
+            Assert.Equal(4, pmx.BoneList.Count);
+            Close(view);
+        }
     }
 }

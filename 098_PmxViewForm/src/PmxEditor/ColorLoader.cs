@@ -16,15 +16,9 @@ namespace PmxEditor
             var list = new List<Color>();
             foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
             {
-                // 空行は飛ばす. 読めない値は0
-                if (string.IsNullOrEmpty(line.Trim())) continue;
                 string[] items = CE.SplitCSV(line);
                 if (items == null || items.Length < 3) continue;
-                int r = 0, g = 0, b = 0;
-                int.TryParse(items[0], out r);
-                int.TryParse(items[1], out g);
-                int.TryParse(items[2], out b);
-                list.Add(Color.FromArgb(r, g, b));
+                list.Add(Color.FromArgb(int.Parse(items[0]), int.Parse(items[1]), int.Parse(items[2])));
             }
             return list.ToArray();
         }

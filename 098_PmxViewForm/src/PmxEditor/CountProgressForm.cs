@@ -27,7 +27,7 @@ namespace PmxEditor
         public int Count
         {
             get { return pgBar.Value; }
-            set { pgBar.Value = Math.Min(value, pgBar.Maximum); }
+            set { pgBar.Value = value; }
         }
 
         public CountProgressForm()

@@ -50,10 +50,7 @@ namespace PmxEditor
         {
             ReleaseSync();
             string full = Path.GetFullPath(path);
-            string dir = Path.GetDirectoryName(full);
-            if (!Directory.Exists(dir)) return;
-
-            m_watcher = new FileSystemWatcher(dir, Path.GetFileName(full));
+            m_watcher = new FileSystemWatcher(Path.GetDirectoryName(full), Path.GetFileName(full));
             m_watcher.NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.FileName | NotifyFilters.Size;
             m_watcher.Changed += (sender, e) =>
             {

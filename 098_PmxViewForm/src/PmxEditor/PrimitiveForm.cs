@@ -12,8 +12,6 @@ namespace PmxEditor
     {
         public FormCloseHide CloseHide { get; private set; }
 
-        PMXView m_view;
-
         public PrimitiveForm()
         {
             this.InitializeComponent();
@@ -22,7 +20,6 @@ namespace PmxEditor
 
         public void Initialize(PMXView view)
         {
-            this.m_view = view;
         }
 
         #region Win Form

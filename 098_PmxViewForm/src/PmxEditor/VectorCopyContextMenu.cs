@@ -30,8 +30,7 @@ namespace PmxEditor
             {
                 this.Ctrls = ctrls;
                 this.m_copied = copied;
-                if (pasted != null)
-                    this.Paste += pasted;
+                this.Paste += pasted;
             }
 
             internal void OnCopy(object sender)
@@ -75,8 +74,7 @@ namespace PmxEditor
             m_menu = new ContextMenu();
             m_menu.Opening += (sender, e) =>
             {
-                m_current = null;
-                if (m_menu.SourceControl == null || !m_table.TryGetValue(m_menu.SourceControl, out m_current))
+                if (!m_table.TryGetValue(m_menu.SourceControl, out m_current))
                 {
                     e.Cancel = true;
                     return;
@@ -86,11 +84,11 @@ namespace PmxEditor
             };
             m_menu.MenuItem_Copy.Click += (sender, e) =>
             {
-                if (m_current != null) m_current.OnCopy(m_menu.SourceControl);
+                m_current.OnCopy(m_menu.SourceControl);
             };
             m_menu.MenuItem_Paste.Click += (sender, e) =>
             {
-                if (m_current != null) m_current.OnPaste(m_menu.SourceControl);
+                m_current.OnPaste(m_menu.SourceControl);
             };
         }
 

@@ -9,8 +9,6 @@ namespace PmxViewForm
 {
     /// <summary>
     /// 編集シーケンス情報
-    /// The objects one edit works on and their values when it began. Every step of the edit is
-    /// applied to these begin values, index i of each array pairing with index i of its Indices.
     /// </summary>
     class EditSequenceParameter
     {
@@ -90,8 +88,7 @@ namespace PmxViewForm
                 foreach (int vx in anchors)
                 {
                     int mx;
-                    // The mirror side of a selected anchor vertex that is itself selected is left
-                    // to its own entry.
+                    // 鏡像側も選択されている場合はその項目に任せる
                     if (!am.MirrorVertexTable.TryGetValue(vx, out mx) || anchors.Contains(mx)) mx = -1;
                     mirrors.Add(mx);
                 }
@@ -103,21 +100,12 @@ namespace PmxViewForm
         }
 
         /// <summary>
-        /// Indices の現在値を開始値として読み込む (drawがnullなら空の開始値)
+        /// Indices の現在値を開始値として読み込む
         /// </summary>
         void ReadBegin(PMXDraw draw)
         {
             PmxS pmx = draw != null ? draw.Pmx : null;
             var edit = draw as PMXDrawEdit;
-            if (pmx == null)
-            {
-                this.VertexIndices = new int[0];
-                this.BoneIndices = new int[0];
-                this.BodyIndices = new int[0];
-                this.JointIndices = new int[0];
-                this.AnchorVertexIndices = new int[0];
-                this.MirrorAnchorVertexIndices = new int[0];
-            }
             this.VertexPosition = this.VertexIndices.Select(i => pmx.VertexList[i].Position).ToArray();
             this.VertexNormal = this.VertexIndices.Select(i => pmx.VertexList[i].Normal).ToArray();
             this.VertexUV = this.VertexIndices.Select(i => edit != null ? edit.GetCurUV(i) : pmx.VertexList[i].UV).ToArray();
@@ -177,8 +165,6 @@ namespace PmxViewForm
 
         /// <summary>
         /// ひっぱり移動の移動率を作成する
-        /// Objects at the origin follow in full; the rate falls off linearly with the distance
-        /// from the origin, by weight over the farthest object's distance, down to 0.
         /// </summary>
         /// <param name="origin">ブレンド原点位置</param>
         /// <param name="weight">ブレンド量</param>
@@ -255,8 +241,7 @@ namespace PmxViewForm
         }
 
         /// <summary>
-        /// The mirror of each selected index, leaving out indices with no mirror and mirrors that
-        /// are selected themselves (such as objects on the X = 0 plane), each only once.
+        /// 選択インデックスの鏡像側 (鏡像無し・選択済みを除く, 重複無し)
         /// </summary>
         static int[] MirrorIndices(int[] selected, int[] table)
         {
@@ -264,7 +249,7 @@ namespace PmxViewForm
             var ret = new List<int>();
             foreach (int i in selected)
             {
-                int m = table.InRange(i) ? table[i] : -1;
+                int m = table[i];
                 if (m >= 0 && !sel.Contains(m) && !ret.Contains(m)) ret.Add(m);
             }
             return ret.ToArray();
@@ -295,8 +280,7 @@ namespace PmxViewForm
         }
 
         /// <summary>
-        /// Indices of the objects within range of an X-mirrored begin position, in ascending
-        /// order, leaving out the selected ones.
+        /// X反転した開始位置から range 以内のオブジェクト (選択済みを除く, 昇順)
         /// </summary>
         static int[] RegionIndices(Vector3[] selectedPos, int[] selected, IEnumerable<Vector3> all, float range, Func<int, bool> enable)
         {

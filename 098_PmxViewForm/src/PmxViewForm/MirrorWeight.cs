@@ -48,7 +48,6 @@ namespace PmxViewForm
             int[] mirrorBone = CE.GetMirrorBoneIndex(m_pmx.BoneList, 0f);
             var target = new HashSet<int>(vertexIndex);
             int[] source = Enumerable.Range(0, vlist.Count).Where(i => !target.Contains(i)).ToArray();
-            int n = Math.Max(1, effectCount);
 
             var e = new WeightLoopEventArgs { MaxCount = vertexIndex.Length };
             for (int i = 0; i < vertexIndex.Length; i++)
@@ -60,7 +59,7 @@ namespace PmxViewForm
                 PmxVertex v = vlist[vertexIndex[i]];
                 Vector3 pos = v.Position;
                 pos.X = -pos.X;
-                int[] near = source.OrderBy(k => Vector3.DistanceSquared(vlist[k].Position, pos)).Take(n).ToArray();
+                int[] near = source.OrderBy(k => Vector3.DistanceSquared(vlist[k].Position, pos)).Take(effectCount).ToArray();
                 if (near.Length == 0) continue;
 
                 // 近似頂点のウェイトを平均し、ボーンを左右反転する
@@ -69,7 +68,7 @@ namespace PmxViewForm
                 {
                     foreach (var w in vlist[k].EnumWeights())
                     {
-                        int b = (w.Bone >= 0 && mirrorBone[w.Bone] >= 0) ? mirrorBone[w.Bone] : w.Bone;
+                        int b = (mirrorBone[w.Bone] >= 0) ? mirrorBone[w.Bone] : w.Bone;
                         float val;
                         sum.TryGetValue(b, out val);
                         sum[b] = val + w.Value / near.Length;

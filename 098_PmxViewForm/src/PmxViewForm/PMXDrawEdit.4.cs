@@ -575,7 +575,7 @@ namespace PmxViewForm
                     var bary = GetSelectedIndices(SelectObjectType.Bone, true);
                     if (bary.Length != 0)
                     {
-                        bufList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.BoneMirror, -1, true));
+                        bufList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.BoneList, -1, true));
                         mbTable = CE.AddMirrorBone(pmx, bary);
                     }
                 }
@@ -600,8 +600,8 @@ namespace PmxViewForm
                     {
                         bufList.Add(
                         m_undoManager.CreateGroupBuffer(
-                        m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexMirror, -1, true),
-                        m_undoManager.ConvertUndoBuffer(LegacyUndoType.MorphAdd, -1, true)));
+                        m_undoManager.ConvertUndoBuffer(LegacyUndoType.VertexList, -1, true),
+                        m_undoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, -1, true)));
 
                         mvTable = CE.AddMirrorVertex(pmx, vary, mbTable, true);
                     }
@@ -612,9 +612,9 @@ namespace PmxViewForm
                         // since new faces need the vertex map for their new corners.
                         if (vary.Length != 0 && mvTable != null)
                         {
-                            bufList.Add(m_undoManager.CreateGroupBuffer(m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceMirror, -1, true),
-                                m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialMirror, 0, true),
-                                m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceMaterial, -1, true)));
+                            bufList.Add(m_undoManager.CreateGroupBuffer(m_undoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, -1, true),
+                                m_undoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, -1, true),
+                                m_undoManager.ConvertUndoBuffer(LegacyUndoType.FacePart, -1, true)));
 
                             // The material face lists must be built before selected faces are
                             // listed per material. The faces are then normalized after the
@@ -632,7 +632,7 @@ namespace PmxViewForm
                     var bary = GetSelectedIndices(SelectObjectType.Body, true);
                     if (bary.Length != 0)
                     {
-                        bufList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.RigidMirror, -1, true));
+                        bufList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.BodyList, -1, true));
                         mbdTable = CE.AddMirrorBody(pmx, mbTable, bary);
                     }
                 }
@@ -641,7 +641,7 @@ namespace PmxViewForm
                     var bary = GetSelectedIndices(SelectObjectType.Joint, true);
                     if (bary.Length != 0)
                     {
-                        bufList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.JointMirror, -1, true));
+                        bufList.Add(m_undoManager.ConvertUndoBuffer(LegacyUndoType.JointList, -1, true));
 
                         // Joints need a body map. The one from this call is reused, or else it is
                         // built from body pairs already in the model.

@@ -38,12 +38,8 @@ namespace PmxViewForm
 
         private void Event_GravityChanged(object sender, EventArgs e)
         {
-            try
-            {
-                var dir = new Vector3((float)numGravityX.Value, (float)numGravityY.Value, (float)numGravityZ.Value);
-                m_physics.SetGravity(dir, (float)numGravity.Value);
-            }
-            catch (Exception) { }
+            var dir = new Vector3((float)numGravityX.Value, (float)numGravityY.Value, (float)numGravityZ.Value);
+            m_physics.SetGravity(dir, (float)numGravity.Value);
         }
 
         #region Win Form

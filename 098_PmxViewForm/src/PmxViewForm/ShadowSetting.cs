@@ -43,36 +43,25 @@ namespace PmxViewForm
         public void RefParameter()
         {
             m_initFlag = true;
-            try
-            {
-                numSelfStrength.Value = (decimal)m_model.SelfShadowStrength;
-                numFloorStrength.Value = (decimal)m_model.FloorShadowStrength;
-                cmbMapSize.SelectedIndex = (int)m_model.ZTexSizeType;
-                chkBlur.Checked = m_model.EnableShadowBlur;
-                numBlur.Value = (decimal)m_model.ShadowBlueCf;
-                chkShowMap.Checked = m_model.DrawShadowMap;
-            }
-            finally
-            {
-                m_initFlag = false;
-            }
+            numSelfStrength.Value = (decimal)m_model.SelfShadowStrength;
+            numFloorStrength.Value = (decimal)m_model.FloorShadowStrength;
+            cmbMapSize.SelectedIndex = (int)m_model.ZTexSizeType;
+            chkBlur.Checked = m_model.EnableShadowBlur;
+            numBlur.Value = (decimal)m_model.ShadowBlueCf;
+            chkShowMap.Checked = m_model.DrawShadowMap;
+            m_initFlag = false;
         }
 
         private void Event_ValueChanged(object sender, EventArgs e)
         {
             if (m_initFlag) return;
-            try
-            {
-                m_model.SelfShadowStrength = (float)numSelfStrength.Value;
-                m_model.FloorShadowStrength = (float)numFloorStrength.Value;
-                if (sender == cmbMapSize && cmbMapSize.SelectedIndex >= 0)
-                    m_model.ZTexSizeType = (PmxModelEf.ZTexSizeKind)cmbMapSize.SelectedIndex;
-                m_model.EnableShadowBlur = chkBlur.Checked;
-                m_model.ShadowBlueCf = (float)numBlur.Value;
-                m_model.DrawShadowMap = chkShowMap.Checked;
-            }
-            catch (Exception) { }
-
+            m_model.SelfShadowStrength = (float)numSelfStrength.Value;
+            m_model.FloorShadowStrength = (float)numFloorStrength.Value;
+            if (sender == cmbMapSize)
+                m_model.ZTexSizeType = (PmxModelEf.ZTexSizeKind)cmbMapSize.SelectedIndex;
+            m_model.EnableShadowBlur = chkBlur.Checked;
+            m_model.ShadowBlueCf = (float)numBlur.Value;
+            m_model.DrawShadowMap = chkShowMap.Checked;
             if (ValueChanged != null)
                 ValueChanged(this, EventArgs.Empty);
         }

@@ -12,24 +12,17 @@ namespace PmxViewForm
         public SkeletonLoadSelectView(PmxS pmx, SkeletonData data)
         {
             this.InitializeComponent();
-
-            // ファイルに無い項目は選べない
-            chkBone.Enabled = data.BoneText != null && data.BoneText.Length > 0;
-            chkBoneMorph.Enabled = data.BoneMorphText != null && data.BoneMorphText.Length > 0;
-            chkBody.Enabled = data.BodyText != null && data.BodyText.Length > 0;
-            chkJoint.Enabled = data.JointText != null && data.JointText.Length > 0;
-            chkAnchor.Enabled = data.Anchor != null && data.Anchor.Length > 0;
         }
 
         public SkeletonLoadParameter GetLoadParameter()
         {
             return new SkeletonLoadParameter()
             {
-                LoadBone = chkBone.Enabled && chkBone.Checked,
-                LoadBoneMorph = chkBoneMorph.Enabled && chkBoneMorph.Checked,
-                LoadBody = chkBody.Enabled && chkBody.Checked,
-                LoadJoint = chkJoint.Enabled && chkJoint.Checked,
-                LoadAnchor = chkAnchor.Enabled && chkAnchor.Checked,
+                LoadBone = chkBone.Checked,
+                LoadBoneMorph = chkBoneMorph.Checked,
+                LoadBody = chkBody.Checked,
+                LoadJoint = chkJoint.Checked,
+                LoadAnchor = chkAnchor.Checked,
                 ClearBone = chkClearBone.Checked,
                 ClearBody = chkClearBody.Checked,
                 ClearJoint = chkClearJoint.Checked,

@@ -86,11 +86,7 @@ namespace PmxViewForm
 
         private void SaveList()
         {
-            try
-            {
-                File.WriteAllLines(CommonPath.VmdListPath, lstVmd.Items.Cast<VmdInfo>().Select(x => x.VmdPath).ToArray(), Encoding.UTF8);
-            }
-            catch (Exception) { }
+            File.WriteAllLines(CommonPath.VmdListPath, lstVmd.Items.Cast<VmdInfo>().Select(x => x.VmdPath).ToArray(), Encoding.UTF8);
         }
 
         private void btnAdd_Click(object sender, EventArgs e)

@@ -27,16 +27,6 @@ namespace SlimDX
                 }
                 throw new ArgumentOutOfRangeException("index");
             }
-            set
-            {
-                switch (index)
-                {
-                    case 0: X = value; break;
-                    case 1: Y = value; break;
-                    case 2: Z = value; break;
-                    default: throw new ArgumentOutOfRangeException("index");
-                }
-            }
         }
 
         public static int SizeInBytes { get { return 3 * sizeof(float); } }
