@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PEPlugin;
 using PEPlugin.Pmx;
@@ -64,12 +65,12 @@ namespace PmxEditor.Tests
         }
 
         /// <summary>
-        /// Runs action; every dialog shown meanwhile is answered with answer. Returns the caption
-        /// of each dialog.
+        /// Runs action; every dialog shown meanwhile is answered with answer. Returns each dialog's
+        /// caption and, for a message box, its text (Mono's MessageBox form keeps it in msgbox_text).
         /// </summary>
-        internal static List<string> AnswerDialogs(Action action, DialogResult answer = DialogResult.OK)
+        internal static List<Tuple<string, string>> Dialogs(Action action, DialogResult answer = DialogResult.OK)
         {
-            var captions = new List<string>();
+            var texts = new List<Tuple<string, string>>();
             using (var timer = new Timer())
             {
                 timer.Interval = 20;
@@ -79,7 +80,8 @@ namespace PmxEditor.Tests
                     {
                         if (f.Modal)
                         {
-                            captions.Add(f.Text);
+                            var field = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                            texts.Add(Tuple.Create(f.Text, field == null ? null : (string)field.GetValue(f)));
                             f.DialogResult = answer;
                             f.Close();
                             break;
@@ -90,7 +92,15 @@ namespace PmxEditor.Tests
                 action();
                 timer.Stop();
             }
-            return captions;
+            return texts;
+        }
+
+        /// <summary>
+        /// The captions of the dialogs answered while action runs.
+        /// </summary>
+        internal static List<string> AnswerDialogs(Action action, DialogResult answer = DialogResult.OK)
+        {
+            return Dialogs(action, answer).Select(d => d.Item1).ToList();
         }
 
         /// <summary>

@@ -187,7 +187,7 @@ namespace PmxEditor.Tests
             string lib = dll == "090_StandardBoneFrame.dll" ? Lib083 : Lib092;
             var pm = PluginHostTests.StartManager(ed, PluginHostTests.PluginFolder(dll == Lib083 ? new[] { dll } : new[] { dll, lib }));
             int index = pm.FindRegisteredPluginIndex(menu).Single();
-            return Plugins15Tests.Dialogs(() => pm.RunPlugin(index, false));
+            return PluginHostTests.Dialogs(() => pm.RunPlugin(index, false));
         }
 
         static string[] Texts(List<Tuple<string, string>> dialogs)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using PEPlugin.Form;
@@ -53,38 +52,7 @@ namespace PmxEditor.Tests
         /// </summary>
         internal static List<string> Messages(Action action, DialogResult answer = DialogResult.OK)
         {
-            return Dialogs(action, answer).Select(d => d.Item2 ?? d.Item1).ToList();
-        }
-
-        /// <summary>
-        /// As PluginHostTests.AnswerDialogs, returning each dialog's caption and, for a message
-        /// box, its text (Mono's MessageBox form keeps it in msgbox_text).
-        /// </summary>
-        internal static List<Tuple<string, string>> Dialogs(Action action, DialogResult answer = DialogResult.OK)
-        {
-            var texts = new List<Tuple<string, string>>();
-            using (var timer = new Timer())
-            {
-                timer.Interval = 20;
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                    {
-                        if (f.Modal)
-                        {
-                            var field = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                            texts.Add(Tuple.Create(f.Text, field == null ? null : (string)field.GetValue(f)));
-                            f.DialogResult = answer;
-                            f.Close();
-                            break;
-                        }
-                    }
-                };
-                timer.Start();
-                action();
-                timer.Stop();
-            }
-            return texts;
+            return PluginHostTests.Dialogs(action, answer).Select(d => d.Item2 ?? d.Item1).ToList();
         }
 
         /// <summary>The plugin's modeless form, shown by its run.</summary>
