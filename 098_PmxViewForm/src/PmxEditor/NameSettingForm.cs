@@ -1592,7 +1592,7 @@ namespace PmxEditor
 
         #endregion
 
-        private System.Windows.Forms.IContainer components = null;
+        private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Button btnRepair;
         private System.Windows.Forms.Button btnEnumName;
         private System.Windows.Forms.TextBox txtList;

@@ -4,11 +4,9 @@ using System.Windows.Forms;
 using SlimDX.Direct3D9;
 
 using PmxLib;
-using PmxEditor.BoneColorManagerS;
 using PmxViewForm;
 using PEPlugin;
 using PEPlugin.SDX;
-using PmxView = PmxViewForm.PmxViewForm;
 
 
 using Label = System.Windows.Forms.Label;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Collections.Concurrent;
 using SlimDX;
 using PmxLib;
-using PmxEditor.Model;
 
 using FV = PEPlugin.SDX.V3;
 

@@ -6,13 +6,7 @@ using System.Windows.Forms;
 using CommonLib;
 using CommonLib.Control;
 using PmxLib;
-using PmxEditor.CommonExtension;
 using PEPlugin.SDX;
-using PmxEditor.Compiler;
-using PmxEditor.HDSkin;
-using PmxEditor.Pasting;
-using PmxEditor.IK;
-using PmxEditor.PyImplement;
 
 namespace PmxEditor
 {

@@ -9,8 +9,6 @@ using SlimDX.Direct3D9;
 
 using IPmd = PEPlugin.Pmd;
 using IPmx = PEPlugin.Pmx;
-using DxGcdev = PmxView.PmxDraw.Manager;
-using DxModel = PmxView.PmxDraw.Model;
 
 namespace PmxEditor
 {
@@ -80,7 +78,7 @@ namespace PmxEditor
                     // An All update records the whole model as one undo step, whatever indices
                     // were passed.
                     if(obj == IPmx.PmxUpdateObject.All)
-                        UndoManager.SetUndo(LegacyUndoType.PmxTotal);
+                        UndoManager.SetUndo(LegacyUndoType.All, -1);
                     else
                     {
                         LegacyUndoBuffer UndoBuf = null;
@@ -382,7 +380,7 @@ namespace PmxEditor
                     };
 
                     if(obj == IPmd.UpdateObject.All)
-                        UndoManager.SetUndo(LegacyUndoType.PmxTotal);
+                        UndoManager.SetUndo(LegacyUndoType.All, -1);
                     else
                     {
                         LegacyUndoBuffer UndoBuf = null;
@@ -502,7 +500,7 @@ namespace PmxEditor
         /// </summary>
         private bool AppendFromFile(string path)
         {
-            UndoManager.SetUndo(LegacyUndoType.PmxTotal);
+            UndoManager.SetUndo(LegacyUndoType.All, -1);
             JoinFile(path, 1.0f, false, false, false, false, false);
             return true;
         }
@@ -830,7 +828,7 @@ namespace PmxEditor
                                     {
                                         // Only reloaded when a material uses the changed texture;
                                         // the view is redrawn either way.
-                                        DxGcdev.TextureManager.Reload(e.TexPath);
+                                        PmxView.PmxDraw.Manager.TextureManager.Reload(e.TexPath);
 
                                         // Tab 3 is checked along with a material selection before
                                         // the selection is re-applied.

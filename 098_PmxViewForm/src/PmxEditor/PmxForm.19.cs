@@ -10,10 +10,7 @@ using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PEPlugin.Form;
 using SlimDX;
-using PmxEditor.Ex.Subwindow;
 using PmxViewForm;
-using PhysSimula;
-using PmxEditor.Ex;
 
 namespace PmxEditor {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Drawing;
 using PEPlugin.Pmx;
 using PEPlugin.Pmd;
 using PEPlugin.Form;
-using PmxEditor.Properties;
 
 namespace PmxEditor
 {

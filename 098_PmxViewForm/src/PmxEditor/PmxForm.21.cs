@@ -11,7 +11,6 @@ using PmxLib;
 using SDXLib;
 using System.Diagnostics.CodeAnalysis;
 using SlimDX;
-using PmxEditor.Properties;
 using System.Runtime.CompilerServices;
 using Microsoft.Win32;
 

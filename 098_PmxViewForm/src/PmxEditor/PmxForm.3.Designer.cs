@@ -2,11 +2,8 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Drawing;
 using PmxLib;
-using PmxEditor.Binding;
-using PmxEditor.Binding.Advanced;
-using PmxEditor.Properties;
 using System.Windows.Controls;
-using System.Windows.Integration;
+using System.Windows.Forms.Integration;
 
 namespace PmxEditor
 {

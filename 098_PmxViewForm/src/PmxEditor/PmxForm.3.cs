@@ -189,7 +189,7 @@ namespace PmxEditor
                 {
                     try
                     {
-                        int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                        int[] indices = GetSelectedIndices(this.lstMorph, true);
                         if (indices.Length == 0)
                             return;
 
@@ -205,7 +205,7 @@ namespace PmxEditor
                 {
                     try
                     {
-                        int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                        int[] indices = GetSelectedIndices(this.lstMorph, true);
                         if (indices.Length == 0)
                             return;
 
@@ -219,7 +219,7 @@ namespace PmxEditor
                 {
                     try
                     {
-                        int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                        int[] indices = GetSelectedIndices(this.lstMorph, true);
                         // Joining needs at least two morphs. A single selection is ignored.
                         if (indices.Length <= 1)
                             return;
@@ -235,7 +235,7 @@ namespace PmxEditor
                 {
                     try
                     {
-                        int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                        int[] indices = GetSelectedIndices(this.lstMorph, true);
                         if (indices.Length <= 1)
                             return;
 
@@ -251,7 +251,7 @@ namespace PmxEditor
                 {
                     try
                     {
-                        int[] indices = this.GetSelectedIndices(this.lstMorph, true);
+                        int[] indices = GetSelectedIndices(this.lstMorph, true);
                         if (indices.Length == 0)
                             return;
 
@@ -338,7 +338,7 @@ namespace PmxEditor
 
                         // Offsets are picked from the offset list, but the owning morph comes from
                         // the morph list selection. Both selections are required.
-                        int[] target_indices = this.GetSelectedIndices(this.lstMorphOffset, true);
+                        int[] target_indices = GetSelectedIndices(this.lstMorphOffset, true);
 
                         if (target_indices.Length == 0)
                             return;
@@ -359,7 +359,7 @@ namespace PmxEditor
                         if (morph_index < 0)
                             return;
 
-                        int[] indices = this.GetSelectedIndices(this.lstMorphOffset, true);
+                        int[] indices = GetSelectedIndices(this.lstMorphOffset, true);
                         if (indices.Length == 0)
                             return;
 
@@ -384,7 +384,7 @@ namespace PmxEditor
                             if (!CP.InRange(this.m_pmx.MorphList, morph_index))
                                 return;
 
-                            int[] indices = this.GetSelectedIndices(this.lstMorphOffset, true);
+                            int[] indices = GetSelectedIndices(this.lstMorphOffset, true);
                             if (indices.Length == 0)
                                 return;
 
@@ -604,7 +604,7 @@ namespace PmxEditor
                             if (!CP.InRange(this.m_pmx.NodeList, node_index))
                                 return;
 
-                            int[] indices = this.GetSelectedIndices(this.lstNodeElement, true);
+                            int[] indices = GetSelectedIndices(this.lstNodeElement, true);
                             if (indices.Length == 0)
                                 return;
 
@@ -785,7 +785,7 @@ namespace PmxEditor
                 {
                     try
                     {
-                        int[] indices = this.GetSelectedIndices(this.lstBody, true);
+                        int[] indices = GetSelectedIndices(this.lstBody, true);
                         if (indices.Length == 0)
                             return;
 
@@ -822,7 +822,7 @@ namespace PmxEditor
 
                         // The list is rebuilt through ReSelectListCtrl so the current selection
                         // survives the refresh.
-                        this.ReSelectListCtrl(lstBody, () => { this.UpdateList_Body(); });
+                        ReSelectListCtrl(lstBody, () => { this.UpdateList_Body(); });
                     }
                     catch (Exception) { }
                 }
@@ -903,7 +903,7 @@ namespace PmxEditor
                 {
                     try
                     {
-                        int[] indices = this.GetSelectedIndices(this.lstJoint, true);
+                        int[] indices = GetSelectedIndices(this.lstJoint, true);
                         if (indices.Length == 0)
                             return;
 
@@ -936,7 +936,7 @@ namespace PmxEditor
                         UndoManager.SetUndo(undo_buffer);
 
                         // The selection is kept while the joint list is rebuilt.
-                        this.ReSelectListCtrl(lstJoint, () => { this.UpdateList_Joint(); });
+                        ReSelectListCtrl(lstJoint, () => { this.UpdateList_Joint(); });
                     }
                     catch (Exception) { }
                 }

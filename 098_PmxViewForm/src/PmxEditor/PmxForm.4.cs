@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using SDXLib;
-using PmxEditor.Plugin;
 using PmxEditor;
 using PmxLib;
 using PXCPlugin;
@@ -16,10 +15,7 @@ using PEPlugin.Pmx;
 
 using SlimDX;
 using SlimDX.Direct3D9;
-using PmxEditor.Dialogs;
-using PmxEditor.TableText;
 using System.Linq.Expressions;
-using PmxView;
 
 namespace PmxEditor
 {
@@ -117,7 +113,7 @@ namespace PmxEditor
                             pmx.FilePath = (string)ary[1];
                             if (!(bool)ary[2])
                             {
-                                UndoManager.SetUndo(LegacyUndoType.Replace);
+                                UndoManager.SetUndo(LegacyUndoType.All, -1);
                             }
 
                             // The incoming model is copied element by element into the existing

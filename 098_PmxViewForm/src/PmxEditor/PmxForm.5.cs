@@ -498,11 +498,11 @@ namespace PmxEditor
                         form.SetEnableCtrl_New();
 
                         form.SetModelScaleType(1);
-                        form.EnableEdgeScale = fixEdge;
+                        form.EnableEdgeScale = !fixEdge;
                         if (form.ShowDialog(this) == DialogResult.OK)
                         {
                             modelScale = form.ModelScale;
-                            fixEdge = form.EnableEdgeScale;
+                            fixEdge = !form.EnableEdgeScale;
                         }
                     }
                 }

@@ -15,7 +15,6 @@ namespace PmxEditor
 
 	using PmxLib;
 	using PmxEditor;
-	using PmxEditor.ExEdit;
 	using System.Xml.Serialization;
 
 	/// <summary>
@@ -831,7 +830,7 @@ namespace PmxEditor
 					m_pmx.VertexList[i].NormalizeWeight(isWeightSum);
 				}
 				System.Windows.Forms.MessageBox.Show("修正しました.", "完了", MessageBoxButtons.OK);
-				this.ReSelectListCtrl(lselvaRia);
+				ReSelectListCtrl(lselvaRia);
 				PmxView.RegisterUpdate();
 			}
 			catch (Exception)

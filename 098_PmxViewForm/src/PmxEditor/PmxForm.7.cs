@@ -10,7 +10,6 @@ using SlimDX;
 using PEPlugin;
 using PEPlugin.View;
 using PmxLib;
-using PmxEditor.Forms.ListExtension;
 using System.Windows.Media;
 
 namespace PmxEditor
@@ -27,7 +26,7 @@ namespace PmxEditor
                     lblBone_ToBone.ForeColor = SystemColors.ControlText;
                     lblBone_AppendParentName.ForeColor = SystemColors.ControlText;
                 }
-                else if(tabPmxData.SelectedIndex == (int)GlobalConstants.PmxTab.Bone)
+                else if(tabPmxData.SelectedIndex == (int)TabPage.Bone)
                 {
                     ReSelectListCtrl(lstBone, null);
                 }
@@ -303,7 +302,7 @@ namespace PmxEditor
 
                     if (!saveForm.JoinPmx)
                     {
-                        UndoManager.SetUndo(LegacyUndoType.Pmx);
+                        UndoManager.SetUndo(LegacyUndoType.All, -1);
                         m_pmx.FromPmxS(sel.GetPmx());  // ModelInfoは変わる可能性がある
                         if (MenuItem_Archive_ResetPath.Checked) m_pmx.FilePath = sel.Path;
                     }

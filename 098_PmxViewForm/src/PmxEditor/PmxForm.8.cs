@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 using SlimDX;
 using SlimDX.Direct3D9;
 using PmxLib;
-using PmxEditor.ExSetting;
 
 namespace PmxEditor
 {

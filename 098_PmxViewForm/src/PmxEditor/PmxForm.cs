@@ -7,14 +7,6 @@ using System.Runtime;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using System.Xml.XPath;
-using PmxEditor.ExEdit;
-using PmxEditor.ExEdit.PmxModelExchange;
-using PmxEditor.ExEdit.Schwarz;
-using PmxEditor.Properties;
-using PmxEditor.VMD;
-using PmxEditor.Widgets;
-using PmxEditor.Widgets.ShortcutMng;
-using PmxEditorLib.Widgets.RecentBtn;
 using PmxLib;
 using PmxViewForm;
 using PEPlugin;
@@ -109,15 +101,15 @@ namespace PmxEditor {
         private ToolStripMenuItem MenuItem_Edit;
         private ToolStripMenuItem MenuItem_View;
         private TabControl tabPmxData;
-        private TabPage tabPage1;
-        private TabPage tabPage2;
-        private TabPage tabPage3;
-        private TabPage tabPage4;
-        private TabPage tabPage5;
-        private TabPage tabPage7;
-        private TabPage tabPage8;
-        private TabPage tabPage9;
-        private TabPage tabPage10;
+        private System.Windows.Forms.TabPage tabPage1;
+        private System.Windows.Forms.TabPage tabPage2;
+        private System.Windows.Forms.TabPage tabPage3;
+        private System.Windows.Forms.TabPage tabPage4;
+        private System.Windows.Forms.TabPage tabPage5;
+        private System.Windows.Forms.TabPage tabPage7;
+        private System.Windows.Forms.TabPage tabPage8;
+        private System.Windows.Forms.TabPage tabPage9;
+        private System.Windows.Forms.TabPage tabPage10;
         /// <summary>
         /// ElementHost is the Windows Forms control that hosts WPF content. There are three of
         /// them, each declared next to one of the vertex, face and morph offset ListCtrl fields.
@@ -947,7 +939,7 @@ namespace PmxEditor {
         private ToolStripSeparator toolStripMenuItem33;
         private Button btnJoint_InitPara;
         private Button btnJoint_InitLimit;
-        private TabPage tabPage11;
+        private System.Windows.Forms.TabPage tabPage11;
         private Label label6;
         private JESelect jeSoftBodyName;
         private GroupBox groupBox6;

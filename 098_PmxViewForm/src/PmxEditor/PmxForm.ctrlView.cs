@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using PmxLib;
-using PmxEditor.DispCore;
-using PmxEditor.ExEdit;
 
 namespace PmxEditor
 {

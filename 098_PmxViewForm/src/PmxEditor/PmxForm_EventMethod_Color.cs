@@ -77,7 +77,7 @@ namespace PmxEditor
                         // live material is changed in place. With several, edits go to a blank
                         // PmxMaterial that only carries the new values.
                         if (ix.Length == 1)
-                            UndoManager.SetUndo(LegacyUndoType.MartialSelect, mIx);
+                            UndoManager.SetUndo(LegacyUndoType.Material, mIx);
                         else
                             mat = new PmxMaterial();
 
@@ -129,16 +129,16 @@ namespace PmxEditor
                             // FromPmxMaterial with false. Undo and list labels are handled per
                             // index by MultiUpdate_Common.
                             this.MultiUpdate_Common<PmxMaterial>(suffrage, ix,
-                                LegacyUndoType.MartialSelect,
-                                fnListUpdate: (val) =>
+                                LegacyUndoType.Material,
+                                getProc: (val) =>
                                 {
                                     val.FromPmxMaterial(mat, false);
                                     return true;
                                 },
-                                dummyEdit: PmxEdit.UpdateItem_Material,
+                                update: PmxEdit.UpdateItem_Material,
                                 list: ((Pmx)m_pmx).MaterialList,
-                                updateForLstItem: ixc0 => lstMaterial.Items[ixc0] = PmxListFormat.NXName(((Pmx)m_pmx).MaterialList[ixc0], ixc0),
-                                updateInfoView: () => { UpdateView(false); SetSelectedIndices(lstMaterial, ix); }
+                                listText: ixc0 => lstMaterial.Items[ixc0] = PmxListFormat.NXName(((Pmx)m_pmx).MaterialList[ixc0], ixc0),
+                                viewUpdate: () => { UpdateView(false); SetSelectedIndices(lstMaterial, ix); }
                                 );
                         }
                     }

@@ -173,7 +173,7 @@ namespace PmxEditor
                     // Tab 4 is the bone page; it is selected before the bone list selection is
                     // set.
                     tabPmxData.SelectedIndex = 4;
-                    SetSelectedIndices(lstBone, bi);
+                    SafeSetSelectedIndices(lstBone, bi);
                 }
                 catch (Exception) { }
             };
@@ -301,7 +301,7 @@ namespace PmxEditor
 
                     m_srcJumpPage = TabPage.Bone;
                     m_srcJumpIndex = lstBone.SelectedIndex;
-                    SetSelectedIndices(lstBone, jump);
+                    SafeSetSelectedIndices(lstBone, jump);
                 }
                 catch (Exception) { }
             };
@@ -328,7 +328,7 @@ namespace PmxEditor
 
                     m_srcJumpPage = TabPage.Bone;
                     m_srcJumpIndex = lstBone.SelectedIndex;
-                    SetSelectedIndices(lstBone, jump); 
+                    SafeSetSelectedIndices(lstBone, jump); 
 		        }
 	            catch (Exception) { }
             };
@@ -391,7 +391,7 @@ namespace PmxEditor
                     {
                         case PmxMorph.OffsetKind.Bone:
                             tabPmxData.SelectedIndex = 4;
-                            SetSelectedIndices(lstBone, jump);
+                            SafeSetSelectedIndices(lstBone, jump);
                             break;
 
                         case PmxMorph.OffsetKind.Vertex:
@@ -403,7 +403,7 @@ namespace PmxEditor
                             // Vertex and all UV kinds refer to vertices, so they all jump to the
                             // vertex page, which is tab 1.
                             tabPmxData.SelectedIndex = 1;
-                            SetSelectedIndices(lselvaRia, jump);
+                            SafeSetSelectedIndices(lselvaRia, jump);
                             break;
 
                         // Material offsets have no target to jump to; jm is cleared so the stored
@@ -417,13 +417,13 @@ namespace PmxEditor
                             // Group and flip offsets refer to other morphs on the same morph page,
                             // which is tab 5.
                             tabPmxData.SelectedIndex = 5;
-                            SetSelectedIndices(lstMorph, jump);
+                            SafeSetSelectedIndices(lstMorph, jump);
                             break;
 
                         case PmxMorph.OffsetKind.Impulse:
                             // Impulse offsets refer to rigid bodies, which are on tab 7.
                             tabPmxData.SelectedIndex = 7;
-                            SetSelectedIndices(lstBody, jump);
+                            SafeSetSelectedIndices(lstBody, jump);
                             break;
 
                         default:
@@ -463,7 +463,7 @@ namespace PmxEditor
                     m_srcJumpIndex = lstBody.SelectedIndex;
 
                     tabPmxData.SelectedIndex = 4;
-                    SetSelectedIndices(lstBone, jump);
+                    SafeSetSelectedIndices(lstBone, jump);
                 }
                 catch (Exception) { }
             };
@@ -490,7 +490,7 @@ namespace PmxEditor
                     m_srcJumpIndex = lstJoint.SelectedIndex;
 
                     tabPmxData.SelectedIndex = 7;
-                    SetSelectedIndices(lstBody, jump);
+                    SafeSetSelectedIndices(lstBody, jump);
                 }
                 catch (Exception) { }
             };
@@ -545,7 +545,7 @@ namespace PmxEditor
 
                         jump();
                         tabPmxData.SelectedIndex = 4;
-                        SetSelectedIndices(lstBone, element.Index);
+                        SafeSetSelectedIndices(lstBone, element.Index);
                     }
                     else if (element.ElementType == PmxNode.ElementType.MorphIndex)
                     {
@@ -553,7 +553,7 @@ namespace PmxEditor
 
                         jump();
                         tabPmxData.SelectedIndex = 5;
-                        SetSelectedIndices(lstMorph, element.Index);
+                        SafeSetSelectedIndices(lstMorph, element.Index);
                     }
 
                 }
@@ -583,7 +583,7 @@ namespace PmxEditor
 
                     // Tab 3 is the material page.
                     tabPmxData.SelectedIndex = 3;
-                    SetSelectedIndices(lstMaterial, jump);
+                    SafeSetSelectedIndices(lstMaterial, jump);
                 }
                 catch (Exception) { }
             };

@@ -1,0 +1,74 @@
+using System;
+using System.Windows.Forms;
+using PmxLib;
+
+namespace PmxEditor
+{
+    /// <summary>
+    /// Undoバッファ管理画面
+    /// </summary>
+    internal partial class UndoBufferForm : Form
+    {
+        private LegacyUndoManager m_undoManager;
+
+        public FormCloseHide CloseHide { get; private set; }
+
+        public UndoBufferForm(LegacyUndoManager undoManager)
+        {
+            InitializeComponent();
+            this.CloseHide = new FormCloseHide(this);
+
+            this.m_undoManager = undoManager;
+            this.m_undoManager.UndoChanged += Event_BufferChanged;
+            this.m_undoManager.RedoChanged += Event_BufferChanged;
+            // The manager outlives this window, so its events are let go when the window really
+            // closes.
+            this.FormClosed += (sender, e) =>
+            {
+                this.m_undoManager.UndoChanged -= Event_BufferChanged;
+                this.m_undoManager.RedoChanged -= Event_BufferChanged;
+            };
+            UpdateCount();
+        }
+
+        /// <summary>
+        /// 件数表示の更新
+        /// </summary>
+        private void UpdateCount()
+        {
+            this.lblUndoCount.Text = "Undo : " + this.m_undoManager.UndoCount.ToString();
+            this.lblRedoCount.Text = "Redo : " + this.m_undoManager.RedoCount.ToString();
+        }
+
+        private void Event_BufferChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                UpdateCount();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// バッファ破棄
+        /// </summary>
+        private void btnClear_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (MessageBox.Show("Undo/Redoバッファをすべて破棄します. よろしいですか？", "確認",
+                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                {
+                    return;
+                }
+                // Clear raises UndoChanged and RedoChanged, which refresh the counts.
+                this.m_undoManager.Clear();
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
