@@ -48,7 +48,7 @@ namespace PmxEditor
 				{
 					int id = ix[i];
 
-					undoList.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.VertexElement, id, true));
+					undoList.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Vertex, id, true));
 					PmxEdit.UpdateItem_Vertex(editFlag, item, m_pmx.VertexList[id]);
 
 					// Below 50 selected items each list row is rewritten; at 50 or more the rows
@@ -99,9 +99,9 @@ namespace PmxEditor
 					// undo record.
 					int id = ix[i] * 3;
 
-					undoList.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceElement, id, true));
-					undoList.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceElement, id + 1, true));
-					undoList.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceElement, id + 2, true));
+					undoList.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, id, true));
+					undoList.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, id + 1, true));
+					undoList.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, id + 2, true));
 
 					int v1, v2, v3;
 					// A failed parse leaves the value at 0. The text boxes are read on every pass,
@@ -258,7 +258,7 @@ namespace PmxEditor
 		void MultiUpdate_Body(System.Windows.Forms.Control obj, int[] ix)
 		{
 			MultiUpdate_Common(obj, ix,
-				LegacyUndoType.PhysicsBody,
+				LegacyUndoType.Body,
 				UpdateFromCtrl_Body,
 				PmxEdit.UpdateItem_Body,
 				m_pmx.BodyList,
@@ -282,7 +282,7 @@ namespace PmxEditor
 		void MultiUpdate_Joint(System.Windows.Forms.Control obj, int[] ix)
 		{
 			MultiUpdate_Common(obj, ix,
-				LegacyUndoType.PhysicsJoint,
+				LegacyUndoType.Joint,
 				UpdateFromCtrl_Joint,
 				PmxEdit.UpdateItem_Joint,
 				m_pmx.JointList,

@@ -88,14 +88,14 @@ namespace PmxEditor
                         // Header and ModelInfo have a single record, so index 0 is always used and
                         // the indices are ignored.
                         case IPmx.PmxUpdateObject.Header:
-                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxHeader,0,true);
+                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.Header,0,true);
                             break;
                         case IPmx.PmxUpdateObject.ModelInfo:
-                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxModelInfo,0,true);
+                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.ModelInfo,0,true);
                             break;
                         case IPmx.PmxUpdateObject.Vertices:
                             if(listAll)
-                                UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.Vertexs,-1,true);
+                                UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.VertexList,-1,true);
                             else
                                 UndoBuf = UndoManager.CreateVertexsBuffer(indices_back,true);
                             break;
@@ -105,7 +105,7 @@ namespace PmxEditor
                         // Faces are always recorded and copied as a whole list, even when indices
                         // are given.
                         case IPmx.PmxUpdateObject.Faces:
-                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.SurfaceList,-1,true);
+                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceList,-1,true);
                             break;
                         case IPmx.PmxUpdateObject.Bones:
                             UndoBuf = UndoFunc(LegacyUndoType.BoneList,LegacyUndoType.Bone,indices_back);
@@ -390,11 +390,11 @@ namespace PmxEditor
                         case IPmd.UpdateObject.Header:
                             // The PMD header maps onto the PMX model info record, so that is what
                             // undo saves.
-                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxModelInfo,0,true);
+                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.ModelInfo,0,true);
                             break;
                         case IPmd.UpdateObject.Vertices:
                             if(listAll)
-                                UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.Vertexs,-1,true);
+                                UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.VertexList,-1,true);
                             else
                                 UndoBuf = UndoManager.CreateVertexsBuffer(undoIx_back,true);
                             break;
@@ -402,7 +402,7 @@ namespace PmxEditor
                             UndoBuf = UndoFunc(LegacyUndoType.MaterialList,LegacyUndoType.Material,undoIx_back);
                             break;
                         case IPmd.UpdateObject.Faces:
-                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.SurfaceList,-1,true);
+                            UndoBuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceList,-1,true);
                             break;
                         case IPmd.UpdateObject.Bones:
                             UndoBuf = UndoFunc(LegacyUndoType.BoneList,LegacyUndoType.Bone,undoIx_back);

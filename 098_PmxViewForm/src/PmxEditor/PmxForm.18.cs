@@ -148,7 +148,7 @@ namespace PmxEditor
                             {
                                 // The undo entry must be taken before the assignment below, so it
                                 // holds the material as it was before the paste.
-                                bufs.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Materials_Update, ix,true));
+                                bufs.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Material, ix,true));
                                 m_pmx.MaterialList[ix] = m;
                             }
                         }
@@ -490,7 +490,7 @@ namespace PmxEditor
         /// <param name="lines"></param>
         private void TextCopy_UpdateVertexs(string[] lines)
         {
-            UndoManager.SetUndo(LegacyUndoType.Verts_Update, 0);
+            UndoManager.SetUndo(LegacyUndoType.VertexList, 0);
             PmxTextConvert.UpdateToPmx(m_pmx, lines, PmxLib.PmxObjectType.Vertex);
             UpdateList_Vertex();
             // The last item is selected so that newly appended entries are shown. If the list is
@@ -507,7 +507,7 @@ namespace PmxEditor
         {
             // Materials and faces are saved in one undo step, because a material import can also
             // change the face list. Both lists are refreshed below for the same reason.
-            UndoManager.SetUndo(new LegacyUndoBuffer[] { UndoManager.ConvertUndoBuffer(LegacyUndoType.Materials, 0, true), UndoManager.ConvertUndoBuffer(LegacyUndoType.Faces, 0, true) });
+            UndoManager.SetUndo(new LegacyUndoBuffer[] { UndoManager.ConvertUndoBuffer(LegacyUndoType.MaterialList, 0, true), UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, 0, true) });
             PmxTextConvert.UpdateToPmx(m_pmx, lines, PmxLib.PmxObjectType.Material);
             UpdateList_Material();
             UpdateList_Face();
@@ -521,7 +521,7 @@ namespace PmxEditor
         /// <param name="lines"></param>
         private void TextCopy_UpdateBones(string[] lines)
         {
-            UndoManager.SetUndo(LegacyUndoType.Bones, 0);
+            UndoManager.SetUndo(LegacyUndoType.BoneList, 0);
             PmxTextConvert.UpdateToPmx(m_pmx, lines, PmxLib.PmxObjectType.Bone);
             // Imported bones can break the required bone order, so the list is reordered before
             // the IK kinds are recomputed. The IK kinds must be computed on the final order.
@@ -538,7 +538,7 @@ namespace PmxEditor
         /// <param name="lines"></param>
         private void TextCopy_UpdateMorphs(string[] lines)
         {
-            UndoManager.SetUndo(LegacyUndoType.Morphs, 0);
+            UndoManager.SetUndo(LegacyUndoType.MorphList, 0);
             PmxTextConvert.UpdateToPmx(m_pmx, lines, PmxLib.PmxObjectType.Morph);
             UpdateList_Morph();
             lstMorph.SelectedIndex = lstMorph.Items.Count - 1;
@@ -551,7 +551,7 @@ namespace PmxEditor
         /// <param name="lines"></param>
         private void TextCopy_UpdateNodes(string[] lines)
         {
-            UndoManager.SetUndo(LegacyUndoType.Nodes, 0);
+            UndoManager.SetUndo(LegacyUndoType.NodeList, 0);
             PmxTextConvert.UpdateToPmx(m_pmx, lines, PmxLib.PmxObjectType.Node);
             // The system display groups are rebuilt before the lists and the bone and morph combo
             // boxes are refreshed, so those controls show the rebuilt groups.
@@ -569,7 +569,7 @@ namespace PmxEditor
         /// <param name="lines"></param>
         private void TextCopy_UpdateBodys(string[] lines)
         {
-            UndoManager.SetUndo(LegacyUndoType.Bodys, 0);
+            UndoManager.SetUndo(LegacyUndoType.BodyList, 0);
             PmxTextConvert.UpdateToPmx(m_pmx, lines, PmxLib.PmxObjectType.Body);
             UpdateList_Body();
             // The joint list is refreshed as well, because joints refer to rigid bodies and their
@@ -585,7 +585,7 @@ namespace PmxEditor
         /// <param name="lines"></param>
         private void TextCopy_UpdateJoints(string[] lines)
         {
-            UndoManager.SetUndo(LegacyUndoType.Joints, 0);
+            UndoManager.SetUndo(LegacyUndoType.JointList, 0);
             PmxTextConvert.UpdateToPmx(m_pmx, lines, PmxLib.PmxObjectType.Joint);
             UpdateList_Joint();
             lstJoint.SelectedIndex = lstJoint.Items.Count - 1;
@@ -598,7 +598,7 @@ namespace PmxEditor
         /// <param name="lines"></param>
         private void TextCopy_UpdateSoftBodys(string[] lines)
         {
-            UndoManager.SetUndo(LegacyUndoType.SoftBodys, 0);
+            UndoManager.SetUndo(LegacyUndoType.SoftBodyList, 0);
             PmxTextConvert.UpdateToPmx(m_pmx, lines, PmxLib.PmxObjectType.SoftBody);
             UpdateList_SoftBody();
             lstSoftBody.SelectedIndex = lstSoftBody.Items.Count - 1;

@@ -32,7 +32,7 @@ namespace PmxEditor
                         // Both buffers are taken before any field is written, so they hold the old
                         // values. Each one is registered only if its update reports a change, and
                         // both go into one undo step.
-                        var u0 = UndoManager.ConvertUndoBuffer(LegacyUndoType.Info_Header, -1);
+                        var u0 = UndoManager.ConvertUndoBuffer(LegacyUndoType.Header, -1);
                         var u1 = UndoManager.ConvertUndoBuffer(LegacyUndoType.ModelInfo, -1);
                         List<LegacyUndoBuffer> ulist = new List<LegacyUndoBuffer>();
                         if (this.UpdateFromCtrl_Header(m_pmx.Header)) ulist.Add(u0);

@@ -792,7 +792,7 @@ namespace PmxEditor
                         int enable = 0;
 
                         // For Undo
-                        var undo_buffer = UndoManager.ConvertUndoBuffer(LegacyUndoType.BodyNameCopyFromBone, 0, true);
+                        var undo_buffer = UndoManager.ConvertUndoBuffer(LegacyUndoType.BodyList, 0, true);
                         for (int i = 0; i < indices.Length; i++)
                         {
                             var body = CP.SafeGet(this.m_pmx.BodyList, indices[i]);
@@ -910,7 +910,7 @@ namespace PmxEditor
                         int enable = 0;
 
                         // For Undo
-                        var undo_buffer = UndoManager.ConvertUndoBuffer(LegacyUndoType.JointNameCopyFromBody, 0, true);
+                        var undo_buffer = UndoManager.ConvertUndoBuffer(LegacyUndoType.JointList, 0, true);
                         for (int i = 0; i < indices.Length; i++)
                         {
                             var joint = CP.SafeGet(this.m_pmx.JointList, indices[i]);

@@ -82,7 +82,7 @@ namespace PmxEditor
 
                     // The whole model is recorded before resizing so the change can be undone as
                     // one step.
-                    UndoManager.SetUndo(LegacyUndoType.Pmx_ChgAll, 0);
+                    UndoManager.SetUndo(LegacyUndoType.All, 0);
                     // A second argument of 1 passes false to the resize, and any other value,
                     // including an unparsable one, passes true.
                     CE.ChangeModelSize(Pmx, val, !(btype == 1));
@@ -703,7 +703,7 @@ namespace PmxEditor
             if (CExt.IsExtPath(path[0],".psk"))
             {
                 //現在のアンカーの記録
-                var preAnchor = UndoManager.ConvertUndoBuffer(LegacyUndoType.Pmx_ChgAll, 0, true);
+                var preAnchor = UndoManager.ConvertUndoBuffer(LegacyUndoType.All, 0, true);
                 // The undo entry is saved only if loading succeeds, so a failed load leaves the
                 // undo history unchanged.
                 if (PmxView.SkeletonView.LoadSkeleton(path[0], false)) UndoManager.SetUndo(preAnchor);
@@ -777,7 +777,7 @@ namespace PmxEditor
             {
                 // One undo entry covers every file in the batch, so a single undo removes all the
                 // merged models.
-                UndoManager.SetUndo(LegacyUndoType.Pmx_ChgAll, 0);
+                UndoManager.SetUndo(LegacyUndoType.All, 0);
                 for (int i = 0; i < path.Length; i++)
                     JoinFile(path[i], scale,fixEdge,emi_amb, autoBoneName, calcBonePos, mergeBone);
 
@@ -787,7 +787,7 @@ namespace PmxEditor
             else if (mode == ImportForm.OpenMode.VertexPN
                 || mode == ImportForm.OpenMode.VertexUV)
             {
-                UndoManager.SetUndo(LegacyUndoType.VtxXZ_Balk, -1);
+                UndoManager.SetUndo(LegacyUndoType.VertexList, -1);
                 bool isPmx = false;
                 bool isPmd = false;
                 PmxS srcPmx = FileToPmx(path[0], out isPmx, out isPmd, scale, fixEdge, emi_amb);

@@ -683,7 +683,7 @@ namespace PmxEditor
 				}
 
 				// Undoバッファ
-				var undoBuf = this.UndoManager.ConvertUndoBuffer(LegacyUndoType.DEFAULT, 0, true);
+				var undoBuf = this.UndoManager.ConvertUndoBuffer(LegacyUndoType.VertexList, 0, true);
 
 				// 修正
 				int count = 0;
@@ -819,7 +819,7 @@ namespace PmxEditor
 					return;
 				}
 
-				UndoManager.SetUndo(LegacyUndoType.DEFAULT, 0);
+				UndoManager.SetUndo(LegacyUndoType.VertexList, 0);
 				// SDEF-C values are recomputed from bone positions first. Weight normalization
 				// then runs on every vertex; the WeightSum menu check decides the mode.
 				m_pmx.NormalizeVertex_SDEF_C0();
@@ -851,7 +851,7 @@ namespace PmxEditor
 					return;
 				}
 
-				UndoManager.SetUndo(LegacyUndoType.DEFAULT, 0);
+				UndoManager.SetUndo(LegacyUndoType.VertexList, 0);
 				m_pmx.NormalizeVertex_SDEF_C0();
 				System.Windows.Forms.MessageBox.Show("修正しました.", "完了", MessageBoxButtons.OK);
 				PmxView.RegisterUpdate();
@@ -1044,7 +1044,7 @@ namespace PmxEditor
 				}
 
 				// Undoバッファ
-				this.UndoManager.SetUndo(LegacyUndoType.Bone, -1);
+				this.UndoManager.SetUndo(LegacyUndoType.All, -1);
 
 				// マージ
 				CE.MergeSameNameBones(m_pmx, table, merges);
@@ -1100,7 +1100,7 @@ namespace PmxEditor
 				}
 
 				// Undoバッファ
-				this.UndoManager.SetUndo(LegacyUndoType.BoneDisp, 0);
+				this.UndoManager.SetUndo(LegacyUndoType.BoneList, 0);
 
 				en = bidxs.Count;
 				for (int i = 0; i < en; i++)
@@ -1200,7 +1200,7 @@ namespace PmxEditor
 				var tableBIdxs = CP.ListToTable(targetBIdxs);
 
 				// Undoバッファ
-				this.UndoManager.SetUndo(LegacyUndoType.BoneDisp, 0);
+				this.UndoManager.SetUndo(LegacyUndoType.All, 0);
 
 				// 当該ボーンを参照してるリンク(相対モード)を消去
 				for (int i = 0; i < bidxmax; i++)
@@ -1265,7 +1265,7 @@ namespace PmxEditor
 				}
 
 				// Undoバッファ
-				this.UndoManager.SetUndo(LegacyUndoType.BoneDisp, 0);
+				this.UndoManager.SetUndo(LegacyUndoType.BoneList, 0);
 
 				for (int i = 0; i < bidxs.Count; i++)
 				{

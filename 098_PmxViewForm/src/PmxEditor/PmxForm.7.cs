@@ -98,7 +98,7 @@ namespace PmxEditor
 
                 // The whole model is stored for undo before the bone list is rebuilt, because
                 // references throughout the model change with the reorder.
-                UndoManager.SetUndo(LegacyUndoType.Pmx, 0);
+                UndoManager.SetUndo(LegacyUndoType.All, 0);
                 // Bones are re-added in OrderA then OrderB order with Level reset to 0, so every
                 // bone ends on one deformation level and the list order alone decides evaluation
                 // order. EditWithRefIndex is given the Bone type so index references to bones
@@ -195,8 +195,8 @@ namespace PmxEditor
 
                 // The frame and material buffers are captured before merging and pushed together
                 // as one group, so a single undo restores both.
-                var undomodel = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxCoerceMorphFrame, -1, true);
-                var mat = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxCoerceMorphMaterial, -1, true);
+                var undomodel = UndoManager.ConvertUndoBuffer(LegacyUndoType.NodeList, -1, true);
+                var mat = UndoManager.ConvertUndoBuffer(LegacyUndoType.MorphList, -1, true);
                 UndoManager.SetUndo(UndoManager.CreateGroupBuffer(undomodel, mat));
 
                 // Merging runs from the highest index down so that removing a merged morph does
@@ -223,7 +223,7 @@ namespace PmxEditor
                 if (!DlgProc.AskYN("表情枠の正規化を行いますか？(頂点モーフのみ対象)")) return;
                 // The undo buffer is captured before the conversion but only pushed if something
                 // changed, so a no-op run leaves no undo entry.
-                var ubuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.PmxCoerceMorphNode, -1, true);
+                var ubuf = UndoManager.ConvertUndoBuffer(LegacyUndoType.ExpList, -1, true);
 
                 // 変換
                 int remove, push;

@@ -679,7 +679,7 @@ namespace PmxEditor
 								rootPath = System.IO.Path.GetDirectoryName(((PmxLib.Pmx)m_pmx).FilePath);
 							}
 							// Recorded before the change so undo restores the old texture name.
-							UndoManager.SetUndo(LegacyUndoType.MaterialTexChange, matIx);
+							UndoManager.SetUndo(LegacyUndoType.Material, matIx);
 							texSetProc(CE.GetPathNameFromRoot(e.TexPath, rootPath), matIx);
 							// The cache is cleared so the new file is reloaded rather than served
 							// from a cached texture.
@@ -753,7 +753,7 @@ namespace PmxEditor
 							{
 								rootPath = System.IO.Path.GetDirectoryName(((PmxLib.Pmx)m_pmx).FilePath);
 							}
-							UndoManager.SetUndo(LegacyUndoType.MaterialTexChange, matIx);
+							UndoManager.SetUndo(LegacyUndoType.Material, matIx);
 							texSetProc(CE.GetPathNameFromRoot(e.TexPath, rootPath), matIx);
 							PmxView.PmxDraw.Manager.TextureManager.Clear();
 							updateMaterial(matIx);
@@ -836,7 +836,7 @@ namespace PmxEditor
 							{
 								rootPath = System.IO.Path.GetDirectoryName(((PmxLib.Pmx)m_pmx).FilePath);
 							}
-							UndoManager.SetUndo(LegacyUndoType.MaterialTexChange, matIx);
+							UndoManager.SetUndo(LegacyUndoType.Material, matIx);
 							texSetProc(CE.GetPathNameFromRoot(e.TexPath, rootPath), matIx);
 							PmxView.PmxDraw.Manager.TextureManager.Clear();
 							updateMaterial(matIx);

@@ -82,15 +82,15 @@ namespace PmxEditor
                         if (!CP.InRange(m_pmx.FaceList, fIndex)) { return; }
                         // The three slots are saved one by one before they are swapped below, so
                         // undo puts back the original order.
-                        buffers.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceVertexIndex, fIndex, true));
-                        buffers.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceVertexIndex, fIndex + 1, true));
-                        buffers.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceVertexIndex, fIndex + 2, true));
+                        buffers.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, fIndex, true));
+                        buffers.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, fIndex + 1, true));
+                        buffers.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, fIndex + 2, true));
                     }
                     else
                     {
                         // With more than one face the entire index list is saved once, rather than
                         // three entries per face.
-                        buffers.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceVertexIndexs, 0, true));
+                        buffers.Add(UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceList, 0, true));
                     }
 
                     // The table stays null when normals are not to be flipped, and the lambda uses
@@ -180,14 +180,14 @@ namespace PmxEditor
                         //面リストの有効index判定
                         if (!CP.InRange(m_pmx.FaceList, fIndex)) { return; }
                         UndoManager.SetUndo(
-                            UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceVertexIndex, fIndex, true),
-                            UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceVertexIndex, fIndex + 1, true),
-                            UndoManager.ConvertUndoBuffer(LegacyUndoType.FaceVertexIndex, fIndex + 2, true));
+                            UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, fIndex, true),
+                            UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, fIndex + 1, true),
+                            UndoManager.ConvertUndoBuffer(LegacyUndoType.Face, fIndex + 2, true));
                     }
                     else
                     {
                         // Several faces record the whole index list as one undo step.
-                        UndoManager.SetUndo(LegacyUndoType.FaceVertexIndexs, 0);
+                        UndoManager.SetUndo(LegacyUndoType.FaceList, 0);
                     }
 
                     // The three indices are written back only when NormalizeFaceVertexOrder
@@ -277,7 +277,7 @@ namespace PmxEditor
                         // One bone saves a single bone entry, several save an array entry, so the
                         // undo covers the same set the loop changes.
                         if (bixs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.Bone, bixs[0]); }
-                        else { UndoManager.SetUndo(LegacyUndoType.BoneArray, bixs); }
+                        else { UndoManager.SetUndo(LegacyUndoType.Bone, bixs); }
 
                         //実行
                         bool multiBone = false;
@@ -365,7 +365,7 @@ namespace PmxEditor
                     // Undo is recorded per bone or as an array to match the set handed to
                     // SetBoneFixAxis.
                     if (bixs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.Bone, bixs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.BoneArray, bixs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.Bone, bixs); }
 
                     //実行
                     CE.SetBoneFixAxis(m_pmx, bixs);
@@ -396,7 +396,7 @@ namespace PmxEditor
                     // The bones are saved before SetBoneLocalAxis changes them, so one undo
                     // restores them all.
                     if (bixs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.Bone, bixs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.BoneArray, bixs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.Bone, bixs); }
 
                     //実行
                     CE.SetBoneLocalAxis(m_pmx, bixs);
@@ -622,7 +622,7 @@ namespace PmxEditor
 
                     //undo
                     if (jxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.Joint, jxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.JointArray, jxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.Joint, jxs); }
 
                     for (int i = 0; i < jxs.Length; i++)
                     {
@@ -650,7 +650,7 @@ namespace PmxEditor
 
                     //undo
                     if (jxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.Joint, jxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.JointArray, jxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.Joint, jxs); }
                     
                     foreach (int ix in jxs)
                     {
@@ -676,7 +676,7 @@ namespace PmxEditor
 
                     //undo
                     if (jxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.Joint, jxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.JointArray, jxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.Joint, jxs); }
                     
                     foreach (int ix in jxs)
                     {
@@ -706,7 +706,7 @@ namespace PmxEditor
 
                     //undo
                     if (jxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.Joint, jxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.JointArray, jxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.Joint, jxs); }
 
                     for (int i = 0; i < jxs.Length; i++)
                     {
@@ -781,7 +781,7 @@ namespace PmxEditor
 
                     //undo
                     if (sbIxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.SoftBodyArray, sbIxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs); }
 
                     //実行
                     foreach (int ix in sbIxs)
@@ -831,7 +831,7 @@ namespace PmxEditor
                     
                     //undo
                     if (sbIxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.SoftBodyArray, sbIxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs); }
 
                     //実行
                     int sbIx = sbIxs[0];
@@ -899,7 +899,7 @@ namespace PmxEditor
 
                     //undo
                     if (sbIxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.SoftBodyArray, sbIxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs); }
 
                     //実行
                     int fcnt = 0;
@@ -959,7 +959,7 @@ namespace PmxEditor
 
                     //undo
                     if (sbIxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.SoftBodyArray, sbIxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs); }
 
                     //実行
                     foreach (int ix in sbIxs)
@@ -993,7 +993,7 @@ namespace PmxEditor
 
                     //undo
                     if (sbIxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.SoftBodyArray, sbIxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs); }
 
                     //実行
                     foreach (int ix in sbIxs)
@@ -1049,7 +1049,7 @@ namespace PmxEditor
 
                     //undo
                     if (sbIxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.SoftBodyArray, sbIxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs); }
 
                     //実行
                     foreach (int ix in sbIxs)
@@ -1113,7 +1113,7 @@ namespace PmxEditor
 
                     //undo
                     if (sbIxs.Length == 1) { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs[0]); }
-                    else { UndoManager.SetUndo(LegacyUndoType.SoftBodyArray, sbIxs); }
+                    else { UndoManager.SetUndo(LegacyUndoType.SoftBody, sbIxs); }
 
                     //実行
                     foreach (int sbIx in sbIxs)

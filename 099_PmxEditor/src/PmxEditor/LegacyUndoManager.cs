@@ -1206,7 +1206,10 @@ namespace PmxEditor
 
             if (async)
             {
-                m_compressTask = new System.Threading.Tasks.Task(() => this.CompressProc());
+                // The stack is copied on the caller's thread, so a push during the pass does not
+                // change it while it is copied.
+                var arr = m_undo.ToArray();
+                m_compressTask = new System.Threading.Tasks.Task(() => this.CompressProc(arr));
                 // The cancel flag is reset before Start so that a cancel left over from a previous
                 // wait does not stop the new task at once.
                 m_compressCancel = false;
@@ -1215,7 +1218,7 @@ namespace PmxEditor
             else
             {
                 // A synchronous pass runs on the caller's thread, so no task is kept afterwards.
-                this.CompressProc();
+                this.CompressProc(m_undo.ToArray());
                 m_compressTask = null;
             }
             return true;
@@ -1225,15 +1228,14 @@ namespace PmxEditor
         volatile bool m_compressFlag;
         volatile bool m_compressCancel;
 
-        private void CompressProc()
+        private void CompressProc(LegacyUndoBuffer[] arr)
         {
             try
             {
                 if (CompressLimit < 0) return;
-                // The flag is raised before the snapshot so that CompressCancelWait also sees a
+                // The flag is raised before the pass so that CompressCancelWait also sees a
                 // synchronous pass as running.
                 m_compressFlag = true;
-                var arr = m_undo.ToArray();
                 // Stack.ToArray lists the newest buffer first, so starting at CompressLimit leaves
                 // the newest CompressLimit buffers uncompressed. For example, with 8 buffers and a
                 // limit of 5, only array slots 5 to 7 (the three oldest) are compressed.
