@@ -29,8 +29,6 @@ namespace PmxViewUI
         public ImportForm()
         {
             InitializeComponent();
-            FileType = FileTypeKind.PMX;
-            SetEnableCtrl_New();
         }
 
         /// <summary> 読み込み方法 </summary>

@@ -41,6 +41,7 @@ namespace PmxEditor
             }
 
 			Application.Run(new PmxForm());
+			Release();
 		}
 
 		public static void Release()

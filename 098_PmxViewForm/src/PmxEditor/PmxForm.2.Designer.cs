@@ -712,6 +712,7 @@ namespace PmxEditor
             // MenuItem_Archive_ResetPath
             // 
             this.MenuItem_Archive_ResetPath.Checked = true;
+            this.MenuItem_Archive_ResetPath.CheckOnClick = true;
             this.MenuItem_Archive_ResetPath.CheckState = System.Windows.Forms.CheckState.Checked;
             this.MenuItem_Archive_ResetPath.Name = "MenuItem_Archive_ResetPath";
             this.MenuItem_Archive_ResetPath.Size = new System.Drawing.Size( 239, 22 );

@@ -212,8 +212,8 @@ namespace PmxEditor
                 // was inactive; all flags are then cleared together.
                 if (PmxView.PmxDraw.GetUpdateTypeFlag(PMXDraw.UpdateType.Header))
                 {
-                    UpdateFromCtrl_Header(Pmx.Header);
-                    UpdateFromCtrl_ModelInfo(Pmx.ModelInfo);
+                    SetCtrl_Header(Pmx.Header);
+                    SetCtrl_ModelInfo(Pmx.ModelInfo);
                 }
 
                 if (PmxView.PmxDraw.GetUpdateTypeFlag(PMXDraw.UpdateType.Vertex))

@@ -53,61 +53,48 @@ namespace PmxEditor
 
         private void btnRef_Click(object sender, EventArgs e)
         {
-            try
+            using (var dlg = new OpenFileDialog())
             {
-                using (var dlg = new OpenFileDialog())
+                dlg.Filter = "プラグイン (*.dll)|*.dll|すべてのファイル (*.*)|*.*";
+                if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    dlg.Filter = "プラグイン (*.dll)|*.dll|すべてのファイル (*.*)|*.*";
-                    if (dlg.ShowDialog(this) == DialogResult.OK)
-                    {
-                        this.txtPath.Text = dlg.FileName;
-                    }
+                    this.txtPath.Text = dlg.FileName;
                 }
-            }
-            catch (Exception)
-            {
             }
         }
 
         private void btnRun_Click(object sender, EventArgs e)
         {
-            try
+            string path = this.txtPath.Text.Trim();
+            if (!File.Exists(path))
             {
-                string path = this.txtPath.Text.Trim();
-                if (!File.Exists(path))
-                {
-                    MessageBox.Show("ファイルが見つかりません.", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    return;
-                }
-                string folder = Path.GetDirectoryName(path);
-
-                // 通常プラグイン
-                var plugins = PluginInfo<IPEPlugin>.FindPlugin(path, folder, typeof(IPEPlugin).FullName);
-                foreach (var p in plugins)
-                {
-                    m_runPlugins.Add(p.Module);
-                    m_manager.RunPlugin(p.Module, p.AssemblyPath, false);
-                }
-                if (plugins.Length > 0) return;
-
-                // Cプラグイン
-                var cplugins = CPluginInfo.FindPlugin(path, folder, false);
-                if (cplugins == null || cplugins.Length <= 0)
-                {
-                    MessageBox.Show("実行できるプラグインが見つかりません.", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                    return;
-                }
-                foreach (var info in cplugins)
-                {
-                    // The manager keeps the last run one for its connector until it is released.
-                    info.Released += (s, ev) => m_manager.ReleaseExtRunCPlugin();
-                    m_runCPlugins.Add(info);
-                    m_manager.RunCPlugin(info, path);
-                }
+                MessageBox.Show("ファイルが見つかりません.", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
             }
-            catch (Exception ex)
+            string folder = Path.GetDirectoryName(path);
+
+            // 通常プラグイン
+            var plugins = PluginInfo<IPEPlugin>.FindPlugin(path, folder, typeof(IPEPlugin).FullName);
+            foreach (var p in plugins)
             {
-                MessageBox.Show(ex.Message, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                m_runPlugins.Add(p.Module);
+                m_manager.RunPlugin(p.Module, p.AssemblyPath, false);
+            }
+            if (plugins.Length > 0) return;
+
+            // Cプラグイン
+            var cplugins = CPluginInfo.FindPlugin(path, folder, false);
+            if (cplugins == null || cplugins.Length <= 0)
+            {
+                MessageBox.Show("実行できるプラグインが見つかりません.", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
+            foreach (var info in cplugins)
+            {
+                // The manager keeps the last run one for its connector until it is released.
+                info.Released += (s, ev) => m_manager.ReleaseExtRunCPlugin();
+                m_runCPlugins.Add(info);
+                m_manager.RunCPlugin(info, path);
             }
         }
     }

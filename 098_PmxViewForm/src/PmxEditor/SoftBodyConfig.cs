@@ -7,7 +7,6 @@ namespace PmxEditor
 {
     /// <summary>
     /// ソフトボディ詳細設定パネル
-    /// The main window reads and writes the children directly and wires their events itself.
     /// </summary>
     internal partial class SoftBodyConfig : UserControl
     {
@@ -18,8 +17,6 @@ namespace PmxEditor
         {
             InitializeComponent();
 
-            // Ranges follow the meaning of each PMX 2.1 soft-body parameter. The text box keeps
-            // any value typed, so a value past the slider's end is still stored as typed.
             int n = 0;
             SetupSlider(psCtrl_VCF, "VCF 速度補正", 0.0, 1.0, n++);
             SetupSlider(psCtrl_DP, "DP 減衰", 0.0, 1.0, n++);

@@ -38,16 +38,9 @@ namespace PmxEditor
             this.m_getSelectedMaterials = getSelectedMaterials;
             this.m_undoManager = undoManager;
 
-            // The texts are read again each time the window is shown.
             this.VisibleChanged += (sender, e) =>
             {
-                try
-                {
-                    if (this.Visible) LoadTags();
-                }
-                catch (Exception)
-                {
-                }
+                if (this.Visible) LoadTags();
             };
         }
 
@@ -72,13 +65,7 @@ namespace PmxEditor
 
         private void btnLoad_Click(object sender, EventArgs e)
         {
-            try
-            {
-                LoadTags();
-            }
-            catch (Exception)
-            {
-            }
+            LoadTags();
         }
 
         /// <summary>
@@ -86,15 +73,9 @@ namespace PmxEditor
         /// </summary>
         private void btnApplyComment_Click(object sender, EventArgs e)
         {
-            try
-            {
-                m_undoManager.SetUndo(LegacyUndoType.ModelInfo, -1);
-                m_getPmx().ModelInfo.Comment = this.txtComment.Text;
-                OnChangedPmx(true, false);
-            }
-            catch (Exception)
-            {
-            }
+            m_undoManager.SetUndo(LegacyUndoType.ModelInfo, -1);
+            m_getPmx().ModelInfo.Comment = this.txtComment.Text;
+            OnChangedPmx(true, false);
         }
 
         /// <summary>
@@ -102,21 +83,15 @@ namespace PmxEditor
         /// </summary>
         private void btnApplyMemo_Click(object sender, EventArgs e)
         {
-            try
+            int[] ix = m_getSelectedMaterials();
+            if (ix.Length <= 0) return;
+            m_undoManager.SetUndo(LegacyUndoType.Material, ix);
+            Pmx pmx = m_getPmx();
+            foreach (int i in ix)
             {
-                int[] ix = m_getSelectedMaterials();
-                if (ix.Length <= 0) return;
-                m_undoManager.SetUndo(LegacyUndoType.Material, ix);
-                Pmx pmx = m_getPmx();
-                foreach (int i in ix)
-                {
-                    pmx.MaterialList[i].Memo = this.txtMemo.Text;
-                }
-                OnChangedPmx(false, true);
+                pmx.MaterialList[i].Memo = this.txtMemo.Text;
             }
-            catch (Exception)
-            {
-            }
+            OnChangedPmx(false, true);
         }
     }
 }

@@ -21,13 +21,6 @@ namespace PmxEditor
             this.m_undoManager = undoManager;
             this.m_undoManager.UndoChanged += Event_BufferChanged;
             this.m_undoManager.RedoChanged += Event_BufferChanged;
-            // The manager outlives this window, so its events are let go when the window really
-            // closes.
-            this.FormClosed += (sender, e) =>
-            {
-                this.m_undoManager.UndoChanged -= Event_BufferChanged;
-                this.m_undoManager.RedoChanged -= Event_BufferChanged;
-            };
             UpdateCount();
         }
 
@@ -42,13 +35,7 @@ namespace PmxEditor
 
         private void Event_BufferChanged(object sender, EventArgs e)
         {
-            try
-            {
-                UpdateCount();
-            }
-            catch (Exception)
-            {
-            }
+            UpdateCount();
         }
 
         /// <summary>
@@ -56,19 +43,12 @@ namespace PmxEditor
         /// </summary>
         private void btnClear_Click(object sender, EventArgs e)
         {
-            try
+            if (MessageBox.Show("Undo/Redoバッファをすべて破棄します. よろしいですか？", "確認",
+                MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             {
-                if (MessageBox.Show("Undo/Redoバッファをすべて破棄します. よろしいですか？", "確認",
-                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-                {
-                    return;
-                }
-                // Clear raises UndoChanged and RedoChanged, which refresh the counts.
-                this.m_undoManager.Clear();
+                return;
             }
-            catch (Exception)
-            {
-            }
+            this.m_undoManager.Clear();
         }
     }
 }

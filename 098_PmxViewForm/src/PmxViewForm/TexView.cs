@@ -99,44 +99,31 @@ namespace PmxViewForm
 
         private void btnEdit_Click(object sender, EventArgs e)
         {
-            try
+            if (string.IsNullOrEmpty(m_texPath) || !File.Exists(m_texPath)) return;
+            if (string.IsNullOrEmpty(m_editAppPath))
             {
-                if (string.IsNullOrEmpty(m_texPath) || !File.Exists(m_texPath)) return;
-                if (string.IsNullOrEmpty(m_editAppPath))
-                {
-                    Process.Start(m_texPath);
-                }
-                else
-                {
-                    Process.Start(m_editAppPath, "\"" + m_texPath + "\"");
-                }
+                Process.Start(m_texPath);
             }
-            catch (Exception ex)
+            else
             {
-                MessageBox.Show(ex.Message, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                Process.Start(m_editAppPath, "\"" + m_texPath + "\"");
             }
         }
 
         private void btnChange_Click(object sender, EventArgs e)
         {
-            try
+            using (var dlg = new OpenFileDialog())
             {
-                using (var dlg = new OpenFileDialog())
+                dlg.Filter = "画像ファイル (*.bmp;*.png;*.jpg;*.tga;*.dds;*.sph;*.spa)|*.bmp;*.png;*.jpg;*.tga;*.dds;*.sph;*.spa|すべてのファイル (*.*)|*.*";
+                if (!string.IsNullOrEmpty(m_texPath))
                 {
-                    dlg.Filter = "画像ファイル (*.bmp;*.png;*.jpg;*.tga;*.dds;*.sph;*.spa)|*.bmp;*.png;*.jpg;*.tga;*.dds;*.sph;*.spa|すべてのファイル (*.*)|*.*";
-                    if (!string.IsNullOrEmpty(m_texPath))
-                    {
-                        dlg.InitialDirectory = Path.GetDirectoryName(m_texPath);
-                    }
-                    if (dlg.ShowDialog(this) != DialogResult.OK) return;
-                    if (TexChangeEvent != null)
-                    {
-                        TexChangeEvent(this, new TexChangeEventArgs { TexPath = dlg.FileName });
-                    }
+                    dlg.InitialDirectory = Path.GetDirectoryName(m_texPath);
                 }
-            }
-            catch (Exception)
-            {
+                if (dlg.ShowDialog(this) != DialogResult.OK) return;
+                if (TexChangeEvent != null)
+                {
+                    TexChangeEvent(this, new TexChangeEventArgs { TexPath = dlg.FileName });
+                }
             }
         }
     }
