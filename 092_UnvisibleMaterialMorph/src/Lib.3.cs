@@ -756,28 +756,7 @@ namespace UnvisibleMaterialMorph
         /// </summary>
         public void AddReverseJoint3()
         {
-            if (PMDView.GetSelectedJointIndices().Length > 0)
-            {
-                var Indices = PMDView.GetSelectedJointIndices();
-                for (int i = 0; i < Indices.Length; i++)
-                {
-                    var org = PMX.Joint[Indices[i]];
-                    var new_j = (IPXJoint)org.Clone();
-                    new_j.Name = org.Name + "-";
-                    new_j.NameE = org.NameE + "-";
-                    new_j.BodyA = org.BodyB;
-                    new_j.BodyB = org.BodyA;
-                    new_j.Limit_AngleHigh = -org.Limit_AngleLow;
-                    new_j.Limit_AngleLow = -org.Limit_AngleHigh;
-                    new_j.Limit_MoveHigh = -org.Limit_MoveLow;
-                    new_j.Limit_MoveLow = -org.Limit_MoveHigh;
-                    PMX.Joint.Add(new_j);
-                }
-            }
-            else
-            {
-                throw new Exception("Jointが選択されていません。");
-            }
+            AddReverseJoint(false);
         }
 
         /// <summary>

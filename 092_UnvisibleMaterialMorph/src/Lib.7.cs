@@ -356,7 +356,7 @@ namespace UnvisibleMaterialMorph
                 throw new Exception("Jointが選択されていません。");
             }
         }
-        public void AddReverseJoint()
+        public void AddReverseJoint(bool resetSpring = true)
         {
             if (PMDView.GetSelectedJointIndices().Length > 0)
             {
@@ -377,8 +377,11 @@ namespace UnvisibleMaterialMorph
                     new_j.Limit_MoveLow = -org.Limit_MoveHigh;
                     // Springs are zeroed on the reversed joint, so only the original joint keeps
                     // spring behaviour.
-                    new_j.SpringConst_Move = new V3(0.0f, 0.0f, 0.0f);
-                    new_j.SpringConst_Rotate = new V3(0.0f, 0.0f, 0.0f);
+                    if (resetSpring)
+                    {
+                        new_j.SpringConst_Move = new V3(0.0f, 0.0f, 0.0f);
+                        new_j.SpringConst_Rotate = new V3(0.0f, 0.0f, 0.0f);
+                    }
                     PMX.Joint.Add(new_j);
                 }
             }
