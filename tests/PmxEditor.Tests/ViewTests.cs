@@ -287,5 +287,55 @@ namespace PmxEditor.Tests
             Assert.Equal(4, pmx.BoneList.Count);
             Close(view);
         }
+
+        /// <summary>
+        /// The mirror-model command mirrors the model (a left-arm vertex lands at the mirrored X,
+        /// the left bone takes the right name), and one undo puts the model back.
+        /// </summary>
+        [Fact]
+        public void MirrorModelCommand_MirrorsTheModel_AndUndoPutsItBack()
+        {
+            var pmx = BuildModel();
+            pmx.BoneList[1].Name = "左腕";
+            pmx.VertexList[0].Position = new Vector3(2, 1, 0);
+            pmx.VertexList[0].Weight[0].Bone = 1;
+            var undo = new LegacyUndoManager(pmx);
+            var view = Open(pmx, undo);
+
+            PluginHostTests.AnswerDialogs(() => Field<ToolStripMenuItem>(view, "MenuItem_MirrorModel").PerformClick(), DialogResult.Yes);
+
+            Near(new Vector3(-2, 1, 0), pmx.VertexList[0].Position);
+            Assert.Equal("右腕", pmx.BoneList[1].Name);
+            Near(new Vector3(-1, 1, 0), pmx.BoneList[1].Position);
+            undo.Undo();
+            Near(new Vector3(2, 1, 0), pmx.VertexList[0].Position);
+            Assert.Equal("左腕", pmx.BoneList[1].Name);
+            Close(view);
+        }
+
+        /// <summary>
+        /// The extension edit window's bone kind menu gives the selected bones the kind in its
+        /// list (rotate and move: they become movable), and one undo takes it back.
+        /// </summary>
+        [Fact]
+        public void ExtensionEditBoneKindMenu_SetsTheKindOnTheSelectedBones_AndUndoes()
+        {
+            var pmx = BuildModel();
+            var undo = new LegacyUndoManager(pmx);
+            var view = Open(pmx, undo);
+            ((IPEPMDViewConnector)view).SetSelectedBoneIndices(new[] { 1, 3 });
+            var ex = view.EditExtensionView;
+            Field<ComboBox>(ex, "cmbBoneType").SelectedIndex = (int)PMD_Bone.KindType.RotateMove;
+
+            Field<ToolStripMenuItem>(ex, "MenuItem_Bone_SetType").PerformClick();
+
+            Assert.True(pmx.BoneList[1].GetFlag(PmxBone.BoneFlags.CanTranslate));
+            Assert.True(pmx.BoneList[3].GetFlag(PmxBone.BoneFlags.CanTranslate));
+            Assert.False(pmx.BoneList[2].GetFlag(PmxBone.BoneFlags.CanTranslate));
+            undo.Undo();
+            Assert.False(pmx.BoneList[1].GetFlag(PmxBone.BoneFlags.CanTranslate));
+            Assert.False(pmx.BoneList[3].GetFlag(PmxBone.BoneFlags.CanTranslate));
+            Close(view);
+        }
     }
 }

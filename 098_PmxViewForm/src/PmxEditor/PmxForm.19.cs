@@ -97,6 +97,7 @@ namespace PmxEditor {
                         break;
 
                     case LegacyUndoType.ReplaceVertex:
+                    case LegacyUndoType.VertexList:
                         updateFlags.Vertex = true;
                         updateFlags.Weight = true;
                         break;
@@ -141,6 +142,7 @@ namespace PmxEditor {
                     // リストの項目が削減したときに戻す
                     case LegacyUndoType.DeleteFace:
                     case LegacyUndoType.ReplaceFace:
+                    case LegacyUndoType.FaceList:
                         tp = TabPage.Face;
                         listV = lstFace.SelectedIndex;
                         UpdateList_Face();
@@ -169,6 +171,7 @@ namespace PmxEditor {
                     // 材料リストを戻す
                     case LegacyUndoType.AddMaterial:
                     case LegacyUndoType.ReplaceMaterial:
+                    case LegacyUndoType.MaterialList:
                         tp = TabPage.Material;
                         listV = lstMaterial.SelectedIndex;
                         UpdateList_Material();
@@ -190,6 +193,7 @@ namespace PmxEditor {
                     // ボーンリストを戻す
                     case LegacyUndoType.AddBone:
                     case LegacyUndoType.ReplaceBone:
+                    case LegacyUndoType.BoneList:
                         tp = TabPage.Bone;
                         listV = lstBone.SelectedIndex;
                         UpdateList_Bone();
@@ -211,6 +215,7 @@ namespace PmxEditor {
                     // モーフリストを戻す
                     case LegacyUndoType.AddMorph:
                     case LegacyUndoType.ReplaceMorph:
+                    case LegacyUndoType.MorphList:
                         tp = TabPage.Morph;
                         listV = lstMorph.SelectedIndex;
                         UpdateList_Morph();
@@ -236,6 +241,7 @@ namespace PmxEditor {
                     // 表示枠リストを戻す
                     case LegacyUndoType.AddNode:
                     case LegacyUndoType.ReplaceNode:
+                    case LegacyUndoType.NodeList:
                         tp = TabPage.Node;
                         listV = lstNode.SelectedIndex;
                         UpdateList_Node();
@@ -260,6 +266,7 @@ namespace PmxEditor {
                     // 剛体リストを戻す
                     case LegacyUndoType.AddBody:
                     case LegacyUndoType.ReplaceBody:
+                    case LegacyUndoType.BodyList:
                         tp = TabPage.Body;
                         listV = lstBody.SelectedIndex;
                         UpdateList_Body();
@@ -283,6 +290,7 @@ namespace PmxEditor {
                     // ジョイントリストを戻す
                     case LegacyUndoType.AddJoint:
                     case LegacyUndoType.ReplaceJoint:
+                    case LegacyUndoType.JointList:
                         tp = TabPage.Joint;
                         listV = lstJoint.SelectedIndex;
                         UpdateList_Joint();
@@ -303,6 +311,7 @@ namespace PmxEditor {
                     // ソフトボディリストを戻す
                     case LegacyUndoType.AddSoftBody:
                     case LegacyUndoType.ReplaceSoftBody:
+                    case LegacyUndoType.SoftBodyList:
                         tp = TabPage.SoftBody;
                         listV = lstSoftBody.SelectedIndex;
                         UpdateList_SoftBody();

@@ -1181,6 +1181,11 @@ namespace PmxViewForm
                 int[] list = m_pmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Bone, true);
                 // Math.Max turns a missing selection (-1) into type 0.
                 int typeIdx = Math.Max(this.cmbBoneType.SelectedIndex, 0);
+
+                foreach (var b in list)
+                {
+                    PmxEditor.PmxConvert.SetPmxBoneFromKind(m_pmxDraw.Pmx.BoneList[b], (PmxEditor.PMD_Bone.KindType)typeIdx, 0, 0, false);
+                }
                 //モデル更新
                 m_pmxDraw.UpdateModel_Group(new PMXDraw.UpdatedEventArgs() { Bone = true });
                 m_pmxDraw.SetUpdateTypeFlag(PMXDraw.UpdateType.Bone, true);

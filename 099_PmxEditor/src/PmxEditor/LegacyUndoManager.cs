@@ -202,6 +202,13 @@ namespace PmxEditor
                 // モデルデータ全体のコピー
                 case LegacyUndoType.All:
                 case LegacyUndoType.Model:
+                case LegacyUndoType.MirrorModel:
+                case LegacyUndoType.Clone:
+                case LegacyUndoType.UnableRedo:
+                case LegacyUndoType.VertexFace:
+                case LegacyUndoType.Index:
+                case LegacyUndoType.Geometry:
+                case LegacyUndoType.ModelGenericPackage:
                     {
                         // The whole model is copied, so this is the most costly snapshot type to
                         // keep.
@@ -229,6 +236,10 @@ namespace PmxEditor
                     }
                 // 頂点リストのコピー
                 case LegacyUndoType.VertexList:
+                case LegacyUndoType.ModelWeight:
+                case LegacyUndoType.ChangeVertexNormal:
+                case LegacyUndoType.WeightMapping:
+                case LegacyUndoType.VertexAdd:
                     {
                         var nItem = PmxLib.CP.CloneList(m_pmx.VertexList);
                         undoBuf.Data = nItem;
@@ -246,6 +257,7 @@ namespace PmxEditor
                 case LegacyUndoType.FaceList:
                 // FacePart snapshots the whole face list, the same way as FaceList.
                 case LegacyUndoType.FacePart:
+                case LegacyUndoType.FaceAdd:
                     {
                         var nItem = PmxLib.CP.CloneList_ValueType(m_pmx.FaceList);
                         undoBuf.Data = nItem;
@@ -253,12 +265,16 @@ namespace PmxEditor
                     }
                 // 材質１つのコピー
                 case LegacyUndoType.Material:
+                case LegacyUndoType.MaterialEdit:
                     {
                         undoBuf.Data = m_pmx.MaterialList[index].Clone();
                         break;
                     }
                 // 材質リストのコピー
                 case LegacyUndoType.MaterialList:
+                case LegacyUndoType.Matetial:
+                case LegacyUndoType.InsertMaterial:
+                case LegacyUndoType.Material_AddOrRemove:
                     {
                         var nItem = PmxLib.CP.CloneList(m_pmx.MaterialList);
                         undoBuf.Data = nItem;
@@ -269,12 +285,17 @@ namespace PmxEditor
                 // IK shares the bone snapshot, so it saves and restores the whole bone at that
                 // index.
                 case LegacyUndoType.IK:
+                case LegacyUndoType.BoneError:
                     {
                         undoBuf.Data = m_pmx.BoneList[index].Clone();
                         break;
                     }
                 // ボーンリストのコピー
                 case LegacyUndoType.BoneList:
+                case LegacyUndoType.BoneAdd:
+                case LegacyUndoType.Bone_Preference:
+                case LegacyUndoType.ChangeBoneState:
+                case LegacyUndoType.BoneValue:
                     {
                         var nItem = PmxLib.CP.CloneList(m_pmx.BoneList);
                         undoBuf.Data = nItem;
@@ -288,6 +309,8 @@ namespace PmxEditor
                     }
                 // モーフリストのコピー
                 case LegacyUndoType.MorphList:
+                case LegacyUndoType.InserelvaRiaMorph:
+                case LegacyUndoType.MotionPackage:
                     {
                         var nItem = PmxLib.CP.CloneList(m_pmx.MorphList);
                         undoBuf.Data = nItem;
@@ -318,12 +341,17 @@ namespace PmxEditor
                     }
                 // 剛体1つのコピー
                 case LegacyUndoType.Body:
+                case LegacyUndoType.BodyError:
                     {
                         undoBuf.Data = m_pmx.BodyList[index].Clone();
                         break;
                     }
                 // 剛体リストのコピー
                 case LegacyUndoType.BodyList:
+                case LegacyUndoType.BodyAdd:
+                case LegacyUndoType.Body_Param:
+                case LegacyUndoType.ChangeBodyState:
+                case LegacyUndoType.BodyValue:
                     {
                         var nItem = PmxLib.CP.CloneList(m_pmx.BodyList);
                         undoBuf.Data = nItem;
@@ -331,12 +359,16 @@ namespace PmxEditor
                     }
                 // ジョイント1つのコピー
                 case LegacyUndoType.Joint:
+                case LegacyUndoType.JointError:
                     {
                         undoBuf.Data = m_pmx.JointList[index].Clone();
                         break;
                     }
                 // ジョイントリストのコピー
                 case LegacyUndoType.JointList:
+                case LegacyUndoType.JointAdd:
+                case LegacyUndoType.ChangeJointState:
+                case LegacyUndoType.JointValue:
                     {
                         var nItem = PmxLib.CP.CloneList(m_pmx.JointList);
                         undoBuf.Data = nItem;
@@ -358,6 +390,7 @@ namespace PmxEditor
                 // スケルトン
                 case LegacyUndoType.Skeleton:
                 case LegacyUndoType.SkeletonInit:
+                case LegacyUndoType.SkeletonValue:
                     {
                         // With no skeleton, Data stays null. Restoring a null Skeleton buffer
                         // releases the model's skeleton.
@@ -433,6 +466,7 @@ namespace PmxEditor
                     }
                 // アンカー\\頂点の位置のみのアンドゥ
                 case LegacyUndoType.AnchorPosition:
+                case LegacyUndoType.ModifyWeightAnchor:
                     {
                         if (m_pmx.Skeleton != null)
                         {
@@ -450,6 +484,7 @@ namespace PmxEditor
                     }
                 // 材質インデックス再配置 roundインデックスを入れる
                 case LegacyUndoType.RemapMaterial:
+                case LegacyUndoType.InvertMaterialMapper:
                     {
                         undoBuf.Data = new PmxRemapMaterialUndoBuffer(m_pmx);
                         break;
@@ -468,6 +503,7 @@ namespace PmxEditor
                     }
                 // 剛体インデックス再配置 roundインデックスを入れる
                 case LegacyUndoType.RemapBody:
+                case LegacyUndoType.ModelBodyPackage:
                     {
                         undoBuf.Data = new PmxRemapBodyUndoBuffer(m_pmx);
                         break;
@@ -490,7 +526,10 @@ namespace PmxEditor
                         if (err) throw new Exception("指定のLegacyUndoType が正しくありません.");
                         break;
                     }
-                case LegacyUndoType.Null: break;
+                case LegacyUndoType.Null:
+                case LegacyUndoType.None: break;
+                // 履歴の消去 (このステップ自体は何も戻さない)
+                case LegacyUndoType.ClearUndo: Clear(); break;
             }
             return undoBuf;
         }
@@ -690,6 +729,13 @@ namespace PmxEditor
             {
                 case LegacyUndoType.All:
                 case LegacyUndoType.Model:
+                case LegacyUndoType.MirrorModel:
+                case LegacyUndoType.Clone:
+                case LegacyUndoType.UnableRedo:
+                case LegacyUndoType.VertexFace:
+                case LegacyUndoType.Index:
+                case LegacyUndoType.Geometry:
+                case LegacyUndoType.ModelGenericPackage:
                     {
                         if (KeepFilePath)
                         {
@@ -737,6 +783,10 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.VertexList:
+                case LegacyUndoType.ModelWeight:
+                case LegacyUndoType.ChangeVertexNormal:
+                case LegacyUndoType.WeightMapping:
+                case LegacyUndoType.VertexAdd:
                     {
                         PmxEdit.UpdateVertexList(m_pmx, buf.Data as List<PmxVertex>);
                         break;
@@ -748,27 +798,37 @@ namespace PmxEditor
                     }
                 case LegacyUndoType.FaceList:
                 case LegacyUndoType.FacePart:
+                case LegacyUndoType.FaceAdd:
                     {
                         PmxEdit.UpdateFaceList(m_pmx, buf.Data as List<int>);
                         break;
                     }
                 case LegacyUndoType.Material:
+                case LegacyUndoType.MaterialEdit:
                     {
                         m_pmx.MaterialList[buf.Index] = (PmxMaterial)buf.Data;
                         break;
                     }
                 case LegacyUndoType.MaterialList:
+                case LegacyUndoType.Matetial:
+                case LegacyUndoType.InsertMaterial:
+                case LegacyUndoType.Material_AddOrRemove:
                     {
                         PmxEdit.UpdateMaterialList(m_pmx, buf.Data as List<PmxLib.PmxMaterial>);
                         break;
                     }
                 case LegacyUndoType.Bone:
                 case LegacyUndoType.IK:
+                case LegacyUndoType.BoneError:
                     {
                         m_pmx.BoneList[buf.Index] = (PmxBone)buf.Data;
                         break;
                     }
                 case LegacyUndoType.BoneList:
+                case LegacyUndoType.BoneAdd:
+                case LegacyUndoType.Bone_Preference:
+                case LegacyUndoType.ChangeBoneState:
+                case LegacyUndoType.BoneValue:
                     {
                         PmxEdit.UpdateBoneList(m_pmx, buf.Data as List<PmxLib.PmxBone>);
                         break;
@@ -779,6 +839,8 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.MorphList:
+                case LegacyUndoType.InserelvaRiaMorph:
+                case LegacyUndoType.MotionPackage:
                     {
                         PmxEdit.UpdateMorphList(m_pmx, buf.Data as List<PmxLib.PmxMorph>);
                         break;
@@ -811,21 +873,30 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.Body:
+                case LegacyUndoType.BodyError:
                     {
                         m_pmx.BodyList[buf.Index] = (PmxLib.PmxBody)buf.Data;
                         break;
                     }
                 case LegacyUndoType.BodyList:
+                case LegacyUndoType.BodyAdd:
+                case LegacyUndoType.Body_Param:
+                case LegacyUndoType.ChangeBodyState:
+                case LegacyUndoType.BodyValue:
                     {
                         PmxEdit.UpdateBodyList(m_pmx, buf.Data as List<PmxLib.PmxBody>);
                         break;
                     }
                 case LegacyUndoType.Joint:
+                case LegacyUndoType.JointError:
                     {
                         m_pmx.JointList[buf.Index] = (PmxLib.PmxJoint)buf.Data;
                         break;
                     }
                 case LegacyUndoType.JointList:
+                case LegacyUndoType.JointAdd:
+                case LegacyUndoType.ChangeJointState:
+                case LegacyUndoType.JointValue:
                     {
                         PmxEdit.UpdateJointList(m_pmx, buf.Data as List<PmxLib.PmxJoint>);
                         break;
@@ -842,6 +913,7 @@ namespace PmxEditor
                     }
                 case LegacyUndoType.Skeleton:
                 case LegacyUndoType.SkeletonInit:
+                case LegacyUndoType.SkeletonValue:
                     {
                         if (buf.Data != null)
                         {
@@ -914,6 +986,7 @@ namespace PmxEditor
                     }
                 // アンカー\\頂点の位置のみの変更
                 case LegacyUndoType.AnchorPosition:
+                case LegacyUndoType.ModifyWeightAnchor:
                     {
                         if (m_pmx.Skeleton != null)
                         {
@@ -941,6 +1014,7 @@ namespace PmxEditor
                     }
                 // 材質インデックス再配置 roundインデックスを入れる
                 case LegacyUndoType.RemapMaterial:
+                case LegacyUndoType.InvertMaterialMapper:
                     {
                         PmxRemapMaterialUndoBuffer.ResetIndex((PmxRemapMaterialUndoBuffer)buf.Data, m_pmx);
                         break;
@@ -959,6 +1033,7 @@ namespace PmxEditor
                     }
                 // 剛体インデックス再配置 roundインデックスを入れる
                 case LegacyUndoType.RemapBody:
+                case LegacyUndoType.ModelBodyPackage:
                     {
                         PmxRemapBodyUndoBuffer.ResetIndex((PmxRemapBodyUndoBuffer)buf.Data, m_pmx);
                         break;

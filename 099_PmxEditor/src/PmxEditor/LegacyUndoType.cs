@@ -3,8 +3,8 @@ namespace PmxEditor
     /// <summary>
     /// The kind of snapshot a LegacyUndoBuffer holds. LegacyUndoManager.ConvertUndoBuffer,
     /// UpdateModel and LegacyUndoBuffer.Compress/Decompress switch on it; the names further down
-    /// are the ones the editor's views pass in, most of which those switches leave to their default
-    /// case.
+    /// are the ones the editor's views pass in, which the manager's two switches list beside the
+    /// kind whose data they copy (Compress leaves them uncompressed).
     /// </summary>
     internal enum LegacyUndoType
     {
