@@ -7,8 +7,9 @@ namespace PEPlugin.Pmd
     /// <summary>
     /// A PMX bone seen as a PMD bone. Parent and To are the PMX bone indices. Kind is the nearest
     /// PMD bone kind; IKParent holds the append ratio in percent for RotateRatio, the append
-    /// parent for RotateChild, else 0. WriteBase turns a kind or IK parent set through the PMD
-    /// form into PMX flags and append settings; unset, the PMX data stays as it is.
+    /// parent for RotateChild, the IK bone listing it for IKChild and IKTarget (set by PEPmd),
+    /// else 0. WriteBase turns a kind or IK parent set through the PMD form into PMX flags and
+    /// append settings; unset, the PMX data stays as it is.
     /// </summary>
     internal class PEBone : PmxBone, IPEBone, ICloneable
     {
@@ -162,8 +163,12 @@ namespace PEPlugin.Pmd
             get { return To_Bone; }
             set
             {
-                To_Bone = value;
-                SetFlag(BoneFlags.ToBone, true);
+                // 0 or below is the PMD form's "no tail": an offset tail stays as it is.
+                To_Bone = (value > 0) ? value : -1;
+                if (value > 0)
+                {
+                    SetFlag(BoneFlags.ToBone, true);
+                }
             }
         }
 

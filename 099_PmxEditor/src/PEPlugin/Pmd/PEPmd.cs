@@ -77,6 +77,17 @@ namespace PEPlugin.Pmd
                     m_ik.Add(ik);
                 }
             }
+            // As in a PMD file, an IK-link or IK-target bone's IK parent is the IK bone listing it.
+            foreach (var ik in m_ik)
+            {
+                foreach (int i in ik.Links.Concat(new[] { ik.Target }))
+                {
+                    if (CP.InRange(m_bone, i) && (m_bone[i].Kind == BoneKind.IKChild || m_bone[i].Kind == BoneKind.IKTarget))
+                    {
+                        m_bone[i].IKParent = ik.IK;
+                    }
+                }
+            }
 
             // PMX morph index -> expression index, for the expression frame.
             var expTable = new Dictionary<int, int>();
