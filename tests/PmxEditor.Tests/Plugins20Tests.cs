@@ -151,7 +151,7 @@ namespace PmxEditor.Tests
         /// Like PluginHostTests.AnswerDialogs, but a file dialog gets fileName typed into its name
         /// box and its accept button clicked.
         /// </summary>
-        static List<string> SaveAs(Action action, string fileName)
+        internal static List<string> SaveAs(Action action, string fileName)
         {
             var captions = new List<string>();
             var answered = new HashSet<Form>();

@@ -5,12 +5,14 @@ namespace PEPlugin {
 	/// selected.</para>
 	/// </summary>
 	public class PECheckResult {
+		public PECheckResult() { }
+
 		public PECheckResult(string text, PECheckResultType filter = PECheckResultType.Error) {
 			Text = text;
-			Filter = filter;
+			Filter = (int)filter;
 		}
 
-		public string Text { get; private set; }
-		public PECheckResultType Filter { get; private set; }
+		public string Text { get; set; }
+		public int Filter { get; set; }
 	}
 }

@@ -956,11 +956,11 @@ namespace PmxEditor
 							// f0, f1 and f2 select Error, Warning and Info results. Each matching
 							// result adds one line, and any failure while reading a result skips
 							// just that result.
-							if (f0 && item.Filter == PECheckResultType.Error)
+							if (f0 && item.Filter == (int)PECheckResultType.Error)
 								flag = true;
-							else if (f1 && item.Filter == PECheckResultType.Warning)
+							else if (f1 && item.Filter == (int)PECheckResultType.Warning)
 								flag = true;
-							else if (f2 && item.Filter == PECheckResultType.Info)
+							else if (f2 && item.Filter == (int)PECheckResultType.Info)
 								flag = true;
 							if (flag)
 								stb.AppendLine(item.Text);
