@@ -62,6 +62,9 @@ namespace AverageVertexNormal
                 // This overrides the 0.0001 default of GetSameVertexList, so vertices up to 0.01
                 // apart count as the same position.
                 float noise = 0.01f;
+                // The new normals are all computed from the old ones first and assigned after, so
+                // the order of the selection does not matter.
+                List<V3> NormalList = new List<V3>();
                 for (int i = 0; i < SelectedVertexList.Count()  ; i++)
                 {
                     // The selected vertex always matches itself (distance 0, and a normal dotted
@@ -70,12 +73,16 @@ namespace AverageVertexNormal
                     List<int> SameVertexList = GetSameVertexList(PMX.Vertex[SelectedVertexList[i]], noise);
                     if (SameVertexList.Count > 1)
                     {
-                        V3 normal = AverageNormal(GeelvaRiaList(SameVertexList));
-                        // The new normal is written at once, so a selected vertex processed later
-                        // averages in the updated value; results depend on selection order when
-                        // selected vertices are neighbours.
-                        PMX.Vertex[SelectedVertexList[i]].Normal = normal;
+                        NormalList.Add(AverageNormal(GeelvaRiaList(SameVertexList)));
                     }
+                    else
+                    {
+                        NormalList.Add(PMX.Vertex[SelectedVertexList[i]].Normal);
+                    }
+                }
+                for (int i = 0; i < SelectedVertexList.Count(); i++)
+                {
+                    PMX.Vertex[SelectedVertexList[i]].Normal = NormalList[i];
                 }
                 // Only reached when the loop finishes. If an exception is thrown, the normals
                 // already changed in PMX are not pushed back to the editor.

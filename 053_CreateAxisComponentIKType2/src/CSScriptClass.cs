@@ -213,7 +213,7 @@ namespace CreateAxisComponentIKType2
 			if(IsToBone(Bone))
 				v = Bone.ToBone.Position - Bone.Position;
 			else
-				v = Bone.ToOffset;
+				v = Bone.ToOffset.Clone();
 			if((Vector3)v != Vector3.Zero){
 				V3 xx = new V3(1, 0, 0);
 				V3 yy = new V3(0, 1, 0);

@@ -152,17 +152,18 @@ namespace CreateJoint
         /// Takes and returns radians and converts to degrees only for the arithmetic.
         /// </summary>
         public float GetBodyAngleAve (float AngleA,float AngleB) {
-            if(AngleA < -0.000001 && AngleB > 0.000001) {
-                // When the signs differ, one angle is shifted by 360 degrees before averaging, so
-                // the mean lands at the ±180 seam and not near zero. Example: A = -170°, B = 170°
-                // gives (-170 + (170 - 360)) / 2 = -180°; A = 170°, B = -170° gives (170 + 190) /
-                // 2 = 180°. Angles within 0.000001 rad of zero count as neither sign.
+            if(AngleA < -0.000001 && AngleB > 0.000001 && AngleB - AngleA > Math.PI) {
+                // When the two lie more than 180 degrees apart, on both sides of the ±180 seam,
+                // one angle is shifted by 360 degrees before averaging, so the mean lands at the
+                // seam and not near zero. Example: A = -170°, B = 170° gives (-170 + (170 - 360))
+                // / 2 = -180°; A = 170°, B = -170° gives (170 + 190) / 2 = 180°. Angles within
+                // 0.000001 rad of zero count as neither sign.
                 return PEPlugin.SDX.Q.D2R(((PEPlugin.SDX.Q.R2D(AngleA)+(PEPlugin.SDX.Q.R2D(AngleB) - 360)) / 2));
-            } else if (AngleA > 0.000001 && AngleB < -0.000001 ) {
+            } else if (AngleA > 0.000001 && AngleB < -0.000001 && AngleA - AngleB > Math.PI) {
                 return PEPlugin.SDX.Q.D2R((( PEPlugin.SDX.Q.R2D(AngleA) + (PEPlugin.SDX.Q.R2D(AngleB)+360)) / 2));
             }
-            // Both angles have the same sign, or one is near zero, so the plain mean is used.
-            // Example: 30° and 50° give 40°.
+            // Otherwise (same sign, one near zero, or at most 180 degrees apart) the plain mean is
+            // used. Example: 30° and 50° give 40°; 3° and -3° give 0°.
             return PEPlugin.SDX.Q.D2R((PEPlugin.SDX.Q.R2D(AngleA) + PEPlugin.SDX.Q.R2D(AngleB)) / 2);
         }
         

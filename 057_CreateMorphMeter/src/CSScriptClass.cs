@@ -218,7 +218,7 @@ namespace CreateMorphMeter
 				var panelBone = builder.Pmx.Bone();
 				panelBone.Name = "MorphCheckPanel_Parent";
 				panelBone.Position = new PEPlugin.SDX.V3(0, 0, 0);
-				panelBone.Parent = panelBone;
+				panelBone.Parent = null;
 				panelBone.IsTranslation = true;
 				panelBone.Visible = true;
 				panelBone.Controllable = true;
