@@ -64,7 +64,7 @@ namespace ViewMaterialList
             }
             // Replacing the DataSource regenerates all auto-created columns, so the combo column
             // swap below has to run again on every refresh.
-            MaterialList.DataSource = _MaterialList;
+            MaterialList.DataSource = new BindingList<MaterialData>(_MaterialList);
             // Index ties a grid row back to its position in PMX.Material. UpdateValue, the
             // selection handlers and the host selection all read it, so it must stay unedited.
             this.MaterialList.Columns["Index"].ReadOnly = true;
