@@ -142,19 +142,6 @@ namespace PmxEditor.Tests
             return pmx;
         }
 
-        /// <summary>
-        /// The material grid of 097 as on .NET, where the columns bound to its List of rows are
-        /// editable (Mono's binding makes them all read-only); Index and FaceCount stay read-only
-        /// as the plugin sets them.
-        /// </summary>
-        static DataGridView MaterialGrid(Form form)
-        {
-            var grid = Control<DataGridView>(form, "MaterialList");
-            foreach (DataGridViewColumn c in grid.Columns)
-                c.ReadOnly = c.Name == "Index" || c.Name == "FaceCount";
-            return grid;
-        }
-
         #endregion
 
         [Fact]
@@ -355,7 +342,7 @@ namespace PmxEditor.Tests
             var form = OpenForm("ViewMaterialList.MainForm");
             try
             {
-                var grid = MaterialGrid(form);
+                var grid = Control<DataGridView>(form, "MaterialList");
                 Assert.Equal(new[] { "m0", "m1", "m2" }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Name"].Value));
                 grid.CurrentCell = grid["Name", 0];
                 Control<Button>(form, "SelectSameMaterials").PerformClick();
@@ -389,7 +376,7 @@ namespace PmxEditor.Tests
             var form = OpenForm("ViewMaterialList.MainForm");
             try
             {
-                var grid = MaterialGrid(form);
+                var grid = Control<DataGridView>(form, "MaterialList");
                 var texts = Plugins15Tests.Messages(() => grid["Sphere", 1].Value = "new.spa");
                 Assert.Single(texts);
                 Assert.EndsWith("gone.spa は存在しません。", texts[0]);
