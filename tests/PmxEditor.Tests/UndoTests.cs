@@ -65,6 +65,29 @@ namespace PmxEditor.Tests
             Assert.Equal(new[] { "b0", "b2" }, Names(pmx));
         }
 
+        /// <summary>
+        /// The view's grouped steps start with an empty None step, which undoes and redoes with
+        /// the rest; a ClearUndo step (part removal) drops the history before it.
+        /// </summary>
+        [Fact]
+        public void NoneStepInAGroup_UndoesWithIt_ClearUndoDropsTheEarlierSteps()
+        {
+            var pmx = Model();
+            var m = new LegacyUndoManager(pmx);
+            m.SetUndo(m.CreateGroupBuffer(m.ConvertUndoBuffer(LegacyUndoType.None, 0), m.ConvertUndoBuffer(LegacyUndoType.ChangeBoneState, 0)));
+            pmx.BoneList[1].Name = "edited";
+
+            m.Undo();
+            Assert.Equal("b1", pmx.BoneList[1].Name);
+            m.Redo();
+            Assert.Equal("edited", pmx.BoneList[1].Name);
+
+            m.SetUndo(LegacyUndoType.ClearUndo, -1);
+            m.Undo();
+            Assert.Equal("edited", pmx.BoneList[1].Name);
+            Assert.Equal(0, m.UndoCount);
+        }
+
         /// <summary>Several vertices in one step: per-index group, and the Vertexs buffer.</summary>
         [Theory]
         [InlineData(false)]
