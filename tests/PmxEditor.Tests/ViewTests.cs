@@ -314,6 +314,33 @@ namespace PmxEditor.Tests
         }
 
         /// <summary>
+        /// The face commands: reversing turns the selected face over, deleting takes it out of the
+        /// list and its material; one undo gives back what each changed.
+        /// </summary>
+        [Fact]
+        public void ReverseAndDeleteFaceCommands_ChangeTheSelectedFace_AndUndoPutsItBack()
+        {
+            var pmx = BuildModel();
+            var undo = new LegacyUndoManager(pmx);
+            var view = Open(pmx, undo);
+            view.PmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Face, new[] { 0, 1, 2 }, true);
+
+            Field<ToolStripMenuItem>(view, "MenuItem_SelectFace_Reverse").PerformClick();
+            Assert.Equal(new[] { 0, 2, 1 }, pmx.FaceList);
+            undo.Undo();
+            Assert.Equal(new[] { 0, 1, 2 }, pmx.FaceList);
+
+            PluginHostTests.AnswerDialogs(() => Field<ToolStripMenuItem>(view, "MenuItem_SelectFace_Delete").PerformClick(), DialogResult.Yes);
+
+            Assert.Empty(pmx.FaceList);
+            Assert.Equal(0, pmx.MaterialList[0].FaceCount);
+            undo.Undo();
+            Assert.Equal(new[] { 0, 1, 2 }, pmx.FaceList);
+            Assert.Equal(3, pmx.MaterialList[0].FaceCount);
+            Close(view);
+        }
+
+        /// <summary>
         /// The extension edit window's bone kind menu gives the selected bones the kind in its
         /// list (rotate and move: they become movable), and one undo takes it back.
         /// </summary>

@@ -388,9 +388,8 @@ namespace PmxViewForm
                 }
                 var mark = new Dictionary<int, int>();
 
-                // The whole vertex/face state is recorded before the loop changes any face in
-                // place.
-                m_undoManager.SetUndo(PmxEditor.LegacyUndoType.Vertex, -1);
+                // The face list is recorded before the loop changes any face in place.
+                m_undoManager.SetUndo(PmxEditor.LegacyUndoType.FaceList, -1);
 
                 for (int i = 0; i < facelist.Length; i++)
                 {
@@ -589,9 +588,9 @@ namespace PmxViewForm
                 // faces changes the face list, the material face counts and possibly morphs
                 // together.
                 m_undoManager.SetUndo(m_undoManager.CreateGroupBuffer(
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Vertex, -1),
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.VertexList, -1),
                     m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Matetial, 0),
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Morph, -1)));
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.MorphList, -1)));
 
                 PmxEditor.CE.RemoveFaces(PmxDraw.Pmx, facelist);
 
@@ -631,9 +630,9 @@ namespace PmxViewForm
                 // The undo buffer is built before the search but is only committed once bad faces
                 // are found. A search that finds nothing leaves no undo entry.
                 var undo = m_undoManager.CreateGroupBuffer(
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Vertex, -1),
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.VertexList, -1),
                     m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Matetial, 0),
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Morph, -1));
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.MorphList, -1));
 
                 // The search is limited to the selected faces. The returned list holds face-list
                 // indices, three per face, which is why the count shown below divides by 3.
@@ -683,9 +682,9 @@ namespace PmxViewForm
                 // The undo buffer is captured before NormalizeFaceList runs, so undo returns to
                 // the state before normalization.
                 var undo = m_undoManager.CreateGroupBuffer(
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Vertex, -1),
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.VertexList, -1),
                     m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Matetial, 0),
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Morph, -1));
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.MorphList, -1));
 
                 // Normalization runs before the duplicate search, on the whole model rather than
                 // only the selection.
@@ -735,9 +734,9 @@ namespace PmxViewForm
                 }
 
                 var undo = m_undoManager.CreateGroupBuffer(
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Vertex, -1),
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.VertexList, -1),
                     m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Matetial, 0),
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Morph, -1));
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.MorphList, -1));
 
                 PmxEditor.CE.NormalizeFaceList(PmxDraw.Pmx);
 
@@ -787,9 +786,9 @@ namespace PmxViewForm
                 }
 
                 m_undoManager.SetUndo(m_undoManager.CreateGroupBuffer(
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Vertex, -1),
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.VertexList, -1),
                     m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Matetial, 0),
-                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.Morph, -1)));
+                    m_undoManager.ConvertUndoBuffer(PmxEditor.LegacyUndoType.MorphList, -1)));
 
                 // The new material name is taken before TruncateFaces adds the material, so it is
                 // chosen against the existing names.

@@ -203,6 +203,7 @@ namespace PmxEditor
                 case LegacyUndoType.All:
                 case LegacyUndoType.Model:
                 case LegacyUndoType.MirrorModel:
+                case LegacyUndoType.Matetial:
                 case LegacyUndoType.Clone:
                 case LegacyUndoType.UnableRedo:
                 case LegacyUndoType.VertexFace:
@@ -272,7 +273,6 @@ namespace PmxEditor
                     }
                 // 材質リストのコピー
                 case LegacyUndoType.MaterialList:
-                case LegacyUndoType.Matetial:
                 case LegacyUndoType.InsertMaterial:
                 case LegacyUndoType.Material_AddOrRemove:
                     {
@@ -730,6 +730,7 @@ namespace PmxEditor
                 case LegacyUndoType.All:
                 case LegacyUndoType.Model:
                 case LegacyUndoType.MirrorModel:
+                case LegacyUndoType.Matetial:
                 case LegacyUndoType.Clone:
                 case LegacyUndoType.UnableRedo:
                 case LegacyUndoType.VertexFace:
@@ -810,7 +811,6 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.MaterialList:
-                case LegacyUndoType.Matetial:
                 case LegacyUndoType.InsertMaterial:
                 case LegacyUndoType.Material_AddOrRemove:
                     {
