@@ -123,7 +123,7 @@ namespace PmxEditor.Tests
         static Vector3[] Normals(PmxS pmx) { return pmx.VertexList.Select(v => v.Normal).ToArray(); }
         static Vector3[] Positions(PmxS pmx) { return pmx.VertexList.Select(v => v.Position).ToArray(); }
 
-        static void Near(Vector3 expected, Vector3 actual)
+        internal static void Near(Vector3 expected, Vector3 actual)
         {
             Assert.True((expected - actual).Length() < 1e-4f, expected + " != " + actual);
         }

@@ -33,7 +33,7 @@ namespace PmxEditor.Tests
         /// <summary>
         /// Clicks the plugin's menu item; returns the script window it opened.
         /// </summary>
-        static Form OpenWindow(PluginManager pm)
+        internal static Form OpenWindow(PluginManager pm)
         {
             var item = MenuItem(pm, Menu);
             Assert.Empty(PluginHostTests.AnswerDialogs(() => item.PerformClick()));

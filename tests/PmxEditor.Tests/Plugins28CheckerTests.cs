@@ -26,11 +26,7 @@ namespace PmxEditor.Tests
             var pm = PluginHostTests.StartManager(ed, folder);
             try
             {
-                var root = new ToolStripMenuItem("Plugin");
-                pm.RegisterMenu(root);
-                var open = root.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "C#スクリプト(&S)");
-                Assert.Empty(PluginHostTests.AnswerDialogs(() => open.PerformClick()));
-                var form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "CSScriptForm");
+                var form = Plugins20Tests.OpenWindow(pm);
                 var menu = (MenuStrip)Control<Control>(form, "menuStrip1");
                 var items = menu.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()).ToList();
 

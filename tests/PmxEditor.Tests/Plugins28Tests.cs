@@ -6,6 +6,7 @@ using PmxLib;
 using SlimDX;
 using Xunit;
 using static PmxEditor.Tests.Plugins15Tests;
+using static PmxEditor.Tests.Plugins17Tests;
 
 namespace PmxEditor.Tests
 {
@@ -18,11 +19,6 @@ namespace PmxEditor.Tests
         static Plugins28Tests()
         {
             ProgramStart.Unlock();
-        }
-
-        static void Near(Vector3 expected, Vector3 actual)
-        {
-            Assert.True((expected - actual).Length() < 1e-4f, expected + " != " + actual);
         }
 
         [Fact]
