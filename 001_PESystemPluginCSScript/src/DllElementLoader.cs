@@ -517,9 +517,9 @@ namespace PESystemPlugin.CSScript
 
             foreach (Type type in assembly.GetTypes())
             {
-                // The Public flag test is done with a mask because TypeAttributes mixes visibility
-                // bits with other flags.
-                if ((type.Attributes & System.Reflection.TypeAttributes.Public) != System.Reflection.TypeAttributes.Public || type.IsNestedPrivate == true)
+                // Visibility is tested with IsPublic and IsNestedPublic because TypeAttributes holds
+                // it as a multi-bit value mixed with other flags.
+                if ((type.IsPublic == false && type.IsNestedPublic == false) || type.IsNestedPrivate == true)
                 {
                     continue;
                 }
@@ -595,9 +595,10 @@ namespace PESystemPlugin.CSScript
                                 string typeName = propInfo.PropertyType.GetGenericTypeDefinition().Name;
                                 // Generic definition names carry an arity suffix. For example
                                 // "List`1" becomes "List", and the result is then shown as
-                                // "List<int>". This assumes IsGenericType types always have a
-                                // backtick in the name.
-                                sb.Append(typeName.Substring(0, typeName.LastIndexOf("`")));
+                                // "List<int>". Types nested in a generic class may have no
+                                // backtick, and then keep their name as is.
+                                int tickIndex = typeName.LastIndexOf("`");
+                                sb.Append(tickIndex >= 0 ? typeName.Substring(0, tickIndex) : typeName);
                                 sb.Append("<");
                                 var argList = propInfo.PropertyType.GetGenericArguments();
                                 for (int i = 0; i < argList.Length; i++)
