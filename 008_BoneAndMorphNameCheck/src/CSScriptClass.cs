@@ -430,7 +430,6 @@ namespace BoneAndMorphNameCheck
             int index = GetFrameIndex(Frame, 1);
             P.IPXNode node = PMX.Node[index];
             node.Items.Clear();
-            PMX.Node.Remove(node);
         }
         #endregion
         #region 枠内ボーンを追加する

@@ -121,10 +121,13 @@ public class CSScriptClass :PEPluginClass
 			// The cast only succeeds if PMX.Bone is a List at runtime; otherwise an
 			// InvalidCastException is shown in the warning box.
 			List<PEPlugin.Pmx.IPXBone> bn = (List<PEPlugin.Pmx.IPXBone>)PMX.Bone;
-			// A parent found after its child is moved to the child's slot. Because Parent.Name is
-			// looked up again each pass, duplicate bone names resolve to the first match.
+			// A parent found after its child is moved to the child's slot and that slot is checked
+			// again, so the parent's own parent comes before it too. Because Parent.Name is
+			// looked up again each pass, duplicate bone names resolve to the first match. In a
+			// tree each bone moves at most once; the move count stops a parent loop.
+			int moves=0;
 			for(int i=0;i<PMX.Bone.Count;i++){
-				if(PMX.Bone[i].Parent!=null && GetBoneIndex(PMX.Bone[i].Parent.Name,1)>i){
+				if(PMX.Bone[i].Parent!=null && GetBoneIndex(PMX.Bone[i].Parent.Name,1)>i && moves++<PMX.Bone.Count){
 					bn.Remove(PMX.Bone[i].Parent);
 					bn.Insert(i,PMX.Bone[i].Parent);
 				}
