@@ -50,6 +50,7 @@ namespace CloneMorph
             VMD = bd.Vmd();
             Form = connect.Form;
             PMDView = connect.View.PMDView;
+            PMXView = connect.View.PmxView;
 
             vertexs = PMX.Vertex;
             materials = PMX.Material;
@@ -145,7 +146,7 @@ namespace CloneMorph
                         {
                             // The offset is computed and stored before the target bone leaves the
                             // list, while both positions are still readable.
-                            V3 ToOffset = Bone.Position - ToBone.Position;
+                            V3 ToOffset = ToBone.Position - Bone.Position;
                             SetToOffset(Bone, ToOffset);
                             PMX.Bone.Remove(ToBone);
                             MessageBox.Show(ToBone.Name + "を削除し、" + Bone.Name + "の表示先を変更しました。");
@@ -287,7 +288,7 @@ namespace CloneMorph
         {
             if (Form.SelectedBoneIndex >= 0)
             {
-                int[] BoneIndices = PMDView.GetSelectedBoneIndices();
+                int[] BoneIndices = new int[] { Form.SelectedBoneIndex };
                 PMDView.SetSelectedBoneIndices(BoneIndices);
                 PMDView.UpdateView();
             }
@@ -302,7 +303,7 @@ namespace CloneMorph
         {
             if (Form.SelectedBodyIndex >= 0)
             {
-                int[] BodyIndices = PMDView.GetSelectedBodyIndices();
+                int[] BodyIndices = new int[] { Form.SelectedBodyIndex };
                 PMDView.SetSelectedBodyIndices(BodyIndices);
                 PMDView.UpdateView();
             }
@@ -317,7 +318,7 @@ namespace CloneMorph
         {
             if (Form.SelectedJointIndex >= 0)
             {
-                int[] JointIndices = PMDView.GetSelectedJointIndices();
+                int[] JointIndices = new int[] { Form.SelectedJointIndex };
                 PMDView.SetSelectedJointIndices(JointIndices);
                 PMDView.UpdateView();
             }
@@ -939,9 +940,9 @@ namespace CloneMorph
             }
             else
             {
-                float X = Bone.ToOffset.X - Bone.Position.X;
-                float Y = Bone.ToOffset.Y - Bone.Position.Y;
-                float Z = Bone.ToOffset.Z - Bone.Position.Z;
+                float X = Bone.ToOffset.X;
+                float Y = Bone.ToOffset.Y;
+                float Z = Bone.ToOffset.Z;
                 float Length = (float)Math.Sqrt(X * X + Y * Y + Z * Z);
                 V3 Direction = new V3(X / Length, Y / Length, Z / Length);
                 V3 Up = Vector3.UnitZ;
