@@ -5,6 +5,7 @@ using System.Text;
 using PEPlugin;
 using PEPlugin.Pmx;
 using System.IO;
+using System.Globalization;
 
 namespace ImportPlugin
 {
@@ -67,24 +68,24 @@ namespace ImportPlugin
             for (int i = 0; i < pmx.Vertex.Count; i++)
             {
                 IPXVertex vx = pmx.Vertex[i];
-                // ToString uses the current culture, so a comma decimal locale writes values other
-                // OBJ readers may misread.
-                texts.AppendLine("v " + vx.Position.X.ToString() +
-                    " " + vx.Position.Y.ToString() + " " + vx.Position.Z.ToString());
+                // Values are written with the invariant culture so every locale uses a period
+                // as the decimal separator.
+                texts.AppendLine("v " + vx.Position.X.ToString(CultureInfo.InvariantCulture) +
+                    " " + vx.Position.Y.ToString(CultureInfo.InvariantCulture) + " " + vx.Position.Z.ToString(CultureInfo.InvariantCulture));
                 vxTable.Add(vx, i);
             }
             texts.AppendLine("");
             for (int i = 0; i < pmx.Vertex.Count; i++)
             {
                 IPXVertex vx = pmx.Vertex[i];
-                texts.AppendLine("vt " + vx.UV.X.ToString() + " " + vx.UV.Y.ToString());
+                texts.AppendLine("vt " + vx.UV.X.ToString(CultureInfo.InvariantCulture) + " " + vx.UV.Y.ToString(CultureInfo.InvariantCulture));
             }
             texts.AppendLine("");
             for (int i = 0; i < pmx.Vertex.Count; i++)
             {
                 IPXVertex vx = pmx.Vertex[i];
-                texts.AppendLine("vn " + vx.Normal.X.ToString() +
-                    " " + vx.Normal.Y.ToString() + " " + vx.Normal.Z.ToString());
+                texts.AppendLine("vn " + vx.Normal.X.ToString(CultureInfo.InvariantCulture) +
+                    " " + vx.Normal.Y.ToString(CultureInfo.InvariantCulture) + " " + vx.Normal.Z.ToString(CultureInfo.InvariantCulture));
             }
             texts.AppendLine("");
             texts.AppendLine("g obj1");
@@ -145,16 +146,16 @@ namespace ImportPlugin
                 {
                     texts.AppendLine("map_Kd " + mat.Tex);
                 }
-                texts.AppendLine("Ka " + mat.Ambient.R.ToString() + 
-                    " " + mat.Ambient.G.ToString() + " " + mat.Ambient.B.ToString());
-                texts.AppendLine("Kd " + mat.Diffuse.R.ToString() + 
-                    " " + mat.Diffuse.G.ToString() + " " + mat.Diffuse.B.ToString());
-                texts.AppendLine("Ks " + mat.Specular.R.ToString() + 
-                    " " + mat.Specular.G.ToString() + " " + mat.Specular.B.ToString());
-                texts.AppendLine("Ns " + mat.Power.ToString());
+                texts.AppendLine("Ka " + mat.Ambient.R.ToString(CultureInfo.InvariantCulture) + 
+                    " " + mat.Ambient.G.ToString(CultureInfo.InvariantCulture) + " " + mat.Ambient.B.ToString(CultureInfo.InvariantCulture));
+                texts.AppendLine("Kd " + mat.Diffuse.R.ToString(CultureInfo.InvariantCulture) + 
+                    " " + mat.Diffuse.G.ToString(CultureInfo.InvariantCulture) + " " + mat.Diffuse.B.ToString(CultureInfo.InvariantCulture));
+                texts.AppendLine("Ks " + mat.Specular.R.ToString(CultureInfo.InvariantCulture) + 
+                    " " + mat.Specular.G.ToString(CultureInfo.InvariantCulture) + " " + mat.Specular.B.ToString(CultureInfo.InvariantCulture));
+                texts.AppendLine("Ns " + mat.Power.ToString(CultureInfo.InvariantCulture));
                 // Diffuse alpha becomes the "d" dissolve value that the importer reads back into
                 // Diffuse alpha.
-                texts.AppendLine("d " + mat.Diffuse.A.ToString());
+                texts.AppendLine("d " + mat.Diffuse.A.ToString(CultureInfo.InvariantCulture));
                 texts.AppendLine("");
             }
             File.WriteAllText(newPath, texts.ToString(), Encoding.GetEncoding("shift_jis"));
