@@ -6,6 +6,7 @@ using PEPlugin;
 using PEPlugin.Pmx;
 using PEPlugin.SDX;
 using System.IO;
+using System.Globalization;
     
 namespace ImportPlugin
 {
@@ -122,11 +123,11 @@ namespace ImportPlugin
                     {
                         if (values.Length >= 4)
                         {
-                            // float.TryParse uses the current culture, so on a locale with a comma
-                            // decimal separator "0.5" fails and the component becomes 0.
-                            float.TryParse(values[1], out v1);
-                            float.TryParse(values[2], out v2);
-                            float.TryParse(values[3], out v3);
+                            // Numbers are parsed with the invariant culture, so "0.5" reads the
+                            // same on every locale.
+                            float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v1);
+                            float.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out v2);
+                            float.TryParse(values[3], NumberStyles.Float, CultureInfo.InvariantCulture, out v3);
                             posList.Add(new V3(v1, v2, v3));
                         }
                     }
@@ -134,8 +135,8 @@ namespace ImportPlugin
                     {
                         if (values.Length >= 3)
                         {
-                            float.TryParse(values[1], out v1);
-                            float.TryParse(values[2], out v2);
+                            float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v1);
+                            float.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out v2);
                             uvList.Add(new V2(v1, v2));
                         }
                     }
@@ -143,9 +144,9 @@ namespace ImportPlugin
                     {
                         if (values.Length >= 4)
                         {
-                            float.TryParse(values[1], out v1);
-                            float.TryParse(values[2], out v2);
-                            float.TryParse(values[3], out v3);
+                            float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v1);
+                            float.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out v2);
+                            float.TryParse(values[3], NumberStyles.Float, CultureInfo.InvariantCulture, out v3);
                             normalList.Add(new V3(v1, v2, v3));
                         }
                     }
@@ -232,9 +233,12 @@ namespace ImportPlugin
                             if (materialDic.ContainsKey(matName))
                             {
                                 currentMaterial = materialDic[matName];
-                                // The material is added to the model on every usemtl, so
-                                // reselecting the same name adds the same object again.
-                                pmx.Material.Add(currentMaterial);
+                                // The material is added to the model on its first usemtl only;
+                                // reselecting the same name reuses the object already added.
+                                if (!pmx.Material.Contains(currentMaterial))
+                                {
+                                    pmx.Material.Add(currentMaterial);
+                                }
                             }
                         }
                     }
@@ -326,6 +330,7 @@ namespace ImportPlugin
                         continue;
                     }
                     currentMat = PEStaticBuilder.Pmx.Material();
+                    currentMat.Name = matName;
                     dic.Add(matName, currentMat);
                 }
 
@@ -349,9 +354,9 @@ namespace ImportPlugin
                 {
                     if (values.Length >= 4)
                     {
-                        float.TryParse(values[1], out v1);
-                        float.TryParse(values[2], out v2);
-                        float.TryParse(values[3], out v3);
+                        float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v1);
+                        float.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out v2);
+                        float.TryParse(values[3], NumberStyles.Float, CultureInfo.InvariantCulture, out v3);
                         currentMat.Ambient = new V3(v1, v2, v3);
                     }
                 }
@@ -359,9 +364,9 @@ namespace ImportPlugin
                 {
                     if (values.Length >= 4)
                     {
-                        float.TryParse(values[1], out v1);
-                        float.TryParse(values[2], out v2);
-                        float.TryParse(values[3], out v3);
+                        float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v1);
+                        float.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out v2);
+                        float.TryParse(values[3], NumberStyles.Float, CultureInfo.InvariantCulture, out v3);
                         // Kd keeps the alpha already set, so a "d" line before or after Kd gives
                         // the same result.
                         v4 = currentMat.Diffuse.A;
@@ -372,9 +377,9 @@ namespace ImportPlugin
                 {
                     if (values.Length >= 4)
                     {
-                        float.TryParse(values[1], out v1);
-                        float.TryParse(values[2], out v2);
-                        float.TryParse(values[3], out v3);
+                        float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v1);
+                        float.TryParse(values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out v2);
+                        float.TryParse(values[3], NumberStyles.Float, CultureInfo.InvariantCulture, out v3);
                         currentMat.Specular = new V3(v1, v2, v3);
                     }
                 }
@@ -382,7 +387,7 @@ namespace ImportPlugin
                 {
                     if (values.Length >= 2)
                     {
-                        float.TryParse(values[1], out v1);
+                        float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v1);
                         currentMat.Power = v1;
                     }
                 }
@@ -390,7 +395,7 @@ namespace ImportPlugin
                 {
                     if (values.Length >= 2)
                     {
-                        float.TryParse(values[1], out v1);
+                        float.TryParse(values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out v1);
                         // Sets alpha directly on Diffuse; this only persists if Diffuse returns a
                         // reference type.
                         currentMat.Diffuse.A = v1;
