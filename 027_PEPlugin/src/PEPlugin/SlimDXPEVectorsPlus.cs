@@ -925,9 +925,12 @@ namespace PEPlugin {
 				srcUp.Normalize();
 				dstUp.Normalize();
 
-				// Unlike FromMonoDirection, there is no guard here, so parallel fronts give a zero
-				// axis to RotationAxis.
+				// When the fronts are parallel or opposite, the cross product vanishes, so the part
+				// of the source up perpendicular to the source front is used as the axis instead.
 				Vector3 axis = Vector3.Cross(srcFront, dstFront);
+				if (axis.LengthSquared() < 0.0000000001f) {
+					axis = srcUp - Vector3.Dot(srcUp, srcFront) * srcFront;
+				}
 				float cosf = Vector3.Dot(srcFront, dstFront);
 				cosf = cosf < -1 ? -1 : cosf;
 				cosf = cosf > 1 ? 1 : cosf;
