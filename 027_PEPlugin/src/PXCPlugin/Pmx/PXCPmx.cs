@@ -76,9 +76,11 @@ namespace PXCPlugin.Pmx
             PXMaterial = CP.CloneList<IPXMaterial>(pmx.PXMaterial);
             PXBone = CP.CloneList<IPXBone>(pmx.PXBone);
             PXMorph = CP.CloneList<IPXMorph>(pmx.PXMorph);
-            PXRootNode = pmx.PXRootNode.Clone();
-            PXExpressionNode = pmx.PXExpressionNode.Clone();
             PXNode = CP.CloneList<IPXNode>(pmx.PXNode);
+            int rootIndex = pmx.PXNode.IndexOf(pmx.PXRootNode);
+            PXRootNode = rootIndex >= 0 ? PXNode[rootIndex] as PXCNode : pmx.PXRootNode.Clone();
+            int expIndex = pmx.PXNode.IndexOf(pmx.PXExpressionNode);
+            PXExpressionNode = expIndex >= 0 ? PXNode[expIndex] as PXCNode : pmx.PXExpressionNode.Clone();
             PXBody = CP.CloneList<IPXBody>(pmx.PXBody);
             PXJoint = CP.CloneList<IPXJoint>(pmx.PXJoint);
             PXSoftBody = CP.CloneList<IPXSoftBody>(pmx.PXSoftBody);
@@ -216,11 +218,22 @@ namespace PXCPlugin.Pmx
                         }
                     }
                 }
+                else if (pm.IsImpulse)
+                {
+                    for (int j = 0; j < pm.Offsets.Count; j++)
+                    {
+                        var poff = pm.Offsets[j] as IPXImpulseMorphOffset;
+                        if (poff.Body != null && m_bdxTable.ContainsKey(poff.Body))
+                        {
+                            poff.Body = PXBody[m_bdxTable[poff.Body]];
+                        }
+                    }
+                }
             }
 
             // Shared by the root, expression and ordinary frames. The root and expression nodes
-            // are cloned separately from PXNode, so they may be distinct objects from the matching
-            // PXNode entries after cloning.
+            // are the matching PXNode entries when the source shares them, so such frames are
+            // visited twice; the second visit finds nothing left to remap.
             Action<IPXNode> updateNode = delegate(IPXNode node)
             {
                 for (int i = 0; i < node.Items.Count; i++)
@@ -534,7 +547,7 @@ namespace PXCPlugin.Pmx
                         {
                             for(int j = pb.IK.Links.Count - 1; j >= 0; j--)
                             {
-                                if(!m_bxTable.ContainsKey(pb.IK.Links[j].Bone))
+                                if(pb.IK.Links[j].Bone == null || !m_bxTable.ContainsKey(pb.IK.Links[j].Bone))
                                 {
                                     pb.IK.Links.RemoveAt(j);
                                 }
@@ -1796,12 +1809,16 @@ namespace PXCPlugin.Pmx
                 if (pb.IsAppendRotation || pb.IsAppendTranslation)
                 {
                     int apBone = SafeGetIndex(m_bxTable, pb.AppendParent);
-                    // When the append parent is missing, nothing is written after the flag bits
-                    // even though the 0x0100/0x0200 bits are set, and a reader will then take the
-                    // next bytes as the append fields.
+                    // When the append parent is missing, -1 is written so the fields promised by
+                    // the 0x0100/0x0200 bits are still present.
                     if (apBone >= 0)
                     {
                         s.WriteElement_Int32(apBone, boneSize, true);
+                        s.WriteElement_Float(pb.AppendRatio);
+                    }
+                    else
+                    {
+                        s.WriteElement_Int32(-1, boneSize, true);
                         s.WriteElement_Float(pb.AppendRatio);
                     }
                 }
