@@ -143,7 +143,7 @@ sealed partial class Form1
         // cbMou1
         // 
         this.cbMou1.AutoSize = true;
-        this.cbMou1.Location = new System.Drawing.Point(17, 144);
+        this.cbMou1.Location = new System.Drawing.Point(111, 122);
         this.cbMou1.Name = "cbMou1";
         this.cbMou1.Size = new System.Drawing.Size(65, 16);
         this.cbMou1.TabIndex = 0;
