@@ -1211,8 +1211,7 @@ namespace CreateBoneAttr
 			public int group
 			{
 				get{ return _group; }
-				// The setter applies Group4ExportPMD as well, and Import passes in an already
-				// converted value, so the conversion runs twice on each import.
+				// The setter applies Group4ExportPMD, and Import passes in the raw group value.
 				set{ _group = value.Group4ExportPMD();; }
 			}
 			public string passgroup
@@ -1246,9 +1245,8 @@ namespace CreateBoneAttr
 					rotationdamping = Body.RotationDamping;
 					restitution = Body.Restitution;
 					friction = Body.Friction;
-					// The group is converted here, and the group setter then converts it once
-					// more.
-					group = Body.Group.Group4ExportPMD();
+					// The group setter converts the raw group value.
+					group = Body.Group;
 					passgroup = Body.PassGroup.Mask4ExportPMD();
 					position = Body.Position.Position4ExportPMD();
 					// Rotation is turned into degrees before the ExportPMD rotation conversion,
