@@ -2036,8 +2036,14 @@ namespace MorphCalc
         /// </summary>
         private void InitializedTabPage3()
         {
-            // Clearing removes the old controls from the panel without disposing them.
+            // Clearing removes the old controls from the panel, and they are disposed afterwards.
+            Control[] oldControls = new Control[panel1.Controls.Count];
+            panel1.Controls.CopyTo(oldControls, 0);
             panel1.Controls.Clear();
+            foreach (Control oldControl in oldControls)
+            {
+                oldControl.Dispose();
+            }
             PMX = connect.Pmx.GetCurrentState();
             //モーフを全て表示させる
             for (int i = 0; i < PMX.Morph.Count; i++)

@@ -1524,8 +1524,8 @@ namespace WeightControl
                 else if (this.rBDEF3.Checked)
                 {
                     // A count of 1 means only one box is unlocked and there is no other bone to
-                    // take the change. This guard uses 1, while the step buttons compare with 2 or
-                    // 3.
+                    // take the change. This guard uses 1, while the step buttons compare with 2 in
+                    // BDEF3 mode.
                     if (GetLockCount() != 1)
                     {
                         targetValue.X = value;

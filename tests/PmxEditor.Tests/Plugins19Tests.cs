@@ -367,7 +367,7 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
-        public void MaterialListKeepsASphereWhoseOldFileIsMissingAndSaysSo()
+        public void MaterialListWritesASphereWhoseOldFileIsMissingAndSaysSo()
         {
             var pmx = MaterialModel();
             pmx.MaterialList[1].Sphere = "gone.spa";
@@ -385,7 +385,7 @@ namespace PmxEditor.Tests
             {
                 form.Dispose();
             }
-            Assert.Equal("gone.spa", ed.Model.MaterialList[1].Sphere);
+            Assert.Equal("new.spa", ed.Model.MaterialList[1].Sphere);
         }
 
         [Fact]
