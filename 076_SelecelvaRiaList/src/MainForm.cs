@@ -102,7 +102,7 @@ namespace SelecelvaRiaList
             {
                 // Compares after rounding so float noise in the sum, such as 0.99999994, still
                 // counts as 1.
-                if (!this.EqualFloat((float)this.ViewVertexList.Rows[i].Cells["Sum"].Value, 1.0f))
+                if (!this.EqualFloat((float)this.ViewVertexList.Rows[i].Cells["Sum"].Value, 1.0f, 6))
                 {
                     this.ViewVertexList.Rows[i].DefaultCellStyle.BackColor = Color.LightPink;
                 }
