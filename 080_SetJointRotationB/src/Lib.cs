@@ -2180,16 +2180,13 @@ namespace SetJointRotationB
 				for ( int i = 0; i < BaseMorph.Offsets.Count; i++ )
 				{
 					IPXVertexMorphOffset vm = ( IPXVertexMorphOffset )BaseMorph.Offsets[i];
-					for ( int j = 0; j < Vertexs.Count; j++ )
+					if ( CheckVertexList( Vertexs, vm.Vertex ) )
 					{
-						if ( vm.Vertex == Vertexs[j] )
-						{
-							m2.Offsets.Add( vm );
-						}
-						else
-						{
-							m1.Offsets.Add( vm );
-						}
+						m2.Offsets.Add( vm );
+					}
+					else
+					{
+						m1.Offsets.Add( vm );
 					}
 				}
 
@@ -2781,7 +2778,7 @@ namespace SetJointRotationB
 						// used as a ToBone are kept.
 						if ( tb.Name.EndsWith( "先" ) )
 						{
-							V3 v = b.Position - tb.Position;//差分を求めてB.ToOffsetをセットする
+							V3 v = tb.Position - b.Position;//差分を求めてB.ToOffsetをセットする
 							SetToOffset( b, v );//ToBoneを消して相対にする
 							PMX.Bone.Remove( tb );
 							MessageBox.Show( tb.Name + "を削除し、" + b.Name + "の表示先を変更しました。" );
@@ -3374,10 +3371,10 @@ namespace SetJointRotationB
 		//選択している頂点のウエイトをBDEF1に変更
 		public void ChangeWeight4BDEF1( IPXBone WeightBone )
 		{
-			// The XPMX view is cast to the PMD view connector to read the vertex selection.
-			if ( ( ( IPEPMDViewConnector )PMXView ).GetSelectedVertexIndices().Length > 0 )
+			// The vertex selection is read from the PMD view connector.
+			if ( PMDView.GetSelectedVertexIndices().Length > 0 )
 			{
-				int[] iVs = ( ( IPEPMDViewConnector )PMXView ).GetSelectedVertexIndices();
+				int[] iVs = PMDView.GetSelectedVertexIndices();
 				for ( int i = 0; i < iVs.Length; i++ )
 				{
 					IPXVertex v = PMX.Vertex[iVs[i]];
@@ -3414,9 +3411,9 @@ namespace SetJointRotationB
 		//選択している頂点のウエイトをBDEF2に変更
 		public void ChangeWeight4BDEF2( IPXBone WeightBone, float Weight, IPXBone WeightBone2, float Weight2 )
 		{
-			if ( ( ( IPEPMDViewConnector )PMXView ).GetSelectedVertexIndices().Length > 0 )
+			if ( PMDView.GetSelectedVertexIndices().Length > 0 )
 			{
-				int[] iVs = ( ( IPEPMDViewConnector )PMXView ).GetSelectedVertexIndices();
+				int[] iVs = PMDView.GetSelectedVertexIndices();
 				for ( int i = 0; i < iVs.Length; i++ )
 				{
 					IPXVertex v = PMX.Vertex[iVs[i]];
@@ -4254,7 +4251,7 @@ namespace SetJointRotationB
 			int iD1 = GetFrameIndex( Frame, 0 );
 			if ( iD1 >= 0 )
 			{
-				int iD2 = GetMorphIndex( BoneName, 0 );
+				int iD2 = GetBoneFrameItemIndex( Frame, BoneName );
 				if ( iD2 >= 0 )
 				{
 					IPXNode node = PMX.Node[iD1];
