@@ -193,8 +193,12 @@ namespace SetJointRotationB
                 var ToBone = Clon.ToBone;
 
                 // With a tail bone, the direction is the tail position minus this bone's position;
-                // if both coincide, Length is zero and the division yields NaN.
+                // if both coincide, the bone has no direction and an exception is thrown.
                 float X = ToBone.Position.X - Clon.Position.X, Y = ToBone.Position.Y - Clon.Position.Y, Z = ToBone.Position.Z - Clon.Position.Z;
+                if (X == 0.0 && Y == 0.0 && Z == 0.0)
+                {
+                    throw new Exception(Clon.Name + "の向きが存在しません。");
+                }
                 float Length = (float)System.Math.Sqrt(X * X + Y * Y + Z * Z);
                 NewLocalAxisZ = new V3(X / Length, Y / Length, Z / Length);
                 CalcLocalAxisX = this.UnitZ;
@@ -204,6 +208,10 @@ namespace SetJointRotationB
                 // Adding and then subtracting Position cancels out, so the direction is ToOffset
                 // alone, apart from float rounding.
                 float ToX = Clon.ToOffset.X + Clon.Position.X - Clon.Position.X, ToY = Clon.ToOffset.Y + Clon.Position.Y - Clon.Position.Y, ToZ = Clon.ToOffset.Z + Clon.Position.Z - Clon.Position.Z;
+                if (ToX == 0.0 && ToY == 0.0 && ToZ == 0.0)
+                {
+                    throw new Exception(Clon.Name + "の向きが存在しません。");
+                }
                 float Length = (float)System.Math.Sqrt(ToX * ToX + ToY * ToY + ToZ * ToZ);
                 NewLocalAxisZ = new V3(ToX / Length, ToY / Length, ToZ / Length);
                 CalcLocalAxisX = this.UnitZ;
