@@ -255,7 +255,7 @@ namespace AddPMXPlugin{
 			Vector1.Normalize();
 			Vector2.Normalize();
 			// Result is in degrees, from 0 to 180. For example, UnitX and UnitY give 90.
-			return Math.Acos(Vector2.X*Vector1.X+Vector2.Y*Vector1.Y+Vector2.Z*Vector1.Z)*180/Math.PI;
+			return Math.Acos(Math.Max(-1.0,Math.Min(1.0,(double)(Vector2.X*Vector1.X+Vector2.Y*Vector1.Y+Vector2.Z*Vector1.Z))))*180/Math.PI;
 		}
 
 		public int AngleType(V3 Vector1,V3 Vector2){
