@@ -130,6 +130,7 @@ public class CSScriptClass :PEPluginClass
 				if(PMX.Bone[i].Parent!=null && GetBoneIndex(PMX.Bone[i].Parent.Name,1)>i && moves++<PMX.Bone.Count){
 					bn.Remove(PMX.Bone[i].Parent);
 					bn.Insert(i,PMX.Bone[i].Parent);
+					i--;
 				}
 			}
 			// Writes the adjusted list back slot by slot so the model's own collection holds the
