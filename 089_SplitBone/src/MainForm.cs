@@ -64,13 +64,14 @@ namespace SplitBone
         {
             // Takes a fresh copy of the model state. The split acts on this copy, so a bone
             // fetched before another edit may not match the model anymore.
-            PMX = connect.Pmx.GetCurrentState();
+            IPXPmx state = connect.Pmx.GetCurrentState();
             int[] Index = new int[0];
             Index = PMDView.GetSelectedBoneIndices();
             // Exactly one selected bone is needed. With none or several, the earlier choice is
             // kept.
             if (Index.Count() == 1)
             {
+                PMX = state;
                 GetBoneIndex = Index[0];
                 GetBone = PMX.Bone[GetBoneIndex];
                 GetBoneName.Text = GetBone.Name;
