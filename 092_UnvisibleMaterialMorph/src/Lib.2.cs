@@ -728,9 +728,9 @@ namespace UnvisibleMaterialMorph
             // The three corner faces use the original corners plus the edge midpoints. The central
             // triangle formed by the three midpoints is not created here, and the original face is
             // not removed.
-            CreateFace(Material, Face, VertexV1, nVertexV1, nVertexV3);
-            CreateFace(Material, Face, VertexV2, nVertexV2, nVertexV1);
-            CreateFace(Material, Face, VertexV3, nVertexV3, nVertexV2);
+            CreateFace(Material, Face, VertexV1, nVertexV3, nVertexV1);
+            CreateFace(Material, Face, VertexV2, nVertexV1, nVertexV2);
+            CreateFace(Material, Face, VertexV3, nVertexV2, nVertexV3);
         }
         public V3 GetFaceNormal(IPXFace Face) {
             // This is only a face normal if the V3 * V3 operator is a cross product. The result is
