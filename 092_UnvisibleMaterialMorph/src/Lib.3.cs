@@ -309,6 +309,10 @@ namespace UnvisibleMaterialMorph
             if(CheckSDEF(_PointA))
             {
                 MV.SDEF = true;
+                MV.Bone1 = _PointA.Bone1;
+                MV.Bone2 = _PointA.Bone2;
+                MV.Weight1 = _PointA.Weight1;
+                MV.Weight2 = _PointA.Weight2;
                 MV.SDEF_C = _PointA.SDEF_C;
                 MV.SDEF_R0 = _PointA.SDEF_R0;
                 MV.SDEF_R1 = _PointA.SDEF_R1;
@@ -329,7 +333,7 @@ namespace UnvisibleMaterialMorph
             MV = PMX.Vertex[GeelvaRiaIndex(MV, 1)];
 
             CreateFace(Material, Face, _PointA, _PointC, MV);
-            CreateFace(Material, Face, _PointC, _PointB, MV);
+            CreateFace(Material, Face, _PointA, MV, _PointB);
         }
 
         /// <summary>
@@ -346,12 +350,12 @@ namespace UnvisibleMaterialMorph
 
             IPXVertex MV = (IPXVertex)V1.Clone();
 
-            MV.Position = (PEPlugin.SDX.V3)SlimDX.Vector3.Barycentric((SlimDX.Vector3)V1.Position, (SlimDX.Vector3)V2.Position, (SlimDX.Vector3)V3.Position, 0.5f, 0.5f);
+            MV.Position = (PEPlugin.SDX.V3)SlimDX.Vector3.Barycentric((SlimDX.Vector3)V1.Position, (SlimDX.Vector3)V2.Position, (SlimDX.Vector3)V3.Position, 1f / 3f, 1f / 3f);
 
             MV.Normal = Vector3.MiddlePoint(V1.Normal, V2.Normal);
             MV.Normal.Normalize();
 
-            MV.UV = (PEPlugin.SDX.V2)SlimDX.Vector2.Barycentric((SlimDX.Vector2)V1.UV, (SlimDX.Vector2)V2.UV, (SlimDX.Vector2)V3.UV, 0.5f, 0.5f);
+            MV.UV = (PEPlugin.SDX.V2)SlimDX.Vector2.Barycentric((SlimDX.Vector2)V1.UV, (SlimDX.Vector2)V2.UV, (SlimDX.Vector2)V3.UV, 1f / 3f, 1f / 3f);
 
 
             if (!CheckVertexList(PMX.Vertex.ToList(), MV)) PMX.Vertex.Add(MV);
