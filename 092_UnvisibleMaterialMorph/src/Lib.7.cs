@@ -186,9 +186,9 @@ namespace UnvisibleMaterialMorph
         public List<int> GetMorphList(string Name)
         {
             List<int> list = new List<int>();
-            // A match must be past position 0, so a name that begins with the search text is not
+            // A match at any position counts, so a name that begins with the search text is
             // included.
-            for (int i = 0; i < PMX.Morph.Count; i++) { if (PMX.Morph[i].Name.IndexOf(Name) > 0) { list.Add(i); } }
+            for (int i = 0; i < PMX.Morph.Count; i++) { if (PMX.Morph[i].Name.IndexOf(Name) >= 0) { list.Add(i); } }
             return list;
         }
         public void CreateHalfMorphFromForm()
