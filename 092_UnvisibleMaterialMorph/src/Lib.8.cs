@@ -401,7 +401,7 @@ namespace UnvisibleMaterialMorph
             int FrameIndex = GetFrameIndex(Frame);
             if (FrameIndex >= 0)
             {
-                int Index = GetMorphIndex(BoneName);
+                int Index = GetBoneFrameItemIndex(Frame, BoneName);
                 if (Index >= 0)
                 {
                     IPXNode Node = PMX.Node[FrameIndex];
