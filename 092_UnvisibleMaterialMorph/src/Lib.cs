@@ -174,8 +174,8 @@ namespace UnvisibleMaterialMorph
 			IPXBone plusWire2PlusBone = (IPXBone)wire2TipBone.Clone();
 			IPXBone plusWire2PlusTipBone = (IPXBone)wire2TipBone.Clone();
 
-			plusWire1PlusBone.Name = launcherBoneName + "IK親";
-			plusWire1PlusTipBone.Name = launcherBoneName + "IK";
+			plusWire1PlusBone.Name = wire1BoneName + "IK親";
+			plusWire1PlusTipBone.Name = wire1BoneName + "IK";
 
 			// The "+" copy is a separate chain under the launcher "+" bone. The original wire bone
 			// copies its rotation through the append set below.
@@ -218,8 +218,8 @@ namespace UnvisibleMaterialMorph
 			AddBoneFrameItem(IKFrame, plusWire1PlusTipBone.Name);
 
 			// Wire 2 repeats the wire 1 steps, using the same parent bone "体+".
-			plusWire2PlusBone.Name = launcherBoneName + "IK親";
-			plusWire2PlusTipBone.Name = launcherBoneName + "IK";
+			plusWire2PlusBone.Name = wire2BoneName + "IK親";
+			plusWire2PlusTipBone.Name = wire2BoneName + "IK";
 
 			plusWire2Bone.Name += "+";
 			plusWire2TipBone.Name += "+";
