@@ -491,8 +491,8 @@ namespace ViewMaterialList
         /// Writes one cell value into the model material identified by the row's Index cell.
         /// Read-only columns, meaning Index and FaceCount, are skipped entirely, including the host
         /// refresh. A null value becomes the type's default: "" for strings, 0 for floats, false
-        /// for flags, and enum value 0. The casts assume the value already has the column's type. A
-        /// string passed in from CellPaste into a float or bool column throws InvalidCastException.
+        /// for flags, and enum value 0. The casts assume the value already has the column's type;
+        /// CellPaste converts pasted text to that type before calling this.
         /// </summary>
         private void UpdateValue(object val, int ColumnIndex, int RowIndex)
         {
@@ -740,9 +740,8 @@ namespace ViewMaterialList
                     {
                         val = "";
                     }
-                    // Sphere is written only when the previous sphere path is non-empty and its
-                    // file exists. In every other case the model keeps its old value, while the
-                    // grid cell keeps showing the edited text.
+                    // The existence check and warning refer to the previous sphere path, as for
+                    // Tex and Toon. The new value is always written.
                     string texPath = Path.GetDirectoryName(PMX.FilePath) + @"\" + PMX.Material[_rowIndex].Sphere;
                     if ((PMX.Material[_rowIndex].Sphere.Length > 0))
                     {
@@ -750,11 +749,8 @@ namespace ViewMaterialList
                         {
                             MessageBox.Show(texPath + " は存在しません。");
                         }
-                        else
-                        {
-                            PMX.Material[_rowIndex].Sphere = val.ToString();
-                        }
                     }
+                    PMX.Material[_rowIndex].Sphere = val.ToString();
                 }
                 if (_columnName == "SphereMode")
                 {
@@ -1269,9 +1265,9 @@ namespace ViewMaterialList
         }
 
         /// <summary>
-        /// The whole clipboard text is written into every selected cell as a string. Only string
-        /// columns accept it; other columns throw from the casts in UpdateValue, and nothing here
-        /// catches that.
+        /// The whole clipboard text is written into every selected cell, converted to the type of
+        /// the cell's current value. A cell whose conversion or write fails is skipped with a
+        /// warning.
         /// </summary>
         private void CellPaste_Click(object sender, EventArgs e)
         {
@@ -1284,7 +1280,20 @@ namespace ViewMaterialList
                     {
                         if (this.MaterialList.Rows[i].Cells[j].Selected)
                         {
-                            UpdateValue(_pasteText, j, i);
+                            try
+                            {
+                                object _current = this.MaterialList.Rows[i].Cells[j].Value;
+                                object _value = _pasteText;
+                                if (_current != null && !(_current is string))
+                                {
+                                    _value = TypeDescriptor.GetConverter(_current.GetType()).ConvertFromString(_pasteText);
+                                }
+                                UpdateValue(_value, j, i);
+                            }
+                            catch (Exception ex)
+                            {
+                                MessageBox.Show(ex.Message, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            }
                         }
                     }
                 }
