@@ -184,7 +184,7 @@ namespace PmxEditor
 
 		Point GetCurrentLocation()
 		{
-			if ( CalcCursorPosition == null )
+			if ( CalcCursorLocation == null )
 				return Parent.PointToClient( Cursor.Position );
 			else
 				return CalcCursorLocation( Cursor.Position );
