@@ -446,7 +446,7 @@ namespace PmxEditor {
                     ctrl.KeyDown += (sender, e) => {
                         try {
                             if(e.KeyCode == Keys.Return) {
-                                Event_TextChanged(this, EventArgs.Empty);
+                                Event_TextChanged(sender, EventArgs.Empty);
                             }
                         } catch(Exception) {
 
