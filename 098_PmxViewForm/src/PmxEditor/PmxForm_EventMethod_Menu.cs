@@ -208,8 +208,8 @@ namespace PmxEditor
                     if (morph.IsVertex || morph.IsUV)
                     {
                         // Updating a vertex or UV morph is not offered while morph editing is
-                        // active. PmxView is read here without the null check used in pre.
-                        if (PmxView.ExEditState != PmxViewForm.PMXView.ExEditMode.MorphEdit)
+                        // active. PmxView is read here with the same null check used in pre.
+                        if (PmxView == null || PmxView.ExEditState != PmxViewForm.PMXView.ExEditMode.MorphEdit)
                             CMenuItem_Morph_Update.Enabled = true;
                     }
                     if (!morph.IsGroup)
