@@ -258,10 +258,10 @@ namespace PmxEditor
                 // menu opens, and it also covers the shortcut key.
                 if (index >= (this.lstPmx.Items.Count - 1)) return;
 
-                // The copy goes in after the item at index, and removing the original at index
-                // shifts it into index+1. Example: moving from 2 inserts at 3, removes 2, and the
+                // The copy goes in after the item at index+1, and removing the original at index
+                // shifts it into index+1. Example: moving from 2 inserts at 4, removes 2, and the
                 // item ends at 3.
-                this.PmxList.Insert(index + 1, this.PmxList[index]);
+                this.PmxList.Insert(index + 2, this.PmxList[index]);
                 this.PmxList.RemoveAt(index);
                 this.InitializePmxList();
                 this.lstPmx.SelectedIndex = index + 1;
