@@ -506,14 +506,14 @@ namespace PmxViewForm {
                 int ix = SolidPmx[i].GetRayCrossFace(org, dir, out tmpDistance);
                 if (ix >= 0 && tmpDistance < distance) {
                     distance = tmpDistance;
-                    index = ix;
+                    index = i;
                 }
             }
             return index;
         }
         public bool IsRayCrossBody(Vector3 org, Vector3 dir, int index, bool onlyShow = true) {
             int ix = SolidPmx[index].GetRayCrossFace(org, dir);
-            if (onlyShow && !GetBodyVisible(ix)) {
+            if (onlyShow && !GetBodyVisible(index)) {
                 ix = -1;
             }
             return ix >= 0;
