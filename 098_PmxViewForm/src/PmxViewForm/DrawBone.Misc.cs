@@ -102,7 +102,8 @@ namespace PmxViewForm
         {
             //奥行き外も対象にすると、表示ボーンと非表示ボーンの図形が被って
             //選択時のインデックスがバグる
-            return GetIndexList(CurrentPositions, rect, mono, curIndex, unvisible, true);
+            Vector3[] pos = CE.GetProjectedPosition(CurrentPositions, Manager.Direct3DDevice);
+            return GetIndexList(pos, rect, mono, curIndex, unvisible, true);
         }
 
         /// <summary>
@@ -233,7 +234,7 @@ namespace PmxViewForm
                     if (mono == true)
                     {
                         float l = Vector2.DistanceSquared(center, new Vector2(pos[i].X, pos[i].Y));
-                        if (l < dist)
+                        if (l < dist && (unvisible || Pmx.BoneList[i].GetFlag(PmxBone.BoneFlags.Visible)))
                         {
                             nearIndex = i;
                             dist = l;
