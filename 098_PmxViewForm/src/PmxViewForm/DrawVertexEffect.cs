@@ -156,11 +156,8 @@ namespace PmxViewForm
         /// <param name="clear">すべて現在の逆フラグにしてからflagで設定</param>
         public void SetSelected(int[] vx, bool flag = true, bool clear = true)
         {
-            // Every flag is set to flag first. With vx given, the loop below then flips them all
-            // to !flag, so clear has no effect in this method.
-            for (int i = 0; i < Flags.Length; i++)
-                Flags[i].Selected = flag;
-
+            // A null list sets every flag to flag. With vx given and clear set, every vertex
+            // first gets the opposite value.
             if (vx == null)
             {
                 for (int i = 0; i < Flags.Length; i++)
@@ -168,8 +165,9 @@ namespace PmxViewForm
             }
             else
             {
-                for (int i = 0; i < Flags.Length; i++)
-                    Flags[i].Selected = (!flag);
+                if (clear)
+                    for (int i = 0; i < Flags.Length; i++)
+                        Flags[i].Selected = (!flag);
                 foreach (var v in vx)
                 {
                     if (Flags.InRange(v))
@@ -437,9 +435,10 @@ namespace PmxViewForm
             base.SetPMX(pmx);
             this.TransformedTexture = tex;
 
-            // Flags is only created when null. Its size is later matched to the vertex count, and
-            // existing entries are kept where the indices still match.
-            if (this.Flags == null)
+            // Flags is created when null, or when a reset is requested and the vertex count
+            // differs. Otherwise its size is later matched to the vertex count, and existing
+            // entries are kept where the indices still match.
+            if (this.Flags == null || (resetFlags && this.Flags.Length != pmx.VertexList.Count))
                 this.Flags = new VertexFlag[pmx.VertexList.Count];
 
             if (resetFlags)
@@ -1567,10 +1566,18 @@ namespace PmxViewForm
             // when many pixels in the rectangle hold it. The order of the result follows first
             // appearance.
             var map = new Dictionary<int,int>(Pmx.VertexList.Count);
+            bool locked = false;
 
             try
             {
-                var data = buf.TargetTex.LockRectangle(0, rect, LockFlags.None).Data.ReadRange<Vector4>(rect.Width * rect.Height);
+                var dr = buf.TargetTex.LockRectangle(0, rect, LockFlags.None);
+                locked = true;
+                var data = new List<Vector4>(rect.Width * rect.Height);
+                for (int row = 0; row < rect.Height; row++)
+                {
+                    dr.Data.Position = (long)row * dr.Pitch;
+                    data.AddRange(dr.Data.ReadRange<Vector4>(rect.Width));
+                }
 
                 foreach (var v in data)
                 {
@@ -1586,7 +1593,8 @@ namespace PmxViewForm
             }
             finally
             {
-                buf.TargetTex.UnlockRectangle(0);
+                if (locked)
+                    buf.TargetTex.UnlockRectangle(0);
             }
 
             return map.Keys.ToArray();
@@ -1845,6 +1853,7 @@ namespace PmxViewForm
                     if (mat.FaceCount <= 0 || mat.GetFlag(PmxMaterial.MaterialFlags.PointDraw) || mat.GetFlag(PmxMaterial.MaterialFlags.LineDraw))
                     {
                         pmx.MaterialList.Add(new PmxMaterial() { FaceCount = 0 });
+                        offsetFace += mat.FaceCount;
                         continue;
                     }
                     int add = 0;

@@ -5,11 +5,14 @@ namespace SlimDX
     // one another at the full row length of the surface.
     public class DataRectangle
     {
-        internal DataRectangle(DataStream data)
+        internal DataRectangle(DataStream data, int pitch)
         {
             Data = data;
+            Pitch = pitch;
         }
 
         public DataStream Data { get; private set; }
+
+        public int Pitch { get; private set; }
     }
 }

@@ -186,7 +186,7 @@ namespace SlimDX.Direct3D9
 
         internal DataRectangle LockRectangle(LockFlags flags)
         {
-            return new DataRectangle(LockBytes(Memory, 0, Memory.Length, flags));
+            return new DataRectangle(LockBytes(Memory, 0, Memory.Length, flags), Description.Width * m_bytesPerPixel);
         }
 
         // The data starts at the rectangle's first pixel and runs to the end of the surface
@@ -194,7 +194,7 @@ namespace SlimDX.Direct3D9
         public DataRectangle LockRectangle(Rectangle rect, LockFlags flags)
         {
             int offset = (rect.Y * Description.Width + rect.X) * m_bytesPerPixel;
-            return new DataRectangle(LockBytes(Memory, offset, Memory.Length - offset, flags));
+            return new DataRectangle(LockBytes(Memory, offset, Memory.Length - offset, flags), Description.Width * m_bytesPerPixel);
         }
 
         public void UnlockRectangle() { }
