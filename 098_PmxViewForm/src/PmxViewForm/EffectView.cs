@@ -93,7 +93,7 @@ namespace PmxViewForm {
 			// returned without being applied to the dialog.
 			if(this.ExistDefaultSetting()) {
 				var cfg = FxInfo.Load(this.FxSettingPath);
-				if(reg) this.SetEffectInfo(cfg);
+				if(reg && cfg != null) this.SetEffectInfo(cfg);
 				return cfg;
 			}
 			return (FxInfo)null;
