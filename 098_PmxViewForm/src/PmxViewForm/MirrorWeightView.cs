@@ -82,6 +82,12 @@ namespace PmxViewForm
             // Whatever the user typed is what EffectCount reports after closing. Text that does
             // not parse yields 0.
             int.TryParse(txtEffectCount.Text, out m_effectCount);
+
+            if (m_thread != null && m_thread.IsAlive)
+            {
+                m_cancelFlag = true;
+                m_thread.Join();
+            }
         }
 
         public CloseStateType CloseState;
@@ -91,7 +97,7 @@ namespace PmxViewForm
         {
             try
             {
-                if (m_startFlag)
+                if (m_startFlag || (m_thread != null && m_thread.IsAlive))
                     return;
 
                 m_cancelFlag = false;
@@ -116,8 +122,9 @@ namespace PmxViewForm
         void WeightLoop(object sender, MirrorWeight.WeightLoopEventArgs e)
         {
             // Raised on the worker thread and marshalled to the UI thread. Cancel is passed back
-            // through e.Cancel asynchronously, so the worker may run a few more iterations before
-            // it sees the flag.
+            // through e.Cancel, so the worker may run one more iteration before it sees the flag.
+            if (m_cancelFlag)
+                e.Cancel = true;
             this.BeginInvoke(new InvokeDelegate(()=>
             {
                 if(m_cancelFlag)
