@@ -493,6 +493,7 @@ namespace PmxViewForm
 
 			if (this.PmxView == null)
 			{
+				this.ResumeLayout();
 				return;
 			}
 
@@ -504,6 +505,7 @@ namespace PmxViewForm
 				var m = GetCurrentMorph();
 				if (GetMorphKind(m) < 0)
 				{
+					this.ResumeLayout();
 					return;
 				}
 			}
