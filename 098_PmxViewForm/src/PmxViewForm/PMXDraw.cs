@@ -148,7 +148,10 @@ namespace PmxViewForm
                 }
                 else
                 {
-                    m_cameraOrgUIm.Visible = false;
+                    if ( m_cameraOrgUIm != null )
+                    {
+                        m_cameraOrgUIm.Visible = false;
+                    }
                 }
                 UpdateDraw();
 
