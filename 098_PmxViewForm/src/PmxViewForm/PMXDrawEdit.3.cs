@@ -133,10 +133,13 @@ namespace PmxViewForm
                 args.Joint = RotateJoint(ref m);
 
             // Anchors receive both the origin-wrapped m and the raw r. RotateAnchorVertex negates
-            // r's off-axis elements in place when a mirror table exists, so r can differ after
-            // this call.
+            // its matrix's off-axis elements in place when a mirror table exists, so it receives
+            // a copy of r.
             if (m_seq.AnchorVertexIndices.Length > 0)
-                args.Anchor = RotateAnchorVertex(ref m, ref r);
+            {
+                Matrix ra = r;
+                args.Anchor = RotateAnchorVertex(ref m, ref ra);
+            }
 
             if (EnableMirrorSequence)
             {
@@ -534,6 +537,7 @@ namespace PmxViewForm
                     if (index_m[i] < 0) continue;
                     PmxEditor.WeightAnchorManager.FromAnchorVertexIndex(index_m[i], out anchor, out num);
                     m_pmx.Skeleton.AnchorManager.AnchorList[anchor].Position[num] = beginPos_m[i] + vec;
+                    m_pmx.Skeleton.AnchorManager.AnchorList[anchor].UpdatePosition();
                 }
             }
         }
