@@ -157,7 +157,7 @@ namespace PmxViewForm
 							// entries once there are two or more.
 							m_exPara.BodyList.Add(m_exPara.EditIndex);
 						}
-						else if (m_exPara.BodyList.Count <= 0)
+						else
 						{
 							int body = GetSelectedIndex(SelectObjectType.Body);
 							if (body >= 0)
@@ -216,6 +216,7 @@ namespace PmxViewForm
 								int body = m_exPara.BodyList[0];
 								undoBuf = m_undoManager.ConvertUndoBuffer(LegacyUndoType.BodyError, body, true);
 								m_pmx.BodyList[body].Bone = GetSelectedIndex(SelectObjectType.Bone);
+								updated.Body = true;
 								m_exPara.BodyList.Clear();
 								ClearSelected();
 							}
