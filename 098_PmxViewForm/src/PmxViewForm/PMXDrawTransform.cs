@@ -2429,9 +2429,9 @@ namespace PmxViewForm
             }
             else
             {
-                // Without looping, a frame before the range becomes 0, not the range start. A
+                // Without looping, a frame before the range becomes the range start. A
                 // frame past the end holds at the end.
-                if (re < st) re = 0;
+                if (re < st) re = st;
                 else if (ed < re) re = ed;
             }
             return re;
