@@ -933,8 +933,8 @@ namespace PmxViewForm
                 var ix = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Vertex, true);
                 if (ix.Length == 0) { return; }
 
-                // This default distance is both pre-filled in the dialog and used when the dialog
-                // is cancelled. Cancel leaves flag false, so averaging still runs with 0.001.
+                // This default distance is pre-filled in the dialog. Cancelling the dialog ends
+                // the operation without changes.
                 float f = 0.001f;
                 bool flag = false;
                 using (var dlg = new InputDialog())
@@ -948,6 +948,7 @@ namespace PmxViewForm
                         // being used.
                         if (float.TryParse(dlg.TextString, out f) == false) { flag = true; }
                     }
+                    else { return; }
                 }
                 if (flag)
                 {
