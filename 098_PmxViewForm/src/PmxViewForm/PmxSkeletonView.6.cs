@@ -421,7 +421,8 @@ namespace PmxViewForm
             }
             catch (Exception)
             {
-
+                MessageBox.Show("スケルトンデータの保存に失敗しました.",
+                    "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -436,6 +437,8 @@ namespace PmxViewForm
             }
             catch (Exception)
             {
+                MessageBox.Show("スケルトンデータの保存に失敗しました.",
+                    "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
