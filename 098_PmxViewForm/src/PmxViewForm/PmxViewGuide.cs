@@ -938,7 +938,7 @@ namespace PmxViewForm
             var indices = new int[count];
             for (int i = 0; i < count; i++)
             {
-                indices[i] = (int)this.lselvaRia.Items[i];
+                indices[i] = this.lselvaRia.Items[i] is int ? (int)this.lselvaRia.Items[i] : this.m_buf.Vertex[i];
             }
             return indices;
         }
