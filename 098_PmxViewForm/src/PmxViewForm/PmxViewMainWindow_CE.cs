@@ -798,6 +798,7 @@ namespace PmxViewForm
                 // IK bone and the chosen target are already excluded, so only the remaining
                 // visible bones become links.
                 int[] boneSelect = PmxLib.CP.SortIndexForRemove( ikBoneSelect.ToArray() );
+                if ( boneSelect.Length == 0 ) return;
 
                 m_undoManager.SetUndo( PmxEditor.LegacyUndoType.BoneValue, 0 );
 
@@ -809,11 +810,9 @@ namespace PmxViewForm
 			    ikBone.IK.LinkList.Clear();
                 // Iteration count and per-step angle limit scale with link count. With 3 links:
                 // LoopCount = 6, Angle = 90/3 = 30 degrees in radians. Zero links cannot reach
-                // here through the guard below.
+                // here because of the guard above.
                 ikBone.IK.LoopCount = boneSelect.Length * 2;
-			    // boneSelect.Length is at least 1 here, but only if a visible non-target bone
-			    // remains. With exactly one visible non-IK bone, that bone becomes the target and
-			    // boneSelect is empty, which makes 90f / 0 infinite and gives LoopCount 0.
+			    // boneSelect.Length is at least 1 here, so the angle division stays finite.
 			    ikBone.IK.Angle = Q.D2R( 90f / boneSelect.Length );
                 for ( int i = 0; i < boneSelect.Length; i++ )
                 {
