@@ -2461,7 +2461,7 @@ namespace PmxViewForm
 				return this.MenuItem_WeightBone_SelectBone.Checked;
 			}
 			set {
-				this.MenuItem_WeightBone_SelectBone.Checked = !this.MenuItem_WeightBone_SelectBone.Checked;
+				this.MenuItem_WeightBone_SelectBone.Checked = value;
 			}
 		}
 		#endregion
