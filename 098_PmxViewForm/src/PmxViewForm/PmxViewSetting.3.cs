@@ -457,11 +457,13 @@ namespace PmxViewForm
       
             m_pmxDraw.PrimaryCC.Camera.OrthoProjection = data.PerseOff;
             this.chkPerseZSizeChange.Checked = data.PerseChangeZFar;
-            if (data.PerseOff == true && data.PerseChangeZFar == true)
+            if (data.PerseOff == true && data.PerseChangeZFar == true && !this.chkPerseOff.Checked)
             {
-                // In orthographic mode with the Z-size option on, the far plane is scaled by
-                // PerseZSizeChangeCf before it goes to the cameras. This writes into the passed-in
-                // data object, so the caller's instance holds the scaled value afterwards.
+                // Switching into orthographic mode with the Z-size option on, the far plane is
+                // scaled by PerseZSizeChangeCf before it goes to the cameras; InitializeView then
+                // checks chkPerseOff, whose handler scales it back by 0.01. Already orthographic,
+                // no handler runs and the stored far plane is used as it is. This writes into the
+                // passed-in data object, so the caller's instance holds the scaled value afterwards.
                 data.ZFar *= PerseZSizeChangeCf;
             }
             // Every camera gets the same projection, not just the primary one, so all views match
