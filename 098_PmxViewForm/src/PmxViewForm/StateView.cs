@@ -191,8 +191,8 @@ namespace PmxViewForm
             if (endPos < 0) return;
             string indexStr = selectLineText.Substring(headPos + 1, endPos);
             int selectIndex = -1;
-            // On a failed parse selectIndex becomes 0, so the lookup below then uses item 0.
-            int.TryParse(indexStr, out selectIndex);
+            // On a failed parse no object is looked up.
+            if (!int.TryParse(indexStr, out selectIndex)) return;
 
             // 対象箇所が■???から始まっているかチェック
 
