@@ -134,9 +134,15 @@ namespace PmxViewForm
             ClearSlider();
 
             PmxEditor.PmxS pmx = m_parentView.TransDraw.Pmx;
-            // With no model loaded every tab stays empty and the region lists keep whatever they
-            // held before.
-            if (pmx == null) return;
+            // With no model loaded every tab stays empty and the region lists are emptied too.
+            if (pmx == null)
+            {
+                m_ixList_C1.Clear();
+                m_ixList_C2.Clear();
+                m_ixList_C3.Clear();
+                m_ixList_C4.Clear();
+                return;
+            }
 
 
             // The "all" tab gets one slider per morph, in MorphList order, so control i on pnlC0
