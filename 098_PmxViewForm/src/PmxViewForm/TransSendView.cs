@@ -174,6 +174,8 @@ namespace PmxViewForm
 
         public void Send()
         {
+            bool useNonIK = false;
+            Dictionary<int, SlimDX.Quaternion> nonIkTable = null;
             try
             {
                 //送信先プロセスの確認
@@ -186,8 +188,6 @@ namespace PmxViewForm
                 }
 
                 //非IK化
-                bool useNonIK = false;
-                Dictionary<int, SlimDX.Quaternion> nonIkTable = null;
                 if (this.chkNonIK.Checked)
                 {
                     int clCount = this.clNonIK.CheckedIndices.Count;
@@ -270,10 +270,16 @@ namespace PmxViewForm
                         sendWait
                         );
                 }
-                // Disposed only after both drops. An exception before this point skips it and also
-                // skips the restore.
+                // Disposed only after both drops. An exception before this point skips it.
                 p.Dispose();
-
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(
+                    ex.Message, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            finally
+            {
                 //非IK化後の姿勢を復帰
                 if (useNonIK && nonIkTable != null)
                 {
@@ -284,9 +290,6 @@ namespace PmxViewForm
                         trans[keyId[j]].Rotation = nonIkTable[keyId[j]];
                     }
                 }
-            }
-            catch (Exception)
-            {
             }
         }
 
