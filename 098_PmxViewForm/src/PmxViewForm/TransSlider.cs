@@ -545,9 +545,9 @@ namespace PmxViewForm
                 }
                 catch (Exception)
                 {
+                    return false;
                 }
-                // Reached after any exception as well, so an I/O error inside the try reports
-                // success with ps and ms still null.
+                // Reached only when the file was read and its header recognised.
                 return true;
             }
         }
