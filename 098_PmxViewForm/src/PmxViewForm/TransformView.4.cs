@@ -40,7 +40,11 @@ namespace PmxViewForm {
 						// archiving it or applying it, so all three outputs get the same
 						// preparation.
 						NormalizeTransPmx_PreUpdate(c);
-						c.ToFile(dlg.FileName);
+						try {
+							c.ToFile(dlg.FileName);
+						} catch (System.Exception) {
+							System.Windows.Forms.MessageBox.Show("失敗しました.", "エラー", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+						}
 					}
 				}
 			} catch (System.Exception) {
@@ -166,8 +170,11 @@ namespace PmxViewForm {
 				// The worker sets the captured pmx and taskEnd. This thread only reads them after
 				// the loop, and Wait makes any exception from the worker surface here.
 				var t = System.Threading.Tasks.Task.Factory.StartNew(() => {
-					pmx = TransDraw.GetMorphNormalizedPmx(lim, pg);
-					taskEnd = true;
+					try {
+						pmx = TransDraw.GetMorphNormalizedPmx(lim, pg);
+					} finally {
+						taskEnd = true;
+					}
 				});
 				// The loop polls about every 100 ms, and DoEvents processes the cancel click
 				// between polls. Cancelling sets pg.Cancel, and GetMorphNormalizedPmx is expected
@@ -309,7 +316,7 @@ namespace PmxViewForm {
 				using (var dlg = new System.Windows.Forms.SaveFileDialog()) {
 					dlg.Filter = "MMDポーズファイル (*.vpd)|*.vpd|すべてのファイル (*.*)|*.*";
 					dlg.AddExtension = true;
-					dlg.InitialDirectory = System.IO.Path.GetDirectoryName(PmxView.PmxDraw.Pmx.FilePath);
+					if (PmxView.PmxDraw.Pmx.FilePath != "") dlg.InitialDirectory = System.IO.Path.GetDirectoryName(PmxView.PmxDraw.Pmx.FilePath);
 					if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
 						var poseVpd = TransDraw.GetCurrentPose();
 						poseVpd.Extend = MenuItem_Vpd_ExtSave.Checked;
@@ -331,7 +338,7 @@ namespace PmxViewForm {
 				using (var dlg = new System.Windows.Forms.OpenFileDialog()) {
 					dlg.Filter = "MMDポーズファイル (*.vpd)|*.vpd|すべてのファイル (*.*)|*.*";
 					dlg.AddExtension = true;
-					dlg.InitialDirectory = System.IO.Path.GetDirectoryName(PmxView.PmxDraw.Pmx.FilePath);
+					if (PmxView.PmxDraw.Pmx.FilePath != "") dlg.InitialDirectory = System.IO.Path.GetDirectoryName(PmxView.PmxDraw.Pmx.FilePath);
 					if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
 						var text = System.IO.File.ReadAllText(dlg.FileName, System.Text.Encoding.GetEncoding("shift_jis"));
 						TransDraw.SetCurrentPose(text);
