@@ -860,6 +860,8 @@ namespace PmxViewForm {
             // 線の方向 と 長さ
             var dir = p1 - p0;
             float length = dir.Length();
+            if( length == 0 )
+                return null;
             dir.Normalize();
             // w0→w1に移行するウェイト値を正規化する係数
             float cf = ( w1 - w0 ) / length;
