@@ -167,7 +167,11 @@ namespace CommonLib.Common
             // シーケンス完了待ち
             WaitRunFinish();
 
-            m_frameProc = FrameProc;
+            // Each run gets its own flag, so a loop left from an earlier run still sees its own
+            // flag cleared and ends instead of running on beside the new one.
+            LockKey runFlag = new LockKey();
+            m_runFlag = runFlag;
+            m_frameProc = () => FrameProc(runFlag);
             uint tm = GetCurTickCount();
             // The schedule starts from now, so the first Tick fires at once.
             m_nextTick = tm;
@@ -183,13 +187,13 @@ namespace CommonLib.Common
             WaitRunFinish();
         }
 
-        void FrameProc()
+        void FrameProc(LockKey runFlag)
         {
             try
             {
-                while (m_runFlag.IsLock)
+                while (runFlag.IsLock)
                 {
-                    lock (m_runFlag)
+                    lock (runFlag)
                     {
                         uint curTick = GetCurTickCount();
 
