@@ -127,10 +127,9 @@ namespace CommonLib.Manager
             // ToArray returns the top entry first, so copying the first siz items keeps the newest
             // entries. Example: Max 100 and CutDown -1 gives siz 50, so 50 of 100 are kept.
             T[] ss = m_undo.ToArray();
-            // When CutDownSize is larger than the current count, the extra slots stay default(T)
-            // and are pushed as null entries.
+            // When CutDownSize is larger than the current count, all current entries are kept.
             int siz = CutDownSize >= 0 ? CutDownSize : MaxUndoSize / 2;
-            T[] sd = new T[siz];
+            T[] sd = new T[Math.Min(ss.Length, siz)];
             Array.Copy(ss, 0, sd, 0, Math.Min(ss.Length, siz));
             // The Stack(IEnumerable) constructor pushes in order, so the array is reversed first
             // to put the newest entry back on top.
