@@ -412,8 +412,8 @@ namespace MMEEffectClass
             ss = ss && material.GetFlag(PmxLib.PmxMaterial.MaterialFlags.DrawSelfShadow);
 
             //テクニックの取得
-            MMETechnique tec = ss ? GetDrawTechnique(0, MMETechnique.TecType.ObjectSS)
-                : GetDrawTechnique(0, MMETechnique.TecType.Object);
+            MMETechnique tec = ss ? GetDrawTechnique(mx, MMETechnique.TecType.ObjectSS)
+                : GetDrawTechnique(mx, MMETechnique.TecType.Object);
             if (tec == null) return;
 
             // isBasic stops a basic technique from switching to itself for BasicDraw passes.
@@ -867,7 +867,7 @@ namespace MMEEffectClass
                 }
                 finally
                 {
-                    if (tec != null)
+                    if (tec != null && tec.ScriptCtrl != null)
                         tec.Effect.End();
                 }
             }
@@ -1415,7 +1415,7 @@ namespace MMEEffectClass
                         // nested loops unwind in stack order.
                         if (info.Count < info.LoopCount)
                         {
-                            i = info.Begin;
+                            i = info.Begin - 1;
                         }
                         else
                             loopCount.Pop();
