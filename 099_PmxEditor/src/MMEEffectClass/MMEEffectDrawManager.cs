@@ -283,11 +283,14 @@ namespace MMEEffectClass
                 }
                 sa = new Size[RenderTargetCount];
                 sa[0] = mainWidth;
-                // Sizes after the main view are taken from swap chains by position, so sa[i + 1]
-                // comes from SwapChains[i] whether or not that chain is enabled.
-                for (int i = 0; i < sa.Length - 1; i++)
+                // Sizes after the main view are taken from the enabled swap chains, in order.
+                int k = 1;
+                for (int i = 0; i < Manager.SwapChains.Length; i++)
                 {
-                    sa[i + 1] = RenderBuffer.PP_S(Manager.SwapChains[i].PresentParameters);
+                    if (Manager.SwapChains[i].Enable)
+                    {
+                        sa[k++] = RenderBuffer.PP_S(Manager.SwapChains[i].PresentParameters);
+                    }
                 }
             }
 
