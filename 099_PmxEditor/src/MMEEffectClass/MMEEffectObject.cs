@@ -851,6 +851,9 @@ namespace MMEEffectClass
                             g.Effect.SetTexture(g.Handle, g.Texture);
                         }
                     }
+                }
+                if (this.AnimatedTextures != null)
+                {
                     foreach (MMEAnimatedTexture g in this.AnimatedTextures)
                     {
                         if (g.Texture != null && g.Handle != null)
