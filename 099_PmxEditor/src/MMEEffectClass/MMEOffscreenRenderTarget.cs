@@ -93,9 +93,9 @@ namespace MMEEffectClass
                         return System.Text.RegularExpressions.Regex.Escape(s);
                     });
                 // Each character is rewritten separately: '?' becomes '.', '*' becomes '.*', and
-                // the rest is escaped. For example, "a*.x" becomes "a.*\.x". The pattern is not
-                // anchored, so it matches anywhere within a name.
-                string matchStr = System.Text.RegularExpressions.Regex.Replace(RenderObject, ".", ev);
+                // the rest is escaped. For example, "a*.x" becomes "a.*\.x". The pattern is
+                // anchored, so it must match the whole name.
+                string matchStr = "^" + System.Text.RegularExpressions.Regex.Replace(RenderObject, ".", ev) + "$";
                 RenderObjectList.Capacity = obj.Length;
                 for(int i=0; i<obj.Length; i++){
                     if(!extTable.ContainsKey(obj[i])
