@@ -313,6 +313,9 @@ namespace MMEEffectClass
                                 }
                                 break;
 
+                            case ScriptStatement.ScripStatementType.EndLoop:
+                                break;
+
                             default:
                                 continue;
                         }
