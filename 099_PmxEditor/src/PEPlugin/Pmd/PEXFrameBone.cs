@@ -9,7 +9,7 @@ namespace PEPlugin.Pmd
     class PEXFrameBone : PEFrameNode, IPEXFrameBone
     {
         /// <summary>
-        /// Bones of this frame node. Every constructor starts it empty.
+        /// Bones of this frame node. The PEXFrameBone copy constructor copies the source's list; the others start it empty.
         /// </summary>
         private List<IPEXBone> m_boneList;
         /// <summary>
@@ -36,9 +36,9 @@ namespace PEPlugin.Pmd
         public PEXFrameBone(PEXFrameBone fb)
             : base(fb)
         {
-            // The source's bone list is not carried over, so an instance made by Clone() starts
-            // with no bones.
-            m_boneList = new List<IPEXBone>();
+            // The source's bone list is copied into a new list, so an instance made by Clone()
+            // holds the same bones.
+            m_boneList = new List<IPEXBone>(fb.m_boneList);
         }
 
         //--------------------
