@@ -699,8 +699,9 @@ namespace PEPlugin.Pmd
             }
             for (int i = removeMat.Count - 1; i >= 0; i--)
             {
-                // FrameExpression is not checked again, so a removed expression can still be
-                // referenced there.
+                // A removed expression is also dropped from FrameExpression.
+                var ex = pex.Expression[removeMat[i]];
+                while (pex.FrameExpression.Remove(ex)) { }
                 pex.Expression.RemoveAt(removeMat[i]);
             }
         }
