@@ -246,8 +246,9 @@ namespace PEPlugin.Pmd
 
                 var px = k as PmxLib.PmxIK;
 
-                // cnt is the source link count, not the count after dropped links; if any link was
-                // dropped, kx.Links[j] goes past its end in either branch.
+                // cnt is reset to the count after dropped links, so kx.Links[j] stays within its
+                // end in either branch.
+                cnt = kx.Links.Count;
                 if (px.LinkList.Count == cnt)
                 {
                     // Keeping existing IKLink objects when counts match keeps their other
