@@ -418,23 +418,15 @@ namespace PEPlugin.Pmx
 					int count = 0;
 					foreach (var f in mat.PXFaces)
 					{
-						// Any corner whose vertex is not in this model is left out, and FaceCount
-						// counts only what was written. That count can then stop being a multiple
-						// of 3, which misaligns the triangles when they are read back.
-						if (m_vxTable.ContainsKey(f.Vertex1))
+						// A face with any corner whose vertex is not in this model is left out
+						// whole, and FaceCount counts only what was written, so it stays a
+						// multiple of 3.
+						if (m_vxTable.ContainsKey(f.Vertex1) && m_vxTable.ContainsKey(f.Vertex2) && m_vxTable.ContainsKey(f.Vertex3))
 						{
 							base.FaceList.Add(m_vxTable[f.Vertex1]);
-							count++;
-						}
-						if (m_vxTable.ContainsKey(f.Vertex2))
-						{
 							base.FaceList.Add(m_vxTable[f.Vertex2]);
-							count++;
-						}
-						if (m_vxTable.ContainsKey(f.Vertex3))
-						{
 							base.FaceList.Add(m_vxTable[f.Vertex3]);
-							count++;
+							count += 3;
 						}
 					}
 					mat.FaceCount = count;
@@ -505,7 +497,7 @@ namespace PEPlugin.Pmx
 			}
 
 			// 表示枠
-			if (update == PmxUpdateObject.All || update == PmxUpdateObject.None)
+			if (update == PmxUpdateObject.All || update == PmxUpdateObject.Nodes)
 			{
 				if (PXRootNode != null) PXRootNode.ConvertToBase(m_bxTable, m_mxTable);
 				if (PXExpressionNode != null) PXExpressionNode.ConvertToBase(m_bxTable, m_mxTable);
@@ -693,9 +685,8 @@ namespace PEPlugin.Pmx
 						}
 						for (int j = bone.IK.Links.Count - 1; j >= 0; j--)
 						{
-							// A null link bone is not checked first, so a link with no bone
-							// reaches the table lookup as a null key.
-							if (!m_bxTable.ContainsKey(bone.IK.Links[j].Bone))
+							// A link with no bone, or a bone not in this model, is removed.
+							if (bone.IK.Links[j].Bone == null || !m_bxTable.ContainsKey(bone.IK.Links[j].Bone))
 								bone.IK.Links.RemoveAt(j);
 						}
 					}
