@@ -69,8 +69,8 @@ namespace PEPlugin.Vme
         /// </summary>
         public int LastFrame
         {
-            // The largest last frame among enabled camera channels, the light and enabled bones;
-            // morphs are not taken into account. With nothing enabled the result is 0.
+            // The largest last frame among enabled camera channels, the light, enabled bones and
+            // enabled morphs. With nothing enabled the result is 0.
             get
             {
                 int v = 0;
@@ -92,6 +92,14 @@ namespace PEPlugin.Vme
                     if (Bone[i].Enable)
                     {
                         v = Math.Max(v, Bone[i].LastFrame);
+                    }
+                }
+                for (int i = 0; i < Morph.Count; i++)
+                {
+                    var morph = Morph[i] as PEVmeSingleValueElement;
+                    if (morph.Enable)
+                    {
+                        v = Math.Max(v, morph.LastFrame);
                     }
                 }
                 return v;
@@ -136,9 +144,9 @@ namespace PEPlugin.Vme
         /// <param name="updateGroup">グループ再設定するか</param>
         public IPEVmeBone AddBone(string name, SlimDX.Vector3 pos, bool updateGroup = true)
         {
-            // Once initialised from a pmd model the bone set is fixed to the model; bones can only
-            // be added in the free, uninitialised state.
-            if (this.EnablePmd) { throw new Exception("初期化状態により追加できません."); }
+            // Once initialised from a pmd or pmx model the bone set is fixed to the model; bones can
+            // only be added in the free, uninitialised state.
+            if (this.EnablePmd || this.EnablePmx) { throw new Exception("初期化状態により追加できません."); }
             if (string.IsNullOrEmpty(name)) { throw new Exception("名前を空文字にはできません."); }
             PEVmeBone bone = new PEVmeBone(this) { Name = name, InitialPosition = pos };
             _boneList.Add(bone);
@@ -424,8 +432,8 @@ namespace PEPlugin.Vme
             GroupMorph = CreateGroupMorph();
             #endregion
 
-            // Only EnablePmx is set here, so AddBone and AddMorph stay allowed after pmx
-            // initialisation since they check only EnablePmd.
+            // Set last, because AddBone above throws once this flag is true; AddMorph stays
+            // allowed after pmx initialisation since it checks only EnablePmd.
             EnablePmx = true;
         }
 
