@@ -204,9 +204,9 @@ namespace PmxEditor
 				{
 					// Material indices outside the table are skipped.
 					if (!CP.InRange(matToVxTable, mi)) continue;
-					// Add throws on a duplicate key, so materials sharing a vertex, or a material
-					// listed twice, would throw here.
-					foreach (var key in matToVxTable[mi].Keys) tmpt.Add(key, 0);
+					// Materials sharing a vertex, or a material listed twice, store each vertex
+					// key only once.
+					foreach (var key in matToVxTable[mi].Keys) tmpt[key] = 0;
 				}
 			}
 
@@ -216,7 +216,7 @@ namespace PmxEditor
 				foreach (var ei in ExceptMaterialList)
 				{
 					if (!CP.InRange(matToVxTable, ei)) continue;
-					foreach (var key in matToVxTable[ei].Keys) texcept.Add(key, 0);
+					foreach (var key in matToVxTable[ei].Keys) texcept[key] = 0;
 				}
 			}
 
@@ -758,10 +758,9 @@ namespace PmxEditor
 
 		public override Vector3 GetGuideOriginPos()
 		{
-			if (GuideType == AnchorGuideType.Axis && m_guideDir != Vector3.Zero)
+			if (GuideType == AnchorGuideType.Axis && m_guideDir != Vector3.Zero && (m_guideFaceIndex1 >= 0 || m_guideFaceIndex2 >= 0))
 			{
-				// If both indices are -1 while the direction is non-zero, this indexes with -1 and
-				// throws.
+				// At least one guide face exists here, so the missing one falls back to the other.
 				if (m_guideFaceIndex1 < 0) return m_faceOrigin[m_guideFaceIndex2];
 				if (m_guideFaceIndex2 < 0) return m_faceOrigin[m_guideFaceIndex1];
 				return 0.5f * (m_faceOrigin[m_guideFaceIndex1] + m_faceOrigin[m_guideFaceIndex2]);
