@@ -122,9 +122,9 @@ namespace PmxEditor
                     PmxVertex v1 = pmx.VertexList[faces[targetFace + 1]];
                     Vector3 a = pmx.VertexList[faces[targetFace + 2]].Position - v0.Position;
                     Vector3 b = v1.Position - v0.Position;
-                    // The cross product of (v2 - v0) and (v1 - v0) keeps the winding this normal
-                    // is meant to have; swapping a and b would flip every repaired normal.
-                    Vector3 c = Vector3.Cross(a, b);
+                    // The cross product of (v1 - v0) and (v2 - v0) keeps the winding this normal
+                    // is meant to have; swapping b and a would flip every repaired normal.
+                    Vector3 c = Vector3.Cross(b, a);
                     normal += c;
                 }
 
