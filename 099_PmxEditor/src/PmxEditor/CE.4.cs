@@ -937,11 +937,16 @@ namespace PmxEditor
             for (int i = 0; i < faceIx.Length; i++)
             {
                 int vix = pmx.FaceList[faceIx[i]];
-                // Each selected entry that uses a shared vertex gets its own copy, even when
-                // several selected entries use the same vertex. dverDic records every copy so that
-                // morphs can follow.
+                // Each selected entry that uses a shared vertex gets its own copy, except with
+                // onlyOutline, where selected entries using the same vertex share one copy.
+                // dverDic records every copy so that morphs can follow.
                 if (remDic.ContainsKey(vix) == true)
                 {
+                    if (onlyOutline == true && dverDic.ContainsKey(vix) == true)
+                    {
+                        pmx.FaceList[faceIx[i]] = dverDic[vix][0];
+                        continue;
+                    }
                     PmxVertex newVert = new PmxVertex(pmx.VertexList[vix]);
                     pmx.VertexList.Add(newVert);
                     int newVix = pmx.VertexList.Count - 1;
