@@ -980,19 +980,20 @@ namespace PmxEditor
             vertexCount = targetMorph.OffsetList.Count;
             for (int i = 0; i < vertexCount; i++)
             {
-                // Every offset is cast to PmxVertexMorph, even when IsUV lets a UV morph through;
-                // a failed cast gives null and the Index access then throws.
+                // Each offset is either a vertex offset or, for a UV morph, a UV offset.
                 PmxVertexMorph targetOffset = targetMorph.OffsetList[i] as PmxVertexMorph;
+                PmxUVMorph targetUV = targetMorph.OffsetList[i] as PmxUVMorph;
+                int offsetIndex = targetOffset != null ? targetOffset.Index : targetUV.Index;
 
-                if (vert2IndexTable.ContainsKey(targetOffset.Index))
+                if (vert2IndexTable.ContainsKey(offsetIndex))
                 {
                     // 含んでいるほうに入れる
-                    dstMorphHas.OffsetList.Add(new PmxVertexMorph(targetOffset));
+                    AddOffsetCopy(dstMorphHas, targetOffset, targetUV);
                 }
                 else
                 {
                     // 含んでいないほうに入れる
-                    dstMorphNon.OffsetList.Add(new PmxVertexMorph(targetOffset));
+                    AddOffsetCopy(dstMorphNon, targetOffset, targetUV);
                 }
             }
 
@@ -1023,6 +1024,18 @@ namespace PmxEditor
                 nd.ElementList.Insert(elx + 1, el);
             }
             return true;
+        }
+
+        private static void AddOffsetCopy(PmxMorph dst, PmxVertexMorph v, PmxUVMorph uv)
+        {
+            if (v != null)
+            {
+                dst.OffsetList.Add(new PmxVertexMorph(v));
+            }
+            else
+            {
+                dst.OffsetList.Add(new PmxUVMorph(uv));
+            }
         }
 
         /// <summary>
@@ -1270,12 +1283,12 @@ namespace PmxEditor
 					for (int j = 0; j < morph.OffsetList.Count; j++)
 					{
 						PmxGroupMorph offset = morph.OffsetList[j] as PmxGroupMorph;
-						// Flip morphs never combine ratios: a matching index goes to the else
-						// branch and Add throws because the key is already in the table.
-						if (indexTable.ContainsKey(offset.Index) && main.IsGroup)
+						// Flip morphs never combine ratios: a matching index keeps the
+						// target's entry.
+						if (indexTable.ContainsKey(offset.Index))
 						{
 							// 次のオフセットにオフセットを足しこむ
-							if (add)
+							if (add && main.IsGroup)
 							{
 								((PmxGroupMorph)(main.OffsetList[indexTable[offset.Index]])).Ratio += offset.Ratio;
 							}
