@@ -491,7 +491,8 @@ namespace PmxEditor
             }
             catch (Exception)
             {
-
+                if (mesh != null) { mesh.Dispose(); }
+                throw;
             }
 
             return mesh;
