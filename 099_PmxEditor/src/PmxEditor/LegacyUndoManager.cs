@@ -144,7 +144,7 @@ namespace PmxEditor
             if (RedoChanged != null) RedoChanged.Invoke(this, EventArgs.Empty);
 
             // Called again after the push, but it returns false at once if the pass started by
-            // PushUndo is still running.
+            // PushUndo is still queued or running.
             CompressBuffer(true);
         }
 
@@ -1274,9 +1274,9 @@ namespace PmxEditor
         public bool CompressBuffer(bool async = true)
         {
             // Returns false without queuing anything if a pass is already flagged or its task is
-            // still running. The buffers that push skipped are picked up by the next call, because
+            // still queued or running. The buffers that push skipped are picked up by the next call, because
             // every pass rescans the whole undo stack.
-            if (m_compressFlag || (m_compressTask != null && m_compressTask.Status == System.Threading.Tasks.TaskStatus.Running))
+            if (m_compressFlag || (m_compressTask != null && !m_compressTask.IsCompleted))
                 return false;
 
             if (async)
@@ -1341,10 +1341,10 @@ namespace PmxEditor
         /// </summary>
         public void CompressCancelWait()
         {
-            // Waits for any running pass to stop before the caller touches the stack. This keeps
+            // Waits for any queued or running pass to stop before the caller touches the stack. This keeps
             // Undo from popping and decompressing a buffer that the background pass is compressing
             // at the same moment.
-            if (m_compressFlag || (m_compressTask != null && m_compressTask.Status == System.Threading.Tasks.TaskStatus.Running))
+            if (m_compressFlag || (m_compressTask != null && !m_compressTask.IsCompleted))
             {
                 m_compressCancel = true;
                 m_compressTask.Wait();
