@@ -690,7 +690,7 @@ namespace PmxEditor
 			iReadPos += FrameWindow.ByteCount;
 
 			//以下省略存在確認
-			if ( bytes.Length <= iReadPos ) { return; } //（互換性のためファイル終端まで読み込まずにもすむ）
+			if ( bytes.Length <= iReadPos ) { Clear_NameE(); EnglishFlag = false; InitializeToon(); BodyList.Clear(); JointList.Clear(); return; } //（互換性のためファイル終端まで読み込まずにもすむ）
 			if ( bytes[iReadPos] == 0 )
 			{
 				// Without English data all English names are blanked so stale values do not
