@@ -634,9 +634,9 @@ namespace PmxEditor
         {
             //Pythonが検索文字列にnullを渡すらしいので対応.
             try { 
-            // The contains flag is passed inverted from e.ContainsText. In contains mode, a null
+            // The contains flag is passed as given by e.ContainsText. In contains mode, a null
             // or empty text matches every plugin.
-            int[] pluginIndexs = this.FindRegisteredPluginIndex(e.MenuText, false, !e.ContainsText);
+            int[] pluginIndexs = this.FindRegisteredPluginIndex(e.MenuText, false, e.ContainsText);
             if (pluginIndexs.Length != 0)
             {
                 e.FindPlugins = pluginIndexs;
