@@ -676,8 +676,7 @@ namespace PmxEditor
                 for (int i = 0; i < pmx2.MaterialList.Count; i++)
                 {
                     var mat = pmx2.MaterialList[i];
-                    // This sum is not compared against the model's face count here, so
-                    // InvalidMaterialSumFace is never set by this method.
+                    // This sum is compared against the model's face count after the loop.
                     MaterialSumFaceCount += mat.FaceCount;
 
                     if (string.IsNullOrEmpty(mat.Name))
@@ -710,6 +709,7 @@ namespace PmxEditor
                         nonToon.Add(i);
                 }
 
+                this.InvalidMaterialSumFace = MaterialSumFaceCount != pmx2.FaceList.Count;
                 this.NameEmptyMaterials = nameEmpty.ToArray();
                 this.NameDupliMaterials = dupli.ToArray();
                 this.NonFaceMaterials = faceEmpty.ToArray();
