@@ -759,12 +759,18 @@ namespace PmxEditor
             {
                 PMD_IK ik = ikList[i];
                 // The target and link bones are marked with their kind only after every bone
-                // exists. This overrides whatever kind GetNearPmdBoneKind gave them, and it uses
-                // indices without any range check.
-                pmd.BoneList[ik.Target].Kind = PMD_Bone.KindType.IKTo;
+                // exists. This overrides whatever kind GetNearPmdBoneKind gave them, and indices
+                // outside the bone list are skipped.
+                if (CP.InRange(pmd.BoneList, ik.Target))
+                {
+                    pmd.BoneList[ik.Target].Kind = PMD_Bone.KindType.IKTo;
+                }
                 for (int j = 0; j < ik.LinkList.Count; j++)
                 {
-                    pmd.BoneList[ik.LinkList[j]].Kind = PMD_Bone.KindType.IKLink;
+                    if (CP.InRange(pmd.BoneList, ik.LinkList[j]))
+                    {
+                        pmd.BoneList[ik.LinkList[j]].Kind = PMD_Bone.KindType.IKLink;
+                    }
                 }
                 pmd.IKList.Add(ik);
             }
