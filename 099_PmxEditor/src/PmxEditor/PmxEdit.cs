@@ -661,10 +661,13 @@ namespace PmxEditor
 					PmxBoneMorph bmrp = mo.OffsetList[j] as PmxBoneMorph;
 					if (delTable.ContainsKey(bmrp.Index))
 					{
-						mo.OffsetList.RemoveAt(j);
-
 						if (!refMo.ContainsKey(i))
+						{
 							refMo.Add(i, 0);
+							if (bufs != null) bufs.Add(m.ConvertUndoBuffer(LegacyUndoType.Morph, i, true));
+						}
+
+						mo.OffsetList.RemoveAt(j);
 					}
 				}
 			}
@@ -673,13 +676,7 @@ namespace PmxEditor
 			//Undo
 			if (m != null)
 			{
-				// The morph snapshots are taken after the offsets have already been removed, so
-				// undo restores those morphs in their edited form.
-				foreach (var k in refMo.Keys)
-				{
-					bufs.Add(m.ConvertUndoBuffer(LegacyUndoType.Morph, k, true));
-				}
-
+				// The morph snapshots were taken above, before their first offset was removed.
 				bufs.Add(m.ConvertUndoBuffer(LegacyUndoType.BoneList, 0, true));
 
 				m.SetUndo(m.CreateGroupBuffer(bufs.ToArray()));
@@ -2334,9 +2331,8 @@ namespace PmxEditor
 
 			if (m != null)
 			{
-				// This undo group records the morph remap table, not the body remap table that
-				// SwapRangeBody uses.
-				var m1 = m.ConvertUndoBuffer(LegacyUndoType.RemapMorph, 0, true);
+				// This undo group records the body remap table, as SwapRangeBody does.
+				var m1 = m.ConvertUndoBuffer(LegacyUndoType.RemapBody, 0, true);
 				var m2 = m.ConvertUndoBuffer(LegacyUndoType.Body, ix1, true);
 				var m3 = m.ConvertUndoBuffer(LegacyUndoType.Body, ix2, true);
 
