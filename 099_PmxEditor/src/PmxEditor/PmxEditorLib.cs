@@ -54,10 +54,11 @@ namespace PmxEditor
 
         public virtual void Insert(int ix, T key)
         {
-            // Only the inserted key's PreFrameIndex is refreshed. The key now following it keeps
-            // the frame of its former predecessor.
+            // The inserted key and the key now following it get their PreFrameIndex refreshed.
             this.m_keyList.Insert(ix, key);
             this.SetPreFrameIndex(ix);
+            if (ix + 1 < this.m_keyList.Count)
+                this.SetPreFrameIndex(ix + 1);
         }
 
         protected void SetPreFrameIndex(int ix)
@@ -81,6 +82,8 @@ namespace PmxEditor
         public void Normalize()
         {
             this.m_keyList.Sort(VmdFrameBase.Compare);
+            for (int i = 0; i < this.m_keyList.Count; i++)
+                this.SetPreFrameIndex(i);
         }
 
         /// <summary>
@@ -292,6 +295,7 @@ namespace PmxEditor
         {
             var pose = new Pose(Vector3.Zero,Quaternion.Identity);
             int iMax = this.m_keyList.Count;
+            if (iMax <= 0) return pose;
             int find = FindFrameIndex(frameIndex);
             if (find >= 0)
             {
@@ -432,6 +436,7 @@ namespace PmxEditor
         {
             VmdVisibleIKKey state = null;
             int iMax = this.m_keyList.Count;
+            if (iMax <= 0) return state;
             int find = FindFrameIndex(frameIndex);
             if (find >= 0)
             {
