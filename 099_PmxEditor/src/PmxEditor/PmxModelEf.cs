@@ -411,7 +411,16 @@ namespace PmxEditor
             {
                 if ( m_enableTransform != value )
                 {
-                    if ( value ) { if ( Pmx != null ) CreateVertexBuffer( Pmx.VertexList ); }
+                    m_enableTransform = value;
+                    if ( value )
+                    {
+                        if ( Pmx != null )
+                        {
+                            var vb = CreateVertexBuffer( Pmx.VertexList );
+                            if ( m_vb != null ) m_vb.Dispose();
+                            m_vb = vb;
+                        }
+                    }
                     else ReleaseTransformBuffer();
                 }
                 m_enableTransform = value;
@@ -956,7 +965,7 @@ namespace PmxEditor
             device.SetRenderState( RenderState.ZEnable, true );
             device.SetRenderState( RenderState.CullMode, Cull.None );
 
-            m_oldWorld = device.GetTransform( TransformState.World );
+            Matrix zOldWorld = device.GetTransform( TransformState.World );
             int ps = 0;
             int vn = Pmx.VertexList.Count;
 
@@ -1052,7 +1061,7 @@ namespace PmxEditor
 
             device.SetRenderState( RenderState.CullMode, oldCull );
             device.SetRenderState( RenderState.ZEnable, oldFloorDraw );
-            device.SetTransform( TransformState.World, m_oldWorld );
+            device.SetTransform( TransformState.World, zOldWorld );
 
             m_manager.ResetRenderTarget();
         }
