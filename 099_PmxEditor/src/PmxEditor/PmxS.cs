@@ -105,6 +105,16 @@ namespace PmxEditor
             base.FromPmx(pmx);
             this.ObjectIndexManager.ClearTable();
             this.Skeleton = sleton;
+            if (sleton != null)
+            {
+                foreach (var v in sleton.AnchorManager)
+                {
+                    if (v != null)
+                    {
+                        v.SetPmx(this);
+                    }
+                }
+            }
         }
 
         public override void FromStreamEx(Stream s, PmxElementFormat f = null)
