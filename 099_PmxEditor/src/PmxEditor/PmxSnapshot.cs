@@ -1058,6 +1058,10 @@ namespace PmxEditor
                                 else if (flags.IsCoBody)
                                 {
                                     //属性毎指定上書き
+                                    if (IsAttribute(flags.Body, BodyAttribute.Mode))
+                                    {
+                                        work.Mode = item.Mode;
+                                    }
                                     if (IsAttribute(flags.Body, BodyAttribute.Group))
                                     {
                                         work.Group = item.Group;
