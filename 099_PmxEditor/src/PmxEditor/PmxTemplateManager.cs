@@ -38,7 +38,7 @@ namespace PmxEditor
 				var line = lines[i].Trim();
 				// Lines starting with ';' after trimming are comments, such as
 				// SoftBodyTemplateHeader.
-				if (line[0] == ';') continue;
+				if (line.Length == 0 || line[0] == ';') continue;
 
 				// A line that fails to parse is skipped so one bad preset does not block the rest.
 				try
