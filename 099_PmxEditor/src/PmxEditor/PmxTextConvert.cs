@@ -2672,7 +2672,7 @@ namespace PmxEditor
                     var lbn = GetText(item.Elements, 2);
                     // Rows whose link bone name is not in bxTable are dropped entirely. They are
                     // neither appended nor replaced.
-                    if (bxTable.ContainsKey(lbn))
+                    if (lbn != null && bxTable.ContainsKey(lbn))
                     {
                         var bx = bxTable[lbn];
                         if (lxTable.ContainsKey(bx))
