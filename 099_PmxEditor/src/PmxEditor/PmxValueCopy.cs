@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 using SlimDX;
 
@@ -103,6 +104,14 @@ namespace PmxEditor
             // CopyFromText.
             if ( spl.Length == 0 )
                 return false;
+
+            // The copied text uses invariant numbers; turn them into current-culture text for CopyFromText.
+            for ( int i = 0; i < spl.Length; i++ )
+            {
+                float f;
+                if ( float.TryParse( spl[i], NumberStyles.Float, CultureInfo.InvariantCulture, out f ) )
+                    spl[i] = f.ToString( "R" );
+            }
 
             CopyFromText( spl );
             return true;
@@ -304,24 +313,24 @@ namespace PmxEditor
                 break;
 
             case PmxValueKind.Float:
-                s = v.GetValue_Float().ToString();
+                s = v.GetValue_Float().ToString( CultureInfo.InvariantCulture );
                 break;
 
             case PmxValueKind.Vector2:
                 Vector2 v2 = v.GetValue_Vector2();
-                // The numbers use the current culture, so where the decimal separator is a comma
-                // the text cannot be split apart again by CopyFromClipboard.
-                s = v2.X + "," + v2.Y;
+                // The numbers use the invariant culture, so the decimal separator is never a comma
+                // and CopyFromClipboard can split the text apart again.
+                s = v2.X.ToString( CultureInfo.InvariantCulture ) + "," + v2.Y.ToString( CultureInfo.InvariantCulture );
                 break;
 
             case PmxValueKind.Vector3:
                 Vector3 v3 = v.GetValue_Vector3();
-                s = v3.X + "," + v3.Y + "," + v3.Z;
+                s = v3.X.ToString( CultureInfo.InvariantCulture ) + "," + v3.Y.ToString( CultureInfo.InvariantCulture ) + "," + v3.Z.ToString( CultureInfo.InvariantCulture );
                 break;
 
             case PmxValueKind.Vector4:
                 Vector4 v4 = v.GetValue_Vector4();
-                s = v4.X + "," + v4.Y + "," + v4.Z + "," + v4.W;
+                s = v4.X.ToString( CultureInfo.InvariantCulture ) + "," + v4.Y.ToString( CultureInfo.InvariantCulture ) + "," + v4.Z.ToString( CultureInfo.InvariantCulture ) + "," + v4.W.ToString( CultureInfo.InvariantCulture );
                 break;
 
             default:
