@@ -73,23 +73,23 @@ namespace PmxEditor
 			var BoneIndexDic = PmxL.CP.ListToTable(pmx.BoneList, i => pmx.BoneList[i].Name);
 			// CreateAnchor returns null for an unknown Shape value, and that null is added to the
 			// list as it is.
+			int start = am.AnchorList.Count;
 			for (int i = 0; i < Anchor.Length; i++) am.AnchorList.Add(Anchor[i].CreateAnchor(pmx, MaterialIndexDic, BoneIndexDic));
 
-			// Anchors were appended after any kept ones, so the am[i] writes below cover only the
-			// new anchors when AnchorList started empty; with clearAnchor false, am[i] addresses
-			// existing anchors instead of the new ones.
+			// Anchors were appended after any kept ones, so the writes below are offset by the
+			// number of kept anchors and address only the new ones.
 			var IndexTable = PmxL.CP.ListToTable(am.AnchorList, i => am.AnchorList[i].Name);
 			for (int i = 0; i < Anchor.Length; i++)
 			{
 				string pa = Anchor[i].ParentAnchor;
 				// A missing or unknown parent name becomes -1, meaning no parent, rather than
 				// failing the load.
-				if (!String.IsNullOrEmpty(pa) && IndexTable.ContainsKey(pa)) am[i].ParentAnchor = IndexTable[pa];
-				else am[i].ParentAnchor = -1;
+				if (!String.IsNullOrEmpty(pa) && IndexTable.ContainsKey(pa)) am[start + i].ParentAnchor = IndexTable[pa];
+				else am[start + i].ParentAnchor = -1;
 
 				string ma = Anchor[i].MirrorAnchor;
-				if (!String.IsNullOrEmpty(ma) && IndexTable.ContainsKey(ma)) am[i].MirrorAnchor = IndexTable[ma];
-				else am[i].MirrorAnchor = -1;
+				if (!String.IsNullOrEmpty(ma) && IndexTable.ContainsKey(ma)) am[start + i].MirrorAnchor = IndexTable[ma];
+				else am[start + i].MirrorAnchor = -1;
 			}
 		}
 		#endregion
