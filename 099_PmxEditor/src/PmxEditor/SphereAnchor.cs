@@ -128,6 +128,8 @@ namespace PmxEditor
         {
             if (!CP.InRange(Position, ix)) { return; }
             Position[ix] = pos;
+            // With a fixed radius, moving the center keeps R; the surface point follows it.
+            if (FixR && ix == 0) { UpdatePosition(); return; }
             SetRegion(Position, false);
         }
 
