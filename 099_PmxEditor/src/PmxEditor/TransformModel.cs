@@ -363,11 +363,10 @@ namespace PmxEditor
             {
                 OrderA[i].ReParameter_FromLocal();
             }
-            // The append pass runs over OrderB two times in a row. OrderA gets no append pass
-            // here.
-            for (int i = 0; i < OrderB.Length; i++)
+            // The append pass runs over OrderA, then OrderB, in evaluation order.
+            for (int i = 0; i < OrderA.Length; i++)
             {
-                OrderB[i].ReParameter_FromLocal_Add();
+                OrderA[i].ReParameter_FromLocal_Add();
             }
             for (int i = 0; i < OrderB.Length; i++)
             {
