@@ -450,7 +450,7 @@ namespace PmxEditor
             for (int i = 0; i < n; i++) buf.Morphs[i].ResetIndex(pmx.MorphList[i]);
             n = Math.Min(buf.SoftBodys.Length, pmx.SoftBodyList.Count);
             for (int i = 0; i < n; i++) buf.SoftBodys[i].ResetIndex(pmx.SoftBodyList[i]);
-            if (pmx.Skeleton != null)
+            if (pmx.Skeleton != null && buf.Anchors != null)
             {
                 n = Math.Min(buf.Anchors.Length, pmx.Skeleton.AnchorManager.AnchorList.Count);
                 for (int i = 0; i < n; i++) buf.Anchors[i].ResetIndex(pmx.Skeleton.AnchorManager.AnchorList[i]);
