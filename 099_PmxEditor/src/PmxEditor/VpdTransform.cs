@@ -63,7 +63,7 @@ namespace PmxEditor
             m_mxTable = CP.ListToTable( m_pmx.MorphList, ix => m_pmx.MorphList[ix].Name );
 
             //モーフデータ
-            MorphValues = new float[m_mxTable.Keys.Count];
+            MorphValues = new float[m_pmx.MorphList.Count];
         }
 
 
@@ -76,7 +76,7 @@ namespace PmxEditor
         {
             // A null selection means every bone with a transform slot, or every morph.
             if ( bx == null )
-                bx = Enumerable.Range( 0, m_transModel.Transform.Length ).ToArray();
+                bx = Enumerable.Range( 0, Math.Min( m_pmx.BoneList.Count, m_transModel.Transform.Length ) ).ToArray();
             if ( mx == null )
                 mx = Enumerable.Range( 0, m_pmx.MorphList.Count ).ToArray();
 
