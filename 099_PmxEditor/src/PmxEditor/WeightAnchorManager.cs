@@ -473,7 +473,7 @@ namespace PmxEditor
                     };
                     // Returns guide values in anchor order when there are at most count of them.
                     // With more, they are sorted ascending and only the smallest count values are
-                    // kept. After sorting, the values no longer line up with acList indices.
+                    // kept. acList is reordered the same way, so the values line up with acList indices.
                     Func<int, List<float>> calcWeight = (count) =>
                     {
                         var calcList = new List<float>(acList.Count);
@@ -481,7 +481,11 @@ namespace PmxEditor
                             calcList.Add(acList[ix].CalcWeightGuideValue(v.Position));
                         if (calcList.Count <= count)
                             return calcList;
-                        calcList.Sort();
+                        var order = Enumerable.Range(0, calcList.Count).OrderBy(ix => calcList[ix]).ToList();
+                        var sortedAc = order.Select(ix => acList[ix]).ToList();
+                        calcList = order.Select(ix => calcList[ix]).ToList();
+                        acList.Clear();
+                        acList.AddRange(sortedAc);
                         for (int ix = calcList.Count - 1; ix >= count; ix--)
                             calcList.RemoveAt(ix);
                         return calcList;
@@ -669,6 +673,7 @@ namespace PmxEditor
                     // ガイド設定が一つも無い場合は、等分割
                     if ((dt == PmxVertex.DeformType.QDEF || dt == PmxVertex.DeformType.BDEF4) && acList.Count > 2)
                     {
+                        v.Deform = dt;
                         if (acList.Count == 3)
                         {
                             v.Weight[0].Bone = acList[0].Bone;
@@ -689,7 +694,7 @@ namespace PmxEditor
                             }
                         }
                     }
-                    else if (acList.Count == 2)
+                    else if (acList.Count >= 2)
                     {
                         v.Deform = PmxVertex.DeformType.BDEF2;
                         v.Weight[0].Bone = acList[0].Bone;
