@@ -174,9 +174,6 @@ namespace SDXLib
 		// カメラを初期位置に戻す
 		public void Reset(bool render = true)
 		{
-			// 一時リセットのバックアップ作成
-			if (m_preReset == null)
-				m_preReset = new CameraParameter();
 			// The pre-reset pose is saved only when the camera differs from the target pose, so
 			// resetting twice in a row keeps the pose from before the first reset for PreReset.
 			if (UserReset) {
@@ -185,6 +182,9 @@ namespace SDXLib
 					m_camera.CameraTarget		!= UserInitialTarget ||
 					m_camera.CameraUpVector		!= UserInitialUpVector) {
 
+					// 一時リセットのバックアップ作成
+					if (m_preReset == null)
+						m_preReset = new CameraParameter();
 					CameraParameter.CopyParameter(m_camera, m_preReset, true);
 				}
 				// リセット
@@ -197,6 +197,9 @@ namespace SDXLib
 					m_camera.CameraTarget		!= InitialTarget ||
 					m_camera.CameraUpVector		!= InitialUpVector) {
 
+					// 一時リセットのバックアップ作成
+					if (m_preReset == null)
+						m_preReset = new CameraParameter();
 					CameraParameter.CopyParameter(m_camera, m_preReset, true);
 				}
 				// リセット
