@@ -957,6 +957,7 @@ namespace SDXLib {
         
         public IEnumerable<PresentParameters> EnumPresentParameters() {
             yield return PresentParameters;
+            if (SwapChains == null) { yield break; }
             for (int i = 0; i < SwapChains.Length; i++) {
                 yield return SwapChains[i].PresentParameters;
             }
