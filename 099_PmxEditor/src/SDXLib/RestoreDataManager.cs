@@ -140,22 +140,29 @@ namespace SDXLib
                     }
                     else
                     {
+                        var restoreMrb = m_mrbTable[key] == null ? null : m_mrbTable[key](Manager.Direct3DDevice);
                         for (int i = 0; i < key.Buffer.Length; i++)
                         {
                             var rbuf = key.Buffer[i];
                             if (rbuf != null)
                             {
-                                if (m_mrbTable[key] == null)
+                                if (m_rbTable.ContainsKey(rbuf))
+                                {
+                                    // Already restored by the render buffer loop above.
+                                    if (restoreMrb != null && restoreMrb.Buffer[i] != null)
+                                    {
+                                        restoreMrb.Buffer[i].Dispose();
+                                    }
+                                }
+                                else if (restoreMrb == null)
                                 {
                                     rbuf.CreateBuffer(Manager.Direct3DDevice, rbuf.TexSize, rbuf.Format);
                                 }
                                 else
                                 {
-                                    // Looks up the slot buffer in m_rbTable, so the slot must also
-                                    // be registered through AppendRenderBuffer; otherwise the
-                                    // indexer throws and the catch ends the pass.
-                                    var restoreBuf = m_rbTable[rbuf](Manager.Direct3DDevice, rbuf.TexSize);
-                                    rbuf.FromRenderBuffer(restoreBuf);
+                                    // The slot takes over the matching buffer built by the
+                                    // multi buffer's own factory.
+                                    rbuf.FromRenderBuffer(restoreMrb.Buffer[i]);
                                 }
                             }
                         }
