@@ -574,7 +574,10 @@ namespace SDXLib
 
 					if (isfound)
 					{
-						allBoneList.Add(node);
+						if (node != topNode)
+						{
+							allBoneList.Add(node);
+						}
 						break;
 					}
 				}
