@@ -55,7 +55,8 @@ namespace SDXLib
             if (pp == null)
                 pp = PresentParameters;
 
-            Create(pp, View, false);
+            bool reg = m_regViewtMap != null && m_regViewtMap.ContainsKey(View);
+            Create(pp, View, reg);
         }
 
         /// <summary>
