@@ -290,7 +290,6 @@ namespace SDXLib
 			m_d3d.SetTransform(TransformState.World, worldTransform);
 
 			// 表示
-			matLen = Mesh.GetAttributeTable().Length;
 			for (int i = 0; i < matLen; ++i)
 			{
 				if (DrawSubset != null)
