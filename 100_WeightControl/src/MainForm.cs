@@ -1208,6 +1208,7 @@ namespace WeightControl
             try
             {
                 this.PMX = connect.Pmx.GetCurrentState();
+                GetBoneList();
                 ReloadVertexListBox();
                 if (this.VertexListBox.Items.Count > 0)
                 {
@@ -1287,9 +1288,9 @@ namespace WeightControl
                 }
             else if (this.rBDEF4.Checked) { 
                 
-                // A count of 3 means exactly one box is locked. The step is skipped then, and it
-                // also runs when every box is unlocked.
-                if (GetLockCount() != 3){
+                // A count of 1 means only this bone is unlocked, so nothing can balance it and the
+                // step is skipped.
+                if (GetLockCount() != 1){
                     targetValue.X = value;
                     if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
                     if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
@@ -1324,7 +1325,7 @@ namespace WeightControl
                         if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
                     }
                 }else if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.Y = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
@@ -1352,7 +1353,7 @@ namespace WeightControl
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
                     }
                 }else if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.Z = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
@@ -1370,7 +1371,7 @@ namespace WeightControl
                 V4 targetValue = (V4)Vector4.Zero;
                 float DivVal = GetLockCount() - 1;
                  if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.W = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
@@ -1404,7 +1405,7 @@ namespace WeightControl
                 }
             else if (this.rBDEF4.Checked) { 
                 
-                if (GetLockCount() != 3){
+                if (GetLockCount() != 1){
                     targetValue.X = value;
                     if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
                     if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
@@ -1436,7 +1437,7 @@ namespace WeightControl
                         if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
                     }
                 }else if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.Y = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
@@ -1464,7 +1465,7 @@ namespace WeightControl
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
                     }
                 }else if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.Z = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
@@ -1482,7 +1483,7 @@ namespace WeightControl
                 V4 targetValue = (V4)Vector4.Zero;
                 float DivVal = GetLockCount() - 1;
                  if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.W = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
@@ -1707,7 +1708,7 @@ namespace WeightControl
                 }
             else if (this.rBDEF4.Checked) { 
                 
-                if (GetLockCount() != 3){
+                if (GetLockCount() != 1){
                     targetValue.X = value;
                     if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
                     if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
@@ -1745,7 +1746,7 @@ namespace WeightControl
                         if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
                     }
                 }else if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.Y = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
@@ -1774,7 +1775,7 @@ namespace WeightControl
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
                     }
                 }else if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.Z = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
@@ -1793,7 +1794,7 @@ namespace WeightControl
                 V4 targetValue = (V4)Vector4.Zero;
                 float DivVal = GetLockCount() - 1;
                  if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.W = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
@@ -1828,7 +1829,7 @@ namespace WeightControl
                 }
             else if (this.rBDEF4.Checked) { 
                 
-                if (GetLockCount() != 3){
+                if (GetLockCount() != 1){
                     targetValue.X = value;
                     if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
                     if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
@@ -1866,7 +1867,7 @@ namespace WeightControl
                         if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
                     }
                 }else if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.Y = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock3.Checked) { targetValue.Z = -value / DivVal; }
@@ -1895,7 +1896,7 @@ namespace WeightControl
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
                     }
                 }else if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.Z = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
@@ -1914,7 +1915,7 @@ namespace WeightControl
                 V4 targetValue = (V4)Vector4.Zero;
                 float DivVal = GetLockCount() - 1;
                  if (this.rBDEF4.Checked) { 
-                    if (GetLockCount() != 3) {
+                    if (GetLockCount() != 1) {
                         targetValue.W = value;
                         if (!this.cLock1.Checked) { targetValue.X = -value / DivVal; }
                         if (!this.cLock2.Checked) { targetValue.Y = -value / DivVal; }
