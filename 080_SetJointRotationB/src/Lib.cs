@@ -3173,7 +3173,7 @@ namespace SetJointRotationB
 		{
 			if ( Form.SelectedBoneIndex >= 0 )
 			{
-				int[] sbs = PMDView.GetSelectedBoneIndices();
+				int[] sbs = new int[] { Form.SelectedBoneIndex };
 				PMDView.SetSelectedBoneIndices( sbs );
 				PMDView.UpdateView();
 			}
@@ -3187,7 +3187,7 @@ namespace SetJointRotationB
 		{
 			if ( Form.SelectedBodyIndex >= 0 )
 			{
-				int[] sbs = PMDView.GetSelectedBodyIndices();
+				int[] sbs = new int[] { Form.SelectedBodyIndex };
 				PMDView.SetSelectedBodyIndices( sbs );
 				PMDView.UpdateView();
 			}
@@ -3201,7 +3201,7 @@ namespace SetJointRotationB
 		{
 			if ( Form.SelectedJointIndex >= 0 )
 			{
-				int[] sbs = PMDView.GetSelectedJointIndices();
+				int[] sbs = new int[] { Form.SelectedJointIndex };
 				PMDView.SetSelectedJointIndices( sbs );
 				PMDView.UpdateView();
 			}

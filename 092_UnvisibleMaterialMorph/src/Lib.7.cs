@@ -207,9 +207,7 @@ namespace UnvisibleMaterialMorph
         {
             if (Form.SelectedBoneIndex >= 0)
             {
-                // The form's selected index only gates the call. The set written back is the
-                // view's current bone selection.
-                int[] SelectedBoneIndices = PMDView.GetSelectedBoneIndices();
+                int[] SelectedBoneIndices = new int[] { Form.SelectedBoneIndex };
                 PMDView.SetSelectedBoneIndices(SelectedBoneIndices);
                 PMDView.UpdateView();
             }
@@ -222,7 +220,7 @@ namespace UnvisibleMaterialMorph
         {
             if (Form.SelectedBodyIndex >= 0)
             {
-                int[] SelectedBodyIndices = PMDView.GetSelectedBodyIndices();
+                int[] SelectedBodyIndices = new int[] { Form.SelectedBodyIndex };
                 PMDView.SetSelectedBodyIndices(SelectedBodyIndices);
                 PMDView.UpdateView();
             }
@@ -235,7 +233,7 @@ namespace UnvisibleMaterialMorph
         {
             if (Form.SelectedJointIndex >= 0)
             {
-                int[] SelectedJointIndices = PMDView.GetSelectedJointIndices();
+                int[] SelectedJointIndices = new int[] { Form.SelectedJointIndex };
                 PMDView.SetSelectedJointIndices(SelectedJointIndices);
                 PMDView.UpdateView();
             }
