@@ -67,6 +67,7 @@ namespace UnvisibleMaterialMorph
 
 			this.Form = connect.Form;
 			this.PMDView = connect.View.PMDView;
+			this.PMXView = connect.View.PmxView;
 			
 			// These aliases are read from PMX in the constructor. If PMX is replaced later, they
 			// still point at whatever the old PMX properties returned.
