@@ -630,9 +630,9 @@ namespace CreateJoint
                 Bone.SetLocalAxis(v,c);
                 Bone.IsLocalFrame = true;
             } else {
-                float sx = Bone.ToOffset.X - Bone.Position.X;
-                float sy = Bone.ToOffset.Y - Bone.Position.Y;
-                float sz = Bone.ToOffset.Z - Bone.Position.Z;
+                float sx = Bone.ToOffset.X;
+                float sy = Bone.ToOffset.Y;
+                float sz = Bone.ToOffset.Z;
                 float s = (float)System.Math.Sqrt(sx * sx + sy * sy + sz * sz);
                 PEPlugin.SDX.V3 v = new PEPlugin.SDX.V3(sx / s,sy / s,sz / s);
                 PEPlugin.SDX.V3 c = Vector3.UnitZ;

@@ -1918,9 +1918,9 @@ namespace RemoveShoulderCancel
                 {
 
                     float x, y, z, L;
-                    x = bone.ToOffset.X - bone.Position.X;
-                    y = bone.ToOffset.Y - bone.Position.Y ;
-                    z = bone.ToOffset.Z - bone.Position.Z ;
+                    x = bone.ToOffset.X;
+                    y = bone.ToOffset.Y;
+                    z = bone.ToOffset.Z;
                     L = (float)Math.Sqrt(x * x + y * y + z * z);
                     V3 v1 = new V3(x / L, y / L, z / L);
                     V3 v2 = new V3(0, 0, 1);

@@ -1645,11 +1645,10 @@ namespace SetUpArm
             }
             else
             {
-                // In this branch ToOffset is treated as an absolute point, not an offset added to
-                // Position as in GetTargetBonePosition.
-                var wx = Bone.ToOffset.X - Bone.Position.X;
-                var wy = Bone.ToOffset.Y - Bone.Position.Y;
-                var wz = Bone.ToOffset.Z - Bone.Position.Z;
+                // ToOffset is already relative to Position, as in GetTargetBonePosition.
+                var wx = Bone.ToOffset.X;
+                var wy = Bone.ToOffset.Y;
+                var wz = Bone.ToOffset.Z;
                 var wr = (float)Math.Sqrt(wx * wx + wy * wy + wz * wz);
                 var wXvec = new PEPlugin.SDX.V3(wx / wr, wy / wr, wz / wr);
                 var wZvec = this.Vector3.UnitZ;
