@@ -575,6 +575,10 @@ namespace BoneAndMorphNameCheck
                 float x0 = tb.Position.X - b.Position.X;
                 float y0 = tb.Position.Y - b.Position.Y;
                 float z0 = tb.Position.Z - b.Position.Z;
+                if (x0 == 0 && y0 == 0 && z0 == 0)
+                {
+                    throw new Exception("ボーンに向きがありません。");
+                }
                 float l0 = (float)Math.Sqrt(x0 * x0 + y0 * y0 + z0 * z0);
                 x1 = new SDX.V3(x0 / l0, y0 / l0, z0 / l0);
                 z1 = new SDX.V3(0f, 0f, 1f);//ボーンの上下

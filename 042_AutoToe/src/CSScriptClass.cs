@@ -535,6 +535,9 @@ namespace AutoToe{
 				float X = ToBone.Position.X - tmpBone.Position.X;
 				float Y = ToBone.Position.Y - tmpBone.Position.Y;
 				float Z = ToBone.Position.Z - tmpBone.Position.Z;
+				if(X == 0.0f && Y == 0.0f && Z == 0.0f){
+					throw new Exception("ボーンに向きがありません。");
+				}
 				float L = (float)Math.Sqrt(X*X + Y*Y + Z*Z);
 				PE.V3 AxisZ = new PE.V3(X/L, Y/L, Z/L);
 				PE.V3 AxisX = new PE.V3(0.000f, 0.000f, 1.000f);

@@ -588,8 +588,11 @@ namespace AverageVertexNormal
                 float Xf = ToBone.Position.X - NewBone.Position.X;
                 float Yf = ToBone.Position.Y - NewBone.Position.Y;
                 float Zf = ToBone.Position.Z - NewBone.Position.Z;
-                // If the two positions coincide, Lengthf is 0 and the axis components come out as
-                // NaN, not an exception.
+                // If the two positions coincide, the bone has no direction, so it throws as below.
+                if (Xf == 0 && Yf == 0 && Zf == 0)
+                {
+                    throw new Exception("ボーンに向きがありません。");
+                }
                 float Lengthf = (float)Math.Sqrt(Xf * Xf + Yf * Yf + Zf * Zf);
                 V3 newx = new V3(Xf / Lengthf, Yf / Lengthf, Zf / Lengthf);
                 V3 newz = new V3(0, 0, 1);
