@@ -177,7 +177,7 @@ namespace ViewArmAngle
         {
             Vector1.Normalize();
             Vector2.Normalize();
-            return Math.Acos(Vector2.X * Vector1.X + Vector2.Y * Vector1.Y + Vector2.Z * Vector1.Z) * 180.0 / Math.PI;
+            return Math.Acos(Math.Max(-1.0, Math.Min(1.0, (double)(Vector2.X * Vector1.X + Vector2.Y * Vector1.Y + Vector2.Z * Vector1.Z)))) * 180.0 / Math.PI;
         }
         public double AngleX(V3 Vector)
         {
