@@ -191,8 +191,13 @@ namespace PmxViewForm
             if (m_seq.JointIndices.Length > 0)
                 args.Joint = ScalingJoint(ref m);
 
+            // ScalingAnchorVertex flips its matrix in place like the rotation path, so it gets a
+            // copy of s.
             if (m_seq.AnchorVertexIndices.Length > 0)
-                args.Anchor = ScalingAnchorVertex(ref m, ref s);
+            {
+                Matrix sa = s;
+                args.Anchor = ScalingAnchorVertex(ref m, ref sa);
+            }
 
             if (EnableMirrorSequence)
             {
