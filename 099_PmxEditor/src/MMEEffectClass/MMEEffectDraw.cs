@@ -257,7 +257,7 @@ namespace MMEEffectClass
 
                     //テクニックの取得
                     //ZPlotは常に補助効果を上書きするので既存のあるなしは関係ない
-                    tec = GetDrawTechnique(0, MMETechnique.TecType.ZPlot);
+                    tec = GetDrawTechnique(i, MMETechnique.TecType.ZPlot);
                     if (tec == null) continue;
 
                     bool isBasic = tec == Share.BasicTecs.TecZPlot;
@@ -552,7 +552,7 @@ namespace MMEEffectClass
             int vCountOrg = vCount;
             int fCountOrg = fCount;
 
-            tec = GetDrawTechnique(0, MMETechnique.TecType.Edge);
+            tec = GetDrawTechnique(mx, MMETechnique.TecType.Edge);
             //「輪郭」指定テクニックがなく、それに対する補助エフェクト「なし」の場合は描画しない
             if (tec != null && tec.Pass.Length == 0) return;
 
@@ -665,7 +665,7 @@ namespace MMEEffectClass
 
             MMETechnique tec = null;
 
-            tec = GetDrawTechnique(0, MMETechnique.TecType.Shadow);
+            tec = GetDrawTechnique(mx, MMETechnique.TecType.Shadow);
             if (tec == null) return;
 
             //影の描画はWorld行列を操作、および深度カリングなのでefファイル依存
