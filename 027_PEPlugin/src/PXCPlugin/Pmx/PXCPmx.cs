@@ -505,7 +505,6 @@ namespace PXCPlugin.Pmx
         /// </summary>
         private void Normalize(bool createTable, PmxUpdateObject update)
         {
-            // Returns at once for None, so the None case in the frame pass below is never reached.
             if (update == PmxUpdateObject.None)
                 return;
             if (createTable)
@@ -679,7 +678,7 @@ namespace PXCPlugin.Pmx
             }
             // Frame pass: drop bone and morph items whose targets were deleted, including morphs
             // removed just above.
-            if (update == PmxUpdateObject.All || update == PmxUpdateObject.Bone || update == PmxUpdateObject.Morph || update == PmxUpdateObject.None)
+            if (update == PmxUpdateObject.All || update == PmxUpdateObject.Bone || update == PmxUpdateObject.Morph || update == PmxUpdateObject.Nodes)
             {
                 Action<IPXNode> procNode = delegate(IPXNode node)
                 {

@@ -778,7 +778,7 @@ namespace PEPlugin.Pmx
 
 			// 表示枠 (参照不正な表示枠要素を削除)
 			if (update == PmxUpdateObject.All || update == PmxUpdateObject.Bone ||
-				update == PmxUpdateObject.Morph || update == PmxUpdateObject.None)
+				update == PmxUpdateObject.Morph || update == PmxUpdateObject.Nodes)
 			{
 				Action<IPXNode> removeInvalid = (node) =>
 				{
