@@ -169,7 +169,7 @@ namespace PEPlugin.Vme
         {
             // A failed removal of an unknown bone is silent; the group is not rebuilt here, so
             // GroupBone may still hold the removed bone.
-            if (this.EnablePmd) { throw new Exception("初期化状態により削除できません."); }
+            if (this.EnablePmd || this.EnablePmx) { throw new Exception("初期化状態により削除できません."); }
             _boneList.Remove(bone);
         }
 
