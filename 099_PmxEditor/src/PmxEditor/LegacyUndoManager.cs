@@ -704,10 +704,10 @@ namespace PmxEditor
             if (m_undo.Count < MaxUndoSize) return;
 
             // ToArray gives the newest buffer first, so copying the first CutDownSize entries
-            // keeps the newest ones and drops the oldest.
+            // keeps the newest ones and drops the oldest. A CutDownSize above the count keeps all.
             var array = this.m_undo.ToArray();
             var newSize = this.CutDownSize;
-            var newArray = new LegacyUndoBuffer[newSize];
+            var newArray = new LegacyUndoBuffer[Math.Min(array.Length, newSize)];
             Array.Copy(array, 0, newArray, 0, Math.Min(array.Length, newSize));
             // The Stack constructor pushes in array order, so the array must run oldest to newest
             // for the newest buffer to end up on top.
