@@ -227,7 +227,7 @@ namespace PmxEditor
                 Vec3 p = Vec3.Zero;
                 if (SelectGuidePos == GuidePos.GuidePos1) { p = GuidePos1; }
                 else if (SelectGuidePos == GuidePos.GuidePos2) { p = GuidePos2; }
-                if (p != Vec3.Zero)
+                if (SelectGuidePos == GuidePos.GuidePos1 || SelectGuidePos == GuidePos.GuidePos2)
                 {
                     float dot = Vec3.Dot(pos - Position[0], m_guideDir);
                     Vec3 ps = m_guideDir * dot + Position[0];

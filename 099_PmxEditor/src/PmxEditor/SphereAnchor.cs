@@ -223,8 +223,7 @@ namespace PmxEditor
                 Vec3 p = Vec3.Zero;
                 if (SelectGuidePos == GuidePos.GuidePos1) { p = GuidePos1; }
                 else if (SelectGuidePos == GuidePos.GuidePos2) { p = GuidePos2; }
-                // A guide point exactly at the origin is treated as unset, so the value stays -1.
-                if (p != Vec3.Zero)
+                if (SelectGuidePos == GuidePos.GuidePos1 || SelectGuidePos == GuidePos.GuidePos2)
                 {
                     float dot = Vec3.Dot(pos - Position[0], m_guideDir);
                     // ps is pos projected onto the guide axis line through the center; the value
