@@ -128,6 +128,8 @@ namespace PmxEditor
         {
             if (!CP.InRange(Position, ix)) { return; }
             Position[ix] = pos;
+            // With a fixed radius, moving an axis end keeps R; the handle follows it.
+            if (FixR && ix != 2) { UpdatePosition(); return; }
             SetRegion(Position, false);
         }
 
