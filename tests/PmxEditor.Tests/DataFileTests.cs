@@ -70,6 +70,25 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void SoftBodyPresetFile_WithABlankLine_StillGivesThePreset()
+        {
+            var enc = System.Text.Encoding.GetEncoding("shift_jis");
+            string line = File.ReadAllLines(CommonPath.TemplatePath_SoftBody, enc).Last();
+            string path = Path.Combine(Path.GetTempPath(), "DataFileTests_" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(path, new[] { " \t ", line }, enc);
+            try
+            {
+                var manager = new PmxTemplateManager();
+                manager.InitializeSoftBodyTemplate(path);
+                Assert.Equal("標準", manager.SoftBody.Single().Name);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void ListColorFiles_HoldEveryColorOfTheirList()
         {
             var lists = new[]

@@ -297,5 +297,76 @@ namespace PmxEditor.Tests
             Assert.False(PmxIndexCopy.IsCopy(PmxIndexKind.Bone));
             Assert.Equal(new[] { 3, 5 }, PmxIndexCopy.GetIndices());
         }
+
+        [Fact]
+        public void UVMorph_SplitByVertex_KeepsItsUVOffsets()
+        {
+            var pmx = new PmxS();
+            for (int i = 0; i < 2; i++) pmx.VertexList.Add(new PmxVertex());
+            var uv = new PmxMorph { Name = "uv", Kind = PmxMorph.OffsetKind.UV };
+            uv.OffsetList.Add(new PmxUVMorph(0, new Vector4(0.5f, 0, 0, 0)));
+            uv.OffsetList.Add(new PmxUVMorph(1, new Vector4(0, 0.5f, 0, 0)));
+            pmx.MorphList.Add(uv);
+
+            Assert.True(CE.SplitMorphFromVertex(pmx, 0, new[] { 1 }));
+            Assert.Equal(0, ((PmxUVMorph)pmx.MorphList[0].OffsetList.Single()).Index);
+            var has = (PmxUVMorph)pmx.MorphList[1].OffsetList.Single();
+            Assert.Equal(1, has.Index);
+            Assert.Equal(new Vector4(0, 0.5f, 0, 0), has.Offset);
+        }
+
+        [Fact]
+        public void FlipMorphs_JoinedWithASharedMorph_KeepOneEntryForIt()
+        {
+            var pmx = new PmxS();
+            for (int i = 0; i < 3; i++) pmx.MorphList.Add(new PmxMorph { Name = "v" + i, Kind = PmxMorph.OffsetKind.Vertex });
+            var f1 = new PmxMorph { Name = "f1", Kind = PmxMorph.OffsetKind.Flip };
+            f1.OffsetList.Add(new PmxGroupMorph { Index = 0, Ratio = 1 });
+            f1.OffsetList.Add(new PmxGroupMorph { Index = 1, Ratio = 1 });
+            var f2 = new PmxMorph { Name = "f2", Kind = PmxMorph.OffsetKind.Flip };
+            f2.OffsetList.Add(new PmxGroupMorph { Index = 1, Ratio = 0.5f });
+            f2.OffsetList.Add(new PmxGroupMorph { Index = 2, Ratio = 1 });
+            pmx.MorphList.Add(f1);
+            pmx.MorphList.Add(f2);
+
+            Assert.Equal(1, CE.JoinMorph(pmx, new[] { 3, 4 }, true));
+            Assert.Equal(new[] { "v0", "v1", "v2", "f1" }, pmx.MorphList.Select(x => x.Name));
+            Assert.Equal(new[] { 0, 1, 2 }, f1.OffsetList.Select(o => o.BaseIndex));
+            Assert.Equal(1f, ((PmxGroupMorph)f1.OffsetList[1]).Ratio);
+        }
+
+        /// <summary>
+        /// Two selected triangles (0,1,2) and (1,3,2) border an unselected one (2,3,4) at vertices
+        /// 2 and 3: separating only the outline gives each of those one copy, which both selected
+        /// triangles share.
+        /// </summary>
+        [Fact]
+        public void SeparateOutline_SelectedFacesSharingABorderVertex_ShareItsCopy()
+        {
+            var pmx = new PmxS();
+            for (int i = 0; i < 5; i++) pmx.VertexList.Add(new PmxVertex { Position = new Vector3(i, i % 2, 0) });
+            pmx.FaceList.AddRange(new[] { 0, 1, 2, 1, 3, 2, 2, 3, 4 });
+
+            CE.SeparateShareVertex(pmx, new[] { 0, 1, 2, 3, 4, 5 }, true);
+            Assert.Equal(7, pmx.VertexList.Count);
+            Assert.Equal(pmx.FaceList[2], pmx.FaceList[5]);
+            Assert.NotEqual(2, pmx.FaceList[2]);
+            Assert.Equal(new[] { 2, 3, 4 }, pmx.FaceList.Skip(6));
+        }
+
+        [Fact]
+        public void RepairedNormal_PointsLikeTheFaceNormal()
+        {
+            var pmx = new PmxS();
+            pmx.VertexList.Add(new PmxVertex { Position = new Vector3(0, 0, 0), Normal = new Vector3(float.NaN, 0, 0) });
+            pmx.VertexList.Add(new PmxVertex { Position = new Vector3(0, 1, 0) });
+            pmx.VertexList.Add(new PmxVertex { Position = new Vector3(1, 0, 0) });
+            pmx.FaceList.AddRange(new[] { 0, 1, 2 });
+
+            CE.RepairInvalidVertexNormal(pmx, new System.Collections.Generic.List<int> { 0 });
+            Vector3 face = CE.GeelvaRiaNormals_FaceAverage(pmx)[0];
+            face.Normalize();
+            Assert.Equal(face, pmx.VertexList[0].Normal);
+        }
     }
 }

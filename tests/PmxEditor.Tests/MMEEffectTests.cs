@@ -39,5 +39,16 @@ namespace PmxEditor.Tests
             Assert.Same(rt, sc.Statements[0].SubParameter);
             sc.Dispose();
         }
+
+        [Fact]
+        public void LoopEndIsKeptAsTheEndOfALoop()
+        {
+            var ef = Effect.FromMemory(null, new byte[0], ShaderFlags.None);
+            var sc = new MMETechniqueScript("LoopByCount=n; Pass=P0; LoopEnd=; Pass=P1;", ef);
+
+            Assert.Equal(new[] { ST.BeginLoop, ST.Pass, ST.EndLoop, ST.Pass },
+                sc.Statements.Select(s => s.StatementType).ToArray());
+            sc.Dispose();
+        }
     }
 }

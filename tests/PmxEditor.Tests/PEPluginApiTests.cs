@@ -98,5 +98,14 @@ namespace PmxEditor.Tests
             Near(new Vector3(1, 2, 3), trans);
             Near(Vector3.TransformCoordinate(Vector3.UnitX, Matrix.RotationY(0.5f)), Vector3.TransformCoordinate(Vector3.UnitX, Matrix.RotationQuaternion(rot)));
         }
+
+        [Fact]
+        public void DirTowardTheOppositeFrontTurnsHalfWayAroundTheUp()
+        {
+            // The default front is -Z, so +Z lies exactly opposite it.
+            Matrix m = Q.Dir(Vector3.UnitZ).ToMatrix();
+            Near(Vector3.UnitZ, Vector3.TransformCoordinate(-Vector3.UnitZ, m));
+            Near(Vector3.UnitY, Vector3.TransformCoordinate(Vector3.UnitY, m));
+        }
     }
 }

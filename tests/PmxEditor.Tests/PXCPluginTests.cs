@@ -132,5 +132,50 @@ namespace PmxEditor.Tests
             Assert.Equal(1f, src.Bone[1].Position.X);
             Assert.False(src.Body[0].PassGroup[1]);
         }
+
+        [Fact]
+        public void CloneKeepsItsSystemFramesInItsFrameListAndItsImpulsesOnItsBodies()
+        {
+            IPXPmx src = BuildModel();
+            IPXMorph mi = new PXCMorph();
+            mi.Kind = MorphKind.Impulse;
+            var io = new PXCImpulseMorphOffset();
+            io.Body = src.Body[1];
+            mi.Offsets.Add(io);
+            src.Morph.Add(mi);
+            var c = (IPXPmx)src.Clone();
+
+            Assert.Same(c.Body[1], ((IPXImpulseMorphOffset)c.Morph[2].Offsets[0]).Body);
+            Assert.Same(c.Node[1], c.ExpressionNode);
+            Assert.Same(c.Morph[0], c.ExpressionNode.Items[0].MorphItem.Morph);
+        }
+
+        [Fact]
+        public void BoneWithAnAppendFlagButNoAppendParentSavesBytesThatReadBack()
+        {
+            IPXPmx pmx = BuildModel();
+            pmx.Bone[1].IsAppendRotation = true;
+            pmx.Bone[1].AppendRatio = 0.5f;
+            byte[] bytes = ToBytes(pmx);
+            IPXPmx r = new PXCPmx();
+            using (var ms = new MemoryStream(bytes)) r.FromStream(ms);
+
+            Assert.Null(r.Bone[1].AppendParent);
+            Assert.Equal(0.5f, r.Bone[1].AppendRatio);
+            Assert.Equal(7, r.Bone[1].IK.LoopCount);
+            Assert.Same(r.Bone[1], r.Body[0].Bone);
+        }
+
+        [Fact]
+        public void IKLinkWithoutABoneIsDroppedOnSave()
+        {
+            IPXPmx pmx = BuildModel();
+            pmx.Bone[1].IK.Links.Add(new PXCIKLink());
+            IPXPmx r = new PXCPmx();
+            using (var ms = new MemoryStream(ToBytes(pmx))) r.FromStream(ms);
+
+            Assert.Single(r.Bone[1].IK.Links);
+            Assert.Same(r.Bone[0], r.Bone[1].IK.Links[0].Bone);
+        }
     }
 }

@@ -277,6 +277,48 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void ObjRoundTripKeepsFractionsOnACommaDecimalLocale()
+        {
+            var ed = new PluginHostTestEditor(BuildModel());
+            var pm = StartManager(ed, PluginFolder(ObjPlugin));
+            IPXPmx current = pm.Host.Connector.Pmx.GetCurrentState();
+            current.Vertex[1].Position = new V3(0.5f, 0, 0);
+            string path = TempFile(".obj");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            IPXPmx imported;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                pm.ExportAtExt(".obj", current, path);
+                imported = pm.ImportAtExt(".obj", path);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Contains("v 0.5 0 0", File.ReadAllLines(path));
+            Assert.Equal(0.5f, imported.Vertex[1].Position.X);
+        }
+
+        [Fact]
+        public void ObjThatSelectsAMaterialAgainImportsItOnceUnderItsName()
+        {
+            var pm = StartManager(new PluginHostTestEditor(BuildModel()), PluginFolder(ObjPlugin));
+            string path = TempFile(".obj");
+            File.WriteAllText(Path.ChangeExtension(path, ".mtl"), "newmtl skin\nKd 1 1 1\n");
+            File.WriteAllText(path, "mtllib " + Path.GetFileName(Path.ChangeExtension(path, ".mtl")) + "\n" +
+                "v 0 0 0\nv 1 0 0\nv 0 1 0\nv 1 1 0\n" +
+                "usemtl skin\nf 1 2 3\nusemtl skin\nf 2 4 3\n");
+
+            IPXPmx imported = pm.ImportAtExt(".obj", path);
+
+            Assert.Single(imported.Material);
+            Assert.Equal("skin", imported.Material[0].Name);
+            Assert.Equal(2, imported.Material[0].Faces.Count);
+        }
+
+        [Fact]
         public void ChangedStateUpdatesTheModelWithIndexReferencesFollowingAddedAndRemovedElements()
         {
             var ed = new PluginHostTestEditor(BuildModel());
@@ -341,6 +383,84 @@ namespace PmxEditor.Tests
             px.Bone[3].Name = "not written";
             connector.Pmx.Update(px, PmxUpdateObject.Bone, 2);
             Assert.Equal(new[] { "センター", "D", "A2", "B", "C" }, pmx.BoneList.Select(b => b.Name));
+        }
+
+        [Fact]
+        public void DisplayFrameChangesAreWrittenBackByTheNodesKind()
+        {
+            var ed = new PluginHostTestEditor(BuildModel());
+            var pm = StartManager(ed, PluginFolder());
+            IPEConnector connector = pm.Host.Connector;
+
+            IPXPmx px = connector.Pmx.GetCurrentState();
+            px.Node[0].Name = "frame2";
+            px.Node[0].Items.RemoveAt(0);
+            connector.Pmx.Update(px, PmxUpdateObject.Nodes, -1);
+
+            var node = ed.Model.NodeList.Single(n => !n.SystemNode);
+            Assert.Equal("frame2", node.Name);
+            Assert.Equal(new[] { 3 }, node.ElementList.Select(e => e.Index));
+        }
+
+        [Fact]
+        public void SavedStateLeavesOutWholeFacesOnAVertexNoLongerInTheModel()
+        {
+            var ed = new PluginHostTestEditor(BuildModel());
+            var pm = StartManager(ed, PluginFolder());
+            IPXPmxBuilder bd = pm.Host.Builder.Pmx;
+
+            // A second face on vertices 0, 1 and a new one; then vertex 2, a corner of the first
+            // face only, is taken out of the vertex list.
+            IPXPmx px = pm.Host.Connector.Pmx.GetCurrentState();
+            IPXVertex v = bd.Vertex();
+            px.Vertex.Add(v);
+            IPXFace f = bd.Face();
+            f.Vertex1 = px.Vertex[0];
+            f.Vertex2 = px.Vertex[1];
+            f.Vertex3 = v;
+            px.Material[0].Faces.Add(f);
+            px.Vertex.RemoveAt(2);
+            string path = TempFile(".pmx");
+            px.ToFile(path);
+
+            var pmx = new PmxS(path);
+            Assert.Equal(new[] { 0, 1, 2 }, pmx.FaceList);
+            Assert.Equal(3, pmx.MaterialList[0].FaceCount);
+        }
+
+        [Fact]
+        public void IKLinkWithNoBoneIsDroppedWhenTheStateIsWrittenBack()
+        {
+            var ed = new PluginHostTestEditor(BuildModel());
+            var pm = StartManager(ed, PluginFolder());
+            IPXPmxBuilder bd = pm.Host.Builder.Pmx;
+
+            IPXPmx px = pm.Host.Connector.Pmx.GetCurrentState();
+            IPXBone c = px.Bone[3];
+            c.IsIK = true;
+            c.IK.Target = px.Bone[2];
+            c.IK.Links.Add(bd.IKLink(px.Bone[1]));
+            c.IK.Links.Add(bd.IKLink());
+            pm.Host.Connector.Pmx.Update(px);
+
+            Assert.Equal(2, ed.Model.BoneList[3].IK.Target);
+            Assert.Equal(new[] { 1 }, ed.Model.BoneList[3].IK.LinkList.Select(l => l.Bone));
+        }
+
+        [Fact]
+        public void MotionEventRunCoversFramesThatOnlyAMorphHas()
+        {
+            var ed = new PluginHostTestEditor(BuildModel());
+            var pm = StartManager(ed, PluginFolder());
+
+            var vme = pm.Host.Builder.CreateVme();
+            var m = vme.AddMorph("m");
+            m.V.Set(10, 1f);
+            var r = vme.Run();
+
+            Assert.Equal(10, vme.LastFrame);
+            Assert.Equal(11, r.FrameCount);
+            Assert.Equal(1f, r.Morph(10, 0).V);
         }
 
         [Fact]

@@ -130,6 +130,22 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void SetJointRotationARefusesABodyABoneWithoutDirectionAndLeavesTheJoint()
+        {
+            // Body A of joint 0 is on the center, whose tail offset is now zero: no direction.
+            var pmx = Model();
+            pmx.BoneList[0].To_Offset = Vector3.Zero;
+            var ed = new PluginHostTestEditor(pmx);
+            ed.SelectedJoints = new[] { 0 };
+            byte[] before = Bytes(ed.Model);
+
+            var messages = Run(ed, "006_SetJointRotationA.dll", "[Joint] 選択したJointを接続剛体Aのボーン角度で回転する。", DialogResult.OK, "080_SetJointRotationB.dll");
+
+            Assert.EndsWith("の向きが存在しません。", Assert.Single(messages));
+            Assert.Equal(before, Bytes(ed.Model));
+        }
+
+        [Fact]
         public void CreateJointFormJoinsTheTwoSelectedBodiesAtTheirMidpoint()
         {
             var ed = new PluginHostTestEditor(Model());

@@ -535,6 +535,27 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void SortBoneAlsoPutsAMovedParentAfterItsOwnParent()
+        {
+            // 指 under 手首 under ひじ under the root 腕: grouped by parent, 指 comes before 手首
+            // and 手首 before ひじ, so 手首, once moved in front of 指, must itself be checked again.
+            var pmx = new PmxS();
+            pmx.Initialize();
+            string[] names = { "手首", "ひじ", "腕", "指" };
+            int[] parent = { 2, 3, -1, 1 };
+            for (int i = 0; i < names.Length; i++)
+                pmx.BoneList.Add(new PmxBone() { Name = names[i], Parent = parent[i], Position = new Vector3(i, 0, 0) });
+            var parents = pmx.BoneList.ToDictionary(b => b.Name, b => b.Parent < 0 ? "" : pmx.BoneList[b.Parent].Name);
+            var ed = new PluginHostTestEditor(pmx);
+
+            Assert.Empty(Run(ed, "084_SortBone.dll", "[BONE] ボーンを親子順に並べ替え"));
+
+            pmx = ed.Model;
+            Assert.All(pmx.BoneList, b => Assert.True(b.Parent < pmx.BoneList.IndexOf(b), b.Name));
+            Assert.Equal(parents, pmx.BoneList.ToDictionary(b => b.Name, b => b.Parent < 0 ? "" : pmx.BoneList[b.Parent].Name));
+        }
+
+        [Fact]
         public void SplitBoneSplitsTheBoneTakenFromTheViewIntoN()
         {
             var pmx = Humanoid();
@@ -566,6 +587,34 @@ namespace PmxEditor.Tests
             var to = pmx.BoneList[arm + 3].Position;
             AssertNear(from + (to - from) / 3, pmx.BoneList[arm + 1].Position);
             AssertNear(from + (to - from) * 2 / 3, pmx.BoneList[arm + 2].Position);
+        }
+
+        [Fact]
+        public void SplitBoneKeepsTheTakenBoneWhenALaterTakeFindsNoSingleBone()
+        {
+            var pmx = Humanoid();
+            var ed = new PluginHostTestEditor(pmx);
+            int arm = Index(pmx, "左腕");
+            Run(ed, "089_SplitBone.dll", "[BONE] 選択したボーンを分割する。");
+            var form = OpenForm("SplitBone.MainForm");
+            try
+            {
+                ed.SelectedBones = new[] { arm };
+                Control<Button>(form, "btGetBone").PerformClick();
+                // Two bones selected: refused, 左腕 stays the bone to split.
+                ed.SelectedBones = new[] { arm, arm + 1 };
+                Assert.Equal(new[] { "選択できるボーンは一つです。" }, Messages(() => Control<Button>(form, "btGetBone").PerformClick()));
+                Control<NumericUpDown>(form, "SplitBoneNum").Value = 2;
+                Assert.Empty(Messages(() => Control<Button>(form, "btSplitBone").PerformClick()));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+            pmx = ed.Model;
+            Assert.Equal(new[] { "左腕", "左腕_001", "左ひじ" }, pmx.BoneList.Skip(arm).Take(3).Select(b => b.Name));
+            Assert.Equal(arm, pmx.BoneList[arm + 1].Parent);
+            Assert.Equal(arm + 1, pmx.BoneList[arm].To_Bone);
         }
 
         [Fact]

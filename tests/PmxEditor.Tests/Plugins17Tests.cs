@@ -379,6 +379,40 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void WeightControlWritesBonesOfTheReloadedModel()
+        {
+            var ed = new PluginHostTestEditor(VertexModel());
+            ed.SelectedVertices = new[] { 2, 6 };
+            var pm = Start(ed, "100_WeightControl.dll");
+            Assert.Empty(Click(pm, "[VERTEX] ウェイト調整"));
+            // The newest one: another run's form may still be open.
+            var form = Application.OpenForms.Cast<Form>().Last(f => f.GetType().FullName == "WeightControl.MainForm");
+            try
+            {
+                Func<string, List<string>> press = name => PluginHostTests.AnswerDialogs(() => Control<Button>(form, name).PerformClick());
+                Assert.Empty(press("bGetSelectedVertex"));
+                // The model is edited in the host, then reloaded: the bone boxes list its bones.
+                ed.Model.BoneList.Add(new PmxBone() { Name = "C", Parent = 0 });
+                Assert.Empty(press("bReload"));
+                Control<ListBox>(form, "VertexListBox").SetSelected(1, true);
+
+                Control<RadioButton>(form, "rBDEF1").Checked = true;
+                Control<ComboBox>(form, "cBone1").SelectedIndex = 2;
+                foreach (var c in new[] { "cBone2", "cBone3", "cBone4" })
+                    Control<ComboBox>(form, c).SelectedIndex = 0;
+                Assert.Empty(press("bUpdate"));
+            }
+            finally
+            {
+                form.Dispose();
+                pm.Dispose();
+            }
+
+            Assert.Equal(4, ed.Model.BoneList.Count);
+            Assert.Equal(new[] { 1, 1 }, new[] { 2, 6 }.Select(i => ed.Model.VertexList[i].Weight[0].Bone));
+        }
+
+        [Fact]
         public void WeightTargetReplaceMovesTheSourceBoneWeightsToTheTargetWithinTheTickedMaterials()
         {
             // PMD-style vertices, as the plugin reads them: two bones each (the second one the

@@ -228,5 +228,59 @@ namespace PmxEditor.Tests
             Assert.Equal(4, back.VertexList.Count);
             Assert.Equal(new[] { 2, 1 }, back.BoneList[4].IK.LinkList.Select(l => l.Bone));
         }
+
+        [Fact]
+        public void PmxToPmd_IKBoneWithoutTarget_StillConverts()
+        {
+            PmxS pmx = BuildPmx();
+            pmx.BoneList[4].IK.Target = -1;
+            MMD_Pmd pmd = PmxConvert.PmxToPmd(pmx);
+            Assert.Single(pmd.IKList);
+            Assert.Equal(PMD_Bone.KindType.IKLink, pmd.BoneList[2].Kind);
+        }
+
+        [Fact]
+        public void PmdReload_FromAFileEndingAfterTheFrames_DropsTheOldBodiesAndJoints()
+        {
+            var pmd = new MMD_Pmd(BuildPmd().ToBytes());
+            Assert.Equal(2, pmd.BodyList.Count);
+
+            var shortPmd = BuildPmd();
+            shortPmd.EnglishFlag = false;
+            shortPmd.BodyList.Clear();
+            shortPmd.JointList.Clear();
+            byte[] bytes = shortPmd.ToBytes();
+            // Cut the English flag, the toon names and the two empty counts off the end.
+            int tail = 1 + shortPmd.ToonNames.Sum(t => t.ByteCount) + 8;
+            pmd.FromBytes(bytes.Take(bytes.Length - tail).ToArray(), 0);
+
+            Assert.Empty(pmd.BodyList);
+            Assert.Empty(pmd.JointList);
+            Assert.False(pmd.EnglishFlag);
+        }
+
+        [Fact]
+        public void TextForm_IKLinkRowWithoutLinkBone_IsSkipped_AndTheRestIsRead()
+        {
+            var lines = PmxTextConvert.ToLineList(PmxObjectType.All, BuildPmx()).ToArray();
+            int ix = Array.FindIndex(lines, l => l.StartsWith("IKLink,"));
+            lines[ix] = string.Join(",", lines[ix].Split(',').Take(2));
+            var back = new PmxS();
+            PmxTextConvert.UpdateToPmx(back, lines, PmxObjectType.All);
+            Assert.Equal(new[] { 1 }, back.BoneList[4].IK.LinkList.Select(l => l.Bone));
+            Assert.Equal(2, back.BodyList.Count);
+        }
+
+        [Fact]
+        public void FromPmx_KeepsTheSkeleton_WithItsAnchorsOnThisModel()
+        {
+            var pmx = BuildPmx();
+            pmx.InitializeSkeleton();
+            var anchor = new SphereAnchor(pmx, new[] { Vector3.Zero, new Vector3(0, 1, 0) });
+            pmx.Skeleton.AnchorManager.AnchorList.Add(anchor);
+            pmx.FromPmx(BuildPmx());
+            Assert.Same(anchor, pmx.Skeleton.AnchorManager.AnchorList.Single());
+            Assert.Same(pmx, anchor.Pmx);
+        }
     }
 }

@@ -156,5 +156,24 @@ namespace PmxEditor.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void PmxStoreForm_MoveDown_SwapsTheEntryWithTheNextOne()
+        {
+            var list = Enumerable.Range(0, 3).Select(i => new PmxStoreForm.PMXStoreInfo(PluginHostTests.BuildModel())).ToList();
+            var a = list[0];
+            var b = list[1];
+            using (var view = OpenView(PluginHostTests.BuildModel()))
+            using (var form = new PmxStoreForm(list, view.PmxDraw.Manager))
+            {
+                Field<ListBox>(form, "lstPmx").SelectedIndex = 0;
+
+                Field<ToolStripMenuItem>(form, "MenuItem_Down").PerformClick();
+
+                Assert.Same(b, form.PmxList[0]);
+                Assert.Same(a, form.PmxList[1]);
+                Assert.Equal(1, form.SelectedPmx);
+            }
+        }
     }
 }

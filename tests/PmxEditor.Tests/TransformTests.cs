@@ -129,5 +129,99 @@ namespace PmxEditor.Tests
             Assert.Equal(new[] { 0, 5 }, upright.VertexList);
             Assert.Equal(new[] { 3 }, slanted.VertexList);
         }
+
+        [Fact]
+        public void AnchorMask_MaterialsSharingAVertex_TakeItOnce()
+        {
+            var pmx = new PmxS();
+            for (int i = 0; i < 4; i++) pmx.VertexList.Add(new PmxVertex { Position = new Vector3(0, 2, 0) });
+            pmx.FaceList.AddRange(new[] { 0, 1, 2, 1, 3, 2 });
+            pmx.MaterialList.Add(new PmxMaterial { Name = "m0", FaceCount = 3 });
+            pmx.MaterialList.Add(new PmxMaterial { Name = "m1", FaceCount = 3 });
+            var sphere = new SphereAnchor(pmx, new[] { new Vector3(0, 2, 0), new Vector3(0, 2, 1) });
+            sphere.MaskMaterialList.AddRange(new[] { 0, 1 });
+
+            sphere.UpdateVertexState();
+            Assert.Equal(new[] { 0, 1, 2, 3 }, sphere.VertexList);
+        }
+
+        [Fact]
+        public void BoneKeys_AddedOutOfOrder_InterpolateAfterNormalize()
+        {
+            var keys = new VmdBoneKeyList();
+            keys.Add(new VmdBoneKey { FrameIndex = 10, Position = new Vector3(10, 0, 0) });
+            keys.Add(new VmdBoneKey { FrameIndex = 0, Position = Vector3.Zero });
+            keys.Normalize();
+
+            Vector3 pos;
+            Quaternion rot;
+            keys.GetPose(5, out pos, out rot);
+            Near(new Vector3(5, 0, 0), pos);
+        }
+
+        /// <summary>Three sphere anchors of bones 0..2 around one vertex, with the given radii.</summary>
+        static PmxS ThreeAnchors(AnchorGuideType guide, params float[] radii)
+        {
+            var pmx = new PmxS();
+            pmx.InitializeSkeleton();
+            var p = new Vector3(0, 1, 0);
+            pmx.VertexList.Add(Vertex(PmxVertex.DeformType.BDEF1, p, 0, 1));
+            for (int i = 0; i < radii.Length; i++)
+            {
+                pmx.BoneList.Add(new PmxBone { Name = "b" + i, Position = new Vector3(i, 0, 0), Parent = i - 1 });
+                var a = new SphereAnchor(pmx, new[] { p, p + new Vector3(0, radii[i], 0) }) { Bone = i, WeightMode = PmxVertex.DeformType.BDEF2, GuideType = guide };
+                pmx.Skeleton.AnchorManager.AnchorList.Add(a);
+            }
+            return pmx;
+        }
+
+        [Fact]
+        public void AnchorWeights_DistanceGuides_EachBoneGetsItsOwnAnchorsShare()
+        {
+            // At the center the distance guide gives each anchor its radius: 3, 1 and 2. BDEF2
+            // keeps two of them, each on its own anchor's bone.
+            float[] radii = { 3, 1, 2 };
+            var pmx = ThreeAnchors(AnchorGuideType.Distance, radii);
+            pmx.Skeleton.AnchorManager.WeightToVertex(pmx, new[] { 0, 1, 2 });
+
+            var v = pmx.VertexList[0];
+            Assert.Equal(PmxVertex.DeformType.BDEF2, v.Deform);
+            float sum = radii[v.Weight[0].Bone] + radii[v.Weight[1].Bone];
+            Assert.NotEqual(v.Weight[0].Bone, v.Weight[1].Bone);
+            Assert.InRange(v.Weight[0].Value, radii[v.Weight[0].Bone] / sum - 1e-4f, radii[v.Weight[0].Bone] / sum + 1e-4f);
+        }
+
+        [Fact]
+        public void AnchorWeights_ThreeUnguidedBdef2Anchors_SplitTheVertexOverTwoBones()
+        {
+            var pmx = ThreeAnchors(AnchorGuideType.None, 1, 1, 1);
+            pmx.Skeleton.AnchorManager.WeightToVertex(pmx, new[] { 0, 1, 2 });
+
+            var v = pmx.VertexList[0];
+            Assert.Equal(PmxVertex.DeformType.BDEF2, v.Deform);
+            Assert.Equal(new[] { 0, 1 }, new[] { v.Weight[0].Bone, v.Weight[1].Bone }.OrderBy(b => b));
+            Assert.Equal(0.5f, v.Weight[0].Value, 4);
+        }
+
+        [Fact]
+        public void SkeletonAnchors_LoadedBesideKeptOnes_LinkTheirOwnParents()
+        {
+            var src = new PmxS();
+            src.InitializeSkeleton();
+            var am = src.Skeleton.AnchorManager;
+            am.AnchorList.Add(new SphereAnchor(src, new[] { Vector3.Zero, Vector3.UnitY }) { Name = "p" });
+            am.AnchorList.Add(new SphereAnchor(src, new[] { Vector3.Zero, Vector3.UnitY }) { Name = "c", ParentAnchor = 0 });
+            var data = new SkeletonData();
+            data.SetData_Anchor(src);
+
+            var pmx = new PmxS();
+            pmx.InitializeSkeleton();
+            pmx.Skeleton.AnchorManager.AnchorList.Add(new SphereAnchor(pmx, new[] { Vector3.Zero, Vector3.UnitY }) { Name = "x" });
+            data.LoadAnchorToPmx(pmx, false);
+
+            var list = pmx.Skeleton.AnchorManager.AnchorList;
+            Assert.Equal(new[] { "x", "p", "c" }, list.Select(a => a.Name));
+            Assert.Equal(new[] { -1, -1, 1 }, list.Select(a => a.ParentAnchor));
+        }
     }
 }

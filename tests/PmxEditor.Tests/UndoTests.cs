@@ -11,6 +11,11 @@ namespace PmxEditor.Tests
     /// </summary>
     public class UndoTests
     {
+        static UndoTests()
+        {
+            ProgramStart.Unlock();
+        }
+
         /// <summary>Three bones in a chain (b0 &lt;- b1 &lt;- b2) and three vertices.</summary>
         static PmxS Model()
         {
@@ -179,6 +184,59 @@ namespace PmxEditor.Tests
 
             while (m.UndoCount > 0) m.Undo();
             Assert.Equal("n1", pmx.BoneList[0].Name);
+        }
+
+        [Fact]
+        public void RemovedBone_Undo_BringsBackItsBoneMorphOffset()
+        {
+            var pmx = Model();
+            var mo = new PmxMorph { Name = "bm", Kind = PmxMorph.OffsetKind.Bone };
+            mo.OffsetList.Add(new PmxBoneMorph { Index = 1, Translation = new Vector3(0, 1, 0) });
+            mo.OffsetList.Add(new PmxBoneMorph { Index = 2 });
+            pmx.MorphList.Add(mo);
+            var m = new LegacyUndoManager(pmx);
+
+            Assert.True(PmxEdit.RemoveBones(pmx, new[] { 1 }, true, m));
+            Assert.Single(pmx.MorphList[0].OffsetList);
+
+            m.Undo();
+            Assert.Equal(new[] { "b0", "b1", "b2" }, Names(pmx));
+            Assert.Equal(new[] { 1, 2 }, pmx.MorphList[0].OffsetList.Select(o => o.BaseIndex));
+        }
+
+        [Fact]
+        public void SwappedBodies_Undo_PutsJointReferencesBack()
+        {
+            var pmx = Model();
+            pmx.BodyList.Add(new PmxBody { Name = "r0" });
+            pmx.BodyList.Add(new PmxBody { Name = "r1" });
+            var j = new PmxJoint { BodyA = 0, BodyB = 1 };
+            pmx.JointList.Add(j);
+            var m = new LegacyUndoManager(pmx);
+
+            Assert.True(PmxEdit.SwapBody(pmx, 0, 1, m));
+            Assert.Equal(new[] { 1, 0 }, new[] { pmx.JointList[0].BodyA, pmx.JointList[0].BodyB });
+
+            m.Undo();
+            Assert.Equal(new[] { "r0", "r1" }, pmx.BodyList.Select(b => b.Name));
+            Assert.Equal(new[] { 0, 1 }, new[] { pmx.JointList[0].BodyA, pmx.JointList[0].BodyB });
+        }
+
+        /// <summary>A material remap recorded before a skeleton was added still undoes.</summary>
+        [Fact]
+        public void MaterialRemap_UndoesAfterASkeletonWasAdded()
+        {
+            var pmx = Model();
+            var morph = new PmxMorph { Name = "m", Kind = PmxMorph.OffsetKind.Material };
+            morph.OffsetList.Add(new PmxMaterialMorph { Index = 0 });
+            pmx.MorphList.Add(morph);
+            var m = new LegacyUndoManager(pmx);
+            m.SetUndo(m.ConvertUndoBuffer(LegacyUndoType.RemapMaterial, 0, true));
+            pmx.InitializeSkeleton();
+            ((PmxMaterialMorph)morph.OffsetList[0]).Index = 1;
+
+            m.Undo();
+            Assert.Equal(0, ((PmxMaterialMorph)morph.OffsetList[0]).Index);
         }
     }
 }

@@ -341,6 +341,73 @@ namespace PmxEditor.Tests
         }
 
         /// <summary>
+        /// Adds a box rigid body around (0,1,0), below the top bone and between L and R.
+        /// </summary>
+        static void AddBody(PmxS pmx)
+        {
+            var b = new PmxBody();
+            b.Name = "body";
+            b.BoxType = PmxBody.BoxKind.Box;
+            b.BoxSize = new Vector3(0.3f, 0.3f, 0.3f);
+            b.Position = new Vector3(0, 1, 0);
+            pmx.BodyList.Add(b);
+        }
+
+        static void Click(PMXView view, Point p)
+        {
+            var pict = Field<Control>(view, "pict1");
+            Mouse(pict, "OnMouseDown", p);
+            Mouse(pict, "OnMouseUp", p);
+        }
+
+        /// <summary>
+        /// In the point region mode with bodies selectable, a click on a rigid body selects it.
+        /// </summary>
+        [Fact]
+        public void PointClickOnABody_SelectsThatBody()
+        {
+            var pmx = BuildModel();
+            AddBody(pmx);
+            var view = Open(pmx, new LegacyUndoManager(pmx));
+            var d = view.PmxDraw;
+            Field<ToolStripButton>(view, "tbRegion1_Point").PerformClick();
+            d.EnableSelect_Bone = false;
+            d.EnableSelect_Body = true;
+
+            Click(view, Screen(d, pmx.BodyList[0].Position));
+
+            Assert.Equal(new[] { 0 }, d.GetSelectedIndices(PMXDraw.SelectObjectType.Body));
+            Close(view);
+        }
+
+        /// <summary>
+        /// In the body-to-bone extension mode, a click on a body and then on a bone gives the body
+        /// that bone as one undo step, which undo takes back.
+        /// </summary>
+        [Fact]
+        public void BodyToBoneExtensionEdit_SetsTheBodysBone_AsOneUndoStep()
+        {
+            var pmx = BuildModel();
+            AddBody(pmx);
+            var undo = new LegacyUndoManager(pmx);
+            var view = Open(pmx, undo);
+            var d = view.PmxDraw;
+            d.OperateMode = PMXDrawEdit.OperateModeType.EditExtension;
+            d.ExtensionMode = PMXDrawEdit.ExtensionModeType.BodyToBone;
+            int undoCount = undo.UndoCount;
+            int bone = pmx.BodyList[0].Bone;
+
+            Click(view, Screen(d, pmx.BodyList[0].Position));
+            Click(view, Screen(d, pmx.BoneList[3].Position));
+
+            Assert.Equal(3, pmx.BodyList[0].Bone);
+            Assert.Equal(undoCount + 1, undo.UndoCount);
+            undo.Undo();
+            Assert.Equal(bone, pmx.BodyList[0].Bone);
+            Close(view);
+        }
+
+        /// <summary>
         /// The extension edit window's bone kind menu gives the selected bones the kind in its
         /// list (rotate and move: they become movable), and one undo takes it back.
         /// </summary>
@@ -363,6 +430,99 @@ namespace PmxEditor.Tests
             Assert.False(pmx.BoneList[1].GetFlag(PmxBone.BoneFlags.CanTranslate));
             Assert.False(pmx.BoneList[3].GetFlag(PmxBone.BoneFlags.CanTranslate));
             Close(view);
+        }
+
+        /// <summary>
+        /// Cancelling the near-vertex distance dialog of the near normal average command leaves
+        /// the normals as they were.
+        /// </summary>
+        [Fact]
+        public void NearNormalAverageCommand_CancelledInItsDialog_LeavesTheNormals()
+        {
+            var pmx = BuildModel();
+            pmx.VertexList[1].Position = pmx.VertexList[0].Position;
+            pmx.VertexList[0].Normal = new Vector3(1, 0, 0);
+            pmx.VertexList[1].Normal = new Vector3(0, 1, 0);
+            var view = Open(pmx, new LegacyUndoManager(pmx));
+            view.PmxDraw.EnableSelect_Vertex = true;
+            ((IPEPMDViewConnector)view).SetSelectedVertexIndices(new[] { 0, 1 });
+
+            PluginHostTests.AnswerDialogs(() => Field<ToolStripMenuItem>(view, "MenuItem_Normal_NearAvg").PerformClick(), DialogResult.Cancel);
+
+            Near(new Vector3(1, 0, 0), pmx.VertexList[0].Normal);
+            Near(new Vector3(0, 1, 0), pmx.VertexList[1].Normal);
+            Close(view);
+        }
+
+        /// <summary>
+        /// Making an IK of the IK bone and one other visible bone, which becomes the target and
+        /// leaves no link, gives no IK with an endless angle.
+        /// </summary>
+        [Fact]
+        public void CreateIKCommand_WithNoBoneLeftForALink_GivesNoEndlessAngle()
+        {
+            var pmx = BuildModel();
+            pmx.BoneList[3].SetFlag(PmxBone.BoneFlags.IK, true);
+            var view = Open(pmx, new LegacyUndoManager(pmx));
+            view.PmxDraw.EnableSelect_Bone = true;
+            ((IPEPMDViewConnector)view).SetSelectedBoneIndices(new[] { 1, 3 });
+
+            PluginHostTests.AnswerDialogs(() => Field<ToolStripMenuItem>(view, "MenuItem_Bone_CreateIK").PerformClick(), DialogResult.Yes);
+
+            Assert.False(float.IsInfinity(pmx.BoneList[3].IK.Angle));
+            Close(view);
+        }
+
+        /// <summary>
+        /// The vertex guide, after taking the view's selected vertices, gives their indices to a
+        /// plugin.
+        /// </summary>
+        [Fact]
+        public void VertexGuide_TakesTheSelectedVertices_AndGivesTheirIndicesToAPlugin()
+        {
+            var pmx = BuildModel();
+            var view = Open(pmx, new LegacyUndoManager(pmx));
+            view.PmxDraw.EnableSelect_Vertex = true;
+            ((IPEPMDViewConnector)view).SetSelectedVertexIndices(new[] { 2, 0 });
+            IPEVertexGuideConnector guide = view.GuideView;
+
+            guide.GetSelectedCurrenelvaRia();
+
+            Assert.Equal(new[] { 0, 2 }, guide.GeelvaRiaIndices());
+            Close(view);
+        }
+
+        /// <summary>
+        /// With the orthographic view and the Z range change on, a view setting saved and loaded
+        /// again gives the far plane it had, loaded in the orthographic view or in the perspective
+        /// one.
+        /// </summary>
+        [Fact]
+        public void ViewSetting_SavedInTheOrthographicView_LoadsTheSameFarPlane()
+        {
+            var pmx = BuildModel();
+            var view = Open(pmx, new LegacyUndoManager(pmx));
+            var setting = view.SettingView;
+            var camera = view.PmxDraw.PrimaryCC.Camera;
+            Field<CheckBox>(setting, "chkPerseZSizeChange").Checked = true;
+            Field<CheckBox>(setting, "chkPerseOff").Checked = true;
+            float far = camera.ZFarPlane;
+            var path = PluginHostTests.TempFile(".xml");
+            try
+            {
+                ((IPEViewSettingConnector)setting).SaveViewSetting(path);
+
+                Assert.True(((IPEViewSettingConnector)setting).LoadViewSetting(path));
+                Assert.Equal(far, camera.ZFarPlane);
+                Field<CheckBox>(setting, "chkPerseOff").Checked = false;
+                Assert.True(((IPEViewSettingConnector)setting).LoadViewSetting(path));
+                Assert.Equal(far, camera.ZFarPlane);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+                Close(view);
+            }
         }
     }
 }
