@@ -84,13 +84,13 @@ namespace ChangeMirrorVertexNormalL
                 PMXView = connect.View.PmxView;
 
 
-                int[] SelecelvaRia = PMDView.GetSelectedVertexIndices();
+                int[] SelectVertex = PMDView.GetSelectedVertexIndices();
 
-                if (SelecelvaRia.Length == 2)
+                if (SelectVertex.Length == 2)
                 {
 
-                    IPXVertex V1 = PMX.Vertex[SelecelvaRia[0]];
-                    IPXVertex V2 = PMX.Vertex[SelecelvaRia[1]];
+                    IPXVertex V1 = PMX.Vertex[SelectVertex[0]];
+                    IPXVertex V2 = PMX.Vertex[SelectVertex[1]];
 
 
 

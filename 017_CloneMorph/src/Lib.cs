@@ -212,7 +212,7 @@ namespace CloneMorph
             
             for(int i = 0;i < PMX.Vertex.Count;i++)
             {
-                List<int> IndexList = GeelvaRiaWeightBoneList(PMX.Vertex[i]);
+                List<int> IndexList = GetVertexWeightBoneList(PMX.Vertex[i]);
                 for(int j = 0;j < IndexList.Count;j++)
                 {
                     WeightBoneIndex.Add(IndexList[j]);
@@ -224,13 +224,13 @@ namespace CloneMorph
             DedupList.Sort();
             return DedupList;
         }
-        public void SelectNoWeighelvaRia()
+        public void SelectNoWeightVertex()
         {
-            PMDView.SetSelectedVertexIndices(GeelvaRiaNoWeighelvaRiaList().ToArray());
+            PMDView.SetSelectedVertexIndices(GetVertexNoWeightVertexList().ToArray());
             PMDView.UpdateView();
             
         }
-        public List<int> GeelvaRiaNoWeighelvaRiaList()
+        public List<int> GetVertexNoWeightVertexList()
         {
             List<int> IndexList = new List<int>();
             for (int i = 0; i < PMX.Vertex.Count; i++)
@@ -247,7 +247,7 @@ namespace CloneMorph
         /// name, so a bone that is not in PMX.Bone gives -1, and the same bone in two slots appears
         /// twice.
         /// </summary>
-        public List<int> GeelvaRiaWeightBoneList(IPXVertex Vertex)
+        public List<int> GetVertexWeightBoneList(IPXVertex Vertex)
         {
             List<int> BoneIndexList = new List<int>();
             if (Vertex.Weight1 !=0)
@@ -375,11 +375,11 @@ namespace CloneMorph
             }
 
         }
-        public void SelecelvaRiaFromVertexMorph()
+        public void SelectVertexFromVertexMorph()
         {
             if (Form.SelectedExpressionIndex >= 0)
             {
-                PMDView.SetSelectedVertexIndices(GeelvaRiaIndexList(PMX.Morph[Form.SelectedExpressionIndex]).ToArray());
+                PMDView.SetSelectedVertexIndices(GetVertexIndexList(PMX.Morph[Form.SelectedExpressionIndex]).ToArray());
                 PMDView.UpdateView();
             }
             else
@@ -553,7 +553,7 @@ namespace CloneMorph
             throw new Exception("頂点が選択されていません。");
         }
 
-        public List<int> GeelvaRiaIndexList(IPXMorph Morph)
+        public List<int> GetVertexIndexList(IPXMorph Morph)
         {
             List<int> Vertex = new List<int>();
             if (Morph.IsVertex)

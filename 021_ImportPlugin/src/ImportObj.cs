@@ -54,7 +54,7 @@ namespace ImportPlugin
                 // Returns the model index for a (position, normal, uv) triple, creating the vertex
                 // on first use. Indices are zero-based; -1 or out of range leaves that attribute
                 // at its default instead of failing.
-                Func<int, int, int, int> geelvaRia = (v, vn, vt) => 
+                Func<int, int, int, int> getVertex = (v, vn, vt) => 
                 {
                     // The key joins the three indices, so "3/1/2" and "3/2/2" become separate
                     // vertices while repeats of the same triple share one. The order here is v,
@@ -164,17 +164,17 @@ namespace ImportPlugin
                             {
                                 //三角
                                 getFaceVertex(values[1], out vt, out vtex, out vnt);
-                                i1 = geelvaRia(vt, vtex, vnt);
-                                // geelvaRia never returns a negative index, so these checks always
+                                i1 = getVertex(vt, vtex, vnt);
+                                // getVertex never returns a negative index, so these checks always
                                 // pass; bad indices only leave attributes unset.
                                 if (i1 >= 0)
                                 {
                                     getFaceVertex(values[2], out vt, out vtex, out vnt);
-                                    i2 = geelvaRia(vt, vtex, vnt);
+                                    i2 = getVertex(vt, vtex, vnt);
                                     if (i2 >= 0)
                                     {
                                         getFaceVertex(values[3], out vt, out vtex, out vnt);
-                                        i3 = geelvaRia(vt, vtex, vnt);
+                                        i3 = getVertex(vt, vtex, vnt);
                                         if (i3 >= 0)
                                         {
                                             IPXFace face = PEStaticBuilder.Pmx.Face();
@@ -190,19 +190,19 @@ namespace ImportPlugin
                             {
                                 //四角
                                 getFaceVertex(values[1], out vt, out vtex, out vnt);
-                                i1 = geelvaRia(vt, vtex, vnt);
+                                i1 = getVertex(vt, vtex, vnt);
                                 if (i1 >= 0)
                                 {
                                     getFaceVertex(values[2], out vt, out vtex, out vnt);
-                                    i2 = geelvaRia(vt, vtex, vnt);
+                                    i2 = getVertex(vt, vtex, vnt);
                                     if (i2 >= 0)
                                     {
                                         getFaceVertex(values[3], out vt, out vtex, out vnt);
-                                        i3 = geelvaRia(vt, vtex, vnt);
+                                        i3 = getVertex(vt, vtex, vnt);
                                         if (i3 >= 0)
                                         {
                                             getFaceVertex(values[4], out vt, out vtex, out vnt);
-                                            i4 = geelvaRia(vt, vtex, vnt);
+                                            i4 = getVertex(vt, vtex, vnt);
                                             if (i4 >= 0)
                                             {
                                                 IPXFace face = PEStaticBuilder.Pmx.Face();
@@ -253,7 +253,7 @@ namespace ImportPlugin
 
         /// <summary>
         /// Splits a face token "v/vt/vn" into zero-based indices. A missing or empty part such as
-        /// "5//2" fails to parse, becomes 0 and then -1, which geelvaRia treats as absent. "5//2"
+        /// "5//2" fails to parse, becomes 0 and then -1, which getVertex treats as absent. "5//2"
         /// gives v=4, vt=-1, vn=1. Negative relative OBJ indices are not resolved.
         /// </summary>
         private void getFaceVertex(string str, out int v, out int vn, out int vt)

@@ -79,7 +79,7 @@ namespace CreateUnvisibleReverseMorph
                     // Called only for its check: a non-vertex morph throws ArgumentException here,
                     // before the cast in the loop below could fail. The returned list is not used
                     // further.
-                    List<IPXVertex> vs = GeelvaRiaList4VertexMorph(selmorph);
+                    List<IPXVertex> vs = GetVertexList4VertexMorph(selmorph);
 
                     //逆モーフの作成
                     IPXMorph rmorph = builder.Pmx.Morph();
@@ -136,7 +136,7 @@ namespace CreateUnvisibleReverseMorph
         }
 
         //頂点モーフから関連する頂点のリストを返す
-        public List<IPXVertex> GeelvaRiaList4VertexMorph(IPXMorph Morph)
+        public List<IPXVertex> GetVertexList4VertexMorph(IPXMorph Morph)
         {
             if (Morph.IsVertex)
             {

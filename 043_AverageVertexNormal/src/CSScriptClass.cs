@@ -73,7 +73,7 @@ namespace AverageVertexNormal
                     List<int> SameVertexList = GetSameVertexList(PMX.Vertex[SelectedVertexList[i]], noise);
                     if (SameVertexList.Count > 1)
                     {
-                        NormalList.Add(AverageNormal(GeelvaRiaList(SameVertexList)));
+                        NormalList.Add(AverageNormal(GetVertexList(SameVertexList)));
                     }
                     else
                     {
@@ -138,7 +138,7 @@ namespace AverageVertexNormal
             return EnableVertexList;
         }
 
-        public List<IPXVertex> GeelvaRiaList(List<int> VertexList)
+        public List<IPXVertex> GetVertexList(List<int> VertexList)
         {
             List<IPXVertex> L = new List<IPXVertex>();
 

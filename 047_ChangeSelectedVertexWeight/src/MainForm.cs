@@ -19,7 +19,7 @@ namespace ChangeSelectedVertexWeight
         private Label label2;
         private Label label3;
         private Label label4;
-        private Button btGeelvaRia;
+        private Button btGetVertex;
 
         protected override void Dispose(bool disposing)
         {
@@ -39,7 +39,7 @@ namespace ChangeSelectedVertexWeight
             this.label2 = new System.Windows.Forms.Label();
             this.label3 = new System.Windows.Forms.Label();
             this.label4 = new System.Windows.Forms.Label();
-            this.btGeelvaRia = new System.Windows.Forms.Button();
+            this.btGetVertex = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // FromBone
@@ -104,22 +104,22 @@ namespace ChangeSelectedVertexWeight
             this.label4.TabIndex = 6;
             this.label4.Text = "選択した頂点のウェイトボーンを置換します。";
             // 
-            // btGeelvaRia
+            // btGetVertex
             // 
-            this.btGeelvaRia.Location = new System.Drawing.Point(36, 157);
-            this.btGeelvaRia.Name = "btGeelvaRia";
-            this.btGeelvaRia.Size = new System.Drawing.Size(211, 23);
-            this.btGeelvaRia.TabIndex = 7;
-            this.btGeelvaRia.Text = "頂点リストを再取得";
-            this.btGeelvaRia.UseVisualStyleBackColor = true;
-            this.btGeelvaRia.Click += new System.EventHandler(this.btGeelvaRia_Click);
+            this.btGetVertex.Location = new System.Drawing.Point(36, 157);
+            this.btGetVertex.Name = "btGetVertex";
+            this.btGetVertex.Size = new System.Drawing.Size(211, 23);
+            this.btGetVertex.TabIndex = 7;
+            this.btGetVertex.Text = "頂点リストを再取得";
+            this.btGetVertex.UseVisualStyleBackColor = true;
+            this.btGetVertex.Click += new System.EventHandler(this.btGetVertex_Click);
             // 
             // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(284, 221);
-            this.Controls.Add(this.btGeelvaRia);
+            this.Controls.Add(this.btGetVertex);
             this.Controls.Add(this.label4);
             this.Controls.Add(this.label3);
             this.Controls.Add(this.label2);
@@ -227,7 +227,7 @@ namespace ChangeSelectedVertexWeight
             this.InitializeValue();
         }
 
-        private void btGeelvaRia_Click(object sender, EventArgs e)
+        private void btGetVertex_Click(object sender, EventArgs e)
         {
             this.InitializeValue();
         }

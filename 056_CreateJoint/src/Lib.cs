@@ -280,7 +280,7 @@ namespace CreateJoint
         /// Matching is by vertex reference, and each offset costs a full scan of the vertex list.
         /// Non-vertex morphs throw. The result lists an index once per offset.
         /// </summary>
-        public List<int> GeelvaRiaIndexList(IPXMorph Morph)
+        public List<int> GetVertexIndexList(IPXMorph Morph)
         {
             List<int> l = new List<int>();
             if(Morph.IsVertex)

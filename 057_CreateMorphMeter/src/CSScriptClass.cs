@@ -378,10 +378,10 @@ namespace CreateMorphMeter
 
 		public void CreateMorphModel(int Index, IPXBone Bone,IPXMorph Morph,IPXMaterial Material){
 			//メーターマテリアル作成
-			var MElvaRia0 = builder.Pmx.Vertex();
-			var MElvaRia1 = builder.Pmx.Vertex();
-			var MElvaRia2 = builder.Pmx.Vertex();
-			var MElvaRia3 = builder.Pmx.Vertex();
+			var MTVertex0 = builder.Pmx.Vertex();
+			var MTVertex1 = builder.Pmx.Vertex();
+			var MTVertex2 = builder.Pmx.Vertex();
+			var MTVertex3 = builder.Pmx.Vertex();
 			int PanelNo = (Index / PanelList) + 1;
 			// Rows fill each panel from the top down. Index 0 gives x = 6, y = 0.5 * 32 = 16, and
 			// Index 33 gives panel 2 with x = 12, y = 0.5 * 31 = 15.5. Row k of a panel covers y
@@ -391,40 +391,40 @@ namespace CreateMorphMeter
 			// Vertices 2 and 3 start on top of 0 and 1, so at morph weight 0 the bar has zero
 			// width. The offsets below move only 2 and 3 by Width, so at weight 1 the bar spans
 			// the full 5 units.
-			MElvaRia0.Position = new V3(0f, 0, 0f) + apos;
-			MElvaRia1.Position = new V3(0f, Height, 0f) + apos;
-			MElvaRia2.Position = new V3(0f, 0, 0f) + apos;
-			MElvaRia3.Position = new V3(0f, Height, 0f) + apos;
-			MElvaRia0.Normal = new V3(0f, 0f, -1f);
-			MElvaRia1.Normal = new V3(0f, 0f, -1f);
-			MElvaRia2.Normal = new V3(0f, 0f, -1f);
-			MElvaRia3.Normal = new V3(0f, 0f, -1f);
-			MElvaRia0.Bone1 = Bone;
-			MElvaRia1.Bone1 = Bone;
-			MElvaRia2.Bone1 = Bone;
-			MElvaRia3.Bone1 = Bone;
-			MElvaRia0.Weight1 = 1f;
-			MElvaRia1.Weight1 = 1f;
-			MElvaRia2.Weight1 = 1f;
-			MElvaRia3.Weight1 = 1f;
-			MElvaRia0.EdgeScale = 1f;
-			MElvaRia1.EdgeScale = 1f;
-			MElvaRia2.EdgeScale = 1f;
-			MElvaRia3.EdgeScale = 1f;
+			MTVertex0.Position = new V3(0f, 0, 0f) + apos;
+			MTVertex1.Position = new V3(0f, Height, 0f) + apos;
+			MTVertex2.Position = new V3(0f, 0, 0f) + apos;
+			MTVertex3.Position = new V3(0f, Height, 0f) + apos;
+			MTVertex0.Normal = new V3(0f, 0f, -1f);
+			MTVertex1.Normal = new V3(0f, 0f, -1f);
+			MTVertex2.Normal = new V3(0f, 0f, -1f);
+			MTVertex3.Normal = new V3(0f, 0f, -1f);
+			MTVertex0.Bone1 = Bone;
+			MTVertex1.Bone1 = Bone;
+			MTVertex2.Bone1 = Bone;
+			MTVertex3.Bone1 = Bone;
+			MTVertex0.Weight1 = 1f;
+			MTVertex1.Weight1 = 1f;
+			MTVertex2.Weight1 = 1f;
+			MTVertex3.Weight1 = 1f;
+			MTVertex0.EdgeScale = 1f;
+			MTVertex1.EdgeScale = 1f;
+			MTVertex2.EdgeScale = 1f;
+			MTVertex3.EdgeScale = 1f;
 
-			PMX.Vertex.Add(MElvaRia0);
-			PMX.Vertex.Add(MElvaRia1);
-			PMX.Vertex.Add(MElvaRia2);
-			PMX.Vertex.Add(MElvaRia3);
+			PMX.Vertex.Add(MTVertex0);
+			PMX.Vertex.Add(MTVertex1);
+			PMX.Vertex.Add(MTVertex2);
+			PMX.Vertex.Add(MTVertex3);
 
 			var TestFace0 = builder.Pmx.Face();
 			var TestFace1 = builder.Pmx.Face();
-			TestFace0.Vertex1 = MElvaRia0;
-			TestFace0.Vertex2 = MElvaRia1;
-			TestFace0.Vertex3 = MElvaRia3;
-			TestFace1.Vertex1 = MElvaRia0;
-			TestFace1.Vertex2 = MElvaRia3;
-			TestFace1.Vertex3 = MElvaRia2;
+			TestFace0.Vertex1 = MTVertex0;
+			TestFace0.Vertex2 = MTVertex1;
+			TestFace0.Vertex3 = MTVertex3;
+			TestFace1.Vertex1 = MTVertex0;
+			TestFace1.Vertex2 = MTVertex3;
+			TestFace1.Vertex3 = MTVertex2;
 			Material.Faces.Add(TestFace0);
 			Material.Faces.Add(TestFace1);
 
@@ -486,9 +486,9 @@ namespace CreateMorphMeter
 			if (Morph.IsVertex) {//頂点モーフ追加
 				var Offset0 = builder.Pmx.VertexMorphOffset();
 				var Offset1 = builder.Pmx.VertexMorphOffset();
-				Offset0.Vertex = MElvaRia2;
+				Offset0.Vertex = MTVertex2;
 				Offset0.Offset = new V3(Width, 0, 0);
-				Offset1.Vertex = MElvaRia3;
+				Offset1.Vertex = MTVertex3;
 				Offset1.Offset = new V3(Width, 0, 0);
 				Morph.Offsets.Add(Offset0);
 				Morph.Offsets.Add(Offset1);
@@ -498,15 +498,15 @@ namespace CreateMorphMeter
 			if (Morph.IsBone){//ボーンモーフ追加
 				var movebone = builder.Pmx.Bone();
 				movebone.Name = "MorphCheckBone_" + Index.ToString();
-				movebone.Position = MElvaRia0.Position;
+				movebone.Position = MTVertex0.Position;
 				movebone.Parent = Bone;
 				movebone.IsTranslation = true;
 				movebone.Visible = false;
 				movebone.Controllable = false;
 				PMX.Bone.Add(movebone);
 
-				MElvaRia2.Bone1 = movebone;
-				MElvaRia3.Bone1 = movebone;
+				MTVertex2.Bone1 = movebone;
+				MTVertex3.Bone1 = movebone;
 
 				var Offset0 = builder.Pmx.BoneMorphOffset();
 				Offset0.Bone = movebone;
@@ -519,15 +519,15 @@ namespace CreateMorphMeter
 			if (Morph.IsGroup){//グループモーフ追加
 				var movebone = builder.Pmx.Bone();
 				movebone.Name = "MorphCheckBone_" + Index.ToString();
-				movebone.Position = MElvaRia0.Position;
+				movebone.Position = MTVertex0.Position;
 				movebone.Parent = Bone;
 				movebone.IsTranslation = true;
 				movebone.Visible = false;
 				movebone.Controllable = false;
 				PMX.Bone.Add(movebone);
 
-				MElvaRia2.Bone1 = movebone;
-				MElvaRia3.Bone1 = movebone;
+				MTVertex2.Bone1 = movebone;
+				MTVertex3.Bone1 = movebone;
 
 				var gruopmorph = builder.Pmx.Morph();
 				gruopmorph.Name = movebone.Name + "_CheckGroupe";
@@ -653,7 +653,7 @@ namespace CreateMorphMeter
 			ClMAT.Faces.Clear();
 
 			//追加対象の頂点を抽出してクローンと入れ替えて追加
-			var VList = GeelvaRiaList(Material);
+			var VList = GetVertexList(Material);
 			var ClVList = GetCloneVertexs(VList);
 			// Clones must be in PMX.Vertex before faces reference them.
 			for(var i = 0; i < VList.Count;i ++){
@@ -677,7 +677,7 @@ namespace CreateMorphMeter
 						// This cast assumes every offset of a vertex morph is a vertex offset.
 						var PMO = (PMXOV)PM.Offsets[j];
 						var newPmo = builder.Pmx.VertexMorphOffset();
-						if (GeelvaRiaIndex(PMO.Vertex, VList) >= 0) {
+						if (GetVertexIndex(PMO.Vertex, VList) >= 0) {
 							newPmo.Offset = PMO.Offset;
 							newPmo.Vertex = ClVList[PMO.Vertex];
 							PM.Offsets.Add(newPmo);
@@ -689,7 +689,7 @@ namespace CreateMorphMeter
 			PMX.Material.Add(ClMAT);
 			return ClMAT;
 		}
-		public List<IPXVertex> GeelvaRiaList(IPXMaterial MAterial)
+		public List<IPXVertex> GetVertexList(IPXMaterial MAterial)
 		{
 			var VList = new List<PMXVTX>();
 			for (var i = 0; i < MAterial.Faces.Count; i++)
@@ -727,7 +727,7 @@ namespace CreateMorphMeter
 			if (e == 0) return -1;
 			throw new Exception(MorphName + "ボーンが存在しません。");
 		}
-		public int GeelvaRiaIndex(PMXVTX Vertex, List<PMXVTX> VLIST)
+		public int GetVertexIndex(PMXVTX Vertex, List<PMXVTX> VLIST)
 		{
 			for (var i = 0; i < VLIST.Count; i++)
 			{

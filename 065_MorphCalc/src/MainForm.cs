@@ -1811,7 +1811,7 @@ namespace MorphCalc
         /// <param name="Vertex">頂点</param>
         /// <param name="errorFlag">エラー処理（0はなしで-1を返し/1はエラー処理を行う）</param>
         /// <returns>頂点の配列番号</returns>
-        public int GeelvaRiaIndex(IPXVertex Vertex, int errorFlag = 0)
+        public int GetVertexIndex(IPXVertex Vertex, int errorFlag = 0)
         {
             for (int i = 0; i < PMX.Vertex.Count; i++)
             {

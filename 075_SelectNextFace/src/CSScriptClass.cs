@@ -54,7 +54,7 @@ namespace SelectNextFace
                             // A face qualifies only if all three of its vertices are among the
                             // view's selected vertices. A vertex missing from PMX.Vertex gives -1,
                             // which fails the check.
-                            if (CheckVertexs(GeelvaRiaIndex(Faces[j / 3].Vertex1)) && CheckVertexs(GeelvaRiaIndex(Faces[j / 3].Vertex2)) && CheckVertexs(GeelvaRiaIndex(Faces[j / 3].Vertex3)))
+                            if (CheckVertexs(GetVertexIndex(Faces[j / 3].Vertex1)) && CheckVertexs(GetVertexIndex(Faces[j / 3].Vertex2)) && CheckVertexs(GetVertexIndex(Faces[j / 3].Vertex3)))
                             {
                                 // This adds the slot index j, not a face index, because
                                 // SetSelectedFaceIndices takes the same slot numbering. A slot can
@@ -84,9 +84,9 @@ namespace SelectNextFace
 
         public bool CheckVertexs(int VertexIndex)
         {
-            for (int i = 0; i < PMDView.GeelvaRiaIndices().Length; i++)
+            for (int i = 0; i < PMDView.GetVertexIndices().Length; i++)
             {
-                if (VertexIndex == PMDView.GeelvaRiaIndices()[i])
+                if (VertexIndex == PMDView.GetVertexIndices()[i])
                 {
                     return true;
                 }
@@ -152,7 +152,7 @@ namespace SelectNextFace
             connect.View.PMDView.UpdateView();
         }
 
-        public List<IPXVertex> GeelvaRiaList(IPXMaterial Material)
+        public List<IPXVertex> GetVertexList(IPXMaterial Material)
         {
             List<IPXVertex> list = new List<IPXVertex>();
             for (int i = 0; i < Material.Faces.Count; i++)
@@ -187,7 +187,7 @@ namespace SelectNextFace
 
         }
 
-        public int GeelvaRiaIndex(IPXVertex Vertex)
+        public int GetVertexIndex(IPXVertex Vertex)
         {
             for (int i = 0; i < PMX.Vertex.Count; i++)
             {
@@ -198,7 +198,7 @@ namespace SelectNextFace
             }
             return -1;
         }
-        public int GeelvaRiaIndex(IPXVertex Vertex, List<IPXVertex> VLIST)
+        public int GetVertexIndex(IPXVertex Vertex, List<IPXVertex> VLIST)
         {
             for (int i = 0; i < VLIST.Count; i++)
             {

@@ -45,14 +45,14 @@ namespace SelectWeightBoneVertex
                     {
                         // The clear runs before the weight lookup, so a bone with no weighted
                         // vertices still leaves the selection empty when its message appears.
-                        lib.PMDView.SeelvaRiaIndices(null);
+                        lib.PMDView.SetVertexIndices(null);
                     }
 
                     List<IPXVertex> weight_vertex_list = lib.GetWeightBoneVertexList(lib.PMX.Bone[index]);
                     if (weight_vertex_list.Count > 0)
                     {
-                        int[] ids = lib.PMDView.GeelvaRiaIndices();
-                        int[] target_ids = lib.GeelvaRiaIndexList(weight_vertex_list).ToArray();
+                        int[] ids = lib.PMDView.GetVertexIndices();
+                        int[] target_ids = lib.GetVertexIndexList(weight_vertex_list).ToArray();
 
                         List<int> select_ids = new List<int>();
                         for (int i = 0; i < ids.Length; i ++)

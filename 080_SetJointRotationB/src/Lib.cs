@@ -186,9 +186,9 @@ namespace SetJointRotationB
 			for ( i = 0; i < FaceList.Count; i++ )
 			{
 				list = new List<int>();
-				list.Add( GeelvaRiaIndex( FaceList[i].Vertex1 ) );
-				list.Add( GeelvaRiaIndex( FaceList[i].Vertex2 ) );
-				list.Add( GeelvaRiaIndex( FaceList[i].Vertex3 ) );
+				list.Add( GetVertexIndex( FaceList[i].Vertex1 ) );
+				list.Add( GetVertexIndex( FaceList[i].Vertex2 ) );
+				list.Add( GetVertexIndex( FaceList[i].Vertex3 ) );
 				// The three vertex indices are sorted so each edge always gets the same joint name
 				// whichever face it comes from. The name checks below then keep an edge shared by
 				// two faces from getting two joints.
@@ -282,7 +282,7 @@ namespace SetJointRotationB
 				IPXVertex v = vs[i];
 				IPXBone bone = PEStaticBuilder.Pmx.Bone();
 				IPXBoneMorphOffset bmo = PEStaticBuilder.Pmx.BoneMorphOffset();
-				int vIndex = GeelvaRiaIndex( v );
+				int vIndex = GetVertexIndex( v );
 				// Vertices with X > 0 get the "左" prefix and all others, including X = 0, get "右".
 				if ( v.Position.X > 0 )
 				{
@@ -403,7 +403,7 @@ namespace SetJointRotationB
 				IPXVertex v = vs[i];
 				IPXBone bone = PEStaticBuilder.Pmx.Bone();
 				IPXBoneMorphOffset bmo = PEStaticBuilder.Pmx.BoneMorphOffset();
-				int vIndex = GeelvaRiaIndex( v );
+				int vIndex = GetVertexIndex( v );
 				if ( v.Position.X > 0 )
 				{
 					sName = "左_" + sName;
@@ -493,7 +493,7 @@ namespace SetJointRotationB
 				IPXVertexMorphOffset vmo = ( IPXVertexMorphOffset )Morph.Offsets[i];
 				IPXBone bone = PEStaticBuilder.Pmx.Bone();
 				IPXBoneMorphOffset bmo = PEStaticBuilder.Pmx.BoneMorphOffset();
-				int vIndex = GeelvaRiaIndex( vmo.Vertex );
+				int vIndex = GetVertexIndex( vmo.Vertex );
 				string sName = bName;
 				sName += "_" + i.ToString();
 				string sNameE = "VERTEX_" + vIndex.ToString();
@@ -542,7 +542,7 @@ namespace SetJointRotationB
 		/// <summary>
 		/// Matches by reference, not by position, with a linear scan over every vertex.
 		/// </summary>
-		public int GeelvaRiaIndex( IPXVertex Vertex, int e = 0 )
+		public int GetVertexIndex( IPXVertex Vertex, int e = 0 )
 		{
 			for ( int i = 0; i < PMX.Vertex.Count; i++ )
 			{
@@ -562,12 +562,12 @@ namespace SetJointRotationB
 				throw new Exception( "頂点が存在しません。" );
 			}
 		}
-		public List<int> GeelvaRiaIndexList( List<IPXVertex> VertexList )
+		public List<int> GetVertexIndexList( List<IPXVertex> VertexList )
 		{
 			List<int> list = new List<int>();
 			for ( int i = 0; i < VertexList.Count; i++ )
 			{
-				list.Add( GeelvaRiaIndex( VertexList[i] ) );
+				list.Add( GetVertexIndex( VertexList[i] ) );
 			}
 
 			return list;
@@ -700,7 +700,7 @@ namespace SetJointRotationB
 				throw new Exception( BoneNameE + "ボーンが存在しません。" );
 			}
 		}
-		public IPXVertexMorphOffset GeelvaRiaMorphOffset( IPXMorph Morph, IPXVertex Vertex )
+		public IPXVertexMorphOffset GetVertexMorphOffset( IPXMorph Morph, IPXVertex Vertex )
 		{
 			if ( Morph.Kind == MorphKind.Vertex )
 			{
@@ -914,10 +914,10 @@ namespace SetJointRotationB
 
 				for ( int i = 0; i < vs2.Count; i++ )
 				{
-					IPXVertexMorphOffset vm3 = GeelvaRiaMorphOffset( mor3, vs2[i] );
-					IPXVertexMorphOffset vm4 = GeelvaRiaMorphOffset( mor4, vs2[i] );
-					IPXVertexMorphOffset vm5 = GeelvaRiaMorphOffset( mor5, vs2[i] );
-					IPXVertexMorphOffset vm6 = GeelvaRiaMorphOffset( mor6, vs2[i] );
+					IPXVertexMorphOffset vm3 = GetVertexMorphOffset( mor3, vs2[i] );
+					IPXVertexMorphOffset vm4 = GetVertexMorphOffset( mor4, vs2[i] );
+					IPXVertexMorphOffset vm5 = GetVertexMorphOffset( mor5, vs2[i] );
+					IPXVertexMorphOffset vm6 = GetVertexMorphOffset( mor6, vs2[i] );
 					if ( vm3 != null )
 					{
 						vs2[i].Bone3 = nb1;
@@ -1129,10 +1129,10 @@ namespace SetJointRotationB
 
 				for ( int i = 0; i < vs2.Count; i++ )
 				{
-					IPXVertexMorphOffset vm3 = GeelvaRiaMorphOffset( mor3, vs2[i] );
-					IPXVertexMorphOffset vm4 = GeelvaRiaMorphOffset( mor4, vs2[i] );
-					IPXVertexMorphOffset vm5 = GeelvaRiaMorphOffset( mor5, vs2[i] );
-					IPXVertexMorphOffset vm6 = GeelvaRiaMorphOffset( mor6, vs2[i] );
+					IPXVertexMorphOffset vm3 = GetVertexMorphOffset( mor3, vs2[i] );
+					IPXVertexMorphOffset vm4 = GetVertexMorphOffset( mor4, vs2[i] );
+					IPXVertexMorphOffset vm5 = GetVertexMorphOffset( mor5, vs2[i] );
+					IPXVertexMorphOffset vm6 = GetVertexMorphOffset( mor6, vs2[i] );
 					if ( vm3 != null )
 					{
 						vs2[i].Bone3 = nb1;
@@ -2198,7 +2198,7 @@ namespace SetJointRotationB
 			return null;
 		}
 		//指定したVertex（をOffsetに記録しているモーフを取得）
-		public List<IPXMorph> GeelvaRiaMorphList( List<IPXVertex> Vertexs )
+		public List<IPXMorph> GetVertexMorphList( List<IPXVertex> Vertexs )
 		{
 			List<int> lis = new List<int>();
 			List<IPXMorph> mors = new List<IPXMorph>();
@@ -2263,12 +2263,12 @@ namespace SetJointRotationB
 			return false;
 		}
 		//頂点座標が該当の頂点のと一致しているかどうか
-		public bool CheckSamePositionVertex( IPXVertex BaseVertex, IPXVertex TargeelvaRia )
+		public bool CheckSamePositionVertex( IPXVertex BaseVertex, IPXVertex TargetVertex )
 		{
 			// Relies on the V3 and V2 equality operators, so the match is exact with no tolerance.
-			if ( BaseVertex.Position == TargeelvaRia.Position &&
-				BaseVertex.UV == TargeelvaRia.UV &&
-				BaseVertex.Normal == TargeelvaRia.Normal )
+			if ( BaseVertex.Position == TargetVertex.Position &&
+				BaseVertex.UV == TargetVertex.UV &&
+				BaseVertex.Normal == TargetVertex.Normal )
 			{
 				return true;
 			}
@@ -2840,25 +2840,25 @@ namespace SetJointRotationB
 			List<IPXBone> lbs = new List<IPXBone>();
 			for ( int i = 0; i < PMX.Vertex.Count; i++ )
 			{
-				List<int> ls2 = GeelvaRiaWeightBoneList( PMX.Vertex[i] );
+				List<int> ls2 = GetVertexWeightBoneList( PMX.Vertex[i] );
 				for ( int j = 0; j < ls2.Count; j++ )
 				{
 					ls1.Add( ls2[j] );
 				}
 			}
 			// The result is distinct and sorted in ascending order. A non-zero weight whose bone
-			// slot is null throws in GeelvaRiaWeightBoneList.
+			// slot is null throws in GetVertexWeightBoneList.
 			List<int> ls4 = ls1.Distinct().ToList();
 			ls4.Sort();
 			return ls4;
 		}
 		//--ウエイトになっていない頂点を選択する
-		public void SelectNoWeighelvaRia()
+		public void SelectNoWeightVertex()
 		{
-			PMDView.SetSelectedVertexIndices( GeelvaRiaNoWeighelvaRiaList().ToArray() );
+			PMDView.SetSelectedVertexIndices( GetVertexNoWeightVertexList().ToArray() );
 			PMDView.UpdateView();
 		}
-		public List<int> GeelvaRiaNoWeighelvaRiaList()
+		public List<int> GetVertexNoWeightVertexList()
 		{
 			List<int> ls1 = new List<int>();
 			for ( int i = 0; i < PMX.Vertex.Count; i++ )
@@ -2867,7 +2867,7 @@ namespace SetJointRotationB
 			return ls1;
 		}
 		//頂点のウェイト一覧を取得
-		public List<int> GeelvaRiaWeightBoneList( IPXVertex Vertex )
+		public List<int> GetVertexWeightBoneList( IPXVertex Vertex )
 		{
 			List<int> iBone = new List<int>();
 			if ( Vertex.Weight1 != 0 )
@@ -3246,7 +3246,7 @@ namespace SetJointRotationB
 				MessageBox.Show( "モーフが選択されていません。" );
 			}
 		}
-		public void SelecelvaRiaFromVertexMorph()
+		public void SelectVertexFromVertexMorph()
 		{
 			if ( Form.SelectedExpressionIndex >= 0 )
 			{

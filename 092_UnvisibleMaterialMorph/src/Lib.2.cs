@@ -558,7 +558,7 @@ namespace UnvisibleMaterialMorph
             }
             return false;
         }
-        public bool ExiselvaRia(IPXVertex Vertex) {
+        public bool ExistVertex(IPXVertex Vertex) {
             for (int i = 0;i < PMX.Vertex.Count; i++) {
                 if (PMX.Vertex[i] == Vertex) {
                     return true;
@@ -722,9 +722,9 @@ namespace UnvisibleMaterialMorph
             // The clones were only added when no matching vertex already existed, so each is
             // looked up again to get the instance actually held in the model. A midpoint shared
             // with a neighbouring face that was already split resolves to that face's vertex.
-            nVertexV1 = PMX.Vertex[GeelvaRiaIndex(nVertexV1, 1)];
-            nVertexV2 = PMX.Vertex[GeelvaRiaIndex(nVertexV2, 1)];
-            nVertexV3 = PMX.Vertex[GeelvaRiaIndex(nVertexV3, 1)];
+            nVertexV1 = PMX.Vertex[GetVertexIndex(nVertexV1, 1)];
+            nVertexV2 = PMX.Vertex[GetVertexIndex(nVertexV2, 1)];
+            nVertexV3 = PMX.Vertex[GetVertexIndex(nVertexV3, 1)];
             // The three corner faces use the original corners plus the edge midpoints. The central
             // triangle formed by the three midpoints is not created here, and the original face is
             // not removed.

@@ -221,21 +221,21 @@ namespace UnvisibleMaterialMorph
 
             // Re-fetch the stored entry. When an equal vertex already existed the clone was not
             // added, and the faces must point at the stored vertex.
-            MV1 = PMX.Vertex[GeelvaRiaIndex(MV1, 1)];
-            MV2 = PMX.Vertex[GeelvaRiaIndex(MV2, 1)];
-            MV3 = PMX.Vertex[GeelvaRiaIndex(MV3, 1)];
+            MV1 = PMX.Vertex[GetVertexIndex(MV1, 1)];
+            MV2 = PMX.Vertex[GetVertexIndex(MV2, 1)];
+            MV3 = PMX.Vertex[GetVertexIndex(MV3, 1)];
 
-            MV1_V1 = PMX.Vertex[GeelvaRiaIndex(MV1_V1, 1)];
-            MV2_V2 = PMX.Vertex[GeelvaRiaIndex(MV2_V2, 1)];
-            MV3_V3 = PMX.Vertex[GeelvaRiaIndex(MV3_V3, 1)];
+            MV1_V1 = PMX.Vertex[GetVertexIndex(MV1_V1, 1)];
+            MV2_V2 = PMX.Vertex[GetVertexIndex(MV2_V2, 1)];
+            MV3_V3 = PMX.Vertex[GetVertexIndex(MV3_V3, 1)];
 
-            MV3_V1 = PMX.Vertex[GeelvaRiaIndex(MV3_V1, 1)];
-            MV1_V2 = PMX.Vertex[GeelvaRiaIndex(MV1_V2, 1)];
-            MV2_V3 = PMX.Vertex[GeelvaRiaIndex(MV2_V3, 1)];
+            MV3_V1 = PMX.Vertex[GetVertexIndex(MV3_V1, 1)];
+            MV1_V2 = PMX.Vertex[GetVertexIndex(MV1_V2, 1)];
+            MV2_V3 = PMX.Vertex[GetVertexIndex(MV2_V3, 1)];
 
-            MV1_MV2 = PMX.Vertex[GeelvaRiaIndex(MV1_MV2, 1)];
-            MV2_MV3 = PMX.Vertex[GeelvaRiaIndex(MV2_MV3, 1)];
-            MV3_MV1 = PMX.Vertex[GeelvaRiaIndex(MV3_MV1, 1)];
+            MV1_MV2 = PMX.Vertex[GetVertexIndex(MV1_MV2, 1)];
+            MV2_MV3 = PMX.Vertex[GetVertexIndex(MV2_MV3, 1)];
+            MV3_MV1 = PMX.Vertex[GetVertexIndex(MV3_MV1, 1)];
 
             var FaceNormal = GetFaceNormal(Face);
 
@@ -330,7 +330,7 @@ namespace UnvisibleMaterialMorph
             if (!CheckVertexList(PMX.Vertex.ToList(), MV)) PMX.Vertex.Add(MV);
 
 
-            MV = PMX.Vertex[GeelvaRiaIndex(MV, 1)];
+            MV = PMX.Vertex[GetVertexIndex(MV, 1)];
 
             CreateFace(Material, Face, _PointA, _PointC, MV);
             CreateFace(Material, Face, _PointA, MV, _PointB);
@@ -360,7 +360,7 @@ namespace UnvisibleMaterialMorph
 
             if (!CheckVertexList(PMX.Vertex.ToList(), MV)) PMX.Vertex.Add(MV);
 
-            MV = PMX.Vertex[GeelvaRiaIndex(MV, 1)];
+            MV = PMX.Vertex[GetVertexIndex(MV, 1)];
 
             CreateFace(Material, Face, V1, MV, V2);
             CreateFace(Material, Face, V2, MV, V3);
@@ -439,9 +439,9 @@ namespace UnvisibleMaterialMorph
             if(!CheckVertexList(PMX.Vertex.ToList(), MV3))PMX.Vertex.Add(MV3);
 
 
-            MV1 = PMX.Vertex[GeelvaRiaIndex(MV1, 1)];
-            MV2 = PMX.Vertex[GeelvaRiaIndex(MV2, 1)];
-            MV3 = PMX.Vertex[GeelvaRiaIndex(MV3, 1)];
+            MV1 = PMX.Vertex[GetVertexIndex(MV1, 1)];
+            MV2 = PMX.Vertex[GetVertexIndex(MV2, 1)];
+            MV3 = PMX.Vertex[GetVertexIndex(MV3, 1)];
 
 
             CreateFace(Material, Face, V1, MV3, MV1);
@@ -527,9 +527,9 @@ namespace UnvisibleMaterialMorph
             {
                 List<int> VertexIndexList = new List<int>();
 
-                VertexIndexList.Add(GeelvaRiaIndex(FaceList[i].Vertex1));
-                VertexIndexList.Add(GeelvaRiaIndex(FaceList[i].Vertex2));
-                VertexIndexList.Add(GeelvaRiaIndex(FaceList[i].Vertex3));
+                VertexIndexList.Add(GetVertexIndex(FaceList[i].Vertex1));
+                VertexIndexList.Add(GetVertexIndex(FaceList[i].Vertex2));
+                VertexIndexList.Add(GetVertexIndex(FaceList[i].Vertex3));
 
                 // Sorting gives an edge the same name from whichever face it comes. A face on
                 // vertices 7, 3, 5 yields JOINT_3_5, JOINT_3_7 and JOINT_5_7, and a neighbour
@@ -630,7 +630,7 @@ namespace UnvisibleMaterialMorph
 
                 var B = PEStaticBuilder.Pmx.Bone();
                 var M = PEStaticBuilder.Pmx.BoneMorphOffset();
-                var V_Index = GeelvaRiaIndex(V);
+                var V_Index = GetVertexIndex(V);
 
                 // A vertex with X exactly 0 goes to the 右_ side.
                 if(V.Position.X > 0)

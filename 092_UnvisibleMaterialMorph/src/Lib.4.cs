@@ -48,7 +48,7 @@ namespace UnvisibleMaterialMorph
                 IPXBone bone = PEStaticBuilder.Pmx.Bone();
                 IPXBoneMorphOffset BoneMorphOffset = PEStaticBuilder.Pmx.BoneMorphOffset();
 
-                int VertexIndex = GeelvaRiaIndex(vertex);
+                int VertexIndex = GetVertexIndex(vertex);
 
 
                 // Vertices on the centre line (X == 0) are named as right-side bones.
@@ -171,7 +171,7 @@ namespace UnvisibleMaterialMorph
 
                 IPXBone bone = PEStaticBuilder.Pmx.Bone();
                 IPXBoneMorphOffset BoneMorphOffset = PEStaticBuilder.Pmx.BoneMorphOffset();
-                int VertexIndex = GeelvaRiaIndex(Vertex);
+                int VertexIndex = GetVertexIndex(Vertex);
 
                 string BonePropaty_t;
                 string BonePropaty_u;
@@ -228,7 +228,7 @@ namespace UnvisibleMaterialMorph
         /// <summary>
         /// Compares by reference. With e == 0 a missing vertex gives -1; any other e throws.
         /// </summary>
-        public int GeelvaRiaIndex(IPXVertex Vertex, int e = 0)
+        public int GetVertexIndex(IPXVertex Vertex, int e = 0)
         {
             for (int i = 0; i < PMX.Vertex.Count; i++)
             {
@@ -247,12 +247,12 @@ namespace UnvisibleMaterialMorph
         /// <summary>
         /// Keeps the input order. A vertex not in the model gives -1 at its place.
         /// </summary>
-        public List<int> GeelvaRiaIndexList(List<IPXVertex> VertexList)
+        public List<int> GetVertexIndexList(List<IPXVertex> VertexList)
         {
             List<int> indecies = new List<int>();
             for (int i = 0; i < VertexList.Count; i++)
             {
-                indecies.Add(GeelvaRiaIndex(VertexList[i]));
+                indecies.Add(GetVertexIndex(VertexList[i]));
             }
             return indecies;
 
@@ -394,7 +394,7 @@ namespace UnvisibleMaterialMorph
             throw new Exception(BoneNameE + "ボーンが存在しません。");
         }
 
-        public IPXVertexMorphOffset GeelvaRiaMorphOffset(IPXMorph Morph, IPXVertex Vertex)
+        public IPXVertexMorphOffset GetVertexMorphOffset(IPXMorph Morph, IPXVertex Vertex)
         {
             if (Morph.Kind == MorphKind.VertexMorph)
             {
@@ -698,10 +698,10 @@ namespace UnvisibleMaterialMorph
                 // head.
                 for (int i = 0; i < AssociatedVertex.Count; i++)
                 {
-                    IPXVertexMorphOffset mouth_mouth_n_plus_MorphOffset = GeelvaRiaMorphOffset(mouth_mouth_n_plus, AssociatedVertex[i]);
-                    IPXVertexMorphOffset mouth_mouth_n_minus_MorphOffset = GeelvaRiaMorphOffset(mouth_mouth_n_minus, AssociatedVertex[i]);
-                    IPXVertexMorphOffset mouth_mouth_l_plus_MorphOffset = GeelvaRiaMorphOffset(mouth_mouth_l_plus, AssociatedVertex[i]);
-                    IPXVertexMorphOffset mouth_mouth_l_minus_MorphOffset = GeelvaRiaMorphOffset(mouth_mouth_l_minus, AssociatedVertex[i]);
+                    IPXVertexMorphOffset mouth_mouth_n_plus_MorphOffset = GetVertexMorphOffset(mouth_mouth_n_plus, AssociatedVertex[i]);
+                    IPXVertexMorphOffset mouth_mouth_n_minus_MorphOffset = GetVertexMorphOffset(mouth_mouth_n_minus, AssociatedVertex[i]);
+                    IPXVertexMorphOffset mouth_mouth_l_plus_MorphOffset = GetVertexMorphOffset(mouth_mouth_l_plus, AssociatedVertex[i]);
+                    IPXVertexMorphOffset mouth_mouth_l_minus_MorphOffset = GetVertexMorphOffset(mouth_mouth_l_minus, AssociatedVertex[i]);
 
                     //tate
 
@@ -992,10 +992,10 @@ namespace UnvisibleMaterialMorph
 
                 for (int i = 0; i < AssociatedVertex.Count; i++)
                 {
-                    IPXVertexMorphOffset mouth_mouth_n_plus_MorphOffset = GeelvaRiaMorphOffset(mouth_mouth_n_plus, AssociatedVertex[i]);
-                    IPXVertexMorphOffset mouth_mouth_n_minus_MorphOffset = GeelvaRiaMorphOffset(mouth_mouth_n_minus, AssociatedVertex[i]);
-                    IPXVertexMorphOffset mouth_mouth_l_plus_MorphOffset = GeelvaRiaMorphOffset(mouth_mouth_l_plus, AssociatedVertex[i]);
-                    IPXVertexMorphOffset mouth_mouth_l_minus_MorphOffset = GeelvaRiaMorphOffset(mouth_mouth_l_minus, AssociatedVertex[i]);
+                    IPXVertexMorphOffset mouth_mouth_n_plus_MorphOffset = GetVertexMorphOffset(mouth_mouth_n_plus, AssociatedVertex[i]);
+                    IPXVertexMorphOffset mouth_mouth_n_minus_MorphOffset = GetVertexMorphOffset(mouth_mouth_n_minus, AssociatedVertex[i]);
+                    IPXVertexMorphOffset mouth_mouth_l_plus_MorphOffset = GetVertexMorphOffset(mouth_mouth_l_plus, AssociatedVertex[i]);
+                    IPXVertexMorphOffset mouth_mouth_l_minus_MorphOffset = GetVertexMorphOffset(mouth_mouth_l_minus, AssociatedVertex[i]);
 
                     //tate
 

@@ -205,7 +205,7 @@ namespace UnvisibleMaterialMorph
         /// This returns each vertex morph that moves at least one of the given vertices, listed
         /// once. Vertices are matched with ==.
         /// </summary>
-        public List<IPXMorph> GeelvaRiaMorphList(List<IPXVertex> Vertexs)
+        public List<IPXMorph> GetVertexMorphList(List<IPXVertex> Vertexs)
         {
             List<int> IDs = new List<int>();
             List<IPXMorph> Morphs = new List<IPXMorph>();
@@ -261,10 +261,10 @@ namespace UnvisibleMaterialMorph
             }
             return false;
         }
-        public bool CheckSamePositionVertex(IPXVertex BaseVertex, IPXVertex TargeelvaRia)
+        public bool CheckSamePositionVertex(IPXVertex BaseVertex, IPXVertex TargetVertex)
         {
             // All three fields must compare equal with ==, and no tolerance is applied.
-            if (BaseVertex.Position == TargeelvaRia.Position && BaseVertex.UV == TargeelvaRia.UV && BaseVertex.Normal == TargeelvaRia.Normal)
+            if (BaseVertex.Position == TargetVertex.Position && BaseVertex.UV == TargetVertex.UV && BaseVertex.Normal == TargetVertex.Normal)
                 return true;
             else
                 return false;
@@ -891,7 +891,7 @@ namespace UnvisibleMaterialMorph
             // and {1,5} give [1,3,5].
             for (int i = 0; i < PMX.Vertex.Count; i++)
             {
-                List<int> VertexBoneList = GeelvaRiaWeightBoneList(PMX.Vertex[i]);
+                List<int> VertexBoneList = GetVertexWeightBoneList(PMX.Vertex[i]);
                 for (int j = 0; j < VertexBoneList.Count; j++)
                 {
                     BoneIDsList.Add(VertexBoneList[j]);
@@ -906,20 +906,20 @@ namespace UnvisibleMaterialMorph
             return BoneIDs;
         }
         // No Weightを抽出
-        public void SelectNoWeighelvaRia()
+        public void SelectNoWeightVertex()
         {
             // The list passed here is always empty, so this always sets an empty selection.
-            PMDView.SetSelectedVertexIndices(GeelvaRiaNoWeighelvaRiaList().ToArray());
+            PMDView.SetSelectedVertexIndices(GetVertexNoWeightVertexList().ToArray());
             PMDView.UpdateView();
         }
         // No Weight頂点リスト（抽出は無効化されており空のリストを返す）
-        public List<int> GeelvaRiaNoWeighelvaRiaList()
+        public List<int> GetVertexNoWeightVertexList()
         {
             List<int> VertexIDs = new List<int>();
             return VertexIDs;
         }
         //　Boneを取得
-        public List<int> GeelvaRiaWeightBoneList(IPXVertex Vertex)
+        public List<int> GetVertexWeightBoneList(IPXVertex Vertex)
         {
             List<int> BoneIDs = new List<int>();
             // Zero-weight slots add nothing. Indices are found by the bone's name through

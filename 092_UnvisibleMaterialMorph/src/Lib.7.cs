@@ -283,7 +283,7 @@ namespace UnvisibleMaterialMorph
                 MessageBox.Show("モーフが選択されていません。");
             }
         }
-        public void SelecelvaRiaFromVertexMorph()
+        public void SelectVertexFromVertexMorph()
         {
             if (Form.SelectedExpressionIndex >= 0)
             {

@@ -92,7 +92,7 @@ namespace UpdateVertexPositionFromMorph
                     // is not a vertex morph; the returned list is unused here. This check must
                     // stay before the loop, because the loop casts each offset to
                     // IPXVertexMorphOffset.
-                    List<IPXVertex> Vdata = GeelvaRiaList4VertexMorph(Morph);
+                    List<IPXVertex> Vdata = GetVertexList4VertexMorph(Morph);
                     for (int i = 0; i < Morph.Offsets.Count; i++)
                     {
                         IPXVertexMorphOffset Offsets = (IPXVertexMorphOffset)Morph.Offsets[i];
@@ -135,7 +135,7 @@ namespace UpdateVertexPositionFromMorph
         /// <summary>
         /// 頂点モーフ使ってる
         /// </summary>
-        public List<IPXVertex> GeelvaRiaList4VertexMorph(IPXMorph Morph)
+        public List<IPXVertex> GetVertexList4VertexMorph(IPXMorph Morph)
         {
             if (Morph.IsVertex == true)
             {

@@ -376,7 +376,7 @@ namespace ViewArmAngle
             // cloned vertices rather than sharing the originals.
             M.Faces.Clear();
             //VertexList
-            List<IPXVertex> VLIST = GeelvaRiaList(Material);
+            List<IPXVertex> VLIST = GetVertexList(Material);
             //CLONE VERTEXLIST
             Dictionary<IPXVertex, IPXVertex> CloneVertexs = GetCloneVertexs(VLIST);
             //ADD CLONE VERTEXLIST
@@ -408,7 +408,7 @@ namespace ViewArmAngle
                         var morph = builder.Pmx.VertexMorphOffset();
                         // This is a linear search for each offset, so the cost grows with morph
                         // size times vertex count.
-                        if (GeelvaRiaIndex(vert.Vertex, VLIST) >= 0)
+                        if (GetVertexIndex(vert.Vertex, VLIST) >= 0)
                         {
                             morph.Offset = vert.Offset;
                             morph.Vertex = CloneVertexs[vert.Vertex];
@@ -420,7 +420,7 @@ namespace ViewArmAngle
             PMX.Material.Add(M);
             return M;
         }
-        public List<IPXVertex> GeelvaRiaList(IPXMaterial MAterial)
+        public List<IPXVertex> GetVertexList(IPXMaterial MAterial)
         {
             List<IPXVertex> VLIST = new List<IPXVertex>();
             for (int i = 0; i < MAterial.Faces.Count; i++)
@@ -462,7 +462,7 @@ namespace ViewArmAngle
             }
             throw new Exception(MorphName + "ボーンが存在しません。");
         }
-        public int GeelvaRiaIndex(IPXVertex Vertex, List<IPXVertex> VLIST)
+        public int GetVertexIndex(IPXVertex Vertex, List<IPXVertex> VLIST)
         {
             for (int i = 0; i < VLIST.Count; i++)
             {

@@ -154,7 +154,7 @@ namespace WeightControl
                 int VertexIndex = (int)Elem.Item;
                 // The Vertex variable is not used.
                 IPXVertex Vertex = this.PMX.Vertex[VertexIndex];
-                Elem.Name = GeelvaRiaListBoxName(VertexIndex);
+                Elem.Name = GetVertexListBoxName(VertexIndex);
                 this.VertexListBox.Items[i] = Elem;
             }
         }
@@ -211,14 +211,14 @@ namespace WeightControl
         /// The format is index, then S or B for the deform type, then the bone names of the
         /// non-null slots. It matches the ListBox tooltip.
         /// </summary>
-        private string GeelvaRiaListBoxName(int VertexIndex) { //リストの要素名を取得
-            IPXVertex targeelvaRia = this.PMX.Vertex[VertexIndex];
+        private string GetVertexListBoxName(int VertexIndex) { //リストの要素名を取得
+            IPXVertex targetVertex = this.PMX.Vertex[VertexIndex];
             string Name = VertexIndex.ToString();
-            if (targeelvaRia.SDEF) { Name += " /"; Name += "S"; } else { Name += " /"; Name += "B"; }
-            if (targeelvaRia.Bone1 != null) { Name += " /"; Name += targeelvaRia.Bone1.Name; }
-            if (targeelvaRia.Bone2 != null) { Name += " /"; Name += targeelvaRia.Bone2.Name; }
-            if (targeelvaRia.Bone3 != null) { Name += " /"; Name += targeelvaRia.Bone3.Name; }
-            if (targeelvaRia.Bone4 != null) { Name += " /"; Name += targeelvaRia.Bone4.Name; }
+            if (targetVertex.SDEF) { Name += " /"; Name += "S"; } else { Name += " /"; Name += "B"; }
+            if (targetVertex.Bone1 != null) { Name += " /"; Name += targetVertex.Bone1.Name; }
+            if (targetVertex.Bone2 != null) { Name += " /"; Name += targetVertex.Bone2.Name; }
+            if (targetVertex.Bone3 != null) { Name += " /"; Name += targetVertex.Bone3.Name; }
+            if (targetVertex.Bone4 != null) { Name += " /"; Name += targetVertex.Bone4.Name; }
             return Name;
         }
         /// <summary>
@@ -238,7 +238,7 @@ namespace WeightControl
                 for (int i = 0; i < this.connect.View.PmxView.GetSelectedVertexIndices().Length; i++)
                 {
                     ListBoxElement Elem = new ListBoxElement();
-                    Elem.Name = GeelvaRiaListBoxName(this.connect.View.PmxView.GetSelectedVertexIndices()[i]);
+                    Elem.Name = GetVertexListBoxName(this.connect.View.PmxView.GetSelectedVertexIndices()[i]);
                     Elem.Item = this.connect.View.PmxView.GetSelectedVertexIndices()[i];
                     this.VertexListBox.Items.Add(Elem);
                     
@@ -433,7 +433,7 @@ namespace WeightControl
                 UpdateVertexForm((int)ListItem.Item, PMX.Vertex[(int)ListItem.Item]);
             }
         }
-        private int GeelvaRiaIndex(IPXVertex Vertex, int e = 0)//番兵
+        private int GetVertexIndex(IPXVertex Vertex, int e = 0)//番兵
         {
             for (int i = 0; i < this.PMX.Vertex.Count; i++)
             {
@@ -550,38 +550,38 @@ namespace WeightControl
         /// </summary>
         private IPXVertex VertexNormarized(IPXVertex Vertex)
         {
-            IPXVertex OuelvaRia = (IPXVertex)Vertex.Clone();
+            IPXVertex OutVertex = (IPXVertex)Vertex.Clone();
             // The list is read before the slots are cleared. GetVertewWeightList skips empty
             // slots, so Bone1 and Bone3 set with Bone2 empty become slots 1 and 2.
-            List<VertexWeight> BoneList = GetVertewWeightList(OuelvaRia);
-            OuelvaRia.Bone1 = null;
-            OuelvaRia.Weight1 = 0;
-            OuelvaRia.Bone2 = null;
-            OuelvaRia.Weight2 = 0;
-            OuelvaRia.Bone3 = null;
-            OuelvaRia.Weight3 = 0;
-            OuelvaRia.Bone4 = null;
-            OuelvaRia.Weight4 = 0;
+            List<VertexWeight> BoneList = GetVertewWeightList(OutVertex);
+            OutVertex.Bone1 = null;
+            OutVertex.Weight1 = 0;
+            OutVertex.Bone2 = null;
+            OutVertex.Weight2 = 0;
+            OutVertex.Bone3 = null;
+            OutVertex.Weight3 = 0;
+            OutVertex.Bone4 = null;
+            OutVertex.Weight4 = 0;
             for (int i = 0; i < BoneList.Count; i++)
             {
                 if (i == 0 && BoneList[i].Bone != null) {
-                    OuelvaRia.Bone1 = BoneList[i].Bone;
-                    OuelvaRia.Weight1 = BoneList[i].Weight;
+                    OutVertex.Bone1 = BoneList[i].Bone;
+                    OutVertex.Weight1 = BoneList[i].Weight;
                 }
                 if (i == 1 && BoneList[i].Bone != null)
                 {
-                    OuelvaRia.Bone2 = BoneList[i].Bone;
-                    OuelvaRia.Weight2 = BoneList[i].Weight;
+                    OutVertex.Bone2 = BoneList[i].Bone;
+                    OutVertex.Weight2 = BoneList[i].Weight;
                 }
                 if (i == 2 && BoneList[i].Bone != null)
                 {
-                    OuelvaRia.Bone3 = BoneList[i].Bone;
-                    OuelvaRia.Weight3 = BoneList[i].Weight;
+                    OutVertex.Bone3 = BoneList[i].Bone;
+                    OutVertex.Weight3 = BoneList[i].Weight;
                 }
                 if (i == 3 && BoneList[i].Bone != null)
                 {
-                    OuelvaRia.Bone4 = BoneList[i].Bone;
-                    OuelvaRia.Weight4 = BoneList[i].Weight;
+                    OutVertex.Bone4 = BoneList[i].Bone;
+                    OutVertex.Weight4 = BoneList[i].Weight;
                 }
             }
             // The deform type is decided from the original vertex, not the packed clone. The bone
@@ -589,47 +589,47 @@ namespace WeightControl
             if (CheckBDEF1(Vertex)) 
             {
                 // Dividing a weight by itself gives 1. A weight of 0 gives NaN instead.
-                OuelvaRia.Weight1 = OuelvaRia.Weight1 / OuelvaRia.Weight1;
-                OuelvaRia.Weight2 = 0;
-                OuelvaRia.Weight3 = 0;
-                OuelvaRia.Weight4 = 0;
-                return OuelvaRia;
+                OutVertex.Weight1 = OutVertex.Weight1 / OutVertex.Weight1;
+                OutVertex.Weight2 = 0;
+                OutVertex.Weight3 = 0;
+                OutVertex.Weight4 = 0;
+                return OutVertex;
             }else if (CheckBDEF2(Vertex))
             {
-                float Sum = OuelvaRia.Weight1 + OuelvaRia.Weight2;
-                OuelvaRia.Weight1 = OuelvaRia.Weight1 / Sum;
-                OuelvaRia.Weight2 = OuelvaRia.Weight2 / Sum;
-                OuelvaRia.Weight3 = 0;
-                OuelvaRia.Weight4 = 0;
-                return OuelvaRia;
+                float Sum = OutVertex.Weight1 + OutVertex.Weight2;
+                OutVertex.Weight1 = OutVertex.Weight1 / Sum;
+                OutVertex.Weight2 = OutVertex.Weight2 / Sum;
+                OutVertex.Weight3 = 0;
+                OutVertex.Weight4 = 0;
+                return OutVertex;
             }else if (CheckBDEF3(Vertex))
             {
-                float Sum = OuelvaRia.Weight1 + OuelvaRia.Weight2 + OuelvaRia.Weight3;
-                OuelvaRia.Weight1 = OuelvaRia.Weight1 / Sum;
-                OuelvaRia.Weight2 = OuelvaRia.Weight2 / Sum;
-                OuelvaRia.Weight3 = OuelvaRia.Weight3 / Sum;
-                OuelvaRia.Weight4 = 0;
-                return OuelvaRia;
+                float Sum = OutVertex.Weight1 + OutVertex.Weight2 + OutVertex.Weight3;
+                OutVertex.Weight1 = OutVertex.Weight1 / Sum;
+                OutVertex.Weight2 = OutVertex.Weight2 / Sum;
+                OutVertex.Weight3 = OutVertex.Weight3 / Sum;
+                OutVertex.Weight4 = 0;
+                return OutVertex;
             }
             else if (CheckBDEF4(Vertex))
             {
-                float Sum = OuelvaRia.Weight1 + OuelvaRia.Weight2 + OuelvaRia.Weight3 + OuelvaRia.Weight4;
-                OuelvaRia.Weight1 = OuelvaRia.Weight1 / Sum;
-                OuelvaRia.Weight2 = OuelvaRia.Weight2 / Sum;
-                OuelvaRia.Weight3 = OuelvaRia.Weight3 / Sum;
-                OuelvaRia.Weight4 = OuelvaRia.Weight4 / Sum;
-                return OuelvaRia;
+                float Sum = OutVertex.Weight1 + OutVertex.Weight2 + OutVertex.Weight3 + OutVertex.Weight4;
+                OutVertex.Weight1 = OutVertex.Weight1 / Sum;
+                OutVertex.Weight2 = OutVertex.Weight2 / Sum;
+                OutVertex.Weight3 = OutVertex.Weight3 / Sum;
+                OutVertex.Weight4 = OutVertex.Weight4 / Sum;
+                return OutVertex;
             }
             else if (CheckSDEF(Vertex))
             {
                 // SDEF normalises only the first two slots and zeroes the rest, so any third or
                 // fourth bone still set keeps a weight of 0.
-                float Sum = OuelvaRia.Weight1 + OuelvaRia.Weight2;
-                OuelvaRia.Weight1 = OuelvaRia.Weight1 / Sum;
-                OuelvaRia.Weight2 = OuelvaRia.Weight2 / Sum;
-                OuelvaRia.Weight3 = 0;
-                OuelvaRia.Weight4 = 0;
-                return OuelvaRia;
+                float Sum = OutVertex.Weight1 + OutVertex.Weight2;
+                OutVertex.Weight1 = OutVertex.Weight1 / Sum;
+                OutVertex.Weight2 = OutVertex.Weight2 / Sum;
+                OutVertex.Weight3 = 0;
+                OutVertex.Weight4 = 0;
+                return OutVertex;
             }
             // This is reached only when the vertex is not SDEF and has no bones. The original
             // instance is then returned, not a clone.
@@ -1189,17 +1189,17 @@ namespace WeightControl
             // Only the first selected row is normalised, even when several rows are selected.
             if (this.VertexListBox.SelectedIndex >= 0) { 
                 ListBoxElement ListElem = ((ListBoxElement)this.VertexListBox.Items[this.VertexListBox.SelectedIndex]);
-                IPXVertex targeelvaRia = this.PMX.Vertex[(int)ListElem.Item];
-                IPXVertex NormalizedVertex = VertexNormarized(targeelvaRia);
-                targeelvaRia.Bone1 = NormalizedVertex.Bone1;
-                targeelvaRia.Bone2 = NormalizedVertex.Bone2;
-                targeelvaRia.Bone3 = NormalizedVertex.Bone3;
-                targeelvaRia.Bone4 = NormalizedVertex.Bone4;
-                targeelvaRia.Weight1 = NormalizedVertex.Weight1;
-                targeelvaRia.Weight2 = NormalizedVertex.Weight2;
-                targeelvaRia.Weight3 = NormalizedVertex.Weight3;
-                targeelvaRia.Weight4 = NormalizedVertex.Weight4;
-                UpdateVertexForm((int)ListElem.Item, targeelvaRia);
+                IPXVertex targetVertex = this.PMX.Vertex[(int)ListElem.Item];
+                IPXVertex NormalizedVertex = VertexNormarized(targetVertex);
+                targetVertex.Bone1 = NormalizedVertex.Bone1;
+                targetVertex.Bone2 = NormalizedVertex.Bone2;
+                targetVertex.Bone3 = NormalizedVertex.Bone3;
+                targetVertex.Bone4 = NormalizedVertex.Bone4;
+                targetVertex.Weight1 = NormalizedVertex.Weight1;
+                targetVertex.Weight2 = NormalizedVertex.Weight2;
+                targetVertex.Weight3 = NormalizedVertex.Weight3;
+                targetVertex.Weight4 = NormalizedVertex.Weight4;
+                UpdateVertexForm((int)ListElem.Item, targetVertex);
             }
         }
 
@@ -1228,14 +1228,14 @@ namespace WeightControl
             if (this.VertexListBox.SelectedIndex >= 0)
             {
                 ListBoxElement ListItem = ((ListBoxElement)this.VertexListBox.Items[this.VertexListBox.SelectedIndex]);
-                IPXVertex targeelvaRia = PMX.Vertex[(int)ListItem.Item];
+                IPXVertex targetVertex = PMX.Vertex[(int)ListItem.Item];
                 // The current rotate center is read and written back unchanged. The camera is
                 // placed on -Z from it, at the same distance as before, looking at the vertex.
                 V3 CameraRotateCenter = (V3)this.connect.View.PmxView.CameraRotateCenter;
                 // The distance between camera and target is kept, so resetting does not zoom.
                 float CameraDistance = ((V3)this.connect.View.PmxView.CameraPosition - (V3)this.connect.View.PmxView.CameraTarget).Length();
                 this.connect.View.PmxView.CameraRotateCenter = CameraRotateCenter;
-                this.connect.View.PmxView.SetCameraView(targeelvaRia.Position, (V3)Vector3.UnitZ * CameraDistance * -1 + CameraRotateCenter, (V3)Vector3.UnitY);
+                this.connect.View.PmxView.SetCameraView(targetVertex.Position, (V3)Vector3.UnitZ * CameraDistance * -1 + CameraRotateCenter, (V3)Vector3.UnitY);
                 this.connect.View.PmxView.UpdateView();
             }
         }

@@ -364,7 +364,7 @@ namespace PmxEditor.Tests
             pmx.FaceList.AddRange(new[] { 0, 1, 2 });
 
             CE.RepairInvalidVertexNormal(pmx, new System.Collections.Generic.List<int> { 0 });
-            Vector3 face = CE.GeelvaRiaNormals_FaceAverage(pmx)[0];
+            Vector3 face = CE.GetVertexNormals_FaceAverage(pmx)[0];
             face.Normalize();
             Assert.Equal(face, pmx.VertexList[0].Normal);
         }

@@ -257,8 +257,8 @@ namespace PmxEditor.Tests
         #region IPXPmxViewConnector (model view)
         int[] IPEPMDViewConnector.GetSelectedVertexIndices() { return SelectedVertices; }
         void IPEPMDViewConnector.SetSelectedVertexIndices(int[] indices) { SelectedVertices = indices; }
-        int[] IPEPMDViewConnector.GeelvaRiaIndices() { return SelectedMaterials; }
-        void IPEPMDViewConnector.SeelvaRiaIndices(int[] indices) { SelectedMaterials = indices; }
+        int[] IPEPMDViewConnector.GetVertexIndices() { return SelectedMaterials; }
+        void IPEPMDViewConnector.SetVertexIndices(int[] indices) { SelectedMaterials = indices; }
         int[] IPEPMDViewConnector.GetSelectedFaceIndices() { return SelectedFaces; }
         void IPEPMDViewConnector.SetSelectedFaceIndices(int[] indices) { SelectedFaces = indices; }
         int[] IPEPMDViewConnector.GetSelectedBoneIndices() { return SelectedBones; }

@@ -256,7 +256,7 @@ namespace PmxEditor.Tests
         {
             var ed = new PluginHostTestEditor(VertexModel());
             ed.SelectedFaces = new[] { 0, 1, 2 };
-            // The view's unmasked vertices (GeelvaRiaIndices): all but 3.
+            // The view's unmasked vertices (GetVertexIndices): all but 3.
             ed.SelectedMaterials = new[] { 0, 1, 2, 4, 5, 6, 7 };
 
             Assert.Empty(Click(Start(ed, "075_SelectNextFace.dll"), "[FACE] 選択している面と頂点を共有する面を選択"));
@@ -271,11 +271,11 @@ namespace PmxEditor.Tests
         {
             var ed = new PluginHostTestEditor(VertexModel());
             ed.SelectedVertices = new[] { 2, 5, 6 };
-            var pm = Start(ed, "076_SelecelvaRiaList.dll");
+            var pm = Start(ed, "076_SelectVertexList.dll");
             Assert.Empty(Click(pm, "[VERTEX] 選択頂点の個別選択"));
             try
             {
-                var grid = Control<DataGridView>(OpenForm("SelecelvaRiaList.MainForm"), "ViewVertexList");
+                var grid = Control<DataGridView>(OpenForm("SelectVertexList.MainForm"), "ViewVertexList");
                 Assert.Equal(new[] { 2, 5, 6 }, grid.Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells["Index"].Value));
 
                 typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
@@ -294,11 +294,11 @@ namespace PmxEditor.Tests
         {
             var ed = new PluginHostTestEditor(VertexModel());
             var before = Positions(ed.Model);
-            var pm = Start(ed, "091_ElvaRia.dll");
+            var pm = Start(ed, "091_TVertex.dll");
             Assert.Empty(Click(pm, "[VERTEX] 選択頂点の鏡像操作"));
             try
             {
-                var form = OpenForm("ElvaRia.MainForm");
+                var form = OpenForm("TVertex.MainForm");
                 Control<NumericUpDown>(form, "C_Offset").Value = 0.5m;
                 Func<string, List<string>> press = name => PluginHostTests.AnswerDialogs(() => Control<Button>(form, name).PerformClick());
 

@@ -486,9 +486,9 @@ namespace PmxEditor.Tests
             ((IPEPMDViewConnector)view).SetSelectedVertexIndices(new[] { 2, 0 });
             IPEVertexGuideConnector guide = view.GuideView;
 
-            guide.GetSelectedCurrenelvaRia();
+            guide.GetSelectedCurrentVertex();
 
-            Assert.Equal(new[] { 0, 2 }, guide.GeelvaRiaIndices());
+            Assert.Equal(new[] { 0, 2 }, guide.GetVertexIndices());
             Close(view);
         }
 

@@ -366,7 +366,7 @@ namespace PmxLib
         /// Replaces the pins by the vertex indices in text (separated by spaces, commas or line
         /// breaks); words that are not numbers are skipped.
         /// </summary>
-        public void SeelvaRiaPinFromText(string text)
+        public void SetVertexPinFromText(string text)
         {
             VertexPinList.Clear();
             if (string.IsNullOrEmpty(text))

@@ -311,7 +311,7 @@ namespace CreateT2AMorph
             // never shared with the source.
             m.Faces.Clear();
 
-            List<IPXVertex> VertexList = GeelvaRiaList(Material);
+            List<IPXVertex> VertexList = GetVertexList(Material);
             Dictionary<IPXVertex, IPXVertex> VertexClone = GetCloneVertexs(VertexList);
             for (int i = 0; i < VertexList.Count; i++)
             {
@@ -342,7 +342,7 @@ namespace CreateT2AMorph
 
                         IPXVertexMorphOffset temp = (IPXVertexMorphOffset)Morph.Offsets[j];
                         IPXVertexMorphOffset Offsets = builder.Pmx.VertexMorphOffset();
-                        if (GeelvaRiaIndex(temp.Vertex, VertexList) >= 0)
+                        if (GetVertexIndex(temp.Vertex, VertexList) >= 0)
                         {
                             Offsets.Offset = temp.Offset;
                             Offsets.Vertex = VertexClone[temp.Vertex];
@@ -355,7 +355,7 @@ namespace CreateT2AMorph
             return m;
         }
 
-        public List<IPXVertex> GeelvaRiaList(IPXMaterial MAterial)
+        public List<IPXVertex> GetVertexList(IPXMaterial MAterial)
         {
             List<P.Pmx.IPXVertex> tempList = new List<P.Pmx.IPXVertex>();
             for (int i = 0; i < MAterial.Faces.Count; i++)
@@ -394,7 +394,7 @@ namespace CreateT2AMorph
             throw new System.Exception(MorphName + "ボーンが存在しません。");
         }
 
-        public int GeelvaRiaIndex(IPXVertex Vertex, List<IPXVertex> VLIST)
+        public int GetVertexIndex(IPXVertex Vertex, List<IPXVertex> VLIST)
         {
             for (int i = 0; i < VLIST.Count; i++)
             {

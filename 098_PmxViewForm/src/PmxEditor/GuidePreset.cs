@@ -138,7 +138,7 @@ namespace PmxEditor
                 {
                     if (pmx.VertexList.InRange(data.Vertex[i])) cv.Add(data.Vertex[i]);
                 }
-                tmp.SeelvaRia(cv.ToArray());
+                tmp.SetVertex(cv.ToArray());
             }
 
             if (data.Face != null && data.Face.Length != 0)

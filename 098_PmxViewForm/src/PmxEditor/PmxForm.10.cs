@@ -125,10 +125,10 @@ namespace PmxEditor
                 lblVertex_Count.Text = count.ToString();
 
                 // Items are added one by one without BeginUpdate, unlike UpdateList_BaseData.
-                lselvaRia.Items.Clear();
+                lstVertex.Items.Clear();
                 for (int i = 0; i < count; i++)
                 {
-                    lselvaRia.Items.Add(PmxListFormat.Vertex(m_pmx.VertexList[i], i));
+                    lstVertex.Items.Add(PmxListFormat.Vertex(m_pmx.VertexList[i], i));
                 }
             }
             catch (Exception)
@@ -377,9 +377,9 @@ namespace PmxEditor
                 };
 
             //「頂点」
-            lselvaRia.SelectionChanged +=
+            lstVertex.SelectionChanged +=
                 this.ListSelected(
-                  lselvaRia, txelvaRia_Jump,
+                  lstVertex, txtVertex_Jump,
                   () => m_pmx.VertexList,
                   SetCtrl_Vertex,
                   viewProc(PmxViewForm.PMXDraw.SelectObjectType.Vertex, null));
@@ -644,40 +644,40 @@ namespace PmxEditor
             try
             {
                 m_initFlag = true;
-                txelvaRia_PosX.Text = v.Position.X.ToString();
-                txelvaRia_PosY.Text = v.Position.Y.ToString();
-                txelvaRia_PosZ.Text = v.Position.Z.ToString();
+                txtVertex_PosX.Text = v.Position.X.ToString();
+                txtVertex_PosY.Text = v.Position.Y.ToString();
+                txtVertex_PosZ.Text = v.Position.Z.ToString();
 
-                txelvaRia_NormalX.Text = v.Normal.X.ToString();
-                txelvaRia_NormalY.Text = v.Normal.Y.ToString();
-                txelvaRia_NormalZ.Text = v.Normal.Z.ToString();
+                txtVertex_NormalX.Text = v.Normal.X.ToString();
+                txtVertex_NormalY.Text = v.Normal.Y.ToString();
+                txtVertex_NormalZ.Text = v.Normal.Z.ToString();
 
-                txelvaRia_UV_X.Text = v.UV.X.ToString();
-                txelvaRia_UV_Y.Text = v.UV.Y.ToString();
+                txtVertex_UV_X.Text = v.UV.X.ToString();
+                txtVertex_UV_Y.Text = v.UV.Y.ToString();
 
 
                 // The UVA fields show zeros when the chosen UVA slot does not exist on the vertex.
                 SlimDX.Vector4 uva = SlimDX.Vector4.Zero;
                 if (CP.InRange(v.UVA, cmbVertex_UVA.SelectedIndex))
                     uva = v.UVA[cmbVertex_UVA.SelectedIndex];
-                txelvaRia_UVA_X.Text = uva.X.ToString();
-                txelvaRia_UVA_Y.Text = uva.Y.ToString();
-                txelvaRia_UVA_Z.Text = uva.Z.ToString();
-                txelvaRia_UVA_W.Text = uva.W.ToString();
+                txtVertex_UVA_X.Text = uva.X.ToString();
+                txtVertex_UVA_Y.Text = uva.Y.ToString();
+                txtVertex_UVA_Z.Text = uva.Z.ToString();
+                txtVertex_UVA_W.Text = uva.W.ToString();
 
                 // The deform combo index is the numeric value of the Deform enum, so the combo
                 // order must match it.
                 cmbVertex_Deform.SelectedIndex = (int)v.Deform;
 
-                txelvaRia_WeightBone0.Text = v.Weight[0].Bone.ToString();
-                txelvaRia_WeightBone1.Text = v.Weight[1].Bone.ToString();
-                txelvaRia_WeightBone2.Text = v.Weight[2].Bone.ToString();
-                txelvaRia_WeightBone3.Text = v.Weight[3].Bone.ToString();
+                txtVertex_WeightBone0.Text = v.Weight[0].Bone.ToString();
+                txtVertex_WeightBone1.Text = v.Weight[1].Bone.ToString();
+                txtVertex_WeightBone2.Text = v.Weight[2].Bone.ToString();
+                txtVertex_WeightBone3.Text = v.Weight[3].Bone.ToString();
 
-                txelvaRia_Weight0.Text = v.Weight[0].Value.ToString();
-                txelvaRia_Weight1.Text = v.Weight[1].Value.ToString();
-                txelvaRia_Weight2.Text = v.Weight[2].Value.ToString();
-                txelvaRia_Weight3.Text = v.Weight[3].Value.ToString();
+                txtVertex_Weight0.Text = v.Weight[0].Value.ToString();
+                txtVertex_Weight1.Text = v.Weight[1].Value.ToString();
+                txtVertex_Weight2.Text = v.Weight[2].Value.ToString();
+                txtVertex_Weight3.Text = v.Weight[3].Value.ToString();
 
                 {
                     // A bone index outside the bone list shows "-" instead of a name.
@@ -691,19 +691,19 @@ namespace PmxEditor
                     lblVertex_WeightBoneName3.Text = b != null ? b.Name : "-";
                 }
 
-                txelvaRia_SDEF_C_X.Text = v.C0.X.ToString();
-                txelvaRia_SDEF_C_Y.Text = v.C0.Y.ToString();
-                txelvaRia_SDEF_C_Z.Text = v.C0.Z.ToString();
+                txtVertex_SDEF_C_X.Text = v.C0.X.ToString();
+                txtVertex_SDEF_C_Y.Text = v.C0.Y.ToString();
+                txtVertex_SDEF_C_Z.Text = v.C0.Z.ToString();
 
-                txelvaRia_SDEF_R0_X.Text = v.R0.X.ToString();
-                txelvaRia_SDEF_R0_Y.Text = v.R0.Y.ToString();
-                txelvaRia_SDEF_R0_Z.Text = v.R0.Z.ToString();
+                txtVertex_SDEF_R0_X.Text = v.R0.X.ToString();
+                txtVertex_SDEF_R0_Y.Text = v.R0.Y.ToString();
+                txtVertex_SDEF_R0_Z.Text = v.R0.Z.ToString();
 
-                txelvaRia_SDEF_R1_X.Text = v.R1.X.ToString();
-                txelvaRia_SDEF_R1_Y.Text = v.R1.Y.ToString();
-                txelvaRia_SDEF_R1_Z.Text = v.R1.Z.ToString();
+                txtVertex_SDEF_R1_X.Text = v.R1.X.ToString();
+                txtVertex_SDEF_R1_Y.Text = v.R1.Y.ToString();
+                txtVertex_SDEF_R1_Z.Text = v.R1.Z.ToString();
 
-                txelvaRia_EdgeScale.Text = v.EdgeScale.ToString();
+                txtVertex_EdgeScale.Text = v.EdgeScale.ToString();
             }
             catch (Exception)
             {

@@ -43,9 +43,9 @@ namespace PmxEditor
                 // An empty selection leaves the list and jump box as they were.
                 if (indices.Length > 0)
                 {
-                    SetSelectedIndices(lselvaRia, indices);
+                    SetSelectedIndices(lstVertex, indices);
                     // The jump box shows the first selected index.
-                    txelvaRia_Jump.Text = indices[0].ToString();
+                    txtVertex_Jump.Text = indices[0].ToString();
                 }
             }
             catch (Exception) { }

@@ -206,7 +206,7 @@ namespace PmxEditor
 
         #region モーフ編集系
         // モーフ編集切り替え
-        public void EdielvaRiaMorph(int index) {
+        public void EditVertexMorph(int index) {
             // An index outside MorphList switches the morph editor to create a new morph. A valid
             // index opens that morph for update.
             if (!PmxLib.CP.InRange(m_pmx.MorphList, index))

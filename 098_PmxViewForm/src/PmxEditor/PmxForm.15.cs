@@ -36,40 +36,40 @@ namespace PmxEditor
                 { txtInfo_Comment, PmxEditItem.Info_Comment },
 
                 { lblVertex_Position, PmxEditItem.Vertex_Position },
-                { txelvaRia_PosX, PmxEditItem.Vertex_Position_X },
-                { txelvaRia_PosY, PmxEditItem.Vertex_Position_Y },
-                { txelvaRia_PosZ, PmxEditItem.Vertex_Position_Z },
+                { txtVertex_PosX, PmxEditItem.Vertex_Position_X },
+                { txtVertex_PosY, PmxEditItem.Vertex_Position_Y },
+                { txtVertex_PosZ, PmxEditItem.Vertex_Position_Z },
                 { lblVertex_Normal, PmxEditItem.Vertex_Normal },
-                { txelvaRia_NormalX, PmxEditItem.Vertex_Normal_X },
-                { txelvaRia_NormalY, PmxEditItem.Vertex_Normal_Y },
-                { txelvaRia_NormalZ, PmxEditItem.Vertex_Normal_Z },
-                { txelvaRia_EdgeScale, PmxEditItem.Vertex_EdgeScale },
+                { txtVertex_NormalX, PmxEditItem.Vertex_Normal_X },
+                { txtVertex_NormalY, PmxEditItem.Vertex_Normal_Y },
+                { txtVertex_NormalZ, PmxEditItem.Vertex_Normal_Z },
+                { txtVertex_EdgeScale, PmxEditItem.Vertex_EdgeScale },
                 { lblVertex_UV, PmxEditItem.Vertex_UV },
-                { txelvaRia_UV_X, PmxEditItem.Vertex_UV_X },
-                { txelvaRia_UV_Y, PmxEditItem.Vertex_UV_Y },
+                { txtVertex_UV_X, PmxEditItem.Vertex_UV_X },
+                { txtVertex_UV_Y, PmxEditItem.Vertex_UV_Y },
                 { cmbVertex_UVA, PmxEditItem.Vertex_UVA_Index },
-                { txelvaRia_UVA_X, PmxEditItem.Vertex_UVA0_X },
-                { txelvaRia_UVA_Y, PmxEditItem.Vertex_UVA0_Y },
-                { txelvaRia_UVA_Z, PmxEditItem.Vertex_UVA0_Z },
-                { txelvaRia_UVA_W, PmxEditItem.Vertex_UVA0_W },
+                { txtVertex_UVA_X, PmxEditItem.Vertex_UVA0_X },
+                { txtVertex_UVA_Y, PmxEditItem.Vertex_UVA0_Y },
+                { txtVertex_UVA_Z, PmxEditItem.Vertex_UVA0_Z },
+                { txtVertex_UVA_W, PmxEditItem.Vertex_UVA0_W },
                 { cmbVertex_Deform, PmxEditItem.Vertex_Deform_Type },
-                { txelvaRia_WeightBone0, PmxEditItem.Vertex_Bone0_Index },
-                { txelvaRia_Weight0, PmxEditItem.Vertex_Bone0_Weight },
-                { txelvaRia_WeightBone1, PmxEditItem.Vertex_Bone1_Index },
-                { txelvaRia_Weight1, PmxEditItem.Vertex_Bone1_Weight },
-                { txelvaRia_WeightBone2, PmxEditItem.Vertex_Bone2_Index },
-                { txelvaRia_Weight2, PmxEditItem.Vertex_Bone2_Weight },
-                { txelvaRia_WeightBone3, PmxEditItem.Vertex_Bone3_Index },
-                { txelvaRia_Weight3, PmxEditItem.Vertex_Bone3_Weight },
-                { txelvaRia_SDEF_C_X, PmxEditItem.Vertex_SDEF_C_X },
-                { txelvaRia_SDEF_C_Y, PmxEditItem.Vertex_SDEF_C_Y },
-                { txelvaRia_SDEF_C_Z, PmxEditItem.Vertex_SDEF_C_Z },
-                { txelvaRia_SDEF_R0_X, PmxEditItem.Vertex_SDEF_R0_X },
-                { txelvaRia_SDEF_R0_Y, PmxEditItem.Vertex_SDEF_R0_Y },
-                { txelvaRia_SDEF_R0_Z, PmxEditItem.Vertex_SDEF_R0_Z },
-                { txelvaRia_SDEF_R1_X, PmxEditItem.Vertex_SDEF_R1_X },
-                { txelvaRia_SDEF_R1_Y, PmxEditItem.Vertex_SDEF_R1_Y },
-                { txelvaRia_SDEF_R1_Z, PmxEditItem.Vertex_SDEF_R1_Z },
+                { txtVertex_WeightBone0, PmxEditItem.Vertex_Bone0_Index },
+                { txtVertex_Weight0, PmxEditItem.Vertex_Bone0_Weight },
+                { txtVertex_WeightBone1, PmxEditItem.Vertex_Bone1_Index },
+                { txtVertex_Weight1, PmxEditItem.Vertex_Bone1_Weight },
+                { txtVertex_WeightBone2, PmxEditItem.Vertex_Bone2_Index },
+                { txtVertex_Weight2, PmxEditItem.Vertex_Bone2_Weight },
+                { txtVertex_WeightBone3, PmxEditItem.Vertex_Bone3_Index },
+                { txtVertex_Weight3, PmxEditItem.Vertex_Bone3_Weight },
+                { txtVertex_SDEF_C_X, PmxEditItem.Vertex_SDEF_C_X },
+                { txtVertex_SDEF_C_Y, PmxEditItem.Vertex_SDEF_C_Y },
+                { txtVertex_SDEF_C_Z, PmxEditItem.Vertex_SDEF_C_Z },
+                { txtVertex_SDEF_R0_X, PmxEditItem.Vertex_SDEF_R0_X },
+                { txtVertex_SDEF_R0_Y, PmxEditItem.Vertex_SDEF_R0_Y },
+                { txtVertex_SDEF_R0_Z, PmxEditItem.Vertex_SDEF_R0_Z },
+                { txtVertex_SDEF_R1_X, PmxEditItem.Vertex_SDEF_R1_X },
+                { txtVertex_SDEF_R1_Y, PmxEditItem.Vertex_SDEF_R1_Y },
+                { txtVertex_SDEF_R1_Z, PmxEditItem.Vertex_SDEF_R1_Z },
                 
                 {lblVertex_SDEF_C0, PmxEditItem.Vertex_SDEF_C},
                 {lblVertex_SDEF_R0, PmxEditItem.Vertex_SDEF_R0},
@@ -365,7 +365,7 @@ namespace PmxEditor
                     var arr = new[] { PmxEditItem.Vertex_UVA0, PmxEditItem.Vertex_UVA1, PmxEditItem.Vertex_UVA2, PmxEditItem.Vertex_UVA3 };
                     return arr[idx];
                 }},
-                { txelvaRia_UVA_X,      () => {
+                { txtVertex_UVA_X,      () => {
                     // The row is the UVA chosen in cmbVertex_UVA and the column n is the
                     // component, 0 to 3 for X, Y, Z, W.
                     Func<int, PmxEditItem> f = n => {
@@ -392,7 +392,7 @@ namespace PmxEditor
                     // Column 0 is the X component.
                     return f(0);
                 }},
-                { txelvaRia_UVA_Y,      () => {
+                { txtVertex_UVA_Y,      () => {
                     // Same lookup as the X box; only the column passed in differs.
                     Func<int, PmxEditItem> f = n => {
                         var idx = cmbVertex_UVA.SelectedIndex;
@@ -412,7 +412,7 @@ namespace PmxEditor
                     // Column 1: with UVA 3 selected this gives Vertex_UVA3_Y.
                     return f(1);
                 }},
-                { txelvaRia_UVA_Z,      () => {
+                { txtVertex_UVA_Z,      () => {
                     // Same lookup as the X box; only the column passed in differs.
                     Func<int, PmxEditItem> f = n => {
                         var idx = cmbVertex_UVA.SelectedIndex;
@@ -432,7 +432,7 @@ namespace PmxEditor
                     // Column 2 is the Z component.
                     return f(2);
                 }},
-                { txelvaRia_UVA_W,      () => {
+                { txtVertex_UVA_W,      () => {
                     // Same lookup as the X box; only the column passed in differs.
                     Func<int, PmxEditItem> f = n => {
                         var idx = cmbVertex_UVA.SelectedIndex;

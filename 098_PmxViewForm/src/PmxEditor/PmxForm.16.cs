@@ -55,7 +55,7 @@ namespace PmxEditor
 					// are left as they are and a view update is registered instead.
 					if (ix.Length < multiUpdateThreshold)
 					{
-						lselvaRia.Items[id] = PmxListFormat.Vertex(m_pmx.VertexList[id], id);
+						lstVertex.Items[id] = PmxListFormat.Vertex(m_pmx.VertexList[id], id);
 					}
 				}
 			}
@@ -71,7 +71,7 @@ namespace PmxEditor
 			else
 			{
 				UpdateView_Vertex(false);
-				SetSelectedIndices(lselvaRia, ix);
+				SetSelectedIndices(lstVertex, ix);
 			}
 		}
 

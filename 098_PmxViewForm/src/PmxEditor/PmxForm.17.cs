@@ -600,7 +600,7 @@ namespace PmxEditor
             }
         }
 
-        int PEPlugin.Form.IPEFormConnector.VertexItemsCount { get { return lselvaRia.Items.Count; } }
+        int PEPlugin.Form.IPEFormConnector.VertexItemsCount { get { return lstVertex.Items.Count; } }
         int PEPlugin.Form.IPEFormConnector.FaceItemsCount { get { return lstFace.Items.Count; } }
         int PEPlugin.Form.IPEFormConnector.MaterialItemsCount { get { return lstMaterial.Items.Count; } }
         int PEPlugin.Form.IPEFormConnector.BoneItemsCount { get { return lstBone.Items.Count; } }
@@ -634,8 +634,8 @@ namespace PmxEditor
         /// </summary>
         int PEPlugin.Form.IPEFormConnector.SelectedVertexIndex
         {
-            get { return lselvaRia.SelectedIndex; }
-            set { lselvaRia.SelectedItems.Clear(); lselvaRia.SelectedIndex = value; }
+            get { return lstVertex.SelectedIndex; }
+            set { lstVertex.SelectedItems.Clear(); lstVertex.SelectedIndex = value; }
         }
         int PEPlugin.Form.IPEFormConnector.SelectedFaceIndex
         {

@@ -203,12 +203,12 @@ namespace PmxEditor
             CMenuItem_Material_Copy_Toon.Click += matcopy(PmxMaterialText.MaterialType.Toon);
             CMenuItem_Material_Copy_Memo.Click += matcopy(PmxMaterialText.MaterialType.Memo);
             //頂点
-            CMenuItem_Vertex_SaveClip.Click += TextCopyEvent_CMenuSave(lselvaRia, PmxLib.PmxObjectType.Vertex, true);
+            CMenuItem_Vertex_SaveClip.Click += TextCopyEvent_CMenuSave(lstVertex, PmxLib.PmxObjectType.Vertex, true);
             // For each list, the clipboard and file entries share one handler and differ only in
             // the clip flag.
-            CMenuItem_Vertex_LoadClip.Click += TextCopyEvent_CMenuLoadClip(lselvaRia, TextCopy_UpdateVertexs, true);
-            CMenuItem_Vertex_Save.Click += TextCopyEvent_CMenuSave(lselvaRia, PmxLib.PmxObjectType.Vertex, false);
-            CMenuItem_Vertex_Load.Click += TextCopyEvent_CMenuLoadClip(lselvaRia, TextCopy_UpdateVertexs, false);
+            CMenuItem_Vertex_LoadClip.Click += TextCopyEvent_CMenuLoadClip(lstVertex, TextCopy_UpdateVertexs, true);
+            CMenuItem_Vertex_Save.Click += TextCopyEvent_CMenuSave(lstVertex, PmxLib.PmxObjectType.Vertex, false);
+            CMenuItem_Vertex_Load.Click += TextCopyEvent_CMenuLoadClip(lstVertex, TextCopy_UpdateVertexs, false);
             //材質
             CMenuItem_Material_SaveClip.Click += TextCopyEvent_CMenuSave_Material(lstMaterial, PmxLib.PmxObjectType.Material, true);
             CMenuItem_Material_LoadClip.Click += TextCopyEvent_CMenuLoadClip(lstMaterial, TextCopy_UpdateMaterials, true);
@@ -495,7 +495,7 @@ namespace PmxEditor
             UpdateList_Vertex();
             // The last item is selected so that newly appended entries are shown. If the list is
             // empty, this sets the index to -1.
-            lselvaRia.SelectedIndex = lselvaRia.Items.Count - 1;
+            lstVertex.SelectedIndex = lstVertex.Items.Count - 1;
             UpdateView_Vertex(false);
         }
 

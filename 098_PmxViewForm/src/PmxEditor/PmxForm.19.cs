@@ -83,9 +83,9 @@ namespace PmxEditor {
                         // The index is checked against the list before it is used, so a buffer
                         // that no longer matches the list rows leaves the list alone. The update
                         // flags are still set.
-                        if(0 <= buf.Index && buf.Index < lselvaRia.Items.Count) {
-                            lselvaRia.Items[buf.Index] = PmxListFormat.Vertex(m_pmx.VertexList[buf.Index], buf.Index);
-                            lselvaRia.SelectedIndex = buf.Index;
+                        if(0 <= buf.Index && buf.Index < lstVertex.Items.Count) {
+                            lstVertex.Items[buf.Index] = PmxListFormat.Vertex(m_pmx.VertexList[buf.Index], buf.Index);
+                            lstVertex.SelectedIndex = buf.Index;
                         }
                         updateFlags.Vertex = true;
                         updateFlags.Weight = true;
@@ -109,11 +109,11 @@ namespace PmxEditor {
                         // weight flags are still raised so the preview follows the model.
                         if(buf.Index >= 0) {
                             tp = TabPage.Vertex;
-                            listV = lselvaRia.SelectedIndex;
+                            listV = lstVertex.SelectedIndex;
                             UpdateList_Vertex();
                             // The selection is saved before the list is rebuilt and put back
                             // afterwards, because rebuilding loses it.
-                            SafeSetSelectedIndices(lselvaRia, listV);
+                            SafeSetSelectedIndices(lstVertex, listV);
                         }
                         updateFlags.Vertex = true;
                         updateFlags.Weight = true;

@@ -130,7 +130,7 @@ namespace PmxEditor
             this.groupBox5.SuspendLayout();
             this.grpInfo.SuspendLayout();
             this.tabPage2.SuspendLayout();
-            this.contexelvaRia.SuspendLayout();
+            this.contextVertex.SuspendLayout();
             this.grpVertex_Edge.SuspendLayout();
             this.grpVertex_Common.SuspendLayout();
             this.grpVertex_UV.SuspendLayout();
@@ -1402,7 +1402,7 @@ namespace PmxEditor
             this.tabPage2.Controls.Add( this.grpVertex_UV );
             this.tabPage2.Controls.Add( this.grpVertex_Weight );
             this.tabPage2.Controls.Add( this.lblVertex_Count );
-            this.tabPage2.Controls.Add( this.txelvaRia_Jump );
+            this.tabPage2.Controls.Add( this.txtVertex_Jump );
             this.tabPage2.Location = new System.Drawing.Point( 4, 22 );
             this.tabPage2.Name = "tabPage2";
             this.tabPage2.Padding = new System.Windows.Forms.Padding( 3 );
@@ -1415,17 +1415,17 @@ namespace PmxEditor
             this.elementHost1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                         | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
-            this.elementHost1.ContextMenuStrip = this.contexelvaRia;
+            this.elementHost1.ContextMenuStrip = this.contextVertex;
             this.elementHost1.Location = new System.Drawing.Point( 10, 30 );
             this.elementHost1.Name = "elementHost1";
             this.elementHost1.Size = new System.Drawing.Size( 160, 280 );
             this.elementHost1.TabIndex = 2;
             this.elementHost1.Text = "elementHost1";
-            this.elementHost1.Child = this.lselvaRiaHost;
+            this.elementHost1.Child = this.lstVertexHost;
             // 
-            // contexelvaRia
+            // contextVertex
             // 
-            this.contexelvaRia.Items.AddRange( new System.Windows.Forms.ToolStripItem[] {
+            this.contextVertex.Items.AddRange( new System.Windows.Forms.ToolStripItem[] {
             this.CMenuItem_Vertex_Save,
             this.CMenuItem_Vertex_Load,
             this.toolStripSeparator22,

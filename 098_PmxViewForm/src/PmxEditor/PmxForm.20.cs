@@ -42,7 +42,7 @@ namespace PmxEditor
                     }
                 case TabPage.Vertex:
                     // 選択された頂点
-                    selIndices = GetSelectedIndices(lselvaRia);
+                    selIndices = GetSelectedIndices(lstVertex);
                     if (selIndices.Length == 1)
                     {
                         selIndex = selIndices[0];
@@ -51,7 +51,7 @@ namespace PmxEditor
                             m_pmx.VertexList,
                             LegacyUndoType.Vertex,
                             UpdateFromCtrl_Vertex,
-                            () => lselvaRia.Items[selIndex] = PmxListFormat.Vertex(m_pmx.VertexList[selIndex], selIndex));
+                            () => lstVertex.Items[selIndex] = PmxListFormat.Vertex(m_pmx.VertexList[selIndex], selIndex));
                         // 現在参照している頂点を再選択
                         try
                         {
@@ -59,7 +59,7 @@ namespace PmxEditor
                             // this programmatic reselection. The finally block clears it even if
                             // the assignment throws, so later user clicks are still handled.
                             m_listEventSkip = true;
-                            lselvaRia.SelectedIndex = selIndex;
+                            lstVertex.SelectedIndex = selIndex;
                         }
                         finally
                         {
@@ -417,18 +417,18 @@ namespace PmxEditor
             float result;
 
             // 位置
-            if (float.TryParse(txelvaRia_PosX.Text, out result)) vertex.Position.X = result;
-            if (float.TryParse(txelvaRia_PosY.Text, out result)) vertex.Position.Y = result;
-            if (float.TryParse(txelvaRia_PosZ.Text, out result)) vertex.Position.Z = result;
+            if (float.TryParse(txtVertex_PosX.Text, out result)) vertex.Position.X = result;
+            if (float.TryParse(txtVertex_PosY.Text, out result)) vertex.Position.Y = result;
+            if (float.TryParse(txtVertex_PosZ.Text, out result)) vertex.Position.Z = result;
 
             // 法線
-            if (float.TryParse(txelvaRia_NormalX.Text, out result)) vertex.Normal.X = result;
-            if (float.TryParse(txelvaRia_NormalY.Text, out result)) vertex.Normal.Y = result;
-            if (float.TryParse(txelvaRia_NormalZ.Text, out result)) vertex.Normal.Z = result;
+            if (float.TryParse(txtVertex_NormalX.Text, out result)) vertex.Normal.X = result;
+            if (float.TryParse(txtVertex_NormalY.Text, out result)) vertex.Normal.Y = result;
+            if (float.TryParse(txtVertex_NormalZ.Text, out result)) vertex.Normal.Z = result;
 
             // UV
-            if (float.TryParse(txelvaRia_UV_X.Text, out result)) vertex.UV.X = result;
-            if (float.TryParse(txelvaRia_UV_Y.Text, out result)) vertex.UV.Y = result;
+            if (float.TryParse(txtVertex_UV_X.Text, out result)) vertex.UV.X = result;
+            if (float.TryParse(txtVertex_UV_Y.Text, out result)) vertex.UV.Y = result;
 
             // UVA
             Func<Vector4> uv = () => !vertex.UVA.InRange(cmbVertex_UVA.SelectedIndex) ? Vector4.Zero : vertex.UVA[cmbVertex_UVA.SelectedIndex];
@@ -441,10 +441,10 @@ namespace PmxEditor
                 // Unlike the other fields, float.TryParse writes 0 into its out target when
                 // parsing fails. So an unparseable UVA box stores 0 rather than keeping the old
                 // component.
-                float.TryParse(txelvaRia_UVA_X.Text, out v.X);
-                float.TryParse(txelvaRia_UVA_Y.Text, out v.Y);
-                float.TryParse(txelvaRia_UVA_Z.Text, out v.Z);
-                float.TryParse(txelvaRia_UVA_W.Text, out v.W);
+                float.TryParse(txtVertex_UVA_X.Text, out v.X);
+                float.TryParse(txtVertex_UVA_Y.Text, out v.Y);
+                float.TryParse(txtVertex_UVA_Z.Text, out v.Z);
+                float.TryParse(txtVertex_UVA_W.Text, out v.W);
                 set(v);
             }
 
@@ -454,30 +454,30 @@ namespace PmxEditor
             int index;
 
             // ボーン番号
-            if (int.TryParse(txelvaRia_WeightBone0.Text, out index)) vertex.Weight[0].Bone = index;
-            if (int.TryParse(txelvaRia_WeightBone1.Text, out index)) vertex.Weight[1].Bone = index;
-            if (int.TryParse(txelvaRia_WeightBone2.Text, out index)) vertex.Weight[2].Bone = index;
-            if (int.TryParse(txelvaRia_WeightBone3.Text, out index)) vertex.Weight[3].Bone = index;
+            if (int.TryParse(txtVertex_WeightBone0.Text, out index)) vertex.Weight[0].Bone = index;
+            if (int.TryParse(txtVertex_WeightBone1.Text, out index)) vertex.Weight[1].Bone = index;
+            if (int.TryParse(txtVertex_WeightBone2.Text, out index)) vertex.Weight[2].Bone = index;
+            if (int.TryParse(txtVertex_WeightBone3.Text, out index)) vertex.Weight[3].Bone = index;
 
             // ボーン重み
-            if (float.TryParse(txelvaRia_Weight0.Text, out result)) vertex.Weight[0].Value = result;
-            if (float.TryParse(txelvaRia_Weight1.Text, out result)) vertex.Weight[1].Value = result;
-            if (float.TryParse(txelvaRia_Weight2.Text, out result)) vertex.Weight[2].Value = result;
-            if (float.TryParse(txelvaRia_Weight3.Text, out result)) vertex.Weight[3].Value = result;
+            if (float.TryParse(txtVertex_Weight0.Text, out result)) vertex.Weight[0].Value = result;
+            if (float.TryParse(txtVertex_Weight1.Text, out result)) vertex.Weight[1].Value = result;
+            if (float.TryParse(txtVertex_Weight2.Text, out result)) vertex.Weight[2].Value = result;
+            if (float.TryParse(txtVertex_Weight3.Text, out result)) vertex.Weight[3].Value = result;
 
             // SDEF
-            if (float.TryParse(txelvaRia_SDEF_C_X.Text, out result)) vertex.C0.X = result;
-            if (float.TryParse(txelvaRia_SDEF_C_Y.Text, out result)) vertex.C0.Y = result;
-            if (float.TryParse(txelvaRia_SDEF_C_Z.Text, out result)) vertex.C0.Z = result;
-            if (float.TryParse(txelvaRia_SDEF_R0_X.Text, out result)) vertex.R0.X = result;
-            if (float.TryParse(txelvaRia_SDEF_R0_Y.Text, out result)) vertex.R0.Y = result;
-            if (float.TryParse(txelvaRia_SDEF_R0_Z.Text, out result)) vertex.R0.Z = result;
-            if (float.TryParse(txelvaRia_SDEF_R1_X.Text, out result)) vertex.R1.X = result;
-            if (float.TryParse(txelvaRia_SDEF_R1_Y.Text, out result)) vertex.R1.Y = result;
-            if (float.TryParse(txelvaRia_SDEF_R1_Z.Text, out result)) vertex.R1.Z = result;
+            if (float.TryParse(txtVertex_SDEF_C_X.Text, out result)) vertex.C0.X = result;
+            if (float.TryParse(txtVertex_SDEF_C_Y.Text, out result)) vertex.C0.Y = result;
+            if (float.TryParse(txtVertex_SDEF_C_Z.Text, out result)) vertex.C0.Z = result;
+            if (float.TryParse(txtVertex_SDEF_R0_X.Text, out result)) vertex.R0.X = result;
+            if (float.TryParse(txtVertex_SDEF_R0_Y.Text, out result)) vertex.R0.Y = result;
+            if (float.TryParse(txtVertex_SDEF_R0_Z.Text, out result)) vertex.R0.Z = result;
+            if (float.TryParse(txtVertex_SDEF_R1_X.Text, out result)) vertex.R1.X = result;
+            if (float.TryParse(txtVertex_SDEF_R1_Y.Text, out result)) vertex.R1.Y = result;
+            if (float.TryParse(txtVertex_SDEF_R1_Z.Text, out result)) vertex.R1.Z = result;
 
             // エッジ倍率
-            if (float.TryParse(txelvaRia_EdgeScale.Text, out result)) vertex.EdgeScale = result;
+            if (float.TryParse(txtVertex_EdgeScale.Text, out result)) vertex.EdgeScale = result;
 
             // ==== 整合性処理 ===
             vertex.SDEF = false;

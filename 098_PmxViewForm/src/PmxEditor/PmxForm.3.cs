@@ -92,7 +92,7 @@ namespace PmxEditor
                     try
                     {
                         // -1 means a new morph rather than an edit of an existing one.
-                        this.EdielvaRiaMorph(-1);
+                        this.EditVertexMorph(-1);
                     }
                     catch (Exception) { }
                 });
@@ -112,7 +112,7 @@ namespace PmxEditor
                         // does nothing.
                         if (morph.IsVertex || morph.IsUV)
                         {
-                            EdielvaRiaMorph(index);
+                            EditVertexMorph(index);
                         }
                     }
                     catch (Exception) { }

@@ -1037,7 +1037,7 @@ namespace PmxEditor
                         }
                         break;
                     // 頂点の座標を取得
-                    case PXCPluginConnectorID.Model_GeelvaRiaPosition:
+                    case PXCPluginConnectorID.Model_GetVertexPosition:
                     {
                         ary = (object[])e.Data;
                         uint handle = (uint)ary[0];
@@ -1056,7 +1056,7 @@ namespace PmxEditor
                     }
                         break;
                     // 頂点の法線を取得
-                    case PXCPluginConnectorID.Model_GeelvaRiaNormal:
+                    case PXCPluginConnectorID.Model_GetVertexNormal:
                     {
                         ary = (object[])e.Data;
                         uint handle = (uint)ary[0];

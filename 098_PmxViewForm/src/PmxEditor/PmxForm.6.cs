@@ -416,7 +416,7 @@ namespace PmxEditor
 				switch (m_srcJumpPage)
 				{
 					case TabPage.Vertex:
-						SafeSetSelectedIndices(lselvaRia, m_srcJumpIndex);
+						SafeSetSelectedIndices(lstVertex, m_srcJumpIndex);
 						break;
 					case TabPage.Material:
 						SafeSetSelectedIndices(lstMaterial, m_srcJumpIndex);
@@ -830,7 +830,7 @@ namespace PmxEditor
 					m_pmx.VertexList[i].NormalizeWeight(isWeightSum);
 				}
 				System.Windows.Forms.MessageBox.Show("修正しました.", "完了", MessageBoxButtons.OK);
-				ReSelectListCtrl(lselvaRia);
+				ReSelectListCtrl(lstVertex);
 				PmxView.RegisterUpdate();
 			}
 			catch (Exception)

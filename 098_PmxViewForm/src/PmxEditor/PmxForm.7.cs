@@ -463,7 +463,7 @@ namespace PmxEditor
         /// These list boxes are WPF controls hosted inside Windows Forms, reached through their
         /// hosts.
         /// </summary>
-        private System.Windows.Controls.ListBox lselvaRia { get { return lselvaRiaHost.ListBox; } }
+        private System.Windows.Controls.ListBox lstVertex { get { return lstVertexHost.ListBox; } }
         private System.Windows.Controls.ListBox lstFace { get { return lstFaceHost.ListBox; } }
         private System.Windows.Controls.ListBox lstMorphOffset { get { return lstMorphOffsetHost.ListBox; } }
 
@@ -489,7 +489,7 @@ namespace PmxEditor
             InitializeSoftBodyCtrl();
             InitializeJointExplain();
             // Extended mode lets the user multi-select with Shift and Ctrl.
-            lselvaRia.SelectionMode = System.Windows.Controls.SelectionMode.Extended;
+            lstVertex.SelectionMode = System.Windows.Controls.SelectionMode.Extended;
             lstFace.SelectionMode = System.Windows.Controls.SelectionMode.Extended;
             lstMorphOffset.SelectionMode = System.Windows.Controls.SelectionMode.Extended;
             InitializeTextTabTable();
@@ -543,7 +543,7 @@ namespace PmxEditor
             InitializeTextCopy();
             // The handler reads VertexList through a lambda, so it always sees the current list
             // even after the model is replaced.
-            cmbVertex_UVA.SelectedIndexChanged += SetCtrlEvent_ListPage<PmxVertex>(lselvaRia, () => { return m_pmx.VertexList; }, SetCtrl_Vertex);
+            cmbVertex_UVA.SelectedIndexChanged += SetCtrlEvent_ListPage<PmxVertex>(lstVertex, () => { return m_pmx.VertexList; }, SetCtrl_Vertex);
             InitializeMultiUpdate();
         }
     }

@@ -708,7 +708,7 @@ namespace PmxEditor {
 			this.grpInfo.PerformLayout();
 			this.tabPage2.ResumeLayout(false);
 			this.tabPage2.PerformLayout();
-			this.contexelvaRia.ResumeLayout(false);
+			this.contextVertex.ResumeLayout(false);
 			this.grpVertex_Edge.ResumeLayout(false);
 			this.grpVertex_Edge.PerformLayout();
 			this.grpVertex_Common.ResumeLayout(false);

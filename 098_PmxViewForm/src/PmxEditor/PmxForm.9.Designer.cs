@@ -290,33 +290,33 @@ namespace PmxEditor
 		public void InitializeVectorCopy()
 		{
 			VectorCopyContextMenuS.AddCtrlTable((Control)this.lblVertex_Position, new TextBox[] {
-				this.txelvaRia_PosX,
-				this.txelvaRia_PosY,
-				this.txelvaRia_PosZ}, null, null, true);
+				this.txtVertex_PosX,
+				this.txtVertex_PosY,
+				this.txtVertex_PosZ}, null, null, true);
 			VectorCopyContextMenuS.AddCtrlTable((Control)this.lblVertex_Normal, new TextBox[] {
-				this.txelvaRia_NormalX,
-				this.txelvaRia_NormalY,
-				this.txelvaRia_NormalZ}, null, null, true);
+				this.txtVertex_NormalX,
+				this.txtVertex_NormalY,
+				this.txtVertex_NormalZ}, null, null, true);
 			VectorCopyContextMenuS.AddCtrlTable((Control)this.lblVertex_UV, new TextBox[] {
-				this.txelvaRia_UV_X,
-				this.txelvaRia_UV_Y}, null, null, true);
+				this.txtVertex_UV_X,
+				this.txtVertex_UV_Y}, null, null, true);
 			VectorCopyContextMenuS.AddCtrlTable((Control)this.cmbVertex_UVA, new TextBox[] {
-				this.txelvaRia_UVA_X,
-				this.txelvaRia_UVA_Y,
-				this.txelvaRia_UVA_Z,
-				this.txelvaRia_UVA_W}, null, null, true);
+				this.txtVertex_UVA_X,
+				this.txtVertex_UVA_Y,
+				this.txtVertex_UVA_Z,
+				this.txtVertex_UVA_W}, null, null, true);
 			VectorCopyContextMenuS.AddCtrlTable((Control)this.lblVertex_SDEF_C0, new TextBox[] {
-				this.txelvaRia_SDEF_C_X,
-				this.txelvaRia_SDEF_C_Y,
-				this.txelvaRia_SDEF_C_Z}, null, null, true);
+				this.txtVertex_SDEF_C_X,
+				this.txtVertex_SDEF_C_Y,
+				this.txtVertex_SDEF_C_Z}, null, null, true);
 			VectorCopyContextMenuS.AddCtrlTable((Control)this.lblVertex_SDEF_R0, new TextBox[] {
-				this.txelvaRia_SDEF_R0_X,
-				this.txelvaRia_SDEF_R0_Y,
-				this.txelvaRia_SDEF_R0_Z}, null, null, true);
+				this.txtVertex_SDEF_R0_X,
+				this.txtVertex_SDEF_R0_Y,
+				this.txtVertex_SDEF_R0_Z}, null, null, true);
 			VectorCopyContextMenuS.AddCtrlTable((Control)this.lblVertex_SDEF_R1, new TextBox[] {
-				this.txelvaRia_SDEF_R1_X,
-				this.txelvaRia_SDEF_R1_Y,
-				this.txelvaRia_SDEF_R1_Z}, null, null, true);
+				this.txtVertex_SDEF_R1_X,
+				this.txtVertex_SDEF_R1_Y,
+				this.txtVertex_SDEF_R1_Z}, null, null, true);
 
 			VectorCopyContextMenuS.AddCtrlTable((Control)this.lblFace_Vertex, new TextBox[] {
 				this.txtFace_V0,

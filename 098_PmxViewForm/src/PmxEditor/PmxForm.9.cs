@@ -140,7 +140,7 @@ namespace PmxEditor
         #region Jump
         private void InitializeJumpCtrl()
         {
-            txelvaRia_Jump.KeyDown_Enter += JumpCtrlProc(txelvaRia_Jump, lselvaRia);
+            txtVertex_Jump.KeyDown_Enter += JumpCtrlProc(txtVertex_Jump, lstVertex);
             txtFace_Jump.KeyDown_Enter += JumpCtrlProc(txtFace_Jump, lstFace);
             txtMaterial_Jump.KeyDown_Enter += JumpCtrlProc(txtMaterial_Jump, lstMaterial);
             txtBone_Jump.KeyDown_Enter += JumpCtrlProc(txtBone_Jump, lstBone);

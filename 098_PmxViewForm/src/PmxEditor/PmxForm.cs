@@ -115,53 +115,53 @@ namespace PmxEditor {
         /// them, each declared next to one of the vertex, face and morph offset ListCtrl fields.
         /// </summary>
         private ElementHost elementHost1;
-        private ListCtrl lselvaRiaHost;
+        private ListCtrl lstVertexHost;
         private Label lblVertex_Count;
         /// <summary>
         /// Every list has a jump box named txt&lt;List&gt;_Jump: vertex, face, material, bone,
         /// morph, morph offset, node, node element, body, joint and soft body. A new list should
         /// follow the same naming.
         /// </summary>
-        private ETextBox txelvaRia_Jump;
+        private ETextBox txtVertex_Jump;
         private Label lblVertex_Position;
         /// <summary>
         /// The position boxes are declared X, Z, Y. Field declaration order has no effect on layout
         /// or tab order, so it cannot be used to find a box.
         /// </summary>
-        private TextBox txelvaRia_PosX;
-        private TextBox txelvaRia_PosZ;
-        private TextBox txelvaRia_PosY;
-        private TextBox txelvaRia_NormalZ;
-        private TextBox txelvaRia_NormalY;
-        private TextBox txelvaRia_NormalX;
+        private TextBox txtVertex_PosX;
+        private TextBox txtVertex_PosZ;
+        private TextBox txtVertex_PosY;
+        private TextBox txtVertex_NormalZ;
+        private TextBox txtVertex_NormalY;
+        private TextBox txtVertex_NormalX;
         private Label lblVertex_Normal;
-        private TextBox txelvaRia_UV_Y;
-        private TextBox txelvaRia_UV_X;
+        private TextBox txtVertex_UV_Y;
+        private TextBox txtVertex_UV_X;
         private Label lblVertex_UV;
         /// <summary>
         /// UVA has four components, X to W, in a single set of boxes. Position and normal have
         /// three.
         /// </summary>
-        private TextBox txelvaRia_UVA_W;
-        private TextBox txelvaRia_UVA_Z;
-        private TextBox txelvaRia_UVA_Y;
-        private TextBox txelvaRia_UVA_X;
+        private TextBox txtVertex_UVA_W;
+        private TextBox txtVertex_UVA_Z;
+        private TextBox txtVertex_UVA_Y;
+        private TextBox txtVertex_UVA_X;
         private ComboBox cmbVertex_UVA;
-        private TextBox txelvaRia_EdgeScale;
+        private TextBox txtVertex_EdgeScale;
         private Label label1;
         private ComboBox cmbVertex_Deform;
         /// <summary>
         /// Weights come in four numbered sets, 0 to 3, each with a Weight box, a WeightBone box and
         /// a WeightBoneName label. The panel therefore shows at most four bone entries per vertex.
         /// </summary>
-        private TextBox txelvaRia_Weight3;
-        private TextBox txelvaRia_WeightBone3;
-        private TextBox txelvaRia_Weight2;
-        private TextBox txelvaRia_WeightBone2;
-        private TextBox txelvaRia_Weight1;
-        private TextBox txelvaRia_WeightBone1;
-        private TextBox txelvaRia_Weight0;
-        private TextBox txelvaRia_WeightBone0;
+        private TextBox txtVertex_Weight3;
+        private TextBox txtVertex_WeightBone3;
+        private TextBox txtVertex_Weight2;
+        private TextBox txtVertex_WeightBone2;
+        private TextBox txtVertex_Weight1;
+        private TextBox txtVertex_WeightBone1;
+        private TextBox txtVertex_Weight0;
+        private TextBox txtVertex_WeightBone0;
         private GroupBox grpVertex_Weight;
         private Button btnVertex_NormalizeWeight;
         private Label label3;
@@ -175,9 +175,9 @@ namespace PmxEditor {
         /// SDEF has three points, C, R0 and R1, each with X, Y and Z boxes. Only the X boxes are
         /// declared here; the Y and Z boxes are declared further down.
         /// </summary>
-        private TextBox txelvaRia_SDEF_R1_X;
-        private TextBox txelvaRia_SDEF_R0_X;
-        private TextBox txelvaRia_SDEF_C_X;
+        private TextBox txtVertex_SDEF_R1_X;
+        private TextBox txtVertex_SDEF_R0_X;
+        private TextBox txtVertex_SDEF_C_X;
         private GroupBox grpVertex_UV;
         private GroupBox grpVertex_Common;
         private GroupBox grpVertex_Edge;
@@ -639,12 +639,12 @@ namespace PmxEditor {
         /// The Y and Z boxes for SDEF C, R0 and R1 are declared here. Their X boxes are declared
         /// with the other vertex fields above.
         /// </summary>
-        private TextBox txelvaRia_SDEF_R1_Z;
-        private TextBox txelvaRia_SDEF_R0_Z;
-        private TextBox txelvaRia_SDEF_R1_Y;
-        private TextBox txelvaRia_SDEF_R0_Y;
-        private TextBox txelvaRia_SDEF_C_Z;
-        private TextBox txelvaRia_SDEF_C_Y;
+        private TextBox txtVertex_SDEF_R1_Z;
+        private TextBox txtVertex_SDEF_R0_Z;
+        private TextBox txtVertex_SDEF_R1_Y;
+        private TextBox txtVertex_SDEF_R0_Y;
+        private TextBox txtVertex_SDEF_C_Z;
+        private TextBox txtVertex_SDEF_C_Y;
         private Button btnMorph_KindTo;
         private ComboBox cmbMorph_KindTo;
         private Label label42;
@@ -914,7 +914,7 @@ namespace PmxEditor {
         private ToolStripSeparator toolStripMenuItem63;
         private ToolStripMenuItem MenuItem_Vertex_SelectNonRefFace;
         private ToolStripMenuItem CMenuItem_Material_CopyWithoutName;
-        private ContextMenuStrip contexelvaRia;
+        private ContextMenuStrip contextVertex;
         private ToolStripMenuItem CMenuItem_Vertex_Save;
         private ToolStripMenuItem CMenuItem_Vertex_Load;
         private ToolStripSeparator toolStripSeparator22;

@@ -45,7 +45,7 @@ namespace PmxEditor
 							switch((TabPage)tabPage)
 							{
 								case TabPage.Vertex:
-									SafeSetSelectedIndices(lselvaRia, e.Index);
+									SafeSetSelectedIndices(lstVertex, e.Index);
 									break;
 								case TabPage.Face:
 									SafeSetSelectedIndices(lstFace, e.Index);
@@ -345,11 +345,11 @@ namespace PmxEditor
 							// Rewrite only when the list differs from the single pick and the
 							// index is within the list, which avoids redundant selection events
 							// and out-of-range errors while the list lags behind the model.
-							if((lselvaRia.SelectedItems.Count != 1 || lselvaRia.SelectedIndex != idx)
-								&& 0 <= idx && idx < lselvaRia.Items.Count)
+							if((lstVertex.SelectedItems.Count != 1 || lstVertex.SelectedIndex != idx)
+								&& 0 <= idx && idx < lstVertex.Items.Count)
 							{
-								lselvaRia.SelectedItems.Clear();
-								lselvaRia.SelectedIndex = idx;
+								lstVertex.SelectedItems.Clear();
+								lstVertex.SelectedIndex = idx;
 							}
 						}
 					}
@@ -581,7 +581,7 @@ namespace PmxEditor
 					// are triangles, hence the factor of 3.
 					if(PmxView.PreExEditState == PmxViewForm.PMXView.ExEditMode.TransformSync)
 					{
-						if(((PmxLib.Pmx)m_pmx).VertexList.Count != lselvaRia.Items.Count
+						if(((PmxLib.Pmx)m_pmx).VertexList.Count != lstVertex.Items.Count
 							|| ((PmxLib.Pmx)m_pmx).FaceList.Count != lstFace.Items.Count * 3
 							|| ((PmxLib.Pmx)m_pmx).MaterialList.Count != lstMaterial.Items.Count
 							|| ((PmxLib.Pmx)m_pmx).BoneList.Count != lstBone.Items.Count

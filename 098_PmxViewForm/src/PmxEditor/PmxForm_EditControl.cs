@@ -28,7 +28,7 @@ namespace PmxEditor
                 try
                 {
                     //頂点ソート
-                    int[] ixs = GetSelectedIndices(lselvaRia, true);
+                    int[] ixs = GetSelectedIndices(lstVertex, true);
                     // GetSelectedIndices is called with true, the same flag the other handlers
                     // pass; an empty selection exits before any undo entry is made.
                     if (ixs.Length == 0) { return; }
@@ -47,7 +47,7 @@ namespace PmxEditor
                     }
                     // Reselecting refreshes the list rows so they show the new weights without
                     // losing the user's selection.
-                    ReSelectListCtrl(lselvaRia);
+                    ReSelectListCtrl(lstVertex);
                     RegisterViewUpdate();
                 }
                 catch (Exception)
@@ -1001,8 +1001,8 @@ namespace PmxEditor
                         if (CP.InRange(m_pmx.SoftBodyList, ix))
                         {
                             // The text is parsed on its own for each selected soft body, replacing
-                            // or extending pins as SeelvaRiaPinFromText does, and then normalized.
-                            m_pmx.SoftBodyList[ix].SeelvaRiaPinFromText(txtSoftBody_PinVertex.Text);
+                            // or extending pins as SetVertexPinFromText does, and then normalized.
+                            m_pmx.SoftBodyList[ix].SetVertexPinFromText(txtSoftBody_PinVertex.Text);
                             m_pmx.SoftBodyList[ix].NormalizeVertexPinList();
                         }
                     }

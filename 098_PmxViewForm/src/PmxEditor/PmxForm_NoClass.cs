@@ -155,7 +155,7 @@ namespace PmxEditor
                     if (e.Button != MouseButtons.Left) return;
                     if (!EnableLabelJump) return;
 
-                    int[] vi = GetSelectedIndices(lselvaRia, true);
+                    int[] vi = GetSelectedIndices(lstVertex, true);
                     // A jump only makes sense when exactly one vertex is selected; with several or
                     // none the handler does nothing.
                     if (vi.Length != 1) return;
@@ -168,7 +168,7 @@ namespace PmxEditor
                     // The source page and index are stored before the jump, so the user can return
                     // to the entry the jump started from.
                     m_srcJumpPage = TabPage.Vertex;
-                    m_srcJumpIndex = lselvaRia.SelectedIndex;
+                    m_srcJumpIndex = lstVertex.SelectedIndex;
 
                     // Tab 4 is the bone page; it is selected before the bone list selection is
                     // set.
@@ -403,7 +403,7 @@ namespace PmxEditor
                             // Vertex and all UV kinds refer to vertices, so they all jump to the
                             // vertex page, which is tab 1.
                             tabPmxData.SelectedIndex = 1;
-                            SafeSetSelectedIndices(lselvaRia, jump);
+                            SafeSetSelectedIndices(lstVertex, jump);
                             break;
 
                         // Material offsets have no target to jump to; jm is cleared so the stored
@@ -621,10 +621,10 @@ namespace PmxEditor
         private void SetCtrlEnable_UVCount(bool f)
         {
             cmbVertex_UVA.Enabled = f;
-            txelvaRia_UVA_X.Enabled = f;
-            txelvaRia_UVA_Y.Enabled = f;
-            txelvaRia_UVA_Z.Enabled = f;
-            txelvaRia_UVA_W.Enabled = f;
+            txtVertex_UVA_X.Enabled = f;
+            txtVertex_UVA_Y.Enabled = f;
+            txtVertex_UVA_Z.Enabled = f;
+            txtVertex_UVA_W.Enabled = f;
         }
 
         /// <summary>
@@ -633,15 +633,15 @@ namespace PmxEditor
         /// </summary>
         private void SetCtrlEnable_VertexWeight(bool[] b, bool[] w, bool sdef)
         {
-            txelvaRia_WeightBone0.Enabled = b[0];
-            txelvaRia_WeightBone1.Enabled = b[1];
-            txelvaRia_WeightBone2.Enabled = b[2];
-            txelvaRia_WeightBone3.Enabled = b[3];
+            txtVertex_WeightBone0.Enabled = b[0];
+            txtVertex_WeightBone1.Enabled = b[1];
+            txtVertex_WeightBone2.Enabled = b[2];
+            txtVertex_WeightBone3.Enabled = b[3];
 
-            txelvaRia_Weight0.Enabled = w[0];
-            txelvaRia_Weight1.Enabled = w[1];
-            txelvaRia_Weight2.Enabled = w[2];
-            txelvaRia_Weight3.Enabled = w[3];
+            txtVertex_Weight0.Enabled = w[0];
+            txtVertex_Weight1.Enabled = w[1];
+            txtVertex_Weight2.Enabled = w[2];
+            txtVertex_Weight3.Enabled = w[3];
 
             // This sets only Enabled; whether the SDEF panel is visible is controlled separately
             // by chkVertex_SDEF_Visible.

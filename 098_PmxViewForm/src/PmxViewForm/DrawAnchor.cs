@@ -698,7 +698,7 @@ namespace PmxViewForm
                     // それらしい VB をReturn
                     VertexBuffer vb = new VertexBuffer(Manager.Direct3DDevice, CustomVertex.PositionColored.StrideSize * vxList.Count,
                         Usage.None, CustomVertex.PositionColored.Format, Pool.Managed);
-                    BufferProc.SeelvaRiaData(vb, vxList.ToArray());
+                    BufferProc.SetVertexData(vb, vxList.ToArray());
                     return vb;
                 };
 

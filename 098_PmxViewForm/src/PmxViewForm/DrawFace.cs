@@ -61,7 +61,7 @@ namespace PmxViewForm
                 m_vb = null;
             }
             int vcount;
-            int[] ary = GeelvaRiaIndexInFace();
+            int[] ary = GetVertexIndexInFace();
             vcount = ary.Length;
             // Three vertex indices per triangle; an empty selection leaves no buffer, and Draw
             // then skips.
@@ -94,14 +94,14 @@ namespace PmxViewForm
                 CustomVertex.PositionNormalColored.Format,
                 Pool.Managed);
 
-            BufferProc.SeelvaRiaData(m_vb, vary);
+            BufferProc.SetVertexData(m_vb, vary);
         }
 
         /// <summary>
         /// 描画に必要な頂点インデックスを取得する
         /// </summary>
         /// <returns></returns>
-        private int[] GeelvaRiaIndexInFace()
+        private int[] GetVertexIndexInFace()
         {
             if (Pmx == null) return new int[0];
 

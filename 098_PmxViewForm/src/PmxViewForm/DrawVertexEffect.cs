@@ -365,7 +365,7 @@ namespace PmxViewForm
         public Color SelectedNormalColor { get; set; }
 
         public static float DefaultPointSize = 3f;
-        public static Color DefaulelvaRiaColor = Color.GreenYellow;
+        public static Color DefaultVertexColor = Color.GreenYellow;
         public static Color DefaultSelectedVertexColor = Color.FromArgb(255, 150, 0);
         public static float DefaultNormalLength = 0.2f;
         public static Color DefaultNormalColor = Color.LightGray;
@@ -392,7 +392,7 @@ namespace PmxViewForm
             m_enableVertexIndex = true;
 
             this.PointSize = DefaultPointSize;
-            this.VertexColor = DefaulelvaRiaColor;
+            this.VertexColor = DefaultVertexColor;
             this.SelectedVertexColor = DefaultSelectedVertexColor;
             this.VisibleCount = 0;
             this.SelectedCount = 0;
@@ -547,11 +547,11 @@ namespace PmxViewForm
             m_zCullingTex.RegisterBuffer(this.Manager);
             m_zCullingTex.BufCopyAtDraw = false;
 
-            var pos = m_zCullingTex.GeelvaRiaPositions();
+            var pos = m_zCullingTex.GetVertexPositions();
             var temp = CreateVertex(pos);
             for (int i = 0; i < temp.Length; i++)
                 temp[i].Vx = IxToV4(i + 1);
-            m_zCullingTex.SeelvaRiaData<VertexLayout>(temp);
+            m_zCullingTex.SetVertexData<VertexLayout>(temp);
 
             // Face-based culling needs the model and the transformed texture. Without them it
             // falls back to the z-plot path by clearing the field directly, which skips the
@@ -618,10 +618,10 @@ namespace PmxViewForm
             m_flagTex = new DataBufferTexture(d, count, 1);
             var uva = m_flagTex.GetUVPositions(false);
 
-            var pos = TransformedTexture.PosNormalUV.GeelvaRiaPositions();//--頂点座標
+            var pos = TransformedTexture.PosNormalUV.GetVertexPositions();//--頂点座標
             var temp = CreateVertex(pos, true);
             m_vb = new DataTextureVertexBuffer(d, count, VertexLayout.StrideSize, VertexLayout.Declaration(d));
-            m_vb.SeelvaRiaData<VertexLayout>(temp);
+            m_vb.SetVertexData<VertexLayout>(temp);
 
             m_projTex = new DataTextureDual(d, count, m_vb, false);
             m_projTex.RegisterBuffer(Manager);
@@ -635,7 +635,7 @@ namespace PmxViewForm
 
             var normal = CreateNormal();
             m_vbNormal = new DataTextureVertexBuffer(d, normal.Length, VertexLayout.StrideSize, VertexLayout.Declaration(d));
-            m_vbNormal.SeelvaRiaData<VertexLayout>(normal);
+            m_vbNormal.SetVertexData<VertexLayout>(normal);
         }
         public void ReleaseBuffer()
         {
@@ -1134,7 +1134,7 @@ namespace PmxViewForm
                 if (EnableVertexIndex)
                 {
                     // The returned index selects the slot that is copied to system memory below.
-                    // GeelvaRiaIndices_VertexIndex reads slot MultiRenderTarget + 1, so the two
+                    // GetVertexIndices_VertexIndex reads slot MultiRenderTarget + 1, so the two
                     // must refer to the same buffer.
                     int index = m_indexBuf.SetRenderTarget(Manager);
                     // The target is cleared to zero so that empty pixels decode to index -1.
@@ -1482,7 +1482,7 @@ namespace PmxViewForm
         /// スクリーン上の頂点座標を取得する.
         /// </summary>
         /// <param name="update">trueの場合、投影空間上の頂点座標を取得し直してから処理する</param>
-        public VertexIndexPosition[] GeelvaRiaPositions(bool update = true)
+        public VertexIndexPosition[] GetVertexPositions(bool update = true)
         {
             var empty = new VertexIndexPosition[0];
 
@@ -1539,7 +1539,7 @@ namespace PmxViewForm
         /// インデックスのテクスチャを参照して重複を排除した頂点インデックスを返す(頂点インデックス出し方法1)
         /// </summary>
         /// <param name="rect">スクリーン座標(valueはPanelのサイズに等しい)</param>
-        public int[] GeelvaRiaIndices_VertexIndex(System.Drawing.Rectangle rect)
+        public int[] GetVertexIndices_VertexIndex(System.Drawing.Rectangle rect)
         {
             if (this.Pmx == null || this.Pmx.VertexList.Count == 0 || m_indexSysBuf == null)
                 return new int[0];
@@ -1606,7 +1606,7 @@ namespace PmxViewForm
         /// <param name="rect">スクリーン座標(valueはPanelのサイズに等しい)</param>
         /// <param name="pos">頂点座標</param>
         /// <param name="z">trueならスクリーンに映っている頂点のみ(ビュー変換座標のzが0を下回る場合を除外)</param>
-        public int[] GeelvaRiaIndices(System.Drawing.Rectangle rect, VertexIndexPosition[] pos, bool z = true)
+        public int[] GetVertexIndices(System.Drawing.Rectangle rect, VertexIndexPosition[] pos, bool z = true)
         {
             var buf = m_indexBuf.GetBuffer(Manager);
             int width = buf.TexSize.Width;
@@ -1627,16 +1627,16 @@ namespace PmxViewForm
                     // Only vertices with depth between 0 and 1 are kept, the clip-space depth
                     // range, so vertices behind the camera or past the far plane are dropped.
                     if (0 <= pos[i].Position.Z && pos[i].Position.Z <= 1)
-                        TeselvaRia(i);
+                        TestVertex(i);
                 }
             }
             else
             {
                 for (int i = 0; i < pos.Length; i++)
-                    TeselvaRia(i);
+                    TestVertex(i);
             }
 
-            void TeselvaRia(int i)
+            void TestVertex(int i)
             {
                 // Adding 0.5 and truncating rounds to the nearest pixel for non-negative
                 // coordinates.
@@ -1792,7 +1792,7 @@ namespace PmxViewForm
                     };
                 }
                 vb = new VertexBuffer(d, StrideSize * vxCount, Usage.None, VertexFormat.None, Pool.Managed);
-                BufferProc.SeelvaRiaData(vb, vxBuf);
+                BufferProc.SetVertexData(vb, vxBuf);
                 vc = vxCount;
                 int face = 0;
                 for (int m = 0; m < ibs.Length; m++)
@@ -2127,7 +2127,7 @@ namespace PmxViewForm
                     };
                 }
                 m_vb = new VertexBuffer(d, VertexLayout.StrideSize * vxCount, Usage.None, VertexFormat.None, Pool.Managed);
-                BufferProc.SeelvaRiaData(m_vb, vxBuf);
+                BufferProc.SetVertexData(m_vb, vxBuf);
                 m_vc = vxCount;
                 offsetFace = 0;
                 for (int m = 0; m < m_ibs.Length; m++)

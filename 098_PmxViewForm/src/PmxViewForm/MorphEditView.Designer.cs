@@ -57,10 +57,10 @@ namespace PmxViewForm
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.menuStrip1 = new System.Windows.Forms.ExtMenuStrip();
 			this.MenuItem_Edit = new System.Windows.Forms.ToolStripMenuItem();
-			this.MenuItem_SelecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
-			this.MenuItem_CollecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
+			this.MenuItem_SelectVertex = new System.Windows.Forms.ToolStripMenuItem();
+			this.MenuItem_CollectVertex = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
-			this.MenuItem_AutoCollecelvaRia_SubView = new System.Windows.Forms.ToolStripMenuItem();
+			this.MenuItem_AutoCollectVertex_SubView = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
 			this.MenuItem_MirrorEdit = new System.Windows.Forms.ToolStripMenuItem();
 			this.MenuItem_MirrorEdit_All = new System.Windows.Forms.ToolStripMenuItem();
@@ -379,10 +379,10 @@ namespace PmxViewForm
 			// MenuItem_Edit
 			// 
 			this.MenuItem_Edit.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.MenuItem_SelecelvaRia,
-            this.MenuItem_CollecelvaRia,
+            this.MenuItem_SelectVertex,
+            this.MenuItem_CollectVertex,
             this.toolStripMenuItem1,
-            this.MenuItem_AutoCollecelvaRia_SubView,
+            this.MenuItem_AutoCollectVertex_SubView,
             this.toolStripMenuItem2,
             this.MenuItem_MirrorEdit,
             this.toolStripMenuItem5,
@@ -401,33 +401,33 @@ namespace PmxViewForm
 			this.MenuItem_Edit.Size = new System.Drawing.Size(57, 20);
 			this.MenuItem_Edit.Text = "編集(&E)";
 			// 
-			// MenuItem_SelecelvaRia
+			// MenuItem_SelectVertex
 			// 
-			this.MenuItem_SelecelvaRia.Name = "MenuItem_SelecelvaRia";
-			this.MenuItem_SelecelvaRia.Size = new System.Drawing.Size(295, 22);
-			this.MenuItem_SelecelvaRia.Text = "相違頂点を選択(&S)";
-			this.MenuItem_SelecelvaRia.Click += new System.EventHandler(this.MenuItem_SelecelvaRia_Click);
+			this.MenuItem_SelectVertex.Name = "MenuItem_SelectVertex";
+			this.MenuItem_SelectVertex.Size = new System.Drawing.Size(295, 22);
+			this.MenuItem_SelectVertex.Text = "相違頂点を選択(&S)";
+			this.MenuItem_SelectVertex.Click += new System.EventHandler(this.MenuItem_SelectVertex_Click);
 			// 
-			// MenuItem_CollecelvaRia
+			// MenuItem_CollectVertex
 			// 
-			this.MenuItem_CollecelvaRia.Name = "MenuItem_CollecelvaRia";
-			this.MenuItem_CollecelvaRia.Size = new System.Drawing.Size(295, 22);
-			this.MenuItem_CollecelvaRia.Text = "相違頂点で頂点絞込み(&K)";
-			this.MenuItem_CollecelvaRia.Click += new System.EventHandler(this.MenuItem_CollecelvaRia_Click);
+			this.MenuItem_CollectVertex.Name = "MenuItem_CollectVertex";
+			this.MenuItem_CollectVertex.Size = new System.Drawing.Size(295, 22);
+			this.MenuItem_CollectVertex.Text = "相違頂点で頂点絞込み(&K)";
+			this.MenuItem_CollectVertex.Click += new System.EventHandler(this.MenuItem_CollectVertex_Click);
 			// 
 			// toolStripMenuItem1
 			// 
 			this.toolStripMenuItem1.Name = "toolStripMenuItem1";
 			this.toolStripMenuItem1.Size = new System.Drawing.Size(292, 6);
 			// 
-			// MenuItem_AutoCollecelvaRia_SubView
+			// MenuItem_AutoCollectVertex_SubView
 			// 
-			this.MenuItem_AutoCollecelvaRia_SubView.Checked = true;
-			this.MenuItem_AutoCollecelvaRia_SubView.CheckOnClick = true;
-			this.MenuItem_AutoCollecelvaRia_SubView.CheckState = System.Windows.Forms.CheckState.Checked;
-			this.MenuItem_AutoCollecelvaRia_SubView.Name = "MenuItem_AutoCollecelvaRia_SubView";
-			this.MenuItem_AutoCollecelvaRia_SubView.Size = new System.Drawing.Size(295, 22);
-			this.MenuItem_AutoCollecelvaRia_SubView.Text = "自動的に相違頂点絞込み(SubView)(&J)";
+			this.MenuItem_AutoCollectVertex_SubView.Checked = true;
+			this.MenuItem_AutoCollectVertex_SubView.CheckOnClick = true;
+			this.MenuItem_AutoCollectVertex_SubView.CheckState = System.Windows.Forms.CheckState.Checked;
+			this.MenuItem_AutoCollectVertex_SubView.Name = "MenuItem_AutoCollectVertex_SubView";
+			this.MenuItem_AutoCollectVertex_SubView.Size = new System.Drawing.Size(295, 22);
+			this.MenuItem_AutoCollectVertex_SubView.Text = "自動的に相違頂点絞込み(SubView)(&J)";
 			// 
 			// toolStripMenuItem2
 			// 
@@ -637,10 +637,10 @@ namespace PmxViewForm
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.ExtMenuStrip menuStrip1;
 		private System.Windows.Forms.ToolStripMenuItem MenuItem_Edit;
-		private System.Windows.Forms.ToolStripMenuItem MenuItem_SelecelvaRia;
-		private System.Windows.Forms.ToolStripMenuItem MenuItem_CollecelvaRia;
+		private System.Windows.Forms.ToolStripMenuItem MenuItem_SelectVertex;
+		private System.Windows.Forms.ToolStripMenuItem MenuItem_CollectVertex;
 		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem1;
-		private System.Windows.Forms.ToolStripMenuItem MenuItem_AutoCollecelvaRia_SubView;
+		private System.Windows.Forms.ToolStripMenuItem MenuItem_AutoCollectVertex_SubView;
 		private System.Windows.Forms.Button btnMorphValue_0;
 		private System.Windows.Forms.Button btnMorphValue_1;
 		private System.Windows.Forms.Panel pnlSelector;

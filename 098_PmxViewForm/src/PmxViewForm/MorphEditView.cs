@@ -480,8 +480,8 @@ namespace PmxViewForm
 			this.btnMorphAppend.Enabled = false;
 			this.btnMorphEditUpdate.Enabled = false;
 
-			this.MenuItem_SelecelvaRia.Enabled = false;
-			this.MenuItem_CollecelvaRia.Enabled = false;
+			this.MenuItem_SelectVertex.Enabled = false;
+			this.MenuItem_CollectVertex.Enabled = false;
 			this.MenuItem_MirrorEdit.Enabled = false;
 			this.MenuItem_InitializeEdit_Selected.Enabled = false;
 			this.MenuItem_InitializeEdit.Enabled = false;
@@ -516,8 +516,8 @@ namespace PmxViewForm
 				this.grpTest.Enabled = true;
 				this.btnMorphAppend.Enabled = true;
 
-				this.MenuItem_SelecelvaRia.Enabled = true;
-				this.MenuItem_CollecelvaRia.Enabled = true;
+				this.MenuItem_SelectVertex.Enabled = true;
+				this.MenuItem_CollectVertex.Enabled = true;
 				this.MenuItem_MirrorEdit.Enabled = true;
 				this.MenuItem_InitializeEdit_Selected.Enabled = true;
 				this.MenuItem_InitializeEdit.Enabled = true;
@@ -734,10 +734,10 @@ namespace PmxViewForm
 				clear ? this.PmxView.MorphEditOrgPmx : null);
 		}
 
-		private void CollecelvaRiaSubView(bool collectMenu = true)
+		private void CollectVertexSubView(bool collectMenu = true)
 		{
 			// With collectMenu true, masking follows the menu check. Passing false forces it.
-			if(collectMenu && !this.MenuItem_AutoCollecelvaRia_SubView.Checked)
+			if(collectMenu && !this.MenuItem_AutoCollectVertex_SubView.Checked)
 			{
 				// 頂点自動絞込みのチェックがなければ更新しない
 				return;
@@ -765,7 +765,7 @@ namespace PmxViewForm
 
 			if (subCollect)
 			{
-				this.CollecelvaRiaSubView();
+				this.CollectVertexSubView();
 			}
 		}
 
@@ -871,7 +871,7 @@ namespace PmxViewForm
 
 			if (subCollect)
 			{
-				this.CollecelvaRiaSubView();
+				this.CollectVertexSubView();
 			}
 		}
 
@@ -1195,7 +1195,7 @@ namespace PmxViewForm
 			catch (Exception) { }
 		}
 
-		private void MenuItem_SelecelvaRia_Click(object sender, EventArgs e)
+		private void MenuItem_SelectVertex_Click(object sender, EventArgs e)
 		{
 			// 頂点選択
 			try
@@ -1210,7 +1210,7 @@ namespace PmxViewForm
 			catch (Exception) { }
 		}
 
-		private void MenuItem_CollecelvaRia_Click(object sender, EventArgs e)
+		private void MenuItem_CollectVertex_Click(object sender, EventArgs e)
 		{
 			// 頂点絞込み
 			try
@@ -1461,7 +1461,7 @@ namespace PmxViewForm
 		/// vx null means all vertices up to the shorter of the two lists. Indices outside either
 		/// list are skipped. reset forces the bare baseline even in update mode.
 		/// </summary>
-		private void ReseelvaRia(int[] vx = null, bool reset = false, bool msg = true)
+		private void ResetVertex(int[] vx = null, bool reset = false, bool msg = true)
 		{
 			// 通常は編集前の状態に戻す.
 			// "reset" は形状位置を優先する.
@@ -1534,7 +1534,7 @@ namespace PmxViewForm
 					return;
 				}
 
-				ReseelvaRia(indices);
+				ResetVertex(indices);
 			}
 			catch (Exception) { }
 		}
@@ -1544,7 +1544,7 @@ namespace PmxViewForm
 			// 編集中モーフの初期化
 			try
 			{
-					ReseelvaRia();
+					ResetVertex();
 			}
 			catch (Exception) { }
 		}
@@ -1561,7 +1561,7 @@ namespace PmxViewForm
 				}
 
 				// Moves to the bare baseline without a confirmation or result message.
-				ReseelvaRia(indices, true, false);
+				ResetVertex(indices, true, false);
 			}
 			catch (Exception) { }
 		}
@@ -2102,7 +2102,7 @@ namespace PmxViewForm
 				this.Clear();
 
 				// Vertex offsets are always diffed. UV and UVA1 to UVA4 only when uv is true.
-				this.Vertex = CE.GeelvaRiaMorph_DifferVertex(org.VertexList, pmx.VertexList, limit).ToArray();
+				this.Vertex = CE.GetVertexMorph_DifferVertex(org.VertexList, pmx.VertexList, limit).ToArray();
 				
 				if(uv)
 				{

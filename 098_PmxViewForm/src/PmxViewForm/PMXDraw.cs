@@ -401,7 +401,7 @@ namespace PmxViewForm
                 if ( m_enableWeightOnly == value ) return;
 
                 m_enableWeightOnly = value;
-                MaskingWeighelvaRiaIndex();
+                MaskingWeightVertexIndex();
 
                 if ( EnableWeightOnlyChanged != null )
                 {
@@ -1294,7 +1294,7 @@ namespace PmxViewForm
                     || ( vp != this.PreViewport[0] )
                     || ( this.PreVertexPosCount != vc ) )
                 {
-                    this.VertexPosition = m_drawVertex.GeelvaRiaPositions( true );
+                    this.VertexPosition = m_drawVertex.GetVertexPositions( true );
                     this.PreMatrix[0] = wvp;
                     this.PreViewport[0] = vp;
                     // Stores the count that was actually returned, which can differ from
@@ -1427,7 +1427,7 @@ namespace PmxViewForm
                     this.Option_VertexEf.UpdatePmx();
                 }
                 
-                this.MaskingWeighelvaRiaIndex();
+                this.MaskingWeightVertexIndex();
                 // Re-setting the selection pushes it back onto the rebuilt buffers and fires
                 // SelectedChanged.
                 this.SetSelectedIndices( SelectObjectType.Vertex, this.GetSelectedIndices( SelectObjectType.Vertex ), true );
@@ -1470,7 +1470,7 @@ namespace PmxViewForm
                 e.PosManagerReset = false;
 
                 this.Option_VertexEf.UpdateWeight();
-                this.MaskingWeighelvaRiaIndex();
+                this.MaskingWeightVertexIndex();
                 this.SetSelectedIndices( SelectObjectType.Vertex, this.GetSelectedIndices( SelectObjectType.Vertex ), true );
             }
             if ( ( e.Body == true ) && ( e.Bone == false ) )
@@ -1794,7 +1794,7 @@ namespace PmxViewForm
 
             return resultPmx;
         }
-        public void SeelvaRiaPointSize( float size, bool update )
+        public void SetVertexPointSize( float size, bool update )
         {
             Option_VertexEf.PointSize = size;
             if ( update == true )
@@ -1822,7 +1822,7 @@ namespace PmxViewForm
                 vertexIndex = Enumerable.ToArray( Enumerable.Range( 0, m_pmx.VertexList.Count ) );
             }
             m_vertexIndexBackup = (int[])vertexIndex.Clone();
-            MaskingWeighelvaRiaIndex();
+            MaskingWeightVertexIndex();
         }
         /// <summary>
         /// Adds indices that are not already present and keeps the backup sorted. Duplicates inside
@@ -1853,7 +1853,7 @@ namespace PmxViewForm
         /// then rebuilds the lookup table and the face list. Does nothing before the first
         /// SetMaskingVertexIndex.
         /// </summary>
-        protected void MaskingWeighelvaRiaIndex()
+        protected void MaskingWeightVertexIndex()
         {
             if ( m_vertexIndexBackup == null ) return;
 

@@ -342,7 +342,7 @@ namespace PmxViewForm
                     // The vertex indices of the selected faces are recorded now, while face
                     // indices still refer to the model before the cut. They are used after the cut
                     // to select the faces again.
-                    preIndices = PmxEditor.CE.GeelvaRiaIndex_Face(((Pmx)this.m_pmx).FaceList, new List<int>(indices));
+                    preIndices = PmxEditor.CE.GetVertexIndex_Face(((Pmx)this.m_pmx).FaceList, new List<int>(indices));
                     selectFace = true;
                 }
 
@@ -563,7 +563,7 @@ namespace PmxViewForm
 
                     // The handle is turned off while mapping so clicks go to the brush.
                     this.HandleObject.Enable = false;
-                    this.MaskingWeighelvaRiaIndex();
+                    this.MaskingWeightVertexIndex();
                     this.m_preSelectMode = this.SelectMode;
 
                     this.m_preVisible[5] = this.Option_VertexEf.EnableVertex;
@@ -874,7 +874,7 @@ namespace PmxViewForm
 
                     //カウンタを初期化
                     this.Mapping.ResetMappingCount();
-                    this.Mapping.ReseelvaRiaTable();
+                    this.Mapping.ResetVertexTable();
                     //対象頂点を選定しておく
                     this.Mapping.SetMappingRange(e.Location, this.ArcFrame.Size, this.m_pPosManager.VertexPosition);
 

@@ -405,7 +405,7 @@ namespace PmxViewForm
                                         // directly. A direct vertex hit takes priority.
                                         if (GetSelectedCount(SelectObjectType.Vertex) <= 0)
                                         {
-                                            SelectFace_SelecelvaRia();
+                                            SelectFace_SelectVertex();
                                         }
                                     }
 
@@ -471,7 +471,7 @@ namespace PmxViewForm
                                         // face is hit, the vertex selection is cleared.
                                         if (GetSelectedCount(SelectObjectType.Face) > 0)
                                         {
-                                            this.SetSelectedIndices(SelectObjectType.Vertex, GeelvaRiaFromFace(Option_SelectedFace.FaceIndex), true);
+                                            this.SetSelectedIndices(SelectObjectType.Vertex, GetVertexFromFace(Option_SelectedFace.FaceIndex), true);
                                         }
                                         else
                                         {
@@ -785,7 +785,7 @@ namespace PmxViewForm
                                             if (EnableSelect_Vertex)
                                             {
                                                 //面選択
-                                                this.SetSelectedIndices(SelectObjectType.Vertex, GeelvaRiaFromFace(Option_SelectedFace.FaceIndex), true);
+                                                this.SetSelectedIndices(SelectObjectType.Vertex, GetVertexFromFace(Option_SelectedFace.FaceIndex), true);
                                             }
                                             break;
 
@@ -981,7 +981,7 @@ namespace PmxViewForm
                                             if (EnableSelect_Vertex) BoxSelect_Vertex(selRect, apState);
                                             if (EnableSelect_Face)
                                             {
-                                                SelectFace_SelecelvaRia();
+                                                SelectFace_SelectVertex();
                                             }
                                             if (EnableSelect_Bone) BoxSelect_Bone(selRect, apState);
                                             if (EnableSelect_Body) BoxSelect_Body(selRect, apState);
@@ -1032,7 +1032,7 @@ namespace PmxViewForm
                                                     if (EnableSelect_Vertex) FreeSelect_Vertex(bitmap, apState);
                                                     if (EnableSelect_Face)
                                                     {
-                                                        SelectFace_SelecelvaRia();
+                                                        SelectFace_SelectVertex();
                                                     }
                                                     if (EnableSelect_Bone) FreeSelect_Bone(bitmap, apState);
                                                     if (EnableSelect_Body) FreeSelect_Body(bitmap, apState);

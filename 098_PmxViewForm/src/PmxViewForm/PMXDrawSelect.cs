@@ -476,18 +476,18 @@ namespace PmxViewForm
                     int[] sbox = Option_VertexEf.EnumSelected( true ).ToArray();
                     if ( sbox.Length != 0 )
                     {
-                        m_preSelectBuf.SeelvaRia( sbox );
+                        m_preSelectBuf.SetVertex( sbox );
                     }
 
                     if ( ( indices == null ) || ( indices.Length == 0 ) )
                     {
                         this.Option_VertexEf.SetSelected( new int[0], true );
-                        m_preSelected.SeelvaRia( new int[0] );
+                        m_preSelected.SetVertex( new int[0] );
                     }
                     else
                     {
                         this.Option_VertexEf.SetSelected( indices, true );
-                        m_preSelected.SeelvaRia( indices );
+                        m_preSelected.SetVertex( indices );
                     }
                 }
                 break;
@@ -546,7 +546,7 @@ namespace PmxViewForm
 
                     if ( this.EnableWeightOnly == true )
                     {
-                        this.MaskingWeighelvaRiaIndex();
+                        this.MaskingWeightVertexIndex();
                     }
 
                     // Fills the weight-view bones from the first three selected, -1 for the rest.
@@ -649,7 +649,7 @@ namespace PmxViewForm
             var temp = new SelectedObjectBuffer();
             if ( EnableSelect_Vertex == true )
             {
-                temp.SeelvaRia( m_preSelectBuf.Vertex );
+                temp.SetVertex( m_preSelectBuf.Vertex );
             }
             if ( EnableSelect_Face == true )
             {
@@ -916,7 +916,7 @@ namespace PmxViewForm
         /// <summary>
         /// Unique vertex indices from the face corner indices, in order of first appearance.
         /// </summary>
-        protected int[] GeelvaRiaFromFace( int[] faces )
+        protected int[] GetVertexFromFace( int[] faces )
         {
             var l = new List<int>();
             var t = new Dictionary<int, int>();
@@ -1018,7 +1018,7 @@ namespace PmxViewForm
         /// <summary>
         /// 選択された頂点を含む面を選択
         /// </summary>
-        public void SelectFace_SelecelvaRia()
+        public void SelectFace_SelectVertex()
         {
             try
             {
@@ -1036,7 +1036,7 @@ namespace PmxViewForm
                         f.Add( m_pmx.FaceList[i] );
                     }
 
-                    var hit = CE.IsExiselvaRia_InList( f, vx, true );
+                    var hit = CE.IsExistVertex_InList( f, vx, true );
 
                     var idx1 = new List<int>();
                     c = hit.Length;
@@ -1101,7 +1101,7 @@ namespace PmxViewForm
         {
             // Reads the one-pixel vertex index buffer under the cursor, not the cached
             // projections.
-            var vindex = Option_VertexEf.GeelvaRiaIndices_VertexIndex( new Drawing.Rectangle( p, new Drawing.Size( 1, 1 ) ) );
+            var vindex = Option_VertexEf.GetVertexIndices_VertexIndex( new Drawing.Rectangle( p, new Drawing.Size( 1, 1 ) ) );
 
             switch ( app )
             {
@@ -1387,7 +1387,7 @@ namespace PmxViewForm
         {
             m_pPosManager.CreateVertexPosition();
 
-            var vindex = Option_VertexEf.GeelvaRiaIndices( r, m_pPosManager.VertexPosition );
+            var vindex = Option_VertexEf.GetVertexIndices( r, m_pPosManager.VertexPosition );
 
             switch ( app )
             {
@@ -2071,7 +2071,7 @@ namespace PmxViewForm
 
                 if ( this.EnableSelect_Face == true )
                 {
-                    this.SelectFace_SelecelvaRia();
+                    this.SelectFace_SelectVertex();
                 }
             }
             if ( this.EnableSelect_Bone == true )
@@ -2305,7 +2305,7 @@ namespace PmxViewForm
 	                        if ( EnableSelect_Vertex ) PointSelect_Vertex( e.Location, app );
                             if ( EnableSelect_Face && this.GetSelectedCount( SelectObjectType.Vertex )  <= 0 )
                             {
-                                this.SelectFace_SelecelvaRia();
+                                this.SelectFace_SelectVertex();
                             }
 	                        if ( EnableSelect_Bone ) PointSelect_Bone( e.Location, app );
 	                        if ( EnableSelect_Body ) PointSelect_Body( e.Location, app );
@@ -2349,7 +2349,7 @@ namespace PmxViewForm
                             {
                                 if ( GetSelectedCount( SelectObjectType.Face ) > 0 )
                                 {
-                                    this.SetSelectedIndices( SelectObjectType.Vertex, GeelvaRiaFromFace( Option_SelectedFace.FaceIndex ) );
+                                    this.SetSelectedIndices( SelectObjectType.Vertex, GetVertexFromFace( Option_SelectedFace.FaceIndex ) );
                                 }
                                 else
                                 {
@@ -2480,7 +2480,7 @@ namespace PmxViewForm
                                 if ( EnableSelect_Face ) PointSelect_Face( e.Location, app );
                                 if ( EnableSelect_Vertex )
                                 {
-                                    this.SetSelectedIndices( SelectObjectType.Vertex, GeelvaRiaFromFace( Option_SelectedFace.FaceIndex ) );
+                                    this.SetSelectedIndices( SelectObjectType.Vertex, GetVertexFromFace( Option_SelectedFace.FaceIndex ) );
                                 }
                                 break;
                             case PmxViewForm.PMXDraw.SelectModeType.Free:
@@ -2561,7 +2561,7 @@ namespace PmxViewForm
                             BoxFrame.Enable = false;
                             BoxFrame.ClearFrame();
                             if ( EnableSelect_Vertex ) BoxSelect_Vertex( p, app );
-                            if ( EnableSelect_Face ) SelectFace_SelecelvaRia();
+                            if ( EnableSelect_Face ) SelectFace_SelectVertex();
                             if ( EnableSelect_Bone ) BoxSelect_Bone( p, app );
                             if ( EnableSelect_Body ) BoxSelect_Body( p, app );
                             if ( EnableSelect_Joint ) BoxSelect_Joint( p, app );
@@ -2598,7 +2598,7 @@ namespace PmxViewForm
                                     {
                                         FreeSelect_Vertex( bitmap, app );
                                     }
-                                    if ( EnableSelect_Face ) SelectFace_SelecelvaRia();
+                                    if ( EnableSelect_Face ) SelectFace_SelectVertex();
                                     if ( EnableSelect_Bone )
                                     {
                                         FreeSelect_Bone( bitmap, app );

@@ -1504,12 +1504,12 @@ namespace PmxViewForm
                         if (this.EnablePhysics && m_physics.SoftBodyPositionOffset.Length > 0)
                         {
                             this.PmxModel.EnableSoftBody = true;
-                            this.PmxModel.VertexMorphTex.SeelvaRiaSoftBodyValue(this.m_transMorph.VertexOffset,
+                            this.PmxModel.VertexMorphTex.SetVertexSoftBodyValue(this.m_transMorph.VertexOffset,
                                 this.m_physics.SoftBodyPositionOffset, this.m_physics.SoftBodyNormalOffset);
                         }
                         else
                         {
-                            this.PmxModel.VertexMorphTex.SeelvaRiaValue(this.m_transMorph.VertexOffset);
+                            this.PmxModel.VertexMorphTex.SetVertexValue(this.m_transMorph.VertexOffset);
                         }
                     }
                     if (this.PmxModel.UVMorphTex != null)
@@ -1612,7 +1612,7 @@ namespace PmxViewForm
                     if (vr)
                     {
                         this.TransformedVertex.SetFromPmx(this.Pmx, true);
-                        this.MaskingWeighelvaRiaIndex();//マスキングしてる
+                        this.MaskingWeightVertexIndex();//マスキングしてる
                         // Vertex and face selections are re-applied so their highlights follow the
                         // newly deformed positions.
                         this.SetSelectedIndices(SelectObjectType.Vertex,
@@ -1725,7 +1725,7 @@ namespace PmxViewForm
 
                 PmxS oPmx = new PmxS(this.FixPmx, false);
                 this.UpdateModelShape(oPmx, true, true, true, true, true);
-                List<PmxVertexMorph> vm = PmxEditor.CE.GeelvaRiaMorph_DifferVertex(posePmx.VertexList, oPmx.VertexList, limitValue);
+                List<PmxVertexMorph> vm = PmxEditor.CE.GetVertexMorph_DifferVertex(posePmx.VertexList, oPmx.VertexList, limitValue);
                 PmxMorph newMorph = new PmxMorph(posePmx.MorphList[index], false);
                 newMorph.OffsetList.Clear();
                 newMorph.OffsetList.AddRange(vm);

@@ -369,7 +369,7 @@ namespace PmxViewForm
         {
             try
             {
-                this.PmxDraw.SelectFace_SelecelvaRia();
+                this.PmxDraw.SelectFace_SelectVertex();
             }
             catch (Exception) { }
         }
@@ -851,12 +851,12 @@ namespace PmxViewForm
         /// <summary>
         /// 選択面に含まれる頂点を抽出
         /// </summary>
-        private void MenuItem_SelectFace_SelecelvaRia_Click(object sender, EventArgs e)
+        private void MenuItem_SelectFace_SelectVertex_Click(object sender, EventArgs e)
         {
             try
             {
                 var facelist = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Face, true);
-                var indexes = PmxEditor.CE.GeelvaRiaIndex_Face(
+                var indexes = PmxEditor.CE.GetVertexIndex_Face(
                     PmxDraw.Pmx.FaceList, new List<int>(facelist));
 
                 PmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Vertex, indexes.ToArray(), true);
@@ -881,7 +881,7 @@ namespace PmxViewForm
 
                 // The vertex indices are collected before Exclude changes the model. They are used
                 // afterwards to rebuild the selection.
-                var indexes = PmxEditor.CE.GeelvaRiaIndex_Face(
+                var indexes = PmxEditor.CE.GetVertexIndex_Face(
                     PmxDraw.Pmx.FaceList, new List<int>(facelist)).ToArray();
 
                 m_undoManager.SetUndo(m_undoManager.CreateGroupBuffer(
@@ -971,7 +971,7 @@ namespace PmxViewForm
                 {
                     if (PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Vertex, true).Length != 0)
                     {
-                        PmxDraw.SelectFace_SelecelvaRia();
+                        PmxDraw.SelectFace_SelectVertex();
                     }
                 }
 
@@ -993,7 +993,7 @@ namespace PmxViewForm
                 if (PmxDraw.EnableSelect_Vertex)
                 {
                     var facelist = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Face, true);
-                    var indexlist = PmxEditor.CE.GeelvaRiaIndex_Face(
+                    var indexlist = PmxEditor.CE.GetVertexIndex_Face(
                         PmxDraw.Pmx.FaceList, new List<int>(facelist));
                     PmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Vertex, indexlist.ToArray(), true);
                 }
@@ -1044,7 +1044,7 @@ namespace PmxViewForm
         /// <summary>
         /// 選択頂点を可視化
         /// </summary>
-        private void MenuItem_CollecelvaRia_Click(object sender, EventArgs e)
+        private void MenuItem_CollectVertex_Click(object sender, EventArgs e)
         {
             try
             {

@@ -267,7 +267,7 @@ namespace PmxViewForm
                         break;
 
                     case Keys.Z: //表示設定 外面のみに切り替え
-                        this.vtCtrl.TB_FronelvaRia.Checked = !this.vtCtrl.TB_FronelvaRia.Checked;
+                        this.vtCtrl.TB_FrontVertex.Checked = !this.vtCtrl.TB_FrontVertex.Checked;
                         break;
 
                     case Keys.W: //表示設定 ワイヤフレーム

@@ -622,7 +622,7 @@ namespace PmxViewForm
 
                 if (PmxDraw.EnableSelect_Vertex)
                 {
-                    List<int> idx = CE.GeelvaRiaIndex_Face(((Pmx)PmxDraw.Pmx).FaceList, new List<int>(PmxDraw.Option_SelectedFace.FaceIndex));
+                    List<int> idx = CE.GetVertexIndex_Face(((Pmx)PmxDraw.Pmx).FaceList, new List<int>(PmxDraw.Option_SelectedFace.FaceIndex));
                     PmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Vertex, idx.ToArray(), true);
                 }
 
@@ -632,7 +632,7 @@ namespace PmxViewForm
         }
 
         // [選択面の頂点法線を面法線化] &#x2192; クリック
-        private void MenuItem_SelectFace_SeelvaRia_FaceNormal_Click(object sender, EventArgs e)
+        private void MenuItem_SelectFace_SetVertex_FaceNormal_Click(object sender, EventArgs e)
         {
             try {
 
@@ -646,7 +646,7 @@ namespace PmxViewForm
                 // structural edits.
                 m_undoManager.SetUndo(LegacyUndoType.ChangeVertexNormal, -1);
                 int[] idxa = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Face, true);
-                CE.SeelvaRiaNormal_FaceNormal((Pmx)PmxDraw.Pmx, idxa);
+                CE.SetVertexNormal_FaceNormal((Pmx)PmxDraw.Pmx, idxa);
                 PmxDraw.UpdateModel();
                 PmxDraw.SetUpdateTypeFlag(PMXDraw.UpdateType.Vertex, true);
 
@@ -655,7 +655,7 @@ namespace PmxViewForm
 
                 if (PmxDraw.EnableSelect_Vertex)
                 {
-                    List<int> idx = CE.GeelvaRiaIndex_Face(((Pmx)PmxDraw.Pmx).FaceList, new List<int>(PmxDraw.Option_SelectedFace.FaceIndex));
+                    List<int> idx = CE.GetVertexIndex_Face(((Pmx)PmxDraw.Pmx).FaceList, new List<int>(PmxDraw.Option_SelectedFace.FaceIndex));
                     PmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Vertex, idx.ToArray(), true);
                 }
 

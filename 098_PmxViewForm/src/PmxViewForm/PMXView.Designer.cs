@@ -51,8 +51,8 @@ namespace PmxViewForm
             this.toolStripMenuItem49 = new System.Windows.Forms.ToolStripSeparator();
             this.MenuItem_SelectMostNear = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_SelectNear = new System.Windows.Forms.ToolStripMenuItem();
-            this.MenuItem_SelecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
-            this.MenuItem_CollecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
+            this.MenuItem_SelectVertex = new System.Windows.Forms.ToolStripMenuItem();
+            this.MenuItem_CollectVertex = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_UnvisibleVertex = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_VertexSelectFace = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
@@ -93,10 +93,10 @@ namespace PmxViewForm
             this.toolStripMenuItem24 = new System.Windows.Forms.ToolStripSeparator();
             this.MenuItem_SelectFace_Exclude = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem31 = new System.Windows.Forms.ToolStripSeparator();
-            this.MenuItem_SelectFace_SelecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
+            this.MenuItem_SelectFace_SelectVertex = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem25 = new System.Windows.Forms.ToolStripSeparator();
             this.MenuItem_SeparateShareVertex = new System.Windows.Forms.ToolStripMenuItem();
-            this.MenuItem_SelectFace_SeelvaRia_FaceNormal = new System.Windows.Forms.ToolStripMenuItem();
+            this.MenuItem_SelectFace_SetVertex_FaceNormal = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem36 = new System.Windows.Forms.ToolStripSeparator();
             this.MenuItem_SelectFace_Normal_Copy = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem62 = new System.Windows.Forms.ToolStripSeparator();
@@ -339,7 +339,7 @@ namespace PmxViewForm
             this.MenuItem_ShowAllVertex,
             this.toolStripMenuItem14,
             this.MenuItem_SelectObject,
-            this.MenuItem_SelecelvaRia,
+            this.MenuItem_SelectVertex,
             this.MenuItem_SelectFace,
             this.MenuItem_SelectBone,
             this.toolStripMenuItem17,
@@ -623,10 +623,10 @@ namespace PmxViewForm
             this.MenuItem_SelectNear.Text = "手前側を選択絞込み(領域)(&N)";
             this.MenuItem_SelectNear.Click += new System.EventHandler(this.MenuItem_SelectNear_Click);
             // 
-            // MenuItem_SelecelvaRia
+            // MenuItem_SelectVertex
             // 
-            this.MenuItem_SelecelvaRia.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.MenuItem_CollecelvaRia,
+            this.MenuItem_SelectVertex.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MenuItem_CollectVertex,
             this.MenuItem_UnvisibleVertex,
             this.MenuItem_VertexSelectFace,
             this.toolStripMenuItem2,
@@ -644,17 +644,17 @@ namespace PmxViewForm
             this.MenuItem_VertexUVCopy,
             this.toolStripMenuItem42,
             this.MenuItem_RemoveVertex});
-            this.MenuItem_SelecelvaRia.Name = "MenuItem_SelecelvaRia";
-            this.MenuItem_SelecelvaRia.Size = new System.Drawing.Size(246, 22);
-            this.MenuItem_SelecelvaRia.Text = "選択頂点(&V)";
+            this.MenuItem_SelectVertex.Name = "MenuItem_SelectVertex";
+            this.MenuItem_SelectVertex.Size = new System.Drawing.Size(246, 22);
+            this.MenuItem_SelectVertex.Text = "選択頂点(&V)";
             // 
-            // MenuItem_CollecelvaRia
+            // MenuItem_CollectVertex
             // 
-            this.MenuItem_CollecelvaRia.Name = "MenuItem_CollecelvaRia";
-            this.MenuItem_CollecelvaRia.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.K | System.Windows.Forms.Keys.Control)));
-            this.MenuItem_CollecelvaRia.Size = new System.Drawing.Size(320, 22);
-            this.MenuItem_CollecelvaRia.Text = "絞込み(&K)";
-            this.MenuItem_CollecelvaRia.Click += new System.EventHandler(this.MenuItem_CollecelvaRia_Click);
+            this.MenuItem_CollectVertex.Name = "MenuItem_CollectVertex";
+            this.MenuItem_CollectVertex.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.K | System.Windows.Forms.Keys.Control)));
+            this.MenuItem_CollectVertex.Size = new System.Drawing.Size(320, 22);
+            this.MenuItem_CollectVertex.Text = "絞込み(&K)";
+            this.MenuItem_CollectVertex.Click += new System.EventHandler(this.MenuItem_CollectVertex_Click);
             // 
             // MenuItem_UnvisibleVertex
             // 
@@ -857,10 +857,10 @@ namespace PmxViewForm
             this.toolStripMenuItem24,
             this.MenuItem_SelectFace_Exclude,
             this.toolStripMenuItem31,
-            this.MenuItem_SelectFace_SelecelvaRia,
+            this.MenuItem_SelectFace_SelectVertex,
             this.toolStripMenuItem25,
             this.MenuItem_SeparateShareVertex,
-            this.MenuItem_SelectFace_SeelvaRia_FaceNormal,
+            this.MenuItem_SelectFace_SetVertex_FaceNormal,
             this.toolStripMenuItem36,
             this.MenuItem_SelectFace_Normal_Copy,
             this.toolStripMenuItem62,
@@ -954,12 +954,12 @@ namespace PmxViewForm
             this.toolStripMenuItem31.Name = "toolStripMenuItem31";
             this.toolStripMenuItem31.Size = new System.Drawing.Size(257, 6);
             // 
-            // MenuItem_SelectFace_SelecelvaRia
+            // MenuItem_SelectFace_SelectVertex
             // 
-            this.MenuItem_SelectFace_SelecelvaRia.Name = "MenuItem_SelectFace_SelecelvaRia";
-            this.MenuItem_SelectFace_SelecelvaRia.Size = new System.Drawing.Size(260, 22);
-            this.MenuItem_SelectFace_SelecelvaRia.Text = "関連頂点の選択(&S)";
-            this.MenuItem_SelectFace_SelecelvaRia.Click += new System.EventHandler(this.MenuItem_SelectFace_SelecelvaRia_Click);
+            this.MenuItem_SelectFace_SelectVertex.Name = "MenuItem_SelectFace_SelectVertex";
+            this.MenuItem_SelectFace_SelectVertex.Size = new System.Drawing.Size(260, 22);
+            this.MenuItem_SelectFace_SelectVertex.Text = "関連頂点の選択(&S)";
+            this.MenuItem_SelectFace_SelectVertex.Click += new System.EventHandler(this.MenuItem_SelectFace_SelectVertex_Click);
             // 
             // toolStripMenuItem25
             // 
@@ -973,12 +973,12 @@ namespace PmxViewForm
             this.MenuItem_SeparateShareVertex.Text = "共有頂点の分離(&V)";
             this.MenuItem_SeparateShareVertex.Click += new System.EventHandler(this.MenuItem_SeparateShareVertex_Click);
             // 
-            // MenuItem_SelectFace_SeelvaRia_FaceNormal
+            // MenuItem_SelectFace_SetVertex_FaceNormal
             // 
-            this.MenuItem_SelectFace_SeelvaRia_FaceNormal.Name = "MenuItem_SelectFace_SeelvaRia_FaceNormal";
-            this.MenuItem_SelectFace_SeelvaRia_FaceNormal.Size = new System.Drawing.Size(260, 22);
-            this.MenuItem_SelectFace_SeelvaRia_FaceNormal.Text = "頂点法線を面法線化(&N)";
-            this.MenuItem_SelectFace_SeelvaRia_FaceNormal.Click += new System.EventHandler(this.MenuItem_SelectFace_SeelvaRia_FaceNormal_Click);
+            this.MenuItem_SelectFace_SetVertex_FaceNormal.Name = "MenuItem_SelectFace_SetVertex_FaceNormal";
+            this.MenuItem_SelectFace_SetVertex_FaceNormal.Size = new System.Drawing.Size(260, 22);
+            this.MenuItem_SelectFace_SetVertex_FaceNormal.Text = "頂点法線を面法線化(&N)";
+            this.MenuItem_SelectFace_SetVertex_FaceNormal.Click += new System.EventHandler(this.MenuItem_SelectFace_SetVertex_FaceNormal_Click);
             // 
             // toolStripMenuItem36
             // 

@@ -93,11 +93,11 @@ namespace PmxViewForm
         private ToolStripMenuItem MenuItem_VertexGuide;
         private ToolStripSeparator toolStripMenuItem8;
         private ToolStripMenuItem MenuItem_WeightMapping;
-        private ToolStripMenuItem MenuItem_SelecelvaRia;
+        private ToolStripMenuItem MenuItem_SelectVertex;
         private ToolStripMenuItem MenuItem_EdgeScale;
         private ToolStripMenuItem MenuItem_EdgeScale_Set0;
         private ToolStripMenuItem MenuItem_EdgeScale_Set1;
-        private ToolStripMenuItem MenuItem_CollecelvaRia;
+        private ToolStripMenuItem MenuItem_CollectVertex;
         private ToolStripMenuItem MenuItem_VertexSelectFace;
         private ToolStripMenuItem MenuItem_UnvisibleVertex;
         private ToolStripMenuItem MenuItem_ShowNonEdge;
@@ -132,7 +132,7 @@ namespace PmxViewForm
         private ToolStripSeparator toolStripMenuItem18;
         private ToolStripMenuItem MenuItem_Normal_Reverse;
         private ToolStripSeparator toolStripMenuItem19;
-        private ToolStripMenuItem MenuItem_SelectFace_SelecelvaRia;
+        private ToolStripMenuItem MenuItem_SelectFace_SelectVertex;
         private PmxEditor.ViewToolCtrl vtCtrl;
         private ToolStripSeparator toolStripMenuItem20;
         private ToolStripSeparator toolStripMenuItem21;
@@ -194,7 +194,7 @@ namespace PmxViewForm
         private ToolStripMenuItem MenuItem_PrimitiveView;
         private ToolStripSeparator toolStripMenuItem27;
         private ToolStripMenuItem MenuItem_SelectFace_Truncate_SeparateVertex;
-        private ToolStripMenuItem MenuItem_SelectFace_SeelvaRia_FaceNormal;
+        private ToolStripMenuItem MenuItem_SelectFace_SetVertex_FaceNormal;
         private SingleBufferedPictureBox pict2;
         private SingleBufferedPictureBox pict3;
         private SingleBufferedPictureBox pict4;

@@ -723,12 +723,12 @@ namespace PmxViewForm
             PmxDraw.SetUpdateTypeFlag(PMXDraw.UpdateType.Body, true);
             PmxDraw.SetUpdateTypeFlag(PMXDraw.UpdateType.Joint, true);
         }
-        int[] IPEPMDViewConnector.GeelvaRiaIndices()
+        int[] IPEPMDViewConnector.GetVertexIndices()
         {
             // Returns the indices currently in the mask table, not every vertex in the model.
             return PmxDraw.VertexIndexTable.Keys.ToArray();
         }
-        void IPEPMDViewConnector.SeelvaRiaIndices(int[] indices)
+        void IPEPMDViewConnector.SetVertexIndices(int[] indices)
         {
             PmxDraw.SetMaskingVertexIndex(indices);
         }

@@ -634,16 +634,16 @@ namespace PmxViewForm
                 cmbVertexIndex.SelectedIndex = -1;
 
                 // 頂点座標
-                this.txelvaRia_PosX.Text = "-";
-                this.txelvaRia_PosY.Text = "-";
-                this.txelvaRia_PosZ.Text = "-";
+                this.txtVertex_PosX.Text = "-";
+                this.txtVertex_PosY.Text = "-";
+                this.txtVertex_PosZ.Text = "-";
 
                 // シェイプ
                 this.chkFixR.Enabled = !is4Vertex;
                 this.lblVertex_R.Enabled = !is4Vertex & isFixR;
-                this.txelvaRia_R.Enabled = !is4Vertex & isFixR;
+                this.txtVertex_R.Enabled = !is4Vertex & isFixR;
                 this.chkFixR.Checked = !is4Vertex && !isFixR;
-                this.txelvaRia_R.Text = rad.ToString();
+                this.txtVertex_R.Text = rad.ToString();
                 this.btnVertex_S3.Enabled = is4Vertex;
                 this.btnVertex_S4.Enabled = is4Vertex;
                 this.btnVertex_S5.Enabled = is4Vertex;
@@ -654,7 +654,7 @@ namespace PmxViewForm
                 this.txtMaskMaterial.Text = ac.MaskMaterialList.Count > 0 ? CE.NumToSeparateText(ac.MaskMaterialList) : "";
                 this.txtMaskVertex.Text = ac.MaskVertexList.Count > 0 ? CE.NumToSeparateText(ac.MaskVertexList) : "";
                 this.txtExceptMaterial.Text = ac.ExceptMaterialList.Count > 0 ? CE.NumToSeparateText(ac.ExceptMaterialList) : "";
-                this.txtExcepelvaRia.Text = ac.ExcepelvaRiaList.Count > 0 ? CE.NumToSeparateText(ac.ExcepelvaRiaList) : "";
+                this.txtExceptVertex.Text = ac.ExceptVertexList.Count > 0 ? CE.NumToSeparateText(ac.ExceptVertexList) : "";
             }
             finally
             {
@@ -706,7 +706,7 @@ namespace PmxViewForm
                         PmxDraw.SetSelectedIndex(PMXDraw.SelectObjectType.Bone, ac.Bone, true);
                     }
 
-                    if (MenuItem_SyncSelecelvaRia.Checked)
+                    if (MenuItem_SyncSelectVertex.Checked)
                     {
                         WeightAnchorManager.VertexAnchorData[] vad =
                             Pmx.Skeleton.AnchorManager.CreateVertexAnchorData(Pmx, new int[] { ix }, true);
@@ -776,7 +776,7 @@ namespace PmxViewForm
                         }
 
                         // 頂点マスクの適用
-                        if (ac.MaskVertexList.Count > 0 || ac.ExcepelvaRiaList.Count > 0)
+                        if (ac.MaskVertexList.Count > 0 || ac.ExceptVertexList.Count > 0)
                         {
                             Dictionary<int, int> mskTbl = null;
                             if (ac.MaskVertexList.Count > 0)
@@ -792,7 +792,7 @@ namespace PmxViewForm
                                 }
                             }
 
-                            foreach (int i in ac.ExcepelvaRiaList)
+                            foreach (int i in ac.ExceptVertexList)
                             {
                                 if (mskTbl.ContainsKey(i))
                                 {
@@ -876,9 +876,9 @@ namespace PmxViewForm
 
                 if (ac.Position.InRange(vert))
                 {
-                    txelvaRia_PosX.Text = ac.Position[vert].X.ToString();
-                    txelvaRia_PosY.Text = ac.Position[vert].Y.ToString();
-                    txelvaRia_PosZ.Text = ac.Position[vert].Z.ToString();
+                    txtVertex_PosX.Text = ac.Position[vert].X.ToString();
+                    txtVertex_PosY.Text = ac.Position[vert].Y.ToString();
+                    txtVertex_PosZ.Text = ac.Position[vert].Z.ToString();
                 }
 
                 PmxDraw.SetSelectedIndex(PMXDraw.SelectObjectType.AnchorVertex,

@@ -111,14 +111,14 @@ namespace PmxViewForm
         void InitailizeTextEvent()
         {
             txtAnchorName.KeyDown += Event_Text_KeyDown;
-            txelvaRia_PosX.KeyDown += Event_Text_KeyDown;
-            txelvaRia_PosY.KeyDown += Event_Text_KeyDown;
-            txelvaRia_PosZ.KeyDown += Event_Text_KeyDown;
-            txelvaRia_R.KeyDown += Event_Text_KeyDown;
+            txtVertex_PosX.KeyDown += Event_Text_KeyDown;
+            txtVertex_PosY.KeyDown += Event_Text_KeyDown;
+            txtVertex_PosZ.KeyDown += Event_Text_KeyDown;
+            txtVertex_R.KeyDown += Event_Text_KeyDown;
             txtMaskMaterial.KeyDown += Event_Text_KeyDown;
             txtExceptMaterial.KeyDown += Event_Text_KeyDown;
             txtMaskVertex.KeyDown += Event_Text_KeyDown;
-            txtExcepelvaRia.KeyDown += Event_Text_KeyDown;
+            txtExceptVertex.KeyDown += Event_Text_KeyDown;
         }
 
         void Event_Text_KeyDown(object sender, KeyEventArgs e)
@@ -180,7 +180,7 @@ namespace PmxViewForm
                     flag = true;
                     flag_name = true;
                 }
-                else if (txt == txelvaRia_PosX || txt == txelvaRia_PosY || txt == txelvaRia_PosZ)
+                else if (txt == txtVertex_PosX || txt == txtVertex_PosY || txt == txtVertex_PosZ)
                 {
                     // All three coordinate boxes are parsed on Enter in any one of them; a box
                     // that fails to parse keeps its old coordinate while the others still apply.
@@ -189,28 +189,28 @@ namespace PmxViewForm
                     // (for example -1 with nothing selected) changes nothing.
                     if (anchor.Position.InRange(index))
                     {
-                        if (float.TryParse(txelvaRia_PosX.Text, out val))
+                        if (float.TryParse(txtVertex_PosX.Text, out val))
                         {
                             anchor.Position[index].X = val;
                             flag = true;
                         }
 
-                        if (float.TryParse(txelvaRia_PosY.Text, out val))
+                        if (float.TryParse(txtVertex_PosY.Text, out val))
                         {
                             anchor.Position[index].Y = val;
                             flag = true;
                         }
 
-                        if (float.TryParse(txelvaRia_PosZ.Text, out val))
+                        if (float.TryParse(txtVertex_PosZ.Text, out val))
                         {
                             anchor.Position[index].Z = val;
                             flag = true;
                         }
                     }
                 }
-                else if (txt == txelvaRia_R)
+                else if (txt == txtVertex_R)
                 {
-                    if (anchor is IRAnchor && float.TryParse(txelvaRia_R.Text, out val))
+                    if (anchor is IRAnchor && float.TryParse(txtVertex_R.Text, out val))
                     {
                         (anchor as IRAnchor).SetR(val);
                         flag = true;
@@ -242,11 +242,11 @@ namespace PmxViewForm
 
                     flag = true;
                 }
-                else if (txt == txtExcepelvaRia)
+                else if (txt == txtExceptVertex)
                 {
-                    anchor.ExcepelvaRiaList.Clear();
-                    if (txtExcepelvaRia.Text.Length > 0)
-                        anchor.ExcepelvaRiaList.AddRange(CE.SeparateTextToNum(txtExcepelvaRia.Text));
+                    anchor.ExceptVertexList.Clear();
+                    if (txtExceptVertex.Text.Length > 0)
+                        anchor.ExceptVertexList.AddRange(CE.SeparateTextToNum(txtExceptVertex.Text));
 
                     flag = true;
                 }

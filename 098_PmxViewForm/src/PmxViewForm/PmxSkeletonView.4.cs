@@ -461,7 +461,7 @@
 
               // Selects the vertices affected by the selected anchor alone. An empty result clears
               // the vertex selection with index -1 rather than leaving the old one in place.
-              CMenuItem_Anchor_SelecelvaRia.Click += (sender, e) =>
+              CMenuItem_Anchor_SelectVertex.Click += (sender, e) =>
               {
                   try
                   {
@@ -496,7 +496,7 @@
               // Selects the vertices affected by all enabled anchors whose bone index lies within
               // the bone list. The selected anchor is required only as a guard; it does not limit
               // the set.
-              CMenuItem_Anchor_SelecelvaRiaAll.Click += (sender, e) =>
+              CMenuItem_Anchor_SelectVertexAll.Click += (sender, e) =>
               {
                   try
                   {
@@ -830,7 +830,7 @@
                       Anchor ac = GetNodeSelectedAnchor(out index);
                       if (ac == null) return;
 
-                      if (ac.MaskVertexList.Count > 0 || ac.ExcepelvaRiaList.Count > 0)
+                      if (ac.MaskVertexList.Count > 0 || ac.ExceptVertexList.Count > 0)
                       {
                           CMenuItem_Vertex_Select.Enabled = true;
                       }
@@ -897,21 +897,21 @@
                       {
                           if (set)
                           {
-                              ac.ExcepelvaRiaList.Clear();
-                              ac.ExcepelvaRiaList.AddRange(list);
+                              ac.ExceptVertexList.Clear();
+                              ac.ExceptVertexList.AddRange(list);
                           }
                           else
                           {
-                              Dictionary<int, int> ex_vertex_table = CP.ListToTable(ac.ExcepelvaRiaList);
+                              Dictionary<int, int> ex_vertex_table = CP.ListToTable(ac.ExceptVertexList);
                               for (int i = 0; i < list.Length; i++)
                               {
                                   if (!ex_vertex_table.ContainsKey(list[i]))
                                   {
-                                      ac.ExcepelvaRiaList.Add(list[i]);
+                                      ac.ExceptVertexList.Add(list[i]);
                                   }
                               }
                           }
-                          ac.ExcepelvaRiaList.Sort();
+                          ac.ExceptVertexList.Sort();
                       }
 
                       PmxDraw.UpdateModel_Group(new PMXDraw.UpdatedEventArgs() { Anchor = true });
@@ -943,7 +943,7 @@
                       }
                       else
                       {
-                          if (ac.ExcepelvaRiaList.Count <= 0) return;
+                          if (ac.ExceptVertexList.Count <= 0) return;
                       }
 
                       UndoManager.SetUndo(LegacyUndoType.Anchor, index);
@@ -953,7 +953,7 @@
                       }
                       else
                       {
-                          ac.ExcepelvaRiaList.Clear();                          
+                          ac.ExceptVertexList.Clear();                          
                       }
 
                       PmxDraw.UpdateModel_Group(new PMXDraw.UpdatedEventArgs() { Anchor = true });
@@ -976,7 +976,7 @@
                       Anchor ac = GetNodeSelectedAnchor(out index);
                       if (ac == null) return;
 
-                      if (ac.MaskVertexList.Count > 0 || ac.ExcepelvaRiaList.Count > 0)
+                      if (ac.MaskVertexList.Count > 0 || ac.ExceptVertexList.Count > 0)
                       {
                           Dictionary<int, int> mask_table = null;
                           if (ac.MaskVertexList.Count > 0)
@@ -992,7 +992,7 @@
                               }
                           }
 
-                          foreach (int ix in ac.ExcepelvaRiaList)
+                          foreach (int ix in ac.ExceptVertexList)
                           {
                               if (mask_table.ContainsKey(ix))
                               {

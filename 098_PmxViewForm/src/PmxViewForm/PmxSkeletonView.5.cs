@@ -950,7 +950,7 @@ namespace PmxViewForm
             child.MaskVertexList.Clear();
 
             child.ExceptMaterialList.Clear();
-            child.ExcepelvaRiaList.Clear();
+            child.ExceptVertexList.Clear();
 
             // 形状の検査と変更
             if (child.Shape != shape)

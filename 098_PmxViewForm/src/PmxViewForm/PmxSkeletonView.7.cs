@@ -163,7 +163,7 @@ namespace PmxViewForm
                         if (m) { anchor.MaskMaterialList.Clear(); }
                         if (ex_m) { anchor.ExceptMaterialList.Clear(); }
                         if (v) { anchor.MaskVertexList.Clear(); }
-                        if (ex_v) { anchor.ExcepelvaRiaList.Clear(); }
+                        if (ex_v) { anchor.ExceptVertexList.Clear(); }
                     }
 
                     // 再描画
@@ -526,7 +526,7 @@ namespace PmxViewForm
                                     int val = anchor.VertexList[j];
                                     if (!audit.ContainsKey(val))
                                     {
-                                        anchor.ExcepelvaRiaList.Add(val);
+                                        anchor.ExceptVertexList.Add(val);
                                     }
                                 }
                             }

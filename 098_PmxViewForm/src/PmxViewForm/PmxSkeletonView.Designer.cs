@@ -87,7 +87,7 @@ namespace PmxViewForm
             this.MenuItem_SetWeight_Bone = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_View = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_SyncSelectBone = new System.Windows.Forms.ToolStripMenuItem();
-            this.MenuItem_SyncSelecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
+            this.MenuItem_SyncSelectVertex = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem15 = new System.Windows.Forms.ToolStripSeparator();
             this.MenuItem_AutoMaskSelect = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem20 = new System.Windows.Forms.ToolStripSeparator();
@@ -119,14 +119,14 @@ namespace PmxViewForm
             this.cmbVertexIndex = new System.Windows.Forms.ComboBox();
             this.lblVertex_PosZ = new System.Windows.Forms.Label();
             this.lblVertex_PosY = new System.Windows.Forms.Label();
-            this.txelvaRia_R = new System.Windows.Forms.TextBox();
+            this.txtVertex_R = new System.Windows.Forms.TextBox();
             this.lblVertex_R = new System.Windows.Forms.Label();
-            this.txelvaRia_PosX = new System.Windows.Forms.TextBox();
+            this.txtVertex_PosX = new System.Windows.Forms.TextBox();
             this.lblVertex_PosX = new System.Windows.Forms.Label();
-            this.txelvaRia_PosY = new System.Windows.Forms.TextBox();
-            this.txelvaRia_PosZ = new System.Windows.Forms.TextBox();
+            this.txtVertex_PosY = new System.Windows.Forms.TextBox();
+            this.txtVertex_PosZ = new System.Windows.Forms.TextBox();
             this.grpMask = new System.Windows.Forms.GroupBox();
-            this.lblExelvaRia = new LContextLabel();
+            this.lblExtVertex = new LContextLabel();
             this.cmVertex = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.CMenuItem_Vertex_Set = new System.Windows.Forms.ToolStripMenuItem();
             this.CMenuItem_Vertex_Add = new System.Windows.Forms.ToolStripMenuItem();
@@ -147,7 +147,7 @@ namespace PmxViewForm
             this.CMenuItem_Material_Clear = new System.Windows.Forms.ToolStripMenuItem();
             this.lblMaskVertex = new LContextLabel();
             this.lblMaskMaterial = new LContextLabel();
-            this.txtExcepelvaRia = new System.Windows.Forms.TextBox();
+            this.txtExceptVertex = new System.Windows.Forms.TextBox();
             this.txtExceptMaterial = new System.Windows.Forms.TextBox();
             this.txtMaskVertex = new System.Windows.Forms.TextBox();
             this.txtMaskMaterial = new System.Windows.Forms.TextBox();
@@ -210,8 +210,8 @@ namespace PmxViewForm
             this.CMenuItem_Anchor_AllVisible = new System.Windows.Forms.ToolStripMenuItem();
             this.CMenuItem_Anchor_AllUnvisible = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem7 = new System.Windows.Forms.ToolStripSeparator();
-            this.CMenuItem_Anchor_SelecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
-            this.CMenuItem_Anchor_SelecelvaRiaAll = new System.Windows.Forms.ToolStripMenuItem();
+            this.CMenuItem_Anchor_SelectVertex = new System.Windows.Forms.ToolStripMenuItem();
+            this.CMenuItem_Anchor_SelectVertexAll = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_WeightMode_ToQ = new System.Windows.Forms.ToolStripMenuItem();
             this.menuStrip1.SuspendLayout();
             this.toolStrip1.SuspendLayout();
@@ -728,7 +728,7 @@ namespace PmxViewForm
             // 
             this.MenuItem_View.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.MenuItem_SyncSelectBone,
-            this.MenuItem_SyncSelecelvaRia,
+            this.MenuItem_SyncSelectVertex,
             this.toolStripMenuItem15,
             this.MenuItem_AutoMaskSelect,
             this.toolStripMenuItem20,
@@ -749,13 +749,13 @@ namespace PmxViewForm
             this.MenuItem_SyncSelectBone.Size = new System.Drawing.Size(285, 22);
             this.MenuItem_SyncSelectBone.Text = "対応ボーンの同時選択(&B)";
             // 
-            // MenuItem_SyncSelecelvaRia
+            // MenuItem_SyncSelectVertex
             // 
-            this.MenuItem_SyncSelecelvaRia.CheckOnClick = true;
-            this.MenuItem_SyncSelecelvaRia.Name = "MenuItem_SyncSelecelvaRia";
-            this.MenuItem_SyncSelecelvaRia.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.V)));
-            this.MenuItem_SyncSelecelvaRia.Size = new System.Drawing.Size(285, 22);
-            this.MenuItem_SyncSelecelvaRia.Text = "アンカー内頂点の同時選択(&V)";
+            this.MenuItem_SyncSelectVertex.CheckOnClick = true;
+            this.MenuItem_SyncSelectVertex.Name = "MenuItem_SyncSelectVertex";
+            this.MenuItem_SyncSelectVertex.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.V)));
+            this.MenuItem_SyncSelectVertex.Size = new System.Drawing.Size(285, 22);
+            this.MenuItem_SyncSelectVertex.Text = "アンカー内頂点の同時選択(&V)";
             // 
             // toolStripMenuItem15
             // 
@@ -946,12 +946,12 @@ namespace PmxViewForm
             this.grpVertex.Controls.Add(this.cmbVertexIndex);
             this.grpVertex.Controls.Add(this.lblVertex_PosZ);
             this.grpVertex.Controls.Add(this.lblVertex_PosY);
-            this.grpVertex.Controls.Add(this.txelvaRia_R);
+            this.grpVertex.Controls.Add(this.txtVertex_R);
             this.grpVertex.Controls.Add(this.lblVertex_R);
-            this.grpVertex.Controls.Add(this.txelvaRia_PosX);
+            this.grpVertex.Controls.Add(this.txtVertex_PosX);
             this.grpVertex.Controls.Add(this.lblVertex_PosX);
-            this.grpVertex.Controls.Add(this.txelvaRia_PosY);
-            this.grpVertex.Controls.Add(this.txelvaRia_PosZ);
+            this.grpVertex.Controls.Add(this.txtVertex_PosY);
+            this.grpVertex.Controls.Add(this.txtVertex_PosZ);
             this.grpVertex.Location = new System.Drawing.Point(4, 136);
             this.grpVertex.Name = "grpVertex";
             this.grpVertex.Size = new System.Drawing.Size(361, 83);
@@ -1061,14 +1061,14 @@ namespace PmxViewForm
             this.lblVertex_PosY.TabIndex = 3;
             this.lblVertex_PosY.Text = "y :";
             // 
-            // txelvaRia_R
+            // txtVertex_R
             // 
-            this.txelvaRia_R.Location = new System.Drawing.Point(127, 52);
-            this.txelvaRia_R.Name = "txelvaRia_R";
-            this.txelvaRia_R.Size = new System.Drawing.Size(58, 19);
-            this.txelvaRia_R.TabIndex = 9;
-            this.txelvaRia_R.Text = "0";
-            this.txelvaRia_R.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            this.txtVertex_R.Location = new System.Drawing.Point(127, 52);
+            this.txtVertex_R.Name = "txtVertex_R";
+            this.txtVertex_R.Size = new System.Drawing.Size(58, 19);
+            this.txtVertex_R.TabIndex = 9;
+            this.txtVertex_R.Text = "0";
+            this.txtVertex_R.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // lblVertex_R
             // 
@@ -1079,14 +1079,14 @@ namespace PmxViewForm
             this.lblVertex_R.TabIndex = 8;
             this.lblVertex_R.Text = "R :";
             // 
-            // txelvaRia_PosX
+            // txtVertex_PosX
             // 
-            this.txelvaRia_PosX.Location = new System.Drawing.Point(127, 20);
-            this.txelvaRia_PosX.Name = "txelvaRia_PosX";
-            this.txelvaRia_PosX.Size = new System.Drawing.Size(58, 19);
-            this.txelvaRia_PosX.TabIndex = 2;
-            this.txelvaRia_PosX.Text = "0";
-            this.txelvaRia_PosX.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            this.txtVertex_PosX.Location = new System.Drawing.Point(127, 20);
+            this.txtVertex_PosX.Name = "txtVertex_PosX";
+            this.txtVertex_PosX.Size = new System.Drawing.Size(58, 19);
+            this.txtVertex_PosX.TabIndex = 2;
+            this.txtVertex_PosX.Text = "0";
+            this.txtVertex_PosX.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // lblVertex_PosX
             // 
@@ -1097,31 +1097,31 @@ namespace PmxViewForm
             this.lblVertex_PosX.TabIndex = 1;
             this.lblVertex_PosX.Text = "x :";
             // 
-            // txelvaRia_PosY
+            // txtVertex_PosY
             // 
-            this.txelvaRia_PosY.Location = new System.Drawing.Point(208, 20);
-            this.txelvaRia_PosY.Name = "txelvaRia_PosY";
-            this.txelvaRia_PosY.Size = new System.Drawing.Size(58, 19);
-            this.txelvaRia_PosY.TabIndex = 4;
-            this.txelvaRia_PosY.Text = "0";
-            this.txelvaRia_PosY.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            this.txtVertex_PosY.Location = new System.Drawing.Point(208, 20);
+            this.txtVertex_PosY.Name = "txtVertex_PosY";
+            this.txtVertex_PosY.Size = new System.Drawing.Size(58, 19);
+            this.txtVertex_PosY.TabIndex = 4;
+            this.txtVertex_PosY.Text = "0";
+            this.txtVertex_PosY.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
-            // txelvaRia_PosZ
+            // txtVertex_PosZ
             // 
-            this.txelvaRia_PosZ.Location = new System.Drawing.Point(291, 20);
-            this.txelvaRia_PosZ.Name = "txelvaRia_PosZ";
-            this.txelvaRia_PosZ.Size = new System.Drawing.Size(58, 19);
-            this.txelvaRia_PosZ.TabIndex = 6;
-            this.txelvaRia_PosZ.Text = "0";
-            this.txelvaRia_PosZ.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
+            this.txtVertex_PosZ.Location = new System.Drawing.Point(291, 20);
+            this.txtVertex_PosZ.Name = "txtVertex_PosZ";
+            this.txtVertex_PosZ.Size = new System.Drawing.Size(58, 19);
+            this.txtVertex_PosZ.TabIndex = 6;
+            this.txtVertex_PosZ.Text = "0";
+            this.txtVertex_PosZ.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             // 
             // grpMask
             // 
-            this.grpMask.Controls.Add(this.lblExelvaRia);
+            this.grpMask.Controls.Add(this.lblExtVertex);
             this.grpMask.Controls.Add(this.lblExtMaterial);
             this.grpMask.Controls.Add(this.lblMaskVertex);
             this.grpMask.Controls.Add(this.lblMaskMaterial);
-            this.grpMask.Controls.Add(this.txtExcepelvaRia);
+            this.grpMask.Controls.Add(this.txtExceptVertex);
             this.grpMask.Controls.Add(this.txtExceptMaterial);
             this.grpMask.Controls.Add(this.txtMaskVertex);
             this.grpMask.Controls.Add(this.txtMaskMaterial);
@@ -1132,16 +1132,16 @@ namespace PmxViewForm
             this.grpMask.TabStop = false;
             this.grpMask.Text = "絞込み";
             // 
-            // lblExelvaRia
+            // lblExtVertex
             // 
-            this.lblExelvaRia.AutoSize = true;
-            this.lblExelvaRia.ContextMenuStrip = this.cmVertex;
-            this.lblExelvaRia.Font = new System.Drawing.Font("MS UI Gothic", 9F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-            this.lblExelvaRia.Location = new System.Drawing.Point(178, 59);
-            this.lblExelvaRia.Name = "lblExelvaRia";
-            this.lblExelvaRia.Size = new System.Drawing.Size(53, 12);
-            this.lblExelvaRia.TabIndex = 6;
-            this.lblExelvaRia.Text = "除外頂点";
+            this.lblExtVertex.AutoSize = true;
+            this.lblExtVertex.ContextMenuStrip = this.cmVertex;
+            this.lblExtVertex.Font = new System.Drawing.Font("MS UI Gothic", 9F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
+            this.lblExtVertex.Location = new System.Drawing.Point(178, 59);
+            this.lblExtVertex.Name = "lblExtVertex";
+            this.lblExtVertex.Size = new System.Drawing.Size(53, 12);
+            this.lblExtVertex.TabIndex = 6;
+            this.lblExtVertex.Text = "除外頂点";
             // 
             // cmVertex
             // 
@@ -1288,16 +1288,16 @@ namespace PmxViewForm
             this.lblMaskMaterial.TabIndex = 0;
             this.lblMaskMaterial.Text = "材質";
             // 
-            // txtExcepelvaRia
+            // txtExceptVertex
             // 
-            this.txtExcepelvaRia.Location = new System.Drawing.Point(237, 56);
-            this.txtExcepelvaRia.MaxLength = 0;
-            this.txtExcepelvaRia.Multiline = true;
-            this.txtExcepelvaRia.Name = "txtExcepelvaRia";
-            this.txtExcepelvaRia.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-            this.txtExcepelvaRia.Size = new System.Drawing.Size(118, 30);
-            this.txtExcepelvaRia.TabIndex = 7;
-            this.txtExcepelvaRia.WordWrap = false;
+            this.txtExceptVertex.Location = new System.Drawing.Point(237, 56);
+            this.txtExceptVertex.MaxLength = 0;
+            this.txtExceptVertex.Multiline = true;
+            this.txtExceptVertex.Name = "txtExceptVertex";
+            this.txtExceptVertex.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            this.txtExceptVertex.Size = new System.Drawing.Size(118, 30);
+            this.txtExceptVertex.TabIndex = 7;
+            this.txtExceptVertex.WordWrap = false;
             // 
             // txtExceptMaterial
             // 
@@ -1592,8 +1592,8 @@ namespace PmxViewForm
             this.CMenuItem_Anchor_AllVisible,
             this.CMenuItem_Anchor_AllUnvisible,
             this.toolStripMenuItem7,
-            this.CMenuItem_Anchor_SelecelvaRia,
-            this.CMenuItem_Anchor_SelecelvaRiaAll});
+            this.CMenuItem_Anchor_SelectVertex,
+            this.CMenuItem_Anchor_SelectVertexAll});
             this.cmAnchorNode.Name = "cmAnchorNode";
             this.cmAnchorNode.Size = new System.Drawing.Size(300, 354);
             // 
@@ -1792,17 +1792,17 @@ namespace PmxViewForm
             this.toolStripMenuItem7.Name = "toolStripMenuItem7";
             this.toolStripMenuItem7.Size = new System.Drawing.Size(296, 6);
             // 
-            // CMenuItem_Anchor_SelecelvaRia
+            // CMenuItem_Anchor_SelectVertex
             // 
-            this.CMenuItem_Anchor_SelecelvaRia.Name = "CMenuItem_Anchor_SelecelvaRia";
-            this.CMenuItem_Anchor_SelecelvaRia.Size = new System.Drawing.Size(299, 22);
-            this.CMenuItem_Anchor_SelecelvaRia.Text = "アンカー内の頂点を選択(&V)";
+            this.CMenuItem_Anchor_SelectVertex.Name = "CMenuItem_Anchor_SelectVertex";
+            this.CMenuItem_Anchor_SelectVertex.Size = new System.Drawing.Size(299, 22);
+            this.CMenuItem_Anchor_SelectVertex.Text = "アンカー内の頂点を選択(&V)";
             // 
-            // CMenuItem_Anchor_SelecelvaRiaAll
+            // CMenuItem_Anchor_SelectVertexAll
             // 
-            this.CMenuItem_Anchor_SelecelvaRiaAll.Name = "CMenuItem_Anchor_SelecelvaRiaAll";
-            this.CMenuItem_Anchor_SelecelvaRiaAll.Size = new System.Drawing.Size(299, 22);
-            this.CMenuItem_Anchor_SelecelvaRiaAll.Text = "表示アンカー内の頂点を全て選択(&W)";
+            this.CMenuItem_Anchor_SelectVertexAll.Name = "CMenuItem_Anchor_SelectVertexAll";
+            this.CMenuItem_Anchor_SelectVertexAll.Size = new System.Drawing.Size(299, 22);
+            this.CMenuItem_Anchor_SelectVertexAll.Text = "表示アンカー内の頂点を全て選択(&W)";
             // 
             // MenuItem_WeightMode_ToQ
             // 

@@ -66,11 +66,11 @@ namespace PmxViewForm
             m_cmenu = new VectorCopyContextMenu();
             // Each of the three position labels is registered with the same X/Y/Z text box triple,
             // so the copy menu works on the whole vector whichever label is clicked.
-            m_cmenu.AddCtrlTable(this.lblVertex_PosX, new TextBox[] { this.txelvaRia_PosX, this.txelvaRia_PosY, this.txelvaRia_PosZ });
+            m_cmenu.AddCtrlTable(this.lblVertex_PosX, new TextBox[] { this.txtVertex_PosX, this.txtVertex_PosY, this.txtVertex_PosZ });
             m_cmenu.RegisterContextMenu(this.lblVertex_PosX);
-            m_cmenu.AddCtrlTable(this.lblVertex_PosY, new TextBox[] { this.txelvaRia_PosX, this.txelvaRia_PosY, this.txelvaRia_PosZ });
+            m_cmenu.AddCtrlTable(this.lblVertex_PosY, new TextBox[] { this.txtVertex_PosX, this.txtVertex_PosY, this.txtVertex_PosZ });
             m_cmenu.RegisterContextMenu(this.lblVertex_PosY);
-            m_cmenu.AddCtrlTable(this.lblVertex_PosZ, new TextBox[] { this.txelvaRia_PosX, this.txelvaRia_PosY, this.txelvaRia_PosZ });
+            m_cmenu.AddCtrlTable(this.lblVertex_PosZ, new TextBox[] { this.txtVertex_PosX, this.txtVertex_PosY, this.txtVertex_PosZ });
             m_cmenu.RegisterContextMenu(this.lblVertex_PosZ);
         }
 
@@ -452,12 +452,12 @@ namespace PmxViewForm
         private GroupBox grpVertex;
         private Label lblVertex_PosZ;
         private Label lblVertex_PosY;
-        private TextBox txelvaRia_PosX;
+        private TextBox txtVertex_PosX;
         private Label lblVertex_PosX;
-        private TextBox txelvaRia_PosY;
-        private TextBox txelvaRia_PosZ;
+        private TextBox txtVertex_PosY;
+        private TextBox txtVertex_PosZ;
         private CheckBox chkFixR;
-        private TextBox txelvaRia_R;
+        private TextBox txtVertex_R;
         private Label lblVertex_R;
         private Button btnSetBone;
         private CheckBox chkEditFix;
@@ -471,11 +471,11 @@ namespace PmxViewForm
         #region 頂点,マテリアル マスク
 
         private GroupBox grpMask;
-        private LContextLabel lblExelvaRia;
+        private LContextLabel lblExtVertex;
         private LContextLabel lblExtMaterial;
         private LContextLabel lblMaskVertex;
         private LContextLabel lblMaskMaterial;
-        private TextBox txtExcepelvaRia;
+        private TextBox txtExceptVertex;
         private TextBox txtExceptMaterial;
         private TextBox txtMaskVertex;
         private TextBox txtMaskMaterial;
@@ -520,8 +520,8 @@ namespace PmxViewForm
         private ToolStripMenuItem MenuItem_SetWeight_AllAnchor;
         private ToolStripMenuItem MenuItem_SetWeight_Anchor;
         private ToolStripSeparator toolStripMenuItem7;
-        private ToolStripMenuItem CMenuItem_Anchor_SelecelvaRia;
-        private ToolStripMenuItem CMenuItem_Anchor_SelecelvaRiaAll;
+        private ToolStripMenuItem CMenuItem_Anchor_SelectVertex;
+        private ToolStripMenuItem CMenuItem_Anchor_SelectVertexAll;
         private ToolStripMenuItem CMenuItem_Anchor_ChangeShape;
         private ToolStripMenuItem CMenuItem_Anchor_ChangeShape_Cube;
         private ToolStripMenuItem CMenuItem_Anchor_ChangeShape_Sphere;
@@ -550,7 +550,7 @@ namespace PmxViewForm
         private ToolStripSeparator toolStripMenuItem12;
         private ToolStripMenuItem MenuItem_AutoMaskSelect;
         private ToolStripMenuItem MenuItem_SyncSelectBone;
-        private ToolStripMenuItem MenuItem_SyncSelecelvaRia;
+        private ToolStripMenuItem MenuItem_SyncSelectVertex;
         private ToolStripSeparator toolStripMenuItem15;
         private ToolStripSeparator toolStripMenuItem17;
         private ToolStripMenuItem CMenuItem_MaterialEx_Set;

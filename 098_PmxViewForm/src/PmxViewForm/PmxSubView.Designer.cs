@@ -20,12 +20,12 @@ namespace PmxViewForm
             this.toolStripMenuItem9 = new System.Windows.Forms.ToolStripSeparator();
             this.MenuItem_SelectObject = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_Object_CopyPos = new System.Windows.Forms.ToolStripMenuItem();
-            this.MenuItem_SelecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
-            this.MenuItem_CollecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
+            this.MenuItem_SelectVertex = new System.Windows.Forms.ToolStripMenuItem();
+            this.MenuItem_CollectVertex = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_UnvisibleVertex = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_VertexSelectFace = new System.Windows.Forms.ToolStripMenuItem();
             this.MenuItem_SelectFace = new System.Windows.Forms.ToolStripMenuItem();
-            this.MenuItem_SelectFace_SelecelvaRia = new System.Windows.Forms.ToolStripMenuItem();
+            this.MenuItem_SelectFace_SelectVertex = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem6 = new System.Windows.Forms.ToolStripSeparator();
             this.MenuItem_Bone_Selecting = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem3 = new System.Windows.Forms.ToolStripSeparator();
@@ -110,7 +110,7 @@ namespace PmxViewForm
             this.MenuItem_ShowAllVertex,
             this.toolStripMenuItem9,
             this.MenuItem_SelectObject,
-            this.MenuItem_SelecelvaRia,
+            this.MenuItem_SelectVertex,
             this.MenuItem_SelectFace,
             this.toolStripMenuItem6,
             this.MenuItem_Bone_Selecting,
@@ -198,23 +198,23 @@ namespace PmxViewForm
             this.MenuItem_Object_CopyPos.Text = "範囲中央位置をベクトルコピー(&C)";
             this.MenuItem_Object_CopyPos.Click += new System.EventHandler(this.MenuItem_Object_CopyPos_Click);
             // 
-            // MenuItem_SelecelvaRia
+            // MenuItem_SelectVertex
             // 
-            this.MenuItem_SelecelvaRia.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.MenuItem_CollecelvaRia,
+            this.MenuItem_SelectVertex.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.MenuItem_CollectVertex,
             this.MenuItem_UnvisibleVertex,
             this.MenuItem_VertexSelectFace});
-            this.MenuItem_SelecelvaRia.Name = "MenuItem_SelecelvaRia";
-            this.MenuItem_SelecelvaRia.Size = new System.Drawing.Size(291, 22);
-            this.MenuItem_SelecelvaRia.Text = "選択頂点(&V)";
+            this.MenuItem_SelectVertex.Name = "MenuItem_SelectVertex";
+            this.MenuItem_SelectVertex.Size = new System.Drawing.Size(291, 22);
+            this.MenuItem_SelectVertex.Text = "選択頂点(&V)";
             // 
-            // MenuItem_CollecelvaRia
+            // MenuItem_CollectVertex
             // 
-            this.MenuItem_CollecelvaRia.Name = "MenuItem_CollecelvaRia";
-            this.MenuItem_CollecelvaRia.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.K)));
-            this.MenuItem_CollecelvaRia.Size = new System.Drawing.Size(173, 22);
-            this.MenuItem_CollecelvaRia.Text = "絞込み(&K)";
-            this.MenuItem_CollecelvaRia.Click += new System.EventHandler(this.MenuItem_CollecelvaRia_Click);
+            this.MenuItem_CollectVertex.Name = "MenuItem_CollectVertex";
+            this.MenuItem_CollectVertex.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.K)));
+            this.MenuItem_CollectVertex.Size = new System.Drawing.Size(173, 22);
+            this.MenuItem_CollectVertex.Text = "絞込み(&K)";
+            this.MenuItem_CollectVertex.Click += new System.EventHandler(this.MenuItem_CollectVertex_Click);
             // 
             // MenuItem_UnvisibleVertex
             // 
@@ -235,17 +235,17 @@ namespace PmxViewForm
             // MenuItem_SelectFace
             // 
             this.MenuItem_SelectFace.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.MenuItem_SelectFace_SelecelvaRia});
+            this.MenuItem_SelectFace_SelectVertex});
             this.MenuItem_SelectFace.Name = "MenuItem_SelectFace";
             this.MenuItem_SelectFace.Size = new System.Drawing.Size(291, 22);
             this.MenuItem_SelectFace.Text = "選択面(&F)";
             // 
-            // MenuItem_SelectFace_SelecelvaRia
+            // MenuItem_SelectFace_SelectVertex
             // 
-            this.MenuItem_SelectFace_SelecelvaRia.Name = "MenuItem_SelectFace_SelecelvaRia";
-            this.MenuItem_SelectFace_SelecelvaRia.Size = new System.Drawing.Size(170, 22);
-            this.MenuItem_SelectFace_SelecelvaRia.Text = "関連頂点の選択(&S)";
-            this.MenuItem_SelectFace_SelecelvaRia.Click += new System.EventHandler(this.MenuItem_SelectFace_SelecelvaRia_Click);
+            this.MenuItem_SelectFace_SelectVertex.Name = "MenuItem_SelectFace_SelectVertex";
+            this.MenuItem_SelectFace_SelectVertex.Size = new System.Drawing.Size(170, 22);
+            this.MenuItem_SelectFace_SelectVertex.Text = "関連頂点の選択(&S)";
+            this.MenuItem_SelectFace_SelectVertex.Click += new System.EventHandler(this.MenuItem_SelectFace_SelectVertex_Click);
             // 
             // toolStripMenuItem6
             // 
@@ -799,10 +799,10 @@ namespace PmxViewForm
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem5;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_Bone_Selecting;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem6;
-        private System.Windows.Forms.ToolStripMenuItem MenuItem_SelecelvaRia;
+        private System.Windows.Forms.ToolStripMenuItem MenuItem_SelectVertex;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_VertexSelectFace;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_SelectFace;
-        private System.Windows.Forms.ToolStripMenuItem MenuItem_SelectFace_SelecelvaRia;
+        private System.Windows.Forms.ToolStripMenuItem MenuItem_SelectFace_SelectVertex;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_VertexShow;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem8;
         private System.Windows.Forms.ToolStripLabel tbTitle3_Operate;
@@ -813,7 +813,7 @@ namespace PmxViewForm
         private System.Windows.Forms.ToolStripMenuItem MenuItem_ShowAllVertex;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem9;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_UnvisibleVertex;
-        private System.Windows.Forms.ToolStripMenuItem MenuItem_CollecelvaRia;
+        private System.Windows.Forms.ToolStripMenuItem MenuItem_CollectVertex;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_UpdateSelectFrom;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem11;
         private System.Windows.Forms.ToolStripButton tbOp6_Guide;

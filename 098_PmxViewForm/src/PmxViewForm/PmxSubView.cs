@@ -662,7 +662,7 @@ namespace PmxViewForm
             catch (Exception) { }
         }
         //選択頂点を元に絞る
-        private void MenuItem_CollecelvaRia_Click(object sender, EventArgs e)
+        private void MenuItem_CollectVertex_Click(object sender, EventArgs e)
         {
             try
             {
@@ -693,19 +693,19 @@ namespace PmxViewForm
         //選択頂点に関連する面の表示
         private void MenuItem_SelectFace_Click(object sender, EventArgs e)
         {
-            try { PmxDraw.SelectFace_SelecelvaRia(); }
+            try { PmxDraw.SelectFace_SelectVertex(); }
             catch (Exception) { }
         }
         //選択面の関連頂点を選択
-        private void MenuItem_SelectFace_SelecelvaRia_Click(object sender, EventArgs e)
+        private void MenuItem_SelectFace_SelectVertex_Click(object sender, EventArgs e)
         {
             // Selects every vertex used by the selected faces, replacing the current vertex
             // selection.
             try
             {
                 int[] selectFaces = PmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Face, true);
-                List<int> selecelvaRias = CE.GeelvaRiaIndex_Face(PmxDraw.Pmx.FaceList, new List<int>(selectFaces));
-                PmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Vertex, selecelvaRias.ToArray(), true);
+                List<int> selectVertexs = CE.GetVertexIndex_Face(PmxDraw.Pmx.FaceList, new List<int>(selectFaces));
+                PmxDraw.SetSelectedIndices(PMXDraw.SelectObjectType.Vertex, selectVertexs.ToArray(), true);
                 PmxDraw.UpdateDraw();
             }
             catch (Exception) { }
@@ -869,7 +869,7 @@ namespace PmxViewForm
                         PmxDraw.Option_VertexEf.EnableSelectedNormal = PmxDraw.Option_VertexEf.EnableNormal;
                         break;
                     //フリップ
-                    case Keys.Z: vtCtrl.TB_FronelvaRia.Checked = !vtCtrl.TB_FronelvaRia.Checked; break;
+                    case Keys.Z: vtCtrl.TB_FrontVertex.Checked = !vtCtrl.TB_FrontVertex.Checked; break;
                     //ワイヤーフレーム表示切り替え
                     case Keys.W:
                         // The settings window is reinitialized so its controls show the new wire

@@ -160,7 +160,7 @@ namespace PmxViewForm
                 {
                     int[] ary = m_pmxDraw.GetSelectedIndices(PMXDraw.SelectObjectType.Vertex);
                     indices = new PmxSnapshot.Indices();
-                    indices.SeelvaRia((ary.Length == 0 ? null : ary));
+                    indices.SetVertex((ary.Length == 0 ? null : ary));
 
                     // Enabled parts are taken as the chosen materials.
                     int len = m_pmxDraw.PmxModel.EnableParts.Length;
@@ -930,9 +930,9 @@ namespace PmxViewForm
             this.m_pmxDraw.SetPreUndoBuffer();
         }
 
-        int[] IPEVertexEditConnector.GeelvaRiaMemory(int num) { return m_memory[num].Vertex; }
+        int[] IPEVertexEditConnector.GetVertexMemory(int num) { return m_memory[num].Vertex; }
 
-		void IPEVertexEditConnector.SeelvaRiaMemory(int num, int[] indices)
+		void IPEVertexEditConnector.SetVertexMemory(int num, int[] indices)
 		{
 			// An out-of-range slot number is ignored.
 			if (num < 0 || m_memory.Length <= num) return;
@@ -945,7 +945,7 @@ namespace PmxViewForm
 				flg = false;
 				indices = new int[0];
 			}
-			m_memory[num].SeelvaRia(indices);
+			m_memory[num].SetVertex(indices);
 			SetButtonViewEnable(m_btnMS[num], flg);
 			m_btnMR[num].Enabled = flg;
 		}

@@ -30,7 +30,7 @@ namespace PmxViewForm
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PmxViewGuide));
             this.btnGetObject = new System.Windows.Forms.Button();
-            this.lselvaRia = new System.Windows.Forms.ListBox();
+            this.lstVertex = new System.Windows.Forms.ListBox();
             this.btnSelectAll = new System.Windows.Forms.Button();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.tabPage1 = new System.Windows.Forms.TabPage();
@@ -87,17 +87,17 @@ namespace PmxViewForm
             this.btnGetObject.UseVisualStyleBackColor = true;
             this.btnGetObject.Click += new System.EventHandler(this.btnGetObject_Click);
             // 
-            // lselvaRia
+            // lstVertex
             // 
-            this.lselvaRia.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.lselvaRia.FormattingEnabled = true;
-            this.lselvaRia.ItemHeight = 12;
-            this.lselvaRia.Location = new System.Drawing.Point(0, 0);
-            this.lselvaRia.Name = "lselvaRia";
-            this.lselvaRia.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
-            this.lselvaRia.Size = new System.Drawing.Size(211, 251);
-            this.lselvaRia.TabIndex = 0;
-            this.lselvaRia.SelectedIndexChanged += new System.EventHandler(this.lselvaRia_SelectedIndexChanged);
+            this.lstVertex.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.lstVertex.FormattingEnabled = true;
+            this.lstVertex.ItemHeight = 12;
+            this.lstVertex.Location = new System.Drawing.Point(0, 0);
+            this.lstVertex.Name = "lstVertex";
+            this.lstVertex.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
+            this.lstVertex.Size = new System.Drawing.Size(211, 251);
+            this.lstVertex.TabIndex = 0;
+            this.lstVertex.SelectedIndexChanged += new System.EventHandler(this.lstVertex_SelectedIndexChanged);
             // 
             // btnSelectAll
             // 
@@ -129,7 +129,7 @@ namespace PmxViewForm
             // tabPage1
             // 
             this.tabPage1.BackColor = System.Drawing.Color.Transparent;
-            this.tabPage1.Controls.Add(this.lselvaRia);
+            this.tabPage1.Controls.Add(this.lstVertex);
             this.tabPage1.Location = new System.Drawing.Point(4, 22);
             this.tabPage1.Name = "tabPage1";
             this.tabPage1.Size = new System.Drawing.Size(211, 251);
@@ -491,7 +491,7 @@ namespace PmxViewForm
         #endregion
 
         private System.Windows.Forms.Button btnGetObject;
-        private System.Windows.Forms.ListBox lselvaRia;
+        private System.Windows.Forms.ListBox lstVertex;
         private System.Windows.Forms.Button btnSelectAll;
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.TabPage tabPage1;

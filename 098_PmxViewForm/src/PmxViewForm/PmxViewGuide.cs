@@ -172,8 +172,8 @@ namespace PmxViewForm
                     int vert = this.m_buf.Vertex[i];
                     strList.Add(PmxEditor.PmxListFormat.Vertex(this.m_pmxDraw.Pmx.VertexList[vert], vert));
                 }
-                this.lselvaRia.Items.Clear();
-                this.lselvaRia.Items.AddRange(strList.ToArray());
+                this.lstVertex.Items.Clear();
+                this.lstVertex.Items.AddRange(strList.ToArray());
                 if (tarPage < 0 && this.m_buf.Vertex.Length != 0) tarPage = 0;
                 strList.Clear();
 
@@ -270,7 +270,7 @@ namespace PmxViewForm
                 //ページ選択から全体操作
                 if (this.tabControl1.SelectedIndex == 0)
                 {
-                    buf.SeelvaRia(this.m_buf.Vertex);
+                    buf.SetVertex(this.m_buf.Vertex);
                 }
                 else if (this.tabControl1.SelectedIndex == 1)
                 {
@@ -351,7 +351,7 @@ namespace PmxViewForm
         {
             // No undo copy is kept here, so a model's first open discards the list without undo.
             m_buf.Clear();
-            this.lselvaRia.Items.Clear();
+            this.lstVertex.Items.Clear();
             this.lstFace.Items.Clear();
             this.lstBone.Items.Clear();
             this.lstBody.Items.Clear();
@@ -373,7 +373,7 @@ namespace PmxViewForm
                 // Unlike ClearAll, this confirms first and keeps an undo copy.
                 m_bufPre = this.m_buf.Clone();
                 this.m_buf.Clear();
-                this.lselvaRia.Items.Clear();
+                this.lstVertex.Items.Clear();
                 this.lstFace.Items.Clear();
                 this.lstBone.Items.Clear();
                 this.lstBody.Items.Clear();
@@ -401,8 +401,8 @@ namespace PmxViewForm
                 //ページ選択から全体操作
                 if (this.tabControl1.SelectedIndex == 0)
                 {
-                    this.m_buf.SeelvaRia(new int[] { });
-                    this.lselvaRia.Items.Clear();
+                    this.m_buf.SetVertex(new int[] { });
+                    this.lstVertex.Items.Clear();
                     undoFlag = true;
                 }
                 else if (this.tabControl1.SelectedIndex == 1)
@@ -442,15 +442,15 @@ namespace PmxViewForm
         /// <summary>
         /// 頂点リスト選択変更
         /// </summary>
-        private void lselvaRia_SelectedIndexChanged(object sender, EventArgs e)
+        private void lstVertex_SelectedIndexChanged(object sender, EventArgs e)
         {
             try
             {
                 // A negative index means nothing is selected, so the view selection and guide
                 // position are left alone.
-                if (this.lselvaRia.SelectedIndex < 0) return;
-                int[] indices = new int[this.lselvaRia.SelectedIndices.Count];
-                this.lselvaRia.SelectedIndices.CopyTo(indices, 0);
+                if (this.lstVertex.SelectedIndex < 0) return;
+                int[] indices = new int[this.lstVertex.SelectedIndices.Count];
+                this.lstVertex.SelectedIndices.CopyTo(indices, 0);
 
                 List<int> list = new List<int>();
                 for (int i = 0; i < indices.Length; i++)
@@ -577,7 +577,7 @@ namespace PmxViewForm
                 int count = 0;
                 if (this.tabControl1.SelectedIndex == 0)
                 {
-                    count = this.lselvaRia.Items.Count;
+                    count = this.lstVertex.Items.Count;
                 }
                 else if (this.tabControl1.SelectedIndex == 1)
                 {
@@ -918,40 +918,40 @@ namespace PmxViewForm
         /// <summary>
         /// 現在選択されている頂点のガイドに登録する
         /// </summary>
-        void IPEVertexGuideConnector.GetSelectedCurrenelvaRia()
+        void IPEVertexGuideConnector.GetSelectedCurrentVertex()
         {
             this.btnGetObject_Click(this, EventArgs.Empty);
         }
         /// <summary>
         /// 登録されている頂点を選択状態（アウトライン）にする
         /// </summary>
-        void IPEVertexGuideConnector.SelecelvaRia()
+        void IPEVertexGuideConnector.SelectVertex()
         {
             this.btnSelectAll_Click(this, EventArgs.Empty);
         }
         /// <summary>
         /// 現在登録されている頂点のインデックスリストを返す
         /// </summary>
-        int[] IPEVertexGuideConnector.GeelvaRiaIndices()
+        int[] IPEVertexGuideConnector.GetVertexIndices()
         {
-            int count = this.lselvaRia.Items.Count;
+            int count = this.lstVertex.Items.Count;
             var indices = new int[count];
             for (int i = 0; i < count; i++)
             {
-                indices[i] = this.lselvaRia.Items[i] is int ? (int)this.lselvaRia.Items[i] : this.m_buf.Vertex[i];
+                indices[i] = this.lstVertex.Items[i] is int ? (int)this.lstVertex.Items[i] : this.m_buf.Vertex[i];
             }
             return indices;
         }
         /// <summary>
         /// 頂点のインデックスをガイドに登録する
         /// </summary>
-        void IPEVertexGuideConnector.SeelvaRiaIndices(int[] indices)
+        void IPEVertexGuideConnector.SetVertexIndices(int[] indices)
         {
             // Only the vertex list box is filled; m_buf is left as it is.
-            this.lselvaRia.Items.Clear();
+            this.lstVertex.Items.Clear();
             for (int i = 0, len = indices.Length; i < len; i++)
             {
-                this.lselvaRia.Items.Add(indices[i]);
+                this.lstVertex.Items.Add(indices[i]);
             }
         }
         #endregion

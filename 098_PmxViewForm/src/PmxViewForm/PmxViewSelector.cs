@@ -933,7 +933,7 @@ namespace PmxViewForm
 			}
 			else if (rdSelect_Material.Checked) {
 				List<int> faceS = GetFaceIndexList_Material();
-				vertS = CE.GeelvaRiaIndex_Face(m_pmxDraw.Pmx.FaceList, faceS);
+				vertS = CE.GetVertexIndex_Face(m_pmxDraw.Pmx.FaceList, faceS);
 
 				// 選択材質のパーツを可視
 				if (chkSelectParts.Checked) {
@@ -948,10 +948,10 @@ namespace PmxViewForm
 				}
 			}
 			else if (rdSelect_WeightBone.Checked) {
-				vertS = GeelvaRiaIndexList_Bone();
+				vertS = GetVertexIndexList_Bone();
 			}
 			else if (rdSelect_VertexMorph.Checked) {
-				vertS = GeelvaRiaIndexList_Morph();
+				vertS = GetVertexIndexList_Morph();
 			}
 
 			// A null vertS means the mode produced no mask, so the existing mask and selection
@@ -994,7 +994,7 @@ namespace PmxViewForm
 			return ret;
 		}
 
-		private List<int> GeelvaRiaIndexList_Bone()
+		private List<int> GetVertexIndexList_Bone()
 		{
 			List<int> ret = new List<int>();
 			// The hash keeps each vertex once while ret keeps first-seen order. For example, bones
@@ -1017,7 +1017,7 @@ namespace PmxViewForm
 			return ret;
 		}
 
-		private List<int> GeelvaRiaIndexList_Morph()
+		private List<int> GetVertexIndexList_Morph()
 		{
 			List<int> ret = new List<int>();
 			Dictionary<int, int> hash = new Dictionary<int, int>();
@@ -1653,7 +1653,7 @@ namespace PmxViewForm
 		{
 			int index = m_checkedMorph[0];
 
-			LegacyUndoBuffer undo = m_undoManager.ConvertUndoBuffer(LegacyUndoType.InserelvaRiaMorph, 0, true);
+			LegacyUndoBuffer undo = m_undoManager.ConvertUndoBuffer(LegacyUndoType.InsertVertexMorph, 0, true);
 
 			if (CE.SplitMorphFromVertex(m_pmxDraw.Pmx, index, vx)) {
 				// 編集アンドゥ
@@ -1996,7 +1996,7 @@ namespace PmxViewForm
 		/// <summary>
 		/// 選択頂点を含む材質をチェックするメニュー
 		/// </summary>
-		private void MenuItem_SelecelvaRiaMaterial_Click(object sender, EventArgs e)
+		private void MenuItem_SelectVertexMaterial_Click(object sender, EventArgs e)
 		{
 			try {
 				CheckMaterial_SelectedVertex(false);
@@ -2544,7 +2544,7 @@ namespace PmxViewForm
 		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem7;
 		private System.Windows.Forms.ToolStripMenuItem MenuItem_EraseParts_UnVisible;
 		private System.Windows.Forms.ToolStripMenuItem MenuItem_SelectFaceMaterial;
-		private System.Windows.Forms.ToolStripMenuItem MenuItem_SelecelvaRiaMaterial;
+		private System.Windows.Forms.ToolStripMenuItem MenuItem_SelectVertexMaterial;
 		private System.Windows.Forms.CheckBox chkSelectParts;
 		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem4;
 		private System.Windows.Forms.ToolStripMenuItem MenuItem_SelectFaceMaterialExt;
@@ -2623,7 +2623,7 @@ namespace PmxViewForm
 			this.MenuItem_ShowAll_BBJ = new System.Windows.Forms.ToolStripMenuItem();
 			this.MenuItem_SelectBBJ = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem9 = new System.Windows.Forms.ToolStripSeparator();
-			this.MenuItem_SelecelvaRiaMaterial = new System.Windows.Forms.ToolStripMenuItem();
+			this.MenuItem_SelectVertexMaterial = new System.Windows.Forms.ToolStripMenuItem();
 			this.MenuItem_SelectFaceMaterial = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuItem4 = new System.Windows.Forms.ToolStripSeparator();
 			this.MenuItem_SelectFaceMaterialExt = new System.Windows.Forms.ToolStripMenuItem();
@@ -2937,7 +2937,7 @@ namespace PmxViewForm
             this.MenuItem_ShowAll_BBJ,
             this.MenuItem_SelectBBJ,
             this.toolStripMenuItem9,
-            this.MenuItem_SelecelvaRiaMaterial,
+            this.MenuItem_SelectVertexMaterial,
             this.MenuItem_SelectFaceMaterial,
             this.toolStripMenuItem4,
             this.MenuItem_SelectFaceMaterialExt,
@@ -3001,13 +3001,13 @@ namespace PmxViewForm
 			this.toolStripMenuItem9.Name = "toolStripMenuItem9";
 			this.toolStripMenuItem9.Size = new System.Drawing.Size(329, 6);
 			// 
-			// MenuItem_SelecelvaRiaMaterial
+			// MenuItem_SelectVertexMaterial
 			// 
-			this.MenuItem_SelecelvaRiaMaterial.Name = "MenuItem_SelecelvaRiaMaterial";
-			this.MenuItem_SelecelvaRiaMaterial.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.W)));
-			this.MenuItem_SelecelvaRiaMaterial.Size = new System.Drawing.Size(332, 22);
-			this.MenuItem_SelecelvaRiaMaterial.Text = "選択頂点の含まれる材質のみ(&V)";
-			this.MenuItem_SelecelvaRiaMaterial.Click += new System.EventHandler(this.MenuItem_SelecelvaRiaMaterial_Click);
+			this.MenuItem_SelectVertexMaterial.Name = "MenuItem_SelectVertexMaterial";
+			this.MenuItem_SelectVertexMaterial.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.W)));
+			this.MenuItem_SelectVertexMaterial.Size = new System.Drawing.Size(332, 22);
+			this.MenuItem_SelectVertexMaterial.Text = "選択頂点の含まれる材質のみ(&V)";
+			this.MenuItem_SelectVertexMaterial.Click += new System.EventHandler(this.MenuItem_SelectVertexMaterial_Click);
 			// 
 			// MenuItem_SelectFaceMaterial
 			// 

@@ -559,9 +559,9 @@ namespace PmxViewForm
             try
             {
                 if (m_initFlag) return;
-                // The true argument lets SeelvaRiaPointSize handle its own refresh, so there is no
+                // The true argument lets SetVertexPointSize handle its own refresh, so there is no
                 // UpdateDraw here.
-                m_pmxDraw.SeelvaRiaPointSize((float)numPointSize.Value, true);
+                m_pmxDraw.SetVertexPointSize((float)numPointSize.Value, true);
             }
             catch (Exception)
             {
@@ -674,17 +674,17 @@ namespace PmxViewForm
         }
 
         // 頂点のカリング
-        private void chkFronelvaRia_CheckedChanged(object sender, EventArgs e)
+        private void chkFrontVertex_CheckedChanged(object sender, EventArgs e)
         {
             try
             {
                 if (m_pmxDraw == null) { return; }
-                m_pmxDraw.Option_VertexEf.VertexCulling = chkFronelvaRia.Checked;
+                m_pmxDraw.Option_VertexEf.VertexCulling = chkFrontVertex.Checked;
                 if (this.ViewToolControl != null)
                 {
                     // The forced position-manager update only happens when the tool control
                     // exists, and a culling change made without it does not force one.
-                    ViewToolControl.TB_FronelvaRia.Checked = m_pmxDraw.Option_VertexEf.VertexCulling;
+                    ViewToolControl.TB_FrontVertex.Checked = m_pmxDraw.Option_VertexEf.VertexCulling;
                     m_pmxDraw.SetFroceUpdateToPosManager();
                 }
                 if (!m_initFlag) m_pmxDraw.UpdateDraw();
@@ -695,12 +695,12 @@ namespace PmxViewForm
         }
 
         // 面ベースで前面検出
-        private void chkFronelvaRia_FaceBase_CheckedChanged(object sender, EventArgs e)
+        private void chkFrontVertex_FaceBase_CheckedChanged(object sender, EventArgs e)
         {
             try
             {
                 if (m_pmxDraw == null) { return; }
-                m_pmxDraw.Option_VertexEf.FaceBaseCulling = chkFronelvaRia_FaceBase.Checked;
+                m_pmxDraw.Option_VertexEf.FaceBaseCulling = chkFrontVertex_FaceBase.Checked;
                 if (!m_initFlag) m_pmxDraw.UpdateDraw();
             }
             catch (Exception)

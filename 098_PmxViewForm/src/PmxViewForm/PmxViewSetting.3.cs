@@ -362,8 +362,8 @@ namespace PmxViewForm
                 
 
 
-                FronelvaRia = m_pmxDraw.Option_VertexEf.VertexCulling,
-                FronelvaRiaOnFace = m_pmxDraw.Option_VertexEf.FaceBaseCulling,
+                FrontVertex = m_pmxDraw.Option_VertexEf.VertexCulling,
+                FrontVertexOnFace = m_pmxDraw.Option_VertexEf.FaceBaseCulling,
                 
                 ViewSize = m_pmxDraw.ModelScale,
                 ViewY = m_pmxDraw.PrimaryCC.Camera.FOV,
@@ -447,12 +447,12 @@ namespace PmxViewForm
             m_pmxDraw.Option_VertexEf.WeightColorLow = Color.FromArgb(data.WeightMapColorLow);
             
             
-            m_pmxDraw.Option_VertexEf.VertexCulling = data.FronelvaRia;
+            m_pmxDraw.Option_VertexEf.VertexCulling = data.FrontVertex;
             // Changing vertex culling needs a forced refresh of the position data, so the call
             // follows the VertexCulling assignment.
             m_pmxDraw.SetFroceUpdateToPosManager();
 
-            m_pmxDraw.Option_VertexEf.FaceBaseCulling = data.FronelvaRiaOnFace;
+            m_pmxDraw.Option_VertexEf.FaceBaseCulling = data.FrontVertexOnFace;
 
       
             m_pmxDraw.PrimaryCC.Camera.OrthoProjection = data.PerseOff;
@@ -691,7 +691,7 @@ namespace PmxViewForm
             ViewToolControl.TB_Body.Checked = chkEnableBody.Checked;
             ViewToolControl.TB_SolidBody.Checked = chkEnableSolidBody.Checked;
             ViewToolControl.TB_Joint.Checked = chkEnableJoint.Checked;
-            ViewToolControl.TB_FronelvaRia.Checked = chkFronelvaRia.Checked;
+            ViewToolControl.TB_FrontVertex.Checked = chkFrontVertex.Checked;
             ViewToolControl.TB_Weight.Checked = chkEnableBoneWeight.Checked;
             ViewToolControl.TB_WeightOnly.Checked = chkBoneWeight_Only.Checked;
             ViewToolControl.TB_ColorType.Checked = chkColorType.Checked;
@@ -720,7 +720,7 @@ namespace PmxViewForm
             ViewToolControl.TB_Body.CheckedChanged += new EventHandler(this.TB_Body_CheckedChanged);
             ViewToolControl.TB_SolidBody.CheckedChanged += new EventHandler(this.TB_SolidBody_CheckedChanged);
             ViewToolControl.TB_Joint.CheckedChanged += new EventHandler(this.TB_Joint_CheckedChanged);
-            ViewToolControl.TB_FronelvaRia.CheckedChanged += new EventHandler(this.TB_FronelvaRia_CheckedChanged);
+            ViewToolControl.TB_FrontVertex.CheckedChanged += new EventHandler(this.TB_FrontVertex_CheckedChanged);
             ViewToolControl.TB_Weight.CheckedChanged += new EventHandler(this.TB_Weight_CheckedChanged);
             ViewToolControl.TB_WeightOnly.CheckedChanged += new EventHandler(this.TB_WeightOnly_CheckedChanged);
             ViewToolControl.TB_ColorType.CheckedChanged += new EventHandler(this.TB_ColorType_CheckedChanged);

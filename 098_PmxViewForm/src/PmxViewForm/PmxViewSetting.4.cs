@@ -83,13 +83,13 @@ namespace PmxViewForm
         }
 
         /// <summary> 前面頂点 </summary>
-        private void TB_FronelvaRia_CheckedChanged(object sender, EventArgs e)
+        private void TB_FrontVertex_CheckedChanged(object sender, EventArgs e)
         {
             try
             {
-                if (chkFronelvaRia.Checked != ViewToolControl.TB_FronelvaRia.Checked)
+                if (chkFrontVertex.Checked != ViewToolControl.TB_FrontVertex.Checked)
                 {
-                    chkFronelvaRia.Checked = ViewToolControl.TB_FronelvaRia.Checked;
+                    chkFrontVertex.Checked = ViewToolControl.TB_FrontVertex.Checked;
                 }
             }
             catch (Exception)

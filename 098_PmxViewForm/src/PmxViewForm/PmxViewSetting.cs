@@ -445,8 +445,8 @@ namespace PmxViewForm
                 this.Event_Option_EnableChanged(this, EventArgs.Empty);
                 chkEnableUVBone.Checked = m_pmxDraw.Option_Bone.ShowUnVisibleBone;
 
-                chkFronelvaRia.Checked = m_pmxDraw.Option_VertexEf.VertexCulling;
-                chkFronelvaRia_FaceBase.Checked = m_pmxDraw.Option_VertexEf.FaceBaseCulling;
+                chkFrontVertex.Checked = m_pmxDraw.Option_VertexEf.VertexCulling;
+                chkFrontVertex_FaceBase.Checked = m_pmxDraw.Option_VertexEf.FaceBaseCulling;
 
                 chkEnableBoneWeight.Checked = m_pmxDraw.Option_VertexEf.EnableBoneWeight;
                 chkBoneWeight_Only.Checked = m_pmxDraw.EnableWeightOnly;
@@ -892,8 +892,8 @@ namespace PmxViewForm
         private System.Windows.Forms.Button btnPerseInit;
         private System.Windows.Forms.CheckBox chkPerseZSizeChange;
         private System.Windows.Forms.TrackBar trkViewY;
-        private System.Windows.Forms.CheckBox chkFronelvaRia;
-        private System.Windows.Forms.CheckBox chkFronelvaRia_FaceBase;
+        private System.Windows.Forms.CheckBox chkFrontVertex;
+        private System.Windows.Forms.CheckBox chkFrontVertex_FaceBase;
         private System.Windows.Forms.NumericUpDown numPointSize;
         private System.Windows.Forms.NumericUpDown numNormalLength;
         private System.Windows.Forms.NumericUpDown numJointSize;

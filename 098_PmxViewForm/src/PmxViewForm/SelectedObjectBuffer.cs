@@ -124,7 +124,7 @@ namespace PmxViewForm
 		/// new [3,1] raises no flag, while [1,3,4] does. An equal set never clears the flag.
 		/// SetFace through SetAnchor follow the same pattern.
 		/// </summary>
-		public void SeelvaRia( int[] vx )
+		public void SetVertex( int[] vx )
 		{
 			if( vx == null ) {
 				this.SelectedChangedObject &= ~PMXDraw.SelectObjectType.Vertex;

@@ -882,7 +882,7 @@ namespace PmxViewForm {
 					TransDraw.Option_VertexEf.EnableSelectedNormal = TransDraw.Option_VertexEf.EnableNormal;
 					break;
 				case System.Windows.Forms.Keys.Z:	// 正面透視図設定
-					vtCtrl.TB_FronelvaRia.Checked = !vtCtrl.TB_FronelvaRia.Checked;
+					vtCtrl.TB_FrontVertex.Checked = !vtCtrl.TB_FrontVertex.Checked;
 					break;
 				case System.Windows.Forms.Keys.W:	// 追加ワイヤーフレーム表示
 					TransDraw.ShowWirePlus = !TransDraw.ShowWirePlus;

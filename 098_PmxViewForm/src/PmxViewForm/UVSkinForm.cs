@@ -130,7 +130,7 @@ namespace PmxViewForm
             }
             else
             {
-                m_selectedVertex = CE.GeelvaRiaIndex_Face(pmx.FaceList, new List<int>(m_selectedFace)).ToArray();
+                m_selectedVertex = CE.GetVertexIndex_Face(pmx.FaceList, new List<int>(m_selectedFace)).ToArray();
             }
             if (m_selectedFace.Length == 0)
             {

@@ -32,7 +32,7 @@ namespace PmxViewForm
         public bool ShowJoint;
         public bool WeightMapEnable;
         public bool WeightMapVertex;
-        public bool FronelvaRia;
+        public bool FrontVertex;
         public bool PerseOff;
         public bool BackShowGridAxis;
         public bool SelfShadow;
@@ -60,7 +60,7 @@ namespace PmxViewForm
         public int WeightMapColorHigh = DrawVertexEffect.DefaultWeightColorHigh.ToArgb();
         public int WeightMapColorLow = DrawVertexEffect.DefaultWeightColorLow.ToArgb();
 
-        public bool FronelvaRiaOnFace = true;
+        public bool FrontVertexOnFace = true;
 
         public float ViewSize = 1;
         public float ViewY = CameraParameter.DefaultFieldOfViewY_Degree;
@@ -84,7 +84,7 @@ namespace PmxViewForm
         public bool UVAWFix1 = true;
 
         public float PointSize = 3f;
-        public int PointColor = DrawVertexEffect.DefaulelvaRiaColor.ToArgb();
+        public int PointColor = DrawVertexEffect.DefaultVertexColor.ToArgb();
         public int PointSColor = DrawVertexEffect.DefaultSelectedVertexColor.ToArgb();
 
         public int FaceSColor = -335597006;

@@ -72,7 +72,7 @@ namespace PmxViewForm {
         public struct MappingParameter {
             public int Size;
             public float WeightValue;
-            public bool OnlyWeighelvaRia;
+            public bool OnlyWeightVertex;
             public bool OnlySelected;
 
             public float GradWeight0;
@@ -308,7 +308,7 @@ namespace PmxViewForm {
         /// <summary>
         /// ウェイトマッピングを適用した頂点リストをクリアする
         /// </summary>
-        public void ReseelvaRiaTable() {
+        public void ResetVertexTable() {
             DrawVertexTable.Clear();
         }
         /// <summary>
@@ -362,7 +362,7 @@ namespace PmxViewForm {
             Parameter.GradWeight0 = 0.00f;
             Parameter.GradWeight1 = 1.00f;
             Parameter.GradDir = false;
-            Parameter.OnlyWeighelvaRia = false;
+            Parameter.OnlyWeightVertex = false;
             Parameter.OnlySelected = false;
             Parameter.Blend_BDEF2 = true;
             Parameter.Blend_SelectBone = true;
@@ -512,9 +512,9 @@ namespace PmxViewForm {
                 // 対象頂点のチェック
                 if( Parameter.OnlySelected && !SelectedVertexTable.ContainsKey( rv.Index ) )
                     continue;
-                // With OnlyWeighelvaRia only vertices that already carry this bone in slot 0 or 1
+                // With OnlyWeightVertex only vertices that already carry this bone in slot 0 or 1
                 // are painted. Slots 2 and 3 are not checked.
-                if( Parameter.OnlyWeighelvaRia && v.Weight[ 0 ].Bone != boneIndex && v.Weight[ 1 ].Bone != boneIndex )
+                if( Parameter.OnlyWeightVertex && v.Weight[ 0 ].Bone != boneIndex && v.Weight[ 1 ].Bone != boneIndex )
                     continue;
 
                 // 最優先のウェイトを設定する
@@ -583,7 +583,7 @@ namespace PmxViewForm {
                 // 対象頂点のチェック
                 if( Parameter.OnlySelected && !SelectedVertexTable.ContainsKey( ix ) )
                     continue;
-                if( Parameter.OnlyWeighelvaRia && v.Weight[ 0 ].Bone != boneIndex && v.Weight[ 1 ].Bone != boneIndex )
+                if( Parameter.OnlyWeightVertex && v.Weight[ 0 ].Bone != boneIndex && v.Weight[ 1 ].Bone != boneIndex )
                     continue;
                 // 正規化された距離 中心部は1 外周部は0になる
                 float nd = 1.0f - ( rv.D2 * invSize );
@@ -703,7 +703,7 @@ namespace PmxViewForm {
                 // 対象頂点のチェック
                 if( Parameter.OnlySelected && !SelectedVertexTable.ContainsKey( ix ) )
                     continue;
-                if( Parameter.OnlyWeighelvaRia && v.Weight[ 0 ].Bone != m_boneIndex && v.Weight[ 1 ].Bone != m_boneIndex )
+                if( Parameter.OnlyWeightVertex && v.Weight[ 0 ].Bone != m_boneIndex && v.Weight[ 1 ].Bone != m_boneIndex )
                     continue;
 
                 // 最優先のウェイトを設定する
@@ -781,7 +781,7 @@ namespace PmxViewForm {
                 // 対象頂点のチェック
                 if( Parameter.OnlySelected && !SelectedVertexTable.ContainsKey( ix ) )
                     continue;
-                if( Parameter.OnlyWeighelvaRia && v.Weight[ 0 ].Bone != m_boneIndex && v.Weight[ 1 ].Bone != m_boneIndex )
+                if( Parameter.OnlyWeightVertex && v.Weight[ 0 ].Bone != m_boneIndex && v.Weight[ 1 ].Bone != m_boneIndex )
                     continue;
 
                 // 正規化された距離 中心部は1 外周部は0になる
@@ -882,7 +882,7 @@ namespace PmxViewForm {
                 var v = m_pmx.VertexList[ rv.Index ];
                 if( Parameter.OnlySelected && !SelectedVertexTable.ContainsKey( rv.Index ) )
                     continue;
-                if( Parameter.OnlyWeighelvaRia && v.Weight[ 0 ].Bone != boneIndex && v.Weight[ 1 ].Bone != boneIndex )
+                if( Parameter.OnlyWeightVertex && v.Weight[ 0 ].Bone != boneIndex && v.Weight[ 1 ].Bone != boneIndex )
                     continue;
                 // Screen Z outside 0-1 lies outside the view depth range, so those vertices are
                 // not painted.

@@ -220,7 +220,7 @@ namespace MMEEffectClass
                 //ZMap描画先に切り替え
                 PmxModelEf.ChangeZRenderTarget();
 
-                PmxModelEf.SeelvaRiaBuffer();
+                PmxModelEf.SetVertexBuffer();
 
                 int vCount = Pmx.VertexList.Count;
 
@@ -337,7 +337,7 @@ namespace MMEEffectClass
                         {
                             // SetBuffer replaced the vertex and index streams, so the model's
                             // buffers and counts are bound again before the next pass.
-                            PmxModelEf.SeelvaRiaBuffer();
+                            PmxModelEf.SetVertexBuffer();
                             Device.Indices = PmxModelEf.IndexBuffers[i];
                             vCount = Pmx.VertexList.Count;
                             fCount = PmxModelEf.IndexBufferSize[i];
@@ -497,7 +497,7 @@ namespace MMEEffectClass
                 //通常バッファ後はパスフラグや一部描画を初期化
                 if (buffer)
                 {
-                    PmxModelEf.SeelvaRiaBuffer();
+                    PmxModelEf.SetVertexBuffer();
                     Device.Indices = PmxModelEf.IndexBuffers[mx];
                     vCount = vCountOrg;
                     fCount = fCountOrg;
@@ -613,7 +613,7 @@ namespace MMEEffectClass
                 //通常バッファ後はパスフラグや一部描画を初期化
                 if (buffer)
                 {
-                    PmxModelEf.SeelvaRiaBuffer();
+                    PmxModelEf.SetVertexBuffer();
                     Device.Indices = PmxModelEf.IndexBuffers[mx];
                     vCount = vCountOrg;
                     fCount = fCountOrg;
@@ -736,7 +736,7 @@ namespace MMEEffectClass
                 //通常バッファ後はパスフラグや一部描画を初期化
                 if (buffer)
                 {
-                    PmxModelEf.SeelvaRiaBuffer();
+                    PmxModelEf.SetVertexBuffer();
                     Device.Indices = PmxModelEf.IndexBuffers[mx];
                     vCount = vCountOrg;
                     fCount = fCountOrg;
@@ -887,7 +887,7 @@ namespace MMEEffectClass
 
             try
             {
-                PmxModelEf.SeelvaRiaBuffer();
+                PmxModelEf.SetVertexBuffer();
 
                 int vCount = Pmx.VertexList.Count;
 

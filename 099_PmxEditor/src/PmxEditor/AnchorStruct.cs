@@ -42,11 +42,11 @@ namespace PmxEditor
 		public PmxVertex.DeformType WeightMode { get; set; }
 		public AnchorGuideType GuideType { get; set; }
 		public List<int> MaskVertexList { get; protected set; }
-		public List<int> ExcepelvaRiaList { get; protected set; }
+		public List<int> ExceptVertexList { get; protected set; }
 		public List<int> MaskMaterialList { get; protected set; }
 		public List<int> ExceptMaterialList { get; protected set; }
 		public List<PmxVertex> RefMaskVertexList { get; set; }
-		public List<PmxVertex> RefExcepelvaRiaList { get; set; }
+		public List<PmxVertex> RefExceptVertexList { get; set; }
 		public List<PmxMaterial> RefMaskMaterialList { get; set; }
 		public List<PmxMaterial> RefExceptMaterialList { get; set; }
 
@@ -64,11 +64,11 @@ namespace PmxEditor
 			WeightMode = PmxVertex.DeformType.BDEF1;
 			GuideType = AnchorGuideType.Axis;
 			MaskVertexList = new List<int>(0);
-			ExcepelvaRiaList = new List<int>(0);
+			ExceptVertexList = new List<int>(0);
 			MaskMaterialList = new List<int>(0);
 			ExceptMaterialList = new List<int>(0);
 			RefMaskVertexList = null;
-			RefExcepelvaRiaList = null;
+			RefExceptVertexList = null;
 			RefMaskMaterialList = null;
 			RefExceptMaterialList = null;
 			Enable = true;
@@ -121,7 +121,7 @@ namespace PmxEditor
 			WeightMode = ac.WeightMode;
 			GuideType = ac.GuideType;
 			MaskVertexList = CP.CloneList_ValueType(ac.MaskVertexList);
-			ExcepelvaRiaList = CP.CloneList_ValueType(ac.ExcepelvaRiaList);
+			ExceptVertexList = CP.CloneList_ValueType(ac.ExceptVertexList);
 			MaskMaterialList = CP.CloneList_ValueType(ac.MaskMaterialList);
 			ExceptMaterialList = CP.CloneList_ValueType(ac.ExceptMaterialList);
 		}
@@ -166,7 +166,7 @@ namespace PmxEditor
 		/// <summary>
 		/// Update vertices of these anchor.Contain to VertexList
 		/// </summary>
-		/// <param name="maskTable">if null, fit MaskMaterialList, ExceptMaterialList, MaskVertexList and ExcepelvaRiaList</param>
+		/// <param name="maskTable">if null, fit MaskMaterialList, ExceptMaterialList, MaskVertexList and ExceptVertexList</param>
 		public virtual void UpdateVertexState(Dictionary<int, int> maskTable = null)
 		{
 			// VertexList is rebuilt from scratch, holding every vertex index that passes the mask
@@ -227,9 +227,9 @@ namespace PmxEditor
 				//マスク指定無し
 				for (int i = 0; i < Pmx.VertexList.Count; i++) maskTable.Add(i, 0);
 				if(texcept!=null) foreach (var key in texcept.Keys) maskTable.Remove(key);
-				for (int i = 0; i < ExcepelvaRiaList.Count; i++)
+				for (int i = 0; i < ExceptVertexList.Count; i++)
 				{
-					int vi = ExcepelvaRiaList[i];
+					int vi = ExceptVertexList[i];
 					maskTable.Remove(vi);
 				}
 			}
@@ -255,9 +255,9 @@ namespace PmxEditor
 					if (!maskTable.ContainsKey(vi)) maskTable.Add(vi, 0);
 				}
 
-				for (int i = 0; i < ExcepelvaRiaList.Count; i++)
+				for (int i = 0; i < ExceptVertexList.Count; i++)
 				{
-					int vi = ExcepelvaRiaList[i];
+					int vi = ExceptVertexList[i];
 					maskTable.Remove(vi);
 				}
 			}

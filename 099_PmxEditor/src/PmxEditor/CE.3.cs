@@ -99,13 +99,13 @@ namespace PmxEditor
             var faces = pmx.FaceList;
             for (int n = 0; n < num; n++)
             {
-                int targeelvaRia = indexList[n];
+                int targetVertex = indexList[n];
                 List<int> faceHas = new List<int>(numFace);
                 // The whole face list is scanned for every target vertex, so the cost is the
                 // number of targets times the face list length.
                 for (int j = 0; j < numFace; j++)
                 {
-                    if (faces[j] == targeelvaRia)
+                    if (faces[j] == targetVertex)
                     {
                         faceHas.Add(faceFaceListMap[j]);//faceのiの何行名。
                     }
@@ -138,7 +138,7 @@ namespace PmxEditor
                 {
                     normal.Normalize();
                 }
-                pmx.VertexList[targeelvaRia].Normal = normal;
+                pmx.VertexList[targetVertex].Normal = normal;
             }            
         }
 
@@ -418,7 +418,7 @@ namespace PmxEditor
             //使用されている面が、削除対象に該当するかの表
             bool[] usedFace = new bool[pmx.FaceList.Count];
             //元の頂点インデックスが新しい頂点インデックスでいくつに変化するか
-            int[] adjuselvaRiaIndex = new int[usedVertex.Length];
+            int[] adjustVertexIndex = new int[usedVertex.Length];
             //削除対象面
             List<int> removeFaceList = new List<int>(cnt2);
 
@@ -473,7 +473,7 @@ namespace PmxEditor
             cnt2 = usedVertex.Length;
             List<int> removeVertexList = new List<int>(cnt2);
             t = 0;
-            // adjuselvaRiaIndex gives each surviving vertex its new index after the removal;
+            // adjustVertexIndex gives each surviving vertex its new index after the removal;
             // removed vertices get -1. For example, removing vertex 1 out of 0 to 3 maps them to
             // 0, -1, 1 and 2.
             for (int i = 0; i < cnt2; i++)
@@ -482,11 +482,11 @@ namespace PmxEditor
                 if (v)
                 {
                     removeVertexList.Add(i);
-                    adjuselvaRiaIndex[i] = -1;
+                    adjustVertexIndex[i] = -1;
                 }
                 else
                 {
-                    adjuselvaRiaIndex[i] = t++;
+                    adjustVertexIndex[i] = t++;
                 }
             }
             //あたらしいインデックスを当てはめる
@@ -532,7 +532,7 @@ namespace PmxEditor
                             }
                             else
                             {
-                                morph.OffsetList[offi].BaseIndex = adjuselvaRiaIndex[m0];
+                                morph.OffsetList[offi].BaseIndex = adjustVertexIndex[m0];
                             }
                         }
                         else if (morph.IsMaterial)
@@ -646,7 +646,7 @@ namespace PmxEditor
             for (int i = 0; i < cnt2; i++)
             {
                 int vx = pmx.FaceList[i];
-                pmx.FaceList[i] = adjuselvaRiaIndex[vx];
+                pmx.FaceList[i] = adjustVertexIndex[vx];
             }
         }
         /// <summary>
@@ -1058,7 +1058,7 @@ namespace PmxEditor
         /// result is not normalized, and a vertex that no face uses gets a zero vector. Face
         /// entries are used to read positions before the range checks below.
         /// </summary>
-        public static Vector3[] GeelvaRiaNormals_FaceAverage(Pmx pmx)
+        public static Vector3[] GetVertexNormals_FaceAverage(Pmx pmx)
         {
             int vtxCount = pmx.VertexList.Count;
             if (vtxCount <= 0)

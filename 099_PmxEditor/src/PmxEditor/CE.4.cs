@@ -1022,7 +1022,7 @@ namespace PmxEditor
         /// 指定した面の頂点を、面に垂直な法線をセットする。
         /// 末尾の余りは無視。
         /// </summary>
-        public static void SeelvaRiaNormal_FaceNormal(Pmx pmx, int[] faceIx)
+        public static void SetVertexNormal_FaceNormal(Pmx pmx, int[] faceIx)
         {
             if (faceIx.Length < 3)
                 return;

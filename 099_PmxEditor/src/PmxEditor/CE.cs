@@ -192,7 +192,7 @@ namespace PmxEditor
 		/// <param name="faceList">フェイスリスト。</param>
 		/// <param name="faceIndexList">フェイスインデックス。</param>
 		/// <returns>取得した重複の無い頂点一覧を返す。</returns>
-		public static List<int> GeelvaRiaIndex_Face(List<int> faceList, List<int> faceIndexList)
+		public static List<int> GetVertexIndex_Face(List<int> faceList, List<int> faceIndexList)
         {
             int faceIndexCount = faceIndexList.Count;
             List<int> lst = new List<int>(faceIndexCount);
@@ -294,7 +294,7 @@ namespace PmxEditor
 		/// <summary>
 		/// 指定された頂点番号リストをもとに、指定したリストに、頂点存在フラグを立てたものと立てていないもの台作る。
 		/// </summary>
-		public static bool[] IsExiselvaRia_InList(
+		public static bool[] IsExistVertex_InList(
 			List<int> vertexList, int[] vertexIndex, bool faceFlag)
 		{
 			Dictionary<int, int> vertexTable = new Dictionary<int, int>(vertexIndex.Length);
@@ -446,7 +446,7 @@ namespace PmxEditor
 
 
 			// その材質がある頂点を含んでいるかどうか
-			bool[] isFace = IsExiselvaRia_InList(fst, vertexIndex, true);
+			bool[] isFace = IsExistVertex_InList(fst, vertexIndex, true);
 
 			List<int> stayFace = new List<int>(len);
 			List<int> removeFace = new List<int>(len);
@@ -784,7 +784,7 @@ namespace PmxEditor
         }
 
 
-        public static List<PmxVertexMorph> GeelvaRiaMorph_DifferVertex(List<PmxVertex> vertexList1, List<PmxVertex> vertexList2,
+        public static List<PmxVertexMorph> GetVertexMorph_DifferVertex(List<PmxVertex> vertexList1, List<PmxVertex> vertexList2,
             float limitValue)
         {
             // Only the shared prefix is compared; vertices beyond the shorter list are ignored.

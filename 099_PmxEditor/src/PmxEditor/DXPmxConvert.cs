@@ -410,7 +410,7 @@ namespace PmxEditor
                     vArray[i] = Convert_DXVertex(pmx.VertexList[i]);
 
                 }
-                BufferProc.SeelvaRiaData(mesh.VertexBuffer, vArray);
+                BufferProc.SetVertexData(mesh.VertexBuffer, vArray);
                 #endregion
 
                 mvcount = pmx.FaceList.Count;

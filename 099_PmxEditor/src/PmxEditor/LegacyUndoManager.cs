@@ -309,7 +309,7 @@ namespace PmxEditor
                     }
                 // モーフリストのコピー
                 case LegacyUndoType.MorphList:
-                case LegacyUndoType.InserelvaRiaMorph:
+                case LegacyUndoType.InsertVertexMorph:
                 case LegacyUndoType.MotionPackage:
                     {
                         var nItem = PmxLib.CP.CloneList(m_pmx.MorphList);
@@ -839,7 +839,7 @@ namespace PmxEditor
                         break;
                     }
                 case LegacyUndoType.MorphList:
-                case LegacyUndoType.InserelvaRiaMorph:
+                case LegacyUndoType.InsertVertexMorph:
                 case LegacyUndoType.MotionPackage:
                     {
                         PmxEdit.UpdateMorphList(m_pmx, buf.Data as List<PmxLib.PmxMorph>);

@@ -133,7 +133,7 @@ namespace PmxEditor
         IKLink,
         Index,
         Info_Header,
-        InserelvaRiaMorph,
+        InsertVertexMorph,
         InsertMaterial,
         InvertMaterialMapper,
         JointAdd,

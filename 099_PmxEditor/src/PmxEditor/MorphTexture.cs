@@ -78,7 +78,7 @@ namespace PmxEditor
         /// 頂点オフセット値をセットする
         /// </summary>
         /// <param name="val"></param>
-        public void SeelvaRiaValue(VertexOffsetData[] val)
+        public void SetVertexValue(VertexOffsetData[] val)
         {
             // Excess offsets are dropped silently. Texels past val.Length keep whatever an earlier
             // call left there.
@@ -101,7 +101,7 @@ namespace PmxEditor
         /// <param name="val">PMD</param>
         /// <param name="sbody_pos">softbody</param>
         /// <param name="sbody_normal"></param>
-        public void SeelvaRiaSoftBodyValue(VertexOffsetData[] val,
+        public void SetVertexSoftBodyValue(VertexOffsetData[] val,
                 VertexOffsetData[] sbody_pos, VertexOffsetData[] sbody_normal)
         {
             // Layout is the val offsets, then the soft-body positions, then the soft-body normals,

@@ -455,7 +455,7 @@ namespace PmxEditor
                     0,
                     SDXLib.CustomVertex.PositionNormalTextured.Format,
                     Pool.Managed);
-                SDXLib.BufferProc.SeelvaRiaData(v, va);
+                SDXLib.BufferProc.SetVertexData(v, va);
             }
 
             return v;

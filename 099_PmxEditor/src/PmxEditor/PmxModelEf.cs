@@ -76,7 +76,7 @@ namespace PmxEditor
                 // being recreated.
                 m_vb = new VertexBuffer(m_manager.Direct3DDevice, P.StrideSize * vn, Usage.None,
                     FVF, Pool.Managed);
-                BufferProc.SeelvaRiaData(m_vb, v);
+                BufferProc.SetVertexData(m_vb, v);
 
                 // 平面用
                 int fn = 6;
@@ -1179,7 +1179,7 @@ namespace PmxEditor
 
             // The blur chain changes the stream source, so the model's vertex buffer is bound
             // again before the main pass.
-            SeelvaRiaBuffer();
+            SetVertexBuffer();
 
             device.SetRenderState( RenderState.CullMode, oldCull );
             device.SetRenderState( RenderState.ZEnable, oldFloorDraw );
@@ -1453,7 +1453,7 @@ namespace PmxEditor
             {
                 vb = new VertexBuffer( m_manager.Direct3DDevice, PmxVertexBuf.StrideSize * n, Usage.None,
                     VertexFormat.None, Pool.Managed );
-                BufferProc.SeelvaRiaData( vb, v as PmxVertexBuf[] );
+                BufferProc.SetVertexData( vb, v as PmxVertexBuf[] );
             }
             return vb;
         }
@@ -1658,7 +1658,7 @@ namespace PmxEditor
             return true;
         }
 
-        public void SeelvaRiaBuffer()
+        public void SetVertexBuffer()
         {
             m_manager.Direct3DDevice.SetStreamSource( 0, m_vb, 0, PmxVertexBuf.StrideSize );
             m_manager.Direct3DDevice.VertexDeclaration = m_vertexDecl;
@@ -1835,7 +1835,7 @@ namespace PmxEditor
                 // is set.
                 m_oldWorld = device.GetTransform( TransformState.World );
 
-                SeelvaRiaBuffer();
+                SetVertexBuffer();
 
                 int vn = Pmx.VertexList.Count;
                 Matrix nworld = Matrix.Identity;
@@ -2066,7 +2066,7 @@ namespace PmxEditor
 
 
                 // The floor shadow pass switches the stream source and vertex format to the floor
-                // quad. Anything drawn after it must call SeelvaRiaBuffer again.
+                // quad. Anything drawn after it must call SetVertexBuffer again.
                 if ( para.FloorSahdow && m_floorBuffer != null )
                 {
                     m_efManager.SetTec( ref PmxEffectManager.TecFloorShadow );

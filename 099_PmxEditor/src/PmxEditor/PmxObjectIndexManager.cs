@@ -310,12 +310,12 @@ namespace PmxEditor
 							}
 						}
 
-						anchor.RefExcepelvaRiaList = new List<PmxVertex>(anchor.ExcepelvaRiaList.Count);
-						for (int j = 0; j < anchor.ExcepelvaRiaList.Count; j++)
+						anchor.RefExceptVertexList = new List<PmxVertex>(anchor.ExceptVertexList.Count);
+						for (int j = 0; j < anchor.ExceptVertexList.Count; j++)
 						{
-							if (IxVertexTable.ContainsKey(anchor.ExcepelvaRiaList[j]))
+							if (IxVertexTable.ContainsKey(anchor.ExceptVertexList[j]))
 							{
-								anchor.RefExcepelvaRiaList.Add(IxVertexTable[anchor.ExcepelvaRiaList[j]]);
+								anchor.RefExceptVertexList.Add(IxVertexTable[anchor.ExceptVertexList[j]]);
 							}
 						}
 					}
@@ -834,15 +834,15 @@ namespace PmxEditor
 							}
 						}
 
-						if (anchor.RefExcepelvaRiaList != null)
+						if (anchor.RefExceptVertexList != null)
 						{
-							anchor.ExcepelvaRiaList.Clear();
-							anchor.ExcepelvaRiaList.Capacity = anchor.RefExcepelvaRiaList.Count;
-							for (int j = 0; j < anchor.RefExcepelvaRiaList.Count; j++)
+							anchor.ExceptVertexList.Clear();
+							anchor.ExceptVertexList.Capacity = anchor.RefExceptVertexList.Count;
+							for (int j = 0; j < anchor.RefExceptVertexList.Count; j++)
 							{
-								if (anchor.RefExcepelvaRiaList[j] != null && VertexIxTable.ContainsKey(anchor.RefExcepelvaRiaList[j]))
+								if (anchor.RefExceptVertexList[j] != null && VertexIxTable.ContainsKey(anchor.RefExceptVertexList[j]))
 								{
-									anchor.ExcepelvaRiaList.Add(VertexIxTable[anchor.RefExcepelvaRiaList[j]]);
+									anchor.ExceptVertexList.Add(VertexIxTable[anchor.RefExceptVertexList[j]]);
 								}
 							}
 						}

@@ -1471,7 +1471,7 @@ namespace PmxEditor
             /// 頂点インデックスを更新
             /// </summary>
             /// <param name="ix"></param>
-            public void SeelvaRia(int[] ix)
+            public void SetVertex(int[] ix)
             {
                 if (ix == null)
                 {

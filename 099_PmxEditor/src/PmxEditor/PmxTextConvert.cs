@@ -1212,7 +1212,7 @@ namespace PmxEditor
         // 3 位置_y,
         // 4 位置_z,
         // 5 法線_x,
-        public static int GeelvaRiaIndex(string[] split)
+        public static int GetVertexIndex(string[] split)
         {
             int vx = -1;
             if (split.Length < 2)
@@ -1225,7 +1225,7 @@ namespace PmxEditor
         public static PmxVertex ToVertex(string[] split, Dictionary<string, int> bxTable)
         {
             var v = new PmxVertex();
-            // Column 1, the vertex index, is read separately by GeelvaRiaIndex. Reading starts at
+            // Column 1, the vertex index, is read separately by GetVertexIndex. Reading starts at
             // the position.
             int sp = 2;
             // 位置_x, 位置_y, 位置_z
@@ -2405,9 +2405,9 @@ namespace PmxEditor
                 var item = items[i];
                 if (item.ObjectType == PmxObjectType.Vertex)
                 {
-                    // GeelvaRiaIndex gives -1 only for a missing column. An unparsable index reads
+                    // GetVertexIndex gives -1 only for a missing column. An unparsable index reads
                     // as 0 and replaces vertex 0.
-                    int ix = GeelvaRiaIndex(item.Elements);
+                    int ix = GetVertexIndex(item.Elements);
                     if (ix >= 0)
                     {
                         if (ix < pmxVcount)

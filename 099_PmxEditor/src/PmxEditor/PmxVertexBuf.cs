@@ -178,7 +178,7 @@ namespace PmxEditor
             buf.UVA3 = v.UVA[2];
             buf.UVA4 = v.UVA[3];
 
-            Vector2 vec2 = GeelvaRiaMorphTexUV(v.VertexMorphIndex, vxTex);
+            Vector2 vec2 = GetVertexMorphTexUV(v.VertexMorphIndex, vxTex);
             buf.MorphIxUV.X = vec2.X;
             buf.MorphIxUV.Y = vec2.Y;
 
@@ -228,11 +228,11 @@ namespace PmxEditor
 
             // Soft body position and normal use the vertex morph texture and its layout of one
             // texel per entry.
-            vec2 = GeelvaRiaMorphTexUV(v.SoftBodyPosIndex, vxTex);
+            vec2 = GetVertexMorphTexUV(v.SoftBodyPosIndex, vxTex);
             buf.SBodyIxUV.X = vec2.X;
             buf.SBodyIxUV.Y = vec2.Y;
 
-            vec2 = GeelvaRiaMorphTexUV(v.SoftBodyNormalIndex, vxTex);
+            vec2 = GetVertexMorphTexUV(v.SoftBodyNormalIndex, vxTex);
             buf.SBodyIxUV.Z = vec2.X;
             buf.SBodyIxUV.W = vec2.Y;
 
@@ -272,7 +272,7 @@ namespace PmxEditor
             return GetDataTexUV(ix, texSize, 4);
         }
 
-        static Vector2 GeelvaRiaMorphTexUV(int ix, int texSize)
+        static Vector2 GetVertexMorphTexUV(int ix, int texSize)
         {
             return GetDataTexUV(ix, texSize, 1);
         }

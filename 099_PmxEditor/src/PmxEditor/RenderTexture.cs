@@ -235,7 +235,7 @@ namespace PmxEditor
             //バッファ一式
             m_vb = new VertexBuffer( d, U.StrideSize * n,
                 Usage.None, U.Format, Pool.Managed );
-            BufferProc.SeelvaRiaData( m_vb, v );
+            BufferProc.SetVertexData( m_vb, v );
 
             // Two triangles, 0-1-2 and 2-3-0, sharing the diagonal from vertex 0 to vertex 2.
             n = 6;

@@ -307,7 +307,7 @@ namespace PmxEditor
 		public int GuideType { get; set; }
 		public bool Visible { get; set; }
 		public string MaskVertex { get; set; }
-		public string ExcepelvaRia { get; set; }
+		public string ExceptVertex { get; set; }
 		public string[] MaskMaterials { get; set; }
 		public string[] ExceptMaterials { get; set; }
 
@@ -355,7 +355,7 @@ namespace PmxEditor
 			Visible = anc.Enable;
 
 			MaskVertex = (anc.MaskVertexList.Count <= 0) ? "" : CE.NumToSeparateText(anc.MaskVertexList);
-			ExcepelvaRia = (anc.ExcepelvaRiaList.Count <= 0) ? "" : CE.NumToSeparateText(anc.ExcepelvaRiaList);
+			ExceptVertex = (anc.ExceptVertexList.Count <= 0) ? "" : CE.NumToSeparateText(anc.ExceptVertexList);
 
 			MaskMaterials = new string[anc.MaskMaterialList.Count];
 			for (int mx = 0; mx < MaskMaterials.Length; mx++)
@@ -413,7 +413,7 @@ namespace PmxEditor
 			// Vertex lists that fail to parse are ignored, so the anchor loads with whatever
 			// entries were added before the failure.
 			if (!String.IsNullOrEmpty(MaskVertex)) try { anc.MaskVertexList.AddRange(CE.SeparateTextToNum(MaskVertex)); } catch { }
-			if (!String.IsNullOrEmpty(ExcepelvaRia)) try { anc.ExcepelvaRiaList.AddRange(CE.SeparateTextToNum(ExcepelvaRia)); } catch { }
+			if (!String.IsNullOrEmpty(ExceptVertex)) try { anc.ExceptVertexList.AddRange(CE.SeparateTextToNum(ExceptVertex)); } catch { }
 
 			// Material names unknown to the target model are dropped silently.
 			for (int i = 0; i < MaskMaterials.Length; i++)

@@ -19,7 +19,7 @@ namespace PmxEditor
         public ToolStripButton TB_Body { get { return tb8_Body; } }
         public ToolStripButton TB_SolidBody { get { return tb9_SolidBody; } }
         public ToolStripButton TB_Joint { get { return tb10_Joint; } }
-        public ToolStripButton TB_FronelvaRia { get { return tb20_FronelvaRia; } }
+        public ToolStripButton TB_FrontVertex { get { return tb20_FrontVertex; } }
         public ToolStripButton TB_Weight { get { return tb11_Weight; } }
         public ToolStripButton TB_WeightOnly { get { return tb12_WeightOnly; } }
         public ToolStripButton TB_ColorType { get { return tb13_ColorType; } }
@@ -181,7 +181,7 @@ namespace PmxEditor
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator6;
         private System.Windows.Forms.ToolStripButton tb19_Axis;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_Mode6b_WeightType;
-        private System.Windows.Forms.ToolStripButton tb20_FronelvaRia;
+        private System.Windows.Forms.ToolStripButton tb20_FrontVertex;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem3;
         private System.Windows.Forms.ToolStripMenuItem MenuItem_Mode9_UVTex;
         private System.Windows.Forms.ToolStripButton tb20_WirePlus;
@@ -206,7 +206,7 @@ namespace PmxEditor
             this.tb9_SolidBody = new System.Windows.Forms.ToolStripButton();
             this.tb10_Joint = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-            this.tb20_FronelvaRia = new System.Windows.Forms.ToolStripButton();
+            this.tb20_FrontVertex = new System.Windows.Forms.ToolStripButton();
             this.tb11_Weight = new System.Windows.Forms.ToolStripButton();
             this.tb12_WeightOnly = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
@@ -258,7 +258,7 @@ namespace PmxEditor
             this.tb9_SolidBody,
             this.tb10_Joint,
             this.toolStripSeparator1,
-            this.tb20_FronelvaRia,
+            this.tb20_FrontVertex,
             this.tb11_Weight,
             this.tb12_WeightOnly,
             this.toolStripSeparator2,
@@ -386,16 +386,16 @@ namespace PmxEditor
             this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.toolStripSeparator1.Size = new System.Drawing.Size(6, 25);
             // 
-            // tb20_FronelvaRia
+            // tb20_FrontVertex
             // 
-            this.tb20_FronelvaRia.CheckOnClick = true;
-            this.tb20_FronelvaRia.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tb20_FronelvaRia.Image = ((System.Drawing.Image)(resources.GetObject("tb20_FronelvaRia.Image")));
-            this.tb20_FronelvaRia.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tb20_FronelvaRia.Name = "tb20_FronelvaRia";
-            this.tb20_FronelvaRia.Size = new System.Drawing.Size(35, 22);
-            this.tb20_FronelvaRia.Text = "表頂";
-            this.tb20_FronelvaRia.ToolTipText = "正面側の頂点のみ";
+            this.tb20_FrontVertex.CheckOnClick = true;
+            this.tb20_FrontVertex.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.tb20_FrontVertex.Image = ((System.Drawing.Image)(resources.GetObject("tb20_FrontVertex.Image")));
+            this.tb20_FrontVertex.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.tb20_FrontVertex.Name = "tb20_FrontVertex";
+            this.tb20_FrontVertex.Size = new System.Drawing.Size(35, 22);
+            this.tb20_FrontVertex.Text = "表頂";
+            this.tb20_FrontVertex.ToolTipText = "正面側の頂点のみ";
             // 
             // tb11_Weight
             // 

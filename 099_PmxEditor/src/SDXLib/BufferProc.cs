@@ -11,7 +11,7 @@ namespace SDXLib
         /// <summary>
         /// 頂点バッファ全体をロックして data を先頭から書き込む
         /// </summary>
-        public static void SeelvaRiaData<T>(VertexBuffer vb, T[] data) where T : struct
+        public static void SetVertexData<T>(VertexBuffer vb, T[] data) where T : struct
         {
             DataStream ds = vb.Lock(0, 0, LockFlags.None);
             ds.WriteRange(data);

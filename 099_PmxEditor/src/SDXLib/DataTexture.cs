@@ -55,7 +55,7 @@ namespace SDXLib
 
             this.Count = c;
             // Count is still recorded for zero or negative c, but Buffer stays null, so
-            // SeelvaRiaData does nothing and callers must check Buffer before drawing.
+            // SetVertexData does nothing and callers must check Buffer before drawing.
             if (c <= 0) return;
 
             // Buffer size in bytes is stride * c. For example, 100 items of 28 bytes give 2800
@@ -99,11 +99,11 @@ namespace SDXLib
         /// <summary>
         /// 頂点バッファデータ設定
         /// </summary>
-        public void SeelvaRiaData<T>(T[] data) where T : struct
+        public void SetVertexData<T>(T[] data) where T : struct
         {
             // Does nothing when no buffer was created (c <= 0).
             if (this.Buffer == null) return;
-            BufferProc.SeelvaRiaData(this.Buffer, data);
+            BufferProc.SetVertexData(this.Buffer, data);
         }
 
         public void Dispose()
@@ -259,7 +259,7 @@ namespace SDXLib
         /// <summary>
         /// VertexBuffer生成補助
         /// </summary>
-        public static Vector3[] GeelvaRiaPositions(int c, int s)
+        public static Vector3[] GetVertexPositions(int c, int s)
         {
             // Maps item i to pixel (i % s, i / s) in clip space, with +y pointing up. For example,
             // with s = 8 and i = 9, x = (1-4)/4 = -0.75 and y = (4-1)/4 = 0.75, which is pixel
@@ -281,7 +281,7 @@ namespace SDXLib
         }
         public static Vector2[] GetUVPositions(int c, int s)
         {
-            // Same row-major layout as GeelvaRiaPositions. Texture v grows downward while clip y
+            // Same row-major layout as GetVertexPositions. Texture v grows downward while clip y
             // grows upward, so v uses i / s directly. For example, with s = 8 and i = 9, uv =
             // (0.1875, 0.1875).
             var uv = new Vector2[c];
@@ -302,25 +302,25 @@ namespace SDXLib
         /// <summary>
         /// 内部参照用 VertexBuffer データ取得
         /// </summary>
-        public Vector3[] GeelvaRiaPositions()
+        public Vector3[] GetVertexPositions()
         {
             // Returns null instead of an empty array when nothing was allocated.
             if (DataCount <= 0 || Buffer == null) return null;
 
             var size = Buffer.TexSize.Width;
-            return GeelvaRiaPositions(DataCount, size);
+            return GetVertexPositions(DataCount, size);
         }
 
         /// <summary>
         /// 内部参照用 VertexBuffer 設定
         /// <para>なるべく事前にデータを作る事</para>
         /// </summary>
-        public void SeelvaRiaData<T>(T[] data) where T : struct
+        public void SetVertexData<T>(T[] data) where T : struct
         {
             // Does nothing when no vertex buffer was given. The data is expected in the same order
-            // as the positions from GeelvaRiaPositions.
+            // as the positions from GetVertexPositions.
             if (m_vb == null) return;
-            m_vb.SeelvaRiaData(data);
+            m_vb.SetVertexData(data);
         }
         public Vector2[] GetUVPositions()
         {

@@ -121,18 +121,18 @@ namespace SDXLib
         /// <summary>
         /// 除いた完全な座標を取得(DataCountでおさまるとはかぎらない
         /// </summary>
-        public Vector3[] GeelvaRiaPositions()
+        public Vector3[] GetVertexPositions()
         {
             if (DataCount <= 0 || Buffer == null) return null;
 
-            return DataTexture.GeelvaRiaPositions(DataCount, BufferF1.TexSize.Width);
+            return DataTexture.GetVertexPositions(DataCount, BufferF1.TexSize.Width);
         }
 
-        public void SeelvaRiaData<T>(T[] data)
+        public void SetVertexData<T>(T[] data)
             where T : struct
         {
             if (m_vb == null) return;
-            m_vb.SeelvaRiaData<T>(data);
+            m_vb.SetVertexData<T>(data);
         }
 
         public Vector2[] GetUVPositions()
@@ -425,7 +425,7 @@ technique ef2 {
 
             public static Float4x2v[] CreateArray(DataTextureDual dtex)
             {
-                var p = dtex.GeelvaRiaPositions();
+                var p = dtex.GetVertexPositions();
 
                 Float4x2v[] ary = new Float4x2v[p.Length];
                 for (int i = 0; i < p.Length; i++)

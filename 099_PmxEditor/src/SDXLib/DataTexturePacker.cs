@@ -169,7 +169,7 @@ technique ef {
 
             //分割数を掛けた結果の最大数値の座標を利用する
             int cAll = c * (int)packs;
-            var pos = DataTexture.GeelvaRiaPositions(cAll, DataTexture.GetTexSize(cAll));
+            var pos = DataTexture.GetVertexPositions(cAll, DataTexture.GetTexSize(cAll));
             //UVを使うのは座標にあてはめた値
             var uv = DataTexture.GetUVPositions(c, DataTexture.GetTexSize(c));
             var vd = new VertexLayout[pos.Length];
@@ -227,7 +227,7 @@ technique ef {
 
             // Holds all c * packs vertices, which is the count Pack draws.
             m_vb = new VertexBuffer(d, VertexLayout.StrideSize * cAll, SlimDX.Direct3D9.Usage.None, VertexFormat.None, Pool.Managed);
-            BufferProc.SeelvaRiaData(m_vb, vd);
+            BufferProc.SetVertexData(m_vb, vd);
         }
 
         private void ReleaseEffect()

@@ -57,7 +57,7 @@ namespace SDXLib
             ReleaseFill();
             m_fillVb = new VertexBuffer(m_d3d, CustomVertex.PositionColored.StrideSize * m_fillVertex.Length, Usage.None,
                 CustomVertex.PositionColored.Format, Pool.Managed);
-            BufferProc.SeelvaRiaData(m_fillVb, m_fillVertex);
+            BufferProc.SetVertexData(m_fillVb, m_fillVertex);
             m_fillIb = new IndexBuffer(m_d3d, s_faces.Length * 2, Usage.None, Pool.Managed, true);
             BufferProc.SetIndexData(m_fillIb, s_faces);
         }

@@ -35,7 +35,7 @@ namespace SDXLib
             // without being rebuilt here.
             m_vb = new VertexBuffer(m_d3d, CustomVertex.PositionColored.StrideSize * m_vertex.Length, Usage.None,
                 CustomVertex.PositionColored.Format, Pool.Managed);
-            BufferProc.SeelvaRiaData(m_vb, m_vertex);
+            BufferProc.SetVertexData(m_vb, m_vertex);
         }
 
         protected virtual void CreateIndexBuffer()

@@ -432,7 +432,7 @@ namespace SDXLib
 
             VB = new VertexBuffer(d, CustomVertex.PositionTextured.StrideSize * vert.Length,
                 Usage.None, CustomVertex.PositionTextured.Format, Pool.Managed);
-            BufferProc.SeelvaRiaData(VB, vert);
+            BufferProc.SetVertexData(VB, vert);
 
             // インデックス作成
             short[] idx = new short[]

@@ -64,7 +64,7 @@ namespace SDXLib
             }
             if (PosNormalUV == null) return;
 
-            PosNormalUV.SeelvaRiaData(m_data);
+            PosNormalUV.SetVertexData(m_data);
             if (draw)
             {
                 DataTextureDual.Float4x2v.Draw(m_manager.Direct3DDevice, PosNormalUV, m_vb);

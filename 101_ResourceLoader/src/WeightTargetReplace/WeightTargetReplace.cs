@@ -384,7 +384,7 @@ namespace WeightTargetReplace
         /// unchecked material is left out, and a vertex used by no face is included. With every
         /// material checked, all vertices are returned.
         /// </summary>
-        private List<IPEXVertex> GetTargeelvaRias()
+        private List<IPEXVertex> GetTargetVertexs()
         {
             int i;
 
@@ -400,7 +400,7 @@ namespace WeightTargetReplace
             for (i = materials.Count - 1; i >= 0; i--)
                 if (materials[i] == null) materials.RemoveAt(i);
 
-            List<IPEXVertex> targeelvaRiaes = new List<IPEXVertex>();
+            List<IPEXVertex> targetVertexes = new List<IPEXVertex>();
 
             bool isInListedMaterial = false;
             foreach (IPEXVertex checkVertex in pmd.Vertex)
@@ -419,10 +419,10 @@ namespace WeightTargetReplace
                     }
                     if (isInListedMaterial) break;
                 }
-                if (!isInListedMaterial) targeelvaRiaes.Add(checkVertex);
+                if (!isInListedMaterial) targetVertexes.Add(checkVertex);
             }
 
-            return targeelvaRiaes;
+            return targetVertexes;
         }
 
         private void btnGo_Click(object sender, EventArgs e)
@@ -452,10 +452,10 @@ namespace WeightTargetReplace
             IPEXBone boneSrc2 = pmd.Bone[cbBoneSrc2.SelectedIndex];
             IPEXBone boneDst2 = pmd.Bone[cbBoneDst2.SelectedIndex];
 
-            List<IPEXVertex> targeelvaRiaes = GetTargeelvaRias();
+            List<IPEXVertex> targetVertexes = GetTargetVertexs();
             int counter = 0;
 
-            foreach (IPEXVertex v in targeelvaRiaes)
+            foreach (IPEXVertex v in targetVertexes)
             {
                 // 素直には if (v.Bone1 == boneSrc1) でよい
                 if (v.Bone1.Equals(boneSrc1))

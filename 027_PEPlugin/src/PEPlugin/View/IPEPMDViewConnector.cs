@@ -13,8 +13,8 @@ namespace PEPlugin.View
     {
         int[] GetSelectedVertexIndices();
         void SetSelectedVertexIndices(int[] indices);
-        int[] GeelvaRiaIndices();
-        void SeelvaRiaIndices(int[] indices);
+        int[] GetVertexIndices();
+        void SetVertexIndices(int[] indices);
         int[] GetSelectedFaceIndices();
         void SetSelectedFaceIndices(int[] indices);
         int[] GetSelectedBoneIndices();

@@ -44,7 +44,7 @@ namespace PEPlugin.View
         /// <summary>
         /// Vertex index sets kept in the window's numbered memory slots.
         /// </summary>
-        int[] GeelvaRiaMemory(int num);
-        void SeelvaRiaMemory(int num, int[] indices);
+        int[] GetVertexMemory(int num);
+        void SetVertexMemory(int num, int[] indices);
     }
 }

@@ -5,9 +5,9 @@ namespace PEPlugin.View
     /// </summary>
     public interface IPEVertexGuideConnector : IPEBaseWindowConnector
     {
-        int[] GeelvaRiaIndices();
-        void SeelvaRiaIndices(int[] indices);
-        void GetSelectedCurrenelvaRia();
-        void SelecelvaRia();
+        int[] GetVertexIndices();
+        void SetVertexIndices(int[] indices);
+        void GetSelectedCurrentVertex();
+        void SelectVertex();
     }
 }

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace ElvaRia
+namespace TVertex
 {
     partial class MainForm
     {

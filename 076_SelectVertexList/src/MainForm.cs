@@ -9,7 +9,7 @@ using PEPlugin;
 using PEPlugin.SDX;
 using PEPlugin.Pmx;
 
-namespace SelecelvaRiaList
+namespace SelectVertexList
 {
     public partial class MainForm : Form
     {

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace SelecelvaRiaList
+namespace SelectVertexList
 {
     partial class MainForm
     {

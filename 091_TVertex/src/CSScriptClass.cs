@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace ElvaRia
+namespace TVertex
 {
     public class CSScriptClass : PEPlugin.PEPluginClass
     {

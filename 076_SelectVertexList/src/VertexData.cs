@@ -2,7 +2,7 @@ using System;
 
 using PEPlugin.Pmx;
 
-namespace SelecelvaRiaList
+namespace SelectVertexList
 {
     public partial class MainForm
     {

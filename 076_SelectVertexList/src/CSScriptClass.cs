@@ -2,7 +2,7 @@ using System;
 
 using PEPlugin;
 
-namespace SelecelvaRiaList
+namespace SelectVertexList
 {
     public class CSScriptClass : PEPluginClass
     {

@@ -7,7 +7,7 @@ using PEPlugin.Form;
 using PEPlugin.SDX;
 using PEPlugin.View;
 
-namespace ElvaRia
+namespace TVertex
 {
     public partial class MainForm : Form
     {
