@@ -898,7 +898,7 @@ namespace PmxEditor
             this.lstBody.Location = new System.Drawing.Point(10, 30);
             this.lstBody.Name = "lstBody";
             this.lstBody.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
-            this.lstBody.Size = new System.Drawing.Size(160, UndoCutDownCount);
+            this.lstBody.Size = new System.Drawing.Size(160, 256);
             this.lstBody.TabIndex = 2;
             this.contextBody.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.CMenuItem_Body_Add,

@@ -300,7 +300,7 @@ namespace PmxEditor {
             this.lstMaterial.Location = new System.Drawing.Point(10, 30);
             this.lstMaterial.Name = "lstMaterial";
             this.lstMaterial.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
-            this.lstMaterial.Size = new System.Drawing.Size(160, UndoCutDownCount);
+            this.lstMaterial.Size = new System.Drawing.Size(160, 256);
             this.lstMaterial.TabIndex = 2;
             //
             // contextMaterial
@@ -1260,7 +1260,7 @@ namespace PmxEditor {
             // txtBone_AppendParent
             //
             this.txtBone_AppendParent.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.txtBone_AppendParent.Location = new System.Drawing.Point(UndoCutDownCount, 205);
+            this.txtBone_AppendParent.Location = new System.Drawing.Point(256, 205);
             this.txtBone_AppendParent.Name = "txtBone_AppendParent";
             this.txtBone_AppendParent.Size = new System.Drawing.Size(43, 19);
             this.txtBone_AppendParent.TabIndex = 31;

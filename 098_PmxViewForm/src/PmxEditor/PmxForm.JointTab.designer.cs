@@ -846,7 +846,7 @@ namespace PmxEditor
             this.lstJoint.Location = new System.Drawing.Point(10, 30);
             this.lstJoint.Name = "lstJoint";
             this.lstJoint.SelectionMode = SelectionMode.MultiExtended;
-            this.lstJoint.Size = new System.Drawing.Size(160, UndoCutDownCount);
+            this.lstJoint.Size = new System.Drawing.Size(160, 256);
             this.lstJoint.TabIndex = 2;
             // 
             // contextJoint

@@ -198,7 +198,7 @@ namespace PmxEditor
             this.lstBone.Location = new System.Drawing.Point(10, 30);
             this.lstBone.Name = "lstBone";
             this.lstBone.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
-            this.lstBone.Size = new System.Drawing.Size(160, UndoCutDownCount);
+            this.lstBone.Size = new System.Drawing.Size(160, 256);
             this.lstBone.TabIndex = 2;
             this.contextBone.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.CMenuItem_Bone_AddNode,
@@ -762,7 +762,7 @@ namespace PmxEditor
             this.lstMorph.Location = new System.Drawing.Point(10, 30);
             this.lstMorph.Name = "lstMorph";
             this.lstMorph.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
-            this.lstMorph.Size = new System.Drawing.Size(160, UndoCutDownCount);
+            this.lstMorph.Size = new System.Drawing.Size(160, 256);
             this.lstMorph.TabIndex = 2;
             this.contextMorph.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.CMenuItem_Morph_Cerate,

@@ -526,7 +526,7 @@ namespace PmxEditor {
 			this.lstSoftBody.Location = new System.Drawing.Point(10, 30);
 			this.lstSoftBody.Name = "lstSoftBody";
 			this.lstSoftBody.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
-			this.lstSoftBody.Size = new System.Drawing.Size(160, UndoCutDownCount);
+			this.lstSoftBody.Size = new System.Drawing.Size(160, 256);
 			this.lstSoftBody.TabIndex = 2;
 			// 
 			// contextSoftBody
