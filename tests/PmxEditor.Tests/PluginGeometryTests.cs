@@ -5,18 +5,18 @@ using PEPlugin.Form;
 using PmxLib;
 using SlimDX;
 using Xunit;
-using static PmxEditor.Tests.Plugins15Tests;
-using static PmxEditor.Tests.Plugins17Tests;
+using static PmxEditor.Tests.BonePluginTests;
+using static PmxEditor.Tests.VertexPluginTests;
 
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 28, slips in the first-commit plugins (items 4–7), each plugin found in a _plugin
+    /// Plugin edits of panels, bone tails, joint angles and vertex normals, each plugin found in a _plugin
     /// folder and run from its menu item.
     /// </summary>
-    public class Plugins28Tests
+    public class PluginGeometryTests
     {
-        static Plugins28Tests()
+        static PluginGeometryTests()
         {
             ProgramStart.Unlock();
         }

@@ -11,17 +11,17 @@ using Xunit;
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 15, the bone plugins: each found in a _plugin folder, listed under its option text and
+    /// The bone plugins: each found in a _plugin folder, listed under its option text and
     /// run from that menu item against a humanoid model.
     /// </summary>
-    public class Plugins15Tests
+    public class BonePluginTests
     {
-        static Plugins15Tests()
+        static BonePluginTests()
         {
             ProgramStart.Unlock();
         }
 
-        #region helpers (also used by Plugins13, 14, 16, 17, 19 and 20)
+        #region helpers (also used by the other plugin tests)
         /// <summary>
         /// Finds the DLL (and the libs) in a new _plugin folder, lists it on a menu and clicks the
         /// item with its option text. Returns the text of each message shown (answered with answer).

@@ -7,20 +7,20 @@ using PEPlugin.Form;
 using PmxLib;
 using SlimDX;
 using Xunit;
-using static PmxEditor.Tests.Plugins15Tests;
+using static PmxEditor.Tests.BonePluginTests;
 
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 14: the joint, body and vertex plugins on the shared Lib (092's, 080's and 056's),
+    /// The joint, body and vertex plugins on the shared Lib (092's, 080's and 056's),
     /// each found in a _plugin folder, listed under its option text and run from the menu.
     /// </summary>
-    public class Plugins14Tests
+    public class JointBodyPluginTests
     {
         const string Lib092 = "092_UnvisibleMaterialMorph.dll";
         const float Pi = (float)Math.PI;
 
-        static Plugins14Tests()
+        static JointBodyPluginTests()
         {
             ProgramStart.Unlock();
         }

@@ -15,18 +15,18 @@ using PmxLib;
 using PXCPlugin;
 using SlimDX;
 using Xunit;
-using static PmxEditor.Tests.Plugins15Tests;
+using static PmxEditor.Tests.BonePluginTests;
 
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 19: the view, window and other plugins, each found in a _plugin folder, listed on
+    /// The view, window and other plugins, each found in a _plugin folder, listed on
     /// the menu under its option text and run from there against a model through the editor's
     /// classes. (051_ClearEnglishName's job is PluginHostTests' first test.)
     /// </summary>
-    public class Plugins19Tests
+    public class ViewPluginTests
     {
-        static Plugins19Tests()
+        static ViewPluginTests()
         {
             ProgramStart.Unlock();
         }
@@ -91,7 +91,7 @@ namespace PmxEditor.Tests
         /// <summary>Runs the plugin from its menu item; returns the texts of the messages it showed.</summary>
         static List<string> Run(PluginHostTestEditor ed, string dll, string menu, DialogResult answer = DialogResult.OK)
         {
-            return Plugins15Tests.Run(ed, Dll(dll), menu, answer);
+            return BonePluginTests.Run(ed, Dll(dll), menu, answer);
         }
 
         /// <summary>
@@ -293,22 +293,22 @@ namespace PmxEditor.Tests
             var pm = StartWindowSetting(ed, out view);
             SetLayout(ed, view, 3);
             string saved = Layout(ed, view);
-            Assert.Empty(Plugins17Tests.Click(pm, "[View] ウィンドウ位置･サイズ設定選択"));
+            Assert.Empty(VertexPluginTests.Click(pm, "[View] ウィンドウ位置･サイズ設定選択"));
             var form = OpenForm("SelectWindowSetting.MainForm");
             try
             {
                 Control<TextBox>(form, "SettingName2").Text = "作業用";
-                Assert.Empty(Plugins15Tests.Messages(() => Control<Button>(form, "SaveWindowSetting2").PerformClick()));
+                Assert.Empty(BonePluginTests.Messages(() => Control<Button>(form, "SaveWindowSetting2").PerformClick()));
                 SetLayout(ed, view, 8);
                 Assert.NotEqual(saved, Layout(ed, view));
 
-                Assert.Empty(Plugins15Tests.Messages(() => Control<Button>(form, "ApplySetting2").PerformClick()));
+                Assert.Empty(BonePluginTests.Messages(() => Control<Button>(form, "ApplySetting2").PerformClick()));
                 Assert.Equal(saved, Layout(ed, view));
 
                 // A slot never saved has no file: its apply says so and changes nothing.
                 SetLayout(ed, view, 8);
                 Assert.Equal(new[] { "設定を正常に読み込みできませんでした。" },
-                    Plugins15Tests.Messages(() => Control<Button>(form, "ApplySetting3").PerformClick()));
+                    BonePluginTests.Messages(() => Control<Button>(form, "ApplySetting3").PerformClick()));
                 Assert.NotEqual(saved, Layout(ed, view));
             }
             finally
@@ -377,7 +377,7 @@ namespace PmxEditor.Tests
             try
             {
                 var grid = Control<DataGridView>(form, "MaterialList");
-                var texts = Plugins15Tests.Messages(() => grid["Sphere", 1].Value = "new.spa");
+                var texts = BonePluginTests.Messages(() => grid["Sphere", 1].Value = "new.spa");
                 Assert.Single(texts);
                 Assert.EndsWith("gone.spa は存在しません。", texts[0]);
             }
@@ -435,11 +435,11 @@ namespace PmxEditor.Tests
         public void PhysicsSeparationCancelledLeavesTheModel()
         {
             var ed = new PluginHostTestEditor(Model());
-            string before = Plugins15Tests.Dump(ed.Model);
+            string before = BonePluginTests.Dump(ed.Model);
 
             Assert.Single(Run(ed, "040_PECSScriptPlugin", "物理分離", DialogResult.Cancel));
 
-            Assert.Equal(before, Plugins15Tests.Dump(ed.Model));
+            Assert.Equal(before, BonePluginTests.Dump(ed.Model));
         }
 
         [Fact]
@@ -495,7 +495,7 @@ namespace PmxEditor.Tests
         public void ExecGCCollectsOnlyOnYesAndOtherwiseSaysItDidNot(DialogResult answer, int collections)
         {
             var ed = new PluginHostTestEditor(Model());
-            string before = Plugins15Tests.Dump(ed.Model);
+            string before = BonePluginTests.Dump(ed.Model);
             int count = GC.CollectionCount(GC.MaxGeneration);
 
             var texts = Run(ed, "060_ExecGC", "[ETC] ガベージコレクション実行", answer);
@@ -503,7 +503,7 @@ namespace PmxEditor.Tests
             Assert.Equal("GCを実行します。モデルは別名で保存しましたか", texts[0]);
             Assert.Equal(collections == 1 ? new string[0] : new[] { "GCは実行しません。" }, texts.Skip(1));
             Assert.True(GC.CollectionCount(GC.MaxGeneration) >= count + collections);
-            Assert.Equal(before, Plugins15Tests.Dump(ed.Model));
+            Assert.Equal(before, BonePluginTests.Dump(ed.Model));
         }
     }
 }

@@ -10,10 +10,10 @@ using Xunit;
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 13: the bone plugins that use the shared Lib (092's; 083's for 083 itself and 090),
+    /// The bone plugins that use the shared Lib (092's; 083's for 083 itself and 090),
     /// found in a _plugin folder and run from the menu against a model.
     /// </summary>
-    public class Plugins13Tests
+    public class BoneLibPluginTests
     {
         const string Lib092 = "092_UnvisibleMaterialMorph.dll";
         const string Lib083 = "083_SetUpArm.dll";
@@ -37,7 +37,7 @@ namespace PmxEditor.Tests
 
         static readonly string[] Fingers = { "親指０", "親指１", "親指２", "人指１", "人指２", "人指３", "中指１", "中指２", "中指３", "薬指１", "薬指２", "薬指３", "小指１", "小指２", "小指３" };
 
-        static Plugins13Tests()
+        static BoneLibPluginTests()
         {
             ProgramStart.Unlock();
         }

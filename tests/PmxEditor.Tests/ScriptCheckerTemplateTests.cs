@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
-using static PmxEditor.Tests.Plugins15Tests;
+using static PmxEditor.Tests.BonePluginTests;
 
 namespace PmxEditor.Tests
 {
@@ -11,9 +11,9 @@ namespace PmxEditor.Tests
     /// commented lines return results with Filter 0, 1 and 2. Uncommented and saved as a plugin
     /// DLL, the checker's results show under the state view's ○, △ and × boxes.
     /// </summary>
-    public class Plugins28CheckerTests
+    public class ScriptCheckerTemplateTests
     {
-        static Plugins28CheckerTests()
+        static ScriptCheckerTemplateTests()
         {
             ProgramStart.Unlock();
         }
@@ -26,14 +26,14 @@ namespace PmxEditor.Tests
             var pm = PluginHostTests.StartManager(ed, folder);
             try
             {
-                var form = Plugins20Tests.OpenWindow(pm);
+                var form = ScriptPluginTests.OpenWindow(pm);
                 var menu = (MenuStrip)Control<Control>(form, "menuStrip1");
                 var items = menu.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()).ToList();
 
                 Assert.Equal(new[] { "確認" }, PluginHostTests.AnswerDialogs(() => items.Single(i => i.Name == "MenuItem_New_Checker").PerformClick(), DialogResult.Yes));
                 var code = Control<TextBox>(form, "txtFullCode");
                 code.Text = code.Text.Replace("// yield return", "yield return");
-                var dialogs = Plugins20Tests.SaveAs(() => items.Single(i => i.Name == "MenuItem_GeneratePlugin").PerformClick(), "checker.dll");
+                var dialogs = ScriptPluginTests.SaveAs(() => items.Single(i => i.Name == "MenuItem_GeneratePlugin").PerformClick(), "checker.dll");
                 Assert.Equal("結果", dialogs.Last());
                 Assert.True(File.Exists(Path.Combine(folder, "checker.dll")));
             }

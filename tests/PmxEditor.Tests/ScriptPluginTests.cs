@@ -4,21 +4,21 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
-using static PmxEditor.Tests.Plugins15Tests;
+using static PmxEditor.Tests.BonePluginTests;
 
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 20: the C# script plugin (001). Its menu item opens the script window, where a script
+    /// The C# script plugin (001). Its menu item opens the script window, where a script
     /// is compiled by the platform's C# compiler and run with the host's run args against the
     /// model, or saved as a plugin DLL that the plugin manager then finds and runs.
     /// </summary>
-    public class Plugins20Tests
+    public class ScriptPluginTests
     {
         const string Dll = "001_PESystemPluginCSScript.dll";
         const string Menu = "C#スクリプト(&S)";
 
-        static Plugins20Tests()
+        static ScriptPluginTests()
         {
             ProgramStart.Unlock();
         }

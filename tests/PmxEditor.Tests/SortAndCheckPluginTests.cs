@@ -13,15 +13,15 @@ using Xunit;
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 18: the sorting, sort-file, check, chunk-export and OBJ plugins, each found in a
+    /// The sorting, sort-file, check, chunk-export and OBJ plugins, each found in a
     /// _plugin folder and run from its menu entry (or the import/export tables) against a model
     /// saved in a folder of its own, beside which they read and write their text files.
     /// </summary>
-    public class Plugins18Tests
+    public class SortAndCheckPluginTests
     {
         static readonly Encoding Sjis = Encoding.GetEncoding("Shift_JIS");
 
-        static Plugins18Tests()
+        static SortAndCheckPluginTests()
         {
             ProgramStart.Unlock();
         }
@@ -57,7 +57,7 @@ namespace PmxEditor.Tests
             j.BodyB = -1;
             pmx.JointList.Add(j);
 
-            string dir = Path.Combine(Path.GetTempPath(), "Plugins18Tests_" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "SortAndCheckPluginTests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string path = Path.Combine(dir, "model.pmx");
             pmx.ToFile(path);
@@ -70,9 +70,9 @@ namespace PmxEditor.Tests
         }
 
         static List<string> Run(PluginHostTestEditor ed, string dll, string menu, DialogResult answer = DialogResult.OK,
-            Plugins17Tests.Recorder<IPEViewSettingConnector> setting = null)
+            VertexPluginTests.Recorder<IPEViewSettingConnector> setting = null)
         {
-            return Plugins17Tests.Click(Plugins17Tests.Start(ed, dll, setting), menu, answer);
+            return VertexPluginTests.Click(VertexPluginTests.Start(ed, dll, setting), menu, answer);
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace PmxEditor.Tests
         static List<string> RunOpening(PluginHostTestEditor ed, string dll, string menu)
         {
             var root = new ToolStripMenuItem("Plugin");
-            Plugins17Tests.Start(ed, dll).RegisterMenu(root);
+            VertexPluginTests.Start(ed, dll).RegisterMenu(root);
             var item = root.DropDownItems.Cast<ToolStripItem>().Single();
             Assert.Equal(menu, item.Text);
             var captions = new List<string>();
@@ -210,7 +210,7 @@ namespace PmxEditor.Tests
         public void CheckErrorBodyListsAndSelectsTheBodiesNoJointJoinsShowingOnlyBodies()
         {
             var ed = SortModel();
-            var setting = new Plugins17Tests.Recorder<IPEViewSettingConnector>();
+            var setting = new VertexPluginTests.Recorder<IPEViewSettingConnector>();
 
             Assert.Equal(new[] { "" }, Run(ed, "048_CheckErrorBody.dll", "[BODY] 不正剛体のリストアップ", setting: setting));
 
@@ -223,7 +223,7 @@ namespace PmxEditor.Tests
         public void CheckErrorJointListsAndSelectsTheJointsMissingABodyShowingOnlyJoints()
         {
             var ed = SortModel();
-            var setting = new Plugins17Tests.Recorder<IPEViewSettingConnector>();
+            var setting = new VertexPluginTests.Recorder<IPEViewSettingConnector>();
 
             Assert.Equal(new[] { "" }, Run(ed, "049_CheckErrorJoint.dll", "[JOINT] 不正ジョイントのリストアップ", setting: setting));
 

@@ -6,17 +6,17 @@ using System.Windows.Forms;
 using PmxLib;
 using SlimDX;
 using Xunit;
-using static PmxEditor.Tests.Plugins15Tests;
+using static PmxEditor.Tests.BonePluginTests;
 
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 28, PMD side of the plugin API: bones written back through the PMD connector keep
+    /// The PMD side of the plugin API: bones written back through the PMD connector keep
     /// their tails, and IK-link and IK-target bones name the IK bone that lists them.
     /// </summary>
-    public class Plugins28PmdTests
+    public class PmdConnectorTests
     {
-        static Plugins28PmdTests()
+        static PmdConnectorTests()
         {
             ProgramStart.Unlock();
         }
@@ -41,7 +41,7 @@ namespace PmxEditor.Tests
             string before = tails();
             var ed = new PluginHostTestEditor(pmx);
 
-            Assert.Empty(Plugins17Tests.Click(Plugins17Tests.Start(ed, "101_ResourceLoader.dll"), "权重对象骨骼置换"));
+            Assert.Empty(VertexPluginTests.Click(VertexPluginTests.Start(ed, "101_ResourceLoader.dll"), "权重对象骨骼置换"));
             var form = OpenForm("WeightTargetReplace.Form1");
             try
             {
@@ -69,13 +69,13 @@ namespace PmxEditor.Tests
             ik.IK.LinkList.Add(new PmxIK.IKLink() { Bone = 2 });
             ik.IK.LinkList.Add(new PmxIK.IKLink() { Bone = 1 });
             pmx.BoneList.Add(ik);
-            string dir = Path.Combine(Path.GetTempPath(), "Plugins28PmdTests_" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "PmdConnectorTests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string path = Path.Combine(dir, "model.pmx");
             pmx.ToFile(path);
             var ed = new PluginHostTestEditor(new PmxS(path));
 
-            Assert.Equal(new[] { "" }, Plugins17Tests.Click(Plugins17Tests.Start(ed, "061_ExportPMXChunk.dll"),
+            Assert.Equal(new[] { "" }, VertexPluginTests.Click(VertexPluginTests.Start(ed, "061_ExportPMXChunk.dll"),
                 "[PMX] ExportPMX用Chunk文字列ファイルの出力"));
 
             string text = File.ReadAllText(path + ".default.txt", Encoding.GetEncoding("Shift_JIS"));

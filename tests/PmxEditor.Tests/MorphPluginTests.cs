@@ -7,23 +7,23 @@ using PEPlugin.Form;
 using PmxLib;
 using SlimDX;
 using Xunit;
-using static PmxEditor.Tests.Plugins15Tests;
+using static PmxEditor.Tests.BonePluginTests;
 
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 16, the morph plugins: each found in a _plugin folder, listed under its option text
+    /// The morph plugins: each found in a _plugin folder, listed under its option text
     /// and run from that menu item (or its form) against a model with several morphs.
     /// </summary>
-    public class Plugins16Tests
+    public class MorphPluginTests
     {
-        static Plugins16Tests()
+        static MorphPluginTests()
         {
             ProgramStart.Unlock();
         }
 
         /// <summary>
-        /// The humanoid of Plugins15Tests with vertices 0–3 at (-1,0,0), (1,1,0), (2,-1,1),
+        /// The humanoid of BonePluginTests with vertices 0–3 at (-1,0,0), (1,1,0), (2,-1,1),
         /// (-2,2,-1); a second material "face" on vertices 4, 5 (shared with "body") and 6; morphs
         /// vmA (vertex: 0,1,2), vmB (vertex: 1,3), bm (bone 左腕), gm (group: vmA 0.5) on panels
         /// 1–4, all in the expression frame.

@@ -9,10 +9,10 @@ using Xunit;
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 12: the morph and expression-frame plugins that use the shared Lib (092's, 083's for
+    /// The morph and expression-frame plugins that use the shared Lib (092's, 083's for
     /// 037; 017 has its own), found in a _plugin folder and run from the menu against a model.
     /// </summary>
-    public class Plugins12Tests
+    public class MorphLibPluginTests
     {
         const string Lib092 = "092_UnvisibleMaterialMorph.dll";
         const string Lib083 = "083_SetUpArm.dll";
@@ -34,7 +34,7 @@ namespace PmxEditor.Tests
             new[] { "094_VertexMorph2Bonemorph.dll", "[MORPH] 頂点モーフをボーンモーフへ変換" },
         };
 
-        static Plugins12Tests()
+        static MorphLibPluginTests()
         {
             ProgramStart.Unlock();
         }

@@ -11,18 +11,18 @@ using PmxLib;
 using PXCPlugin;
 using SlimDX;
 using Xunit;
-using static PmxEditor.Tests.Plugins15Tests;
+using static PmxEditor.Tests.BonePluginTests;
 
 namespace PmxEditor.Tests
 {
     /// <summary>
-    /// Issue 17: the vertex, face and selection plugins, each found in a _plugin folder, listed on
+    /// The vertex, face and selection plugins, each found in a _plugin folder, listed on
     /// the menu under its option text and run from there against a model through the editor's
     /// classes.
     /// </summary>
-    public class Plugins17Tests
+    public class VertexPluginTests
     {
-        static Plugins17Tests()
+        static VertexPluginTests()
         {
             ProgramStart.Unlock();
         }
