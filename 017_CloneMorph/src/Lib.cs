@@ -1327,7 +1327,7 @@ namespace CloneMorph
                     IPXNode NewFrame = PMX.Node[i];
                     IPXBoneNodeItem NewBone = PEStaticBuilder.Pmx.BoneNodeItem();
                     NewBone.Bone = Bone;
-                    NewFrame.Items.Insert(GetBoneFrameItemIndex(Frame, TargetBone.Name),NewBone);
+                    NewFrame.Items.Insert(Math.Max(GetBoneFrameItemIndex(Frame, TargetBone.Name), 0),NewBone);
                 }
             }
             else

@@ -556,11 +556,11 @@ namespace CreateJoint
             IPXBone Bone = PMX.Bone[i];
             IPXBone newBone = (IPXBone)((System.ICloneable)Bone).Clone();
             PEPlugin.SDX.V3 p = Bone.Position;
-            PEPlugin.SDX.V3 o = PMX.Bone[i].ToOffset;
+            PEPlugin.SDX.V3 o = Bone.ToBone != null ? Bone.ToBone.Position - p : PMX.Bone[i].ToOffset;
             newBone.Name = TargetBoneName;
             newBone.Parent = Bone;
-            // The new bone is placed at the source bone's tail, which is position plus ToOffset.
-            // With a bone tail the offset is zero, so it lands on the source bone.
+            // The new bone is placed at the source bone's tail: position plus ToOffset, or the
+            // tail bone's position when the source bone points at one.
             newBone.Position.X = p.X + o.X;
             newBone.Position.Y = p.Y + o.Y;
             newBone.Position.Z = p.Z + o.Z;
@@ -982,9 +982,9 @@ namespace CreateJoint
                     IPXNode n = PMX.Node[i];
                     IPXBoneNodeItem bName = PEStaticBuilder.Pmx.BoneNodeItem();
                     bName.Bone = Bone;
-                    // The new item goes before the target's item. The target must already be in
-                    // this frame, or the index is -1.
-                    n.Items.Insert(GetBoneFrameItemIndex(Frame,TargetBone.Name),(IPXNodeItem)bName);
+                    // The new item goes before the target's item. If the target is not in the
+                    // frame the index is -1, and the item goes to the front, as in the lower insert.
+                    n.Items.Insert(Math.Max(GetBoneFrameItemIndex(Frame,TargetBone.Name),0),(IPXNodeItem)bName);
                 }
             } else {
                 MessageBox.Show(Frame + "が存在しません。");

@@ -4217,7 +4217,7 @@ namespace SetJointRotationB
 					IPXNode node = PMX.Node[iD1];
 					IPXBoneNodeItem bone = PEStaticBuilder.Pmx.BoneNodeItem();
 					bone.Bone = Bone;
-					node.Items.Insert( GetBoneFrameItemIndex( Frame, TargetBone.Name ), bone );
+					node.Items.Insert( Math.Max( GetBoneFrameItemIndex( Frame, TargetBone.Name ), 0 ), bone );
 				}
 			}
 			else

@@ -2104,8 +2104,8 @@ namespace SetUpArm
                     var wBoneNodeItem = PEPlugin.PEStaticBuilder.Pmx.BoneNodeItem();
                     wBoneNodeItem.Bone = Bone;
                     // When the target bone is not in the frame, GetBoneFrameItemIndex returns -1
-                    // and Insert throws.
-                    wBoneNode.Items.Insert(GetBoneFrameItemIndex(Frame, TargetBone.Name), wBoneNodeItem);
+                    // and the item goes to the front.
+                    wBoneNode.Items.Insert(Math.Max(GetBoneFrameItemIndex(Frame, TargetBone.Name), 0), wBoneNodeItem);
                 }
             }
             else

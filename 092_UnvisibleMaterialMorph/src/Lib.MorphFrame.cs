@@ -367,7 +367,7 @@ namespace UnvisibleMaterialMorph
                     IPXNode Node = PMX.Node[FrameIndex];
                     IPXBoneNodeItem NodeItem = PEStaticBuilder.Pmx.BoneNodeItem();
                     NodeItem.Bone = Bone;
-                    Node.Items.Insert(GetBoneFrameItemIndex(Frame, TargetBone.Name), NodeItem);
+                    Node.Items.Insert(Math.Max(GetBoneFrameItemIndex(Frame, TargetBone.Name), 0), NodeItem);
                 }
             }
             else

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using PEPlugin.Form;
@@ -33,6 +35,17 @@ namespace PmxEditor.Tests
             pm.RegisterMenu(root);
             var item = Items(root).Single(i => i.Text == menu);
             return Messages(() => item.PerformClick(), answer);
+        }
+
+        /// <summary>
+        /// A plugin's Lib, made as its run makes it: with the run arguments and the host that the
+        /// plugin manager hands on.
+        /// </summary>
+        internal static dynamic PluginLib(PluginHostTestEditor ed, string dll, string type)
+        {
+            var pm = PluginHostTests.StartManager(ed, PluginHostTests.PluginFolder());
+            var asm = Assembly.LoadFrom(Path.Combine(PluginHostTests.InstalledPluginFolder(), dll));
+            return Activator.CreateInstance(asm.GetType(type), new PEPlugin.PERunArgs(false, asm.Location, pm.Host));
         }
 
         static IEnumerable<ToolStripItem> Items(ToolStripMenuItem m)

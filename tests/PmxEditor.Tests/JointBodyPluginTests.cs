@@ -177,6 +177,29 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void CreateJointLibPutsATargetBoneAtTheTailBoneOfItsSource()
+        {
+            var lib = PluginLib(new PluginHostTestEditor(Model()), "056_CreateJoint.dll", "CreateJoint.Lib");
+
+            PEPlugin.Pmx.IPXBone target = lib.CreateTargetBone("B", "B先");
+
+            Assert.Equal(new Vector3(1, 2, 1), new Vector3(target.Position.X, target.Position.Y, target.Position.Z));
+        }
+
+        [Fact]
+        public void CreateJointLibInsertsAboveABoneOutsideTheFrameAtTheFront()
+        {
+            var ed = new PluginHostTestEditor(PluginHostTests.BuildModel());
+            var lib = PluginLib(ed, "056_CreateJoint.dll", "CreateJoint.Lib");
+
+            PEPlugin.Pmx.IPXPmx pmx = lib.PMX;
+            lib.UpperInsertBoneFrameItem("frame", pmx.Bone[0], pmx.Bone[1]);
+            lib.Update();
+
+            Assert.Equal(new[] { 0, 2, 3 }, ed.Model.NodeList.Single(n => n.Name == "frame").ElementList.Select(e => e.Index));
+        }
+
+        [Fact]
         public void RotateJointTurnsEachSelectedJointToTheMeanOfItsBodiesAngles()
         {
             var ed = new PluginHostTestEditor(Model());

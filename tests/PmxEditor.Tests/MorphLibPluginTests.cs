@@ -171,6 +171,19 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void CloneMorphLibInsertsAboveABoneOutsideTheFrameAtTheFront()
+        {
+            var ed = new PluginHostTestEditor(PluginHostTests.BuildModel());
+            var lib = BonePluginTests.PluginLib(ed, "017_CloneMorph.dll", "CloneMorph.Lib");
+
+            PEPlugin.Pmx.IPXPmx pmx = lib.PMX;
+            lib.UpperInsertBoneFrameItem("frame", pmx.Bone[0], pmx.Bone[1]);
+            lib.Update();
+
+            Assert.Equal(new[] { 0, 2, 3 }, ed.Model.NodeList.Single(n => n.Name == "frame").ElementList.Select(e => e.Index));
+        }
+
+        [Fact]
         public void OrderMorphSortsTheMorphsByPanel()
         {
             var ed = Editor(0);
