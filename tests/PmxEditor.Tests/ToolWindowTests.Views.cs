@@ -92,6 +92,29 @@ namespace PmxEditor.Tests
         }
 
         [Fact]
+        public void TransformView_PoseSliderMovedTwiceByKey_UndoTakesBackTheSecondStepOnly()
+        {
+            var pmx = PluginHostTests.BuildModel();
+            using (var view = OpenView(pmx))
+            {
+                var tv = view.TransView;
+                tv.Show();
+                var poseB = new Vpd();
+                poseB.PoseList.Add(new Vpd.PoseData("B", Quaternion.RotationAxis(Vector3.UnitZ, (float)Math.PI / 2), Vector3.Zero));
+                tv.SliderView.SetPoseB(poseB);
+                var slider = Field<PSliderCtrl>(tv.SliderView, "pSlider");
+
+                // as an arrow key or the wheel moves it: the track bar's value, with no drag
+                slider.SliderValue = 50;
+                slider.SliderValue = 100;
+                Field<ToolStripMenuItem>(tv, "MenuItem_Undo").PerformClick();
+
+                var half = Quaternion.RotationAxis(Vector3.UnitZ, (float)Math.PI / 4);
+                Assert.True(Math.Abs(Quaternion.Dot(half, tv.TransDraw.TransformModel[2].Rotation)) > 0.999f);
+            }
+        }
+
+        [Fact]
         public void MorphEditView_AppendsAMorphOfTheEditedShape()
         {
             var pmx = PluginHostTests.BuildModel();

@@ -125,10 +125,10 @@ namespace PmxViewForm
             this.IntegerMode = false;
             // イベント初期化
             CheckOnEnable = true;
-            // TrackUpdater subscribes to trkValue.ValueChanged before this control does. So for a
-            // non-drag change its ValueUpdated runs before ValueChanged.
-            TrackUpdater = new TrackBarUpdater(trkValue, new EventHandler(Event_TrackValueUpdated));
+            // This control subscribes to trkValue.ValueChanged before TrackUpdater does. So for a
+            // non-drag change the text box is rewritten and ValueChanged runs before ValueUpdated.
             trkValue.ValueChanged += new EventHandler(this.Event_ValueChanged);
+            TrackUpdater = new TrackBarUpdater(trkValue, new EventHandler(Event_TrackValueUpdated));
             txtValue.KeyDown += new KeyEventHandler(this.Event_KeyDown);
             chkEnable.CheckedChanged += new EventHandler(Event_chkEnable_CheckedChanged);
         }
