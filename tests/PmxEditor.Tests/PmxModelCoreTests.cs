@@ -9,7 +9,8 @@ namespace PmxEditor.Tests
 {
     /// <summary>
     /// The editor's model core: PmxS file loading and saving, the old PMD format (MMD_Pmd and
-    /// its records) with its conversion to and from PMX, and the CSV text form of a model.
+    /// its records) with its conversion to and from PMX, the CSV text form of a model, and the
+    /// field copies of a multi-item edit.
     /// </summary>
     public class PmxModelCoreTests
     {
@@ -281,6 +282,22 @@ namespace PmxEditor.Tests
             pmx.FromPmx(BuildPmx());
             Assert.Same(anchor, pmx.Skeleton.AnchorManager.AnchorList.Single());
             Assert.Same(pmx, anchor.Pmx);
+        }
+
+        [Fact]
+        public void MultiItemEdit_TheFormsItemNamesCopyTheFieldTheyName()
+        {
+            // the names the main window's control table gives the soft body mass box and the
+            // vertex's first weight bone box
+            var softBody = new PmxSoftBody();
+            PmxEdit.UpdateItem_SoftBody(PmxEditItem.SoftBody_Core_Mass, new PmxSoftBody() { TotalMass = 3f }, softBody);
+            var vertex = new PmxVertex();
+            var src = new PmxVertex();
+            src.Weight[0].Bone = 2;
+            PmxEdit.UpdateItem_Vertex(PmxEditItem.Vertex_Bone0_Index, src, vertex);
+
+            Assert.Equal(3f, softBody.TotalMass);
+            Assert.Equal(2, vertex.Weight[0].Bone);
         }
     }
 }

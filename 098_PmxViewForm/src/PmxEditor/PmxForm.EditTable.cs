@@ -289,7 +289,7 @@ namespace PmxEditor
                 
                 { txtSoftBody_Name, PmxEditItem.SoftBody_Name },
                 { cmbSoftBody_Shape, PmxEditItem.SoftBody_Shape },
-                { cmbSoftBody_Material, PmxEditItem.SoftBody_RigidBodyIndex },
+                { cmbSoftBody_Material, PmxEditItem.SoftBody_Material },
                 { txtSoftBody_Mass, PmxEditItem.SoftBody_Core_Mass },
                 { txtSoftBody_Margin, PmxEditItem.SoftBody_Core_Collisionsmargin },
                 { cmbSoftBody_Group, PmxEditItem.SoftBody_Group },
@@ -361,8 +361,9 @@ namespace PmxEditor
                     if (!CP.InRange(0, 3, idx))
                         return PmxEditItem.Empty;
 
-                    // Slot order follows the combo's item order: index 2 selects Vertex_UVA2.
-                    var arr = new[] { PmxEditItem.Vertex_UVA0, PmxEditItem.Vertex_UVA1, PmxEditItem.Vertex_UVA2, PmxEditItem.Vertex_UVA3 };
+                    // Slot order follows the combo's item order, and the items count from 1:
+                    // index 2 selects Vertex_UVA3, the third additional UV.
+                    var arr = new[] { PmxEditItem.Vertex_UVA1, PmxEditItem.Vertex_UVA2, PmxEditItem.Vertex_UVA3, PmxEditItem.Vertex_UVA4 };
                     return arr[idx];
                 }},
                 { txtVertex_UVA_X,      () => {
@@ -381,12 +382,12 @@ namespace PmxEditor
                             n = 0;
 
                         var mat = new[,] {
-                            { PmxEditItem.Vertex_UVA0_X, PmxEditItem.Vertex_UVA0_Y, PmxEditItem.Vertex_UVA0_Z, PmxEditItem.Vertex_UVA0_W },
                             { PmxEditItem.Vertex_UVA1_X, PmxEditItem.Vertex_UVA1_Y, PmxEditItem.Vertex_UVA1_Z, PmxEditItem.Vertex_UVA1_W },
                             { PmxEditItem.Vertex_UVA2_X, PmxEditItem.Vertex_UVA2_Y, PmxEditItem.Vertex_UVA2_Z, PmxEditItem.Vertex_UVA2_W },
-                            { PmxEditItem.Vertex_UVA3_X, PmxEditItem.Vertex_UVA3_Y, PmxEditItem.Vertex_UVA3_Z, PmxEditItem.Vertex_UVA3_W }
+                            { PmxEditItem.Vertex_UVA3_X, PmxEditItem.Vertex_UVA3_Y, PmxEditItem.Vertex_UVA3_Z, PmxEditItem.Vertex_UVA3_W },
+                            { PmxEditItem.Vertex_UVA4_X, PmxEditItem.Vertex_UVA4_Y, PmxEditItem.Vertex_UVA4_Z, PmxEditItem.Vertex_UVA4_W }
                         };
-                        // With UVA 1 selected, this box yields mat[1, 0], which is Vertex_UVA1_X.
+                        // With UVA 1 selected, this box yields mat[1, 0], which is Vertex_UVA2_X.
                         return mat[idx, n];
                     };
                     // Column 0 is the X component.
@@ -402,14 +403,14 @@ namespace PmxEditor
                             n = 0;
 
                         var mat = new[,] {
-                            { PmxEditItem.Vertex_UVA0_X, PmxEditItem.Vertex_UVA0_Y, PmxEditItem.Vertex_UVA0_Z, PmxEditItem.Vertex_UVA0_W },
                             { PmxEditItem.Vertex_UVA1_X, PmxEditItem.Vertex_UVA1_Y, PmxEditItem.Vertex_UVA1_Z, PmxEditItem.Vertex_UVA1_W },
                             { PmxEditItem.Vertex_UVA2_X, PmxEditItem.Vertex_UVA2_Y, PmxEditItem.Vertex_UVA2_Z, PmxEditItem.Vertex_UVA2_W },
-                            { PmxEditItem.Vertex_UVA3_X, PmxEditItem.Vertex_UVA3_Y, PmxEditItem.Vertex_UVA3_Z, PmxEditItem.Vertex_UVA3_W }
+                            { PmxEditItem.Vertex_UVA3_X, PmxEditItem.Vertex_UVA3_Y, PmxEditItem.Vertex_UVA3_Z, PmxEditItem.Vertex_UVA3_W },
+                            { PmxEditItem.Vertex_UVA4_X, PmxEditItem.Vertex_UVA4_Y, PmxEditItem.Vertex_UVA4_Z, PmxEditItem.Vertex_UVA4_W }
                         };
                         return mat[idx, n];
                     };
-                    // Column 1: with UVA 3 selected this gives Vertex_UVA3_Y.
+                    // Column 1: with UVA 3 selected this gives Vertex_UVA4_Y.
                     return f(1);
                 }},
                 { txtVertex_UVA_Z,      () => {
@@ -422,10 +423,10 @@ namespace PmxEditor
                             n = 0;
 
                         var mat = new[,] {
-                            { PmxEditItem.Vertex_UVA0_X, PmxEditItem.Vertex_UVA0_Y, PmxEditItem.Vertex_UVA0_Z, PmxEditItem.Vertex_UVA0_W },
                             { PmxEditItem.Vertex_UVA1_X, PmxEditItem.Vertex_UVA1_Y, PmxEditItem.Vertex_UVA1_Z, PmxEditItem.Vertex_UVA1_W },
                             { PmxEditItem.Vertex_UVA2_X, PmxEditItem.Vertex_UVA2_Y, PmxEditItem.Vertex_UVA2_Z, PmxEditItem.Vertex_UVA2_W },
-                            { PmxEditItem.Vertex_UVA3_X, PmxEditItem.Vertex_UVA3_Y, PmxEditItem.Vertex_UVA3_Z, PmxEditItem.Vertex_UVA3_W }
+                            { PmxEditItem.Vertex_UVA3_X, PmxEditItem.Vertex_UVA3_Y, PmxEditItem.Vertex_UVA3_Z, PmxEditItem.Vertex_UVA3_W },
+                            { PmxEditItem.Vertex_UVA4_X, PmxEditItem.Vertex_UVA4_Y, PmxEditItem.Vertex_UVA4_Z, PmxEditItem.Vertex_UVA4_W }
                         };
                         return mat[idx, n];
                     };
@@ -442,10 +443,10 @@ namespace PmxEditor
                             n = 0;
 
                         var mat = new[,] {
-                            { PmxEditItem.Vertex_UVA0_X, PmxEditItem.Vertex_UVA0_Y, PmxEditItem.Vertex_UVA0_Z, PmxEditItem.Vertex_UVA0_W },
                             { PmxEditItem.Vertex_UVA1_X, PmxEditItem.Vertex_UVA1_Y, PmxEditItem.Vertex_UVA1_Z, PmxEditItem.Vertex_UVA1_W },
                             { PmxEditItem.Vertex_UVA2_X, PmxEditItem.Vertex_UVA2_Y, PmxEditItem.Vertex_UVA2_Z, PmxEditItem.Vertex_UVA2_W },
-                            { PmxEditItem.Vertex_UVA3_X, PmxEditItem.Vertex_UVA3_Y, PmxEditItem.Vertex_UVA3_Z, PmxEditItem.Vertex_UVA3_W }
+                            { PmxEditItem.Vertex_UVA3_X, PmxEditItem.Vertex_UVA3_Y, PmxEditItem.Vertex_UVA3_Z, PmxEditItem.Vertex_UVA3_W },
+                            { PmxEditItem.Vertex_UVA4_X, PmxEditItem.Vertex_UVA4_Y, PmxEditItem.Vertex_UVA4_Z, PmxEditItem.Vertex_UVA4_W }
                         };
                         return mat[idx, n];
                     };
