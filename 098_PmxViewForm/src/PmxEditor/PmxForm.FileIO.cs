@@ -839,10 +839,7 @@ namespace PmxEditor
                             else if (uvaLan == 1)
                                 for (int i = 0; i < vertLen; i++)
                                 {
-                                    // A count of 1 also copies the second channel, the same as a
-                                    // count of 2.
                                     m_pmx.VertexList[i].UVA[0] = srcPmx.VertexList[i].UVA[0];
-                                    m_pmx.VertexList[i].UVA[1] = srcPmx.VertexList[i].UVA[1];
                                 }
                             break;
                     }
