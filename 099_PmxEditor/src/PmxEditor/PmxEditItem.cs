@@ -40,6 +40,7 @@ namespace PmxEditor
         Vertex_SDEF_C,
         Vertex_SDEF_R0,
         Vertex_SDEF_R1,
+        Vertex_UVA0,
         Vertex_UVA1,
         Vertex_UVA2,
         Vertex_UVA3,
@@ -451,7 +452,6 @@ namespace PmxEditor
         Vertex_Bone2_Weight = Vertex_Weight2_Value,
         Vertex_Bone3_Index = Vertex_Weight3_Bone,
         Vertex_Bone3_Weight = Vertex_Weight3_Value,
-        Vertex_UVA0 = Vertex_UVA1,
 
         Material_DifColor = Material_Diffuse,
         Material_DifColor_R = Material_Diffuse_R,
